@@ -1,0 +1,6 @@
+internal sealed class BasicDataCue : NumericAddressSource
+{
+    public BasicDataCue(PinStart start) : base(start)
+    {
+    }
+}

@@ -1,0 +1,43 @@
+using ZalraLix;
+using ZalraLixShared;
+using System.Collections.Generic;
+using System.Windows.Forms;
+
+/// <summary>
+/// Base class for commands on the current cue selection. It refreshes its bound menu items whenever
+/// the selection changes.
+/// </summary>
+internal abstract class ChoreographyCommand : ICommand<Choreography>
+{
+    protected ChoreographyCommand()
+    {
+    }
+
+    public abstract bool CanExecute();
+
+    /// <summary>
+    /// Menu items are refreshed after the new cue list is stored, so CanExecute sees the new
+    /// selection.
+    /// </summary>
+    public void SetCues(CueList cues)
+    {
+        this.choreography = cues;
+        foreach (MenuItemBinding binding in this.menuBindings)
+        {
+            binding.Refresh(cues);
+        }
+    }
+
+    public virtual void Execute(Choreography chor)
+    {
+    }
+
+    internal void AddMenuItem(ToolStripMenuItem item, CommandMenuOptions options)
+    {
+        this.menuBindings.Add(new MenuItemBinding(this, item, options));
+    }
+
+    protected CueList choreography;
+
+    private readonly List<MenuItemBinding> menuBindings = new List<MenuItemBinding>();
+}

@@ -1,0 +1,80 @@
+/// <summary>
+/// Holds the editing parts for one choreography and passes cue lists and layout changes on to them.
+/// </summary>
+internal sealed class ChoreographyHub
+{
+    private readonly si timeline;
+
+    private readonly ChoreographyEditCommand editCommand;
+
+    public readonly MenuBinder overlay;
+
+    public readonly ru grid;
+
+    public readonly ChoreographyExecuteHandler export;
+
+    public readonly ZalraLixShared.ICommand<ZalraLix.Cue> cueCommand;
+
+    public readonly ViewContext navigation;
+
+    public readonly FloatCommandAdapter snapping;
+
+    public readonly SnapStepperToMusicCommand selectionModel = new SnapStepperToMusicCommand();
+
+    public readonly fu cameraState = new fu();
+
+    public readonly qi undoStack = new qi();
+
+    public readonly ResetMortarRotationCommand clipboardState = new ResetMortarRotationCommand();
+
+    public ChoreographyHub(Sequencer sequencer, EditorHost editorHost, EffectSelector effectSelector, FireworkShow show, Choreographer choreographer, FrontsEditorHost frontsEditorHost)
+    {
+        this.timeline = new si(editorHost, effectSelector);
+        this.editCommand = new ChoreographyEditCommand(effectSelector);
+        this.cueCommand = new CueExecuteCommand(choreographer, show.rat(), show.thumbnailCache, this, frontsEditorHost);
+        this.navigation = new ViewContext(sequencer, show);
+        this.snapping = new FloatCommandAdapter(show);
+        this.overlay = new MenuBinder(editorHost.bad);
+        this.grid = new ru(editorHost);
+        this.export = new ChoreographyExecuteHandler(editorHost, show.rat());
+    }
+
+    public si GetTimeline()
+    {
+        return this.timeline;
+    }
+
+    public ZalraLixShared.ICommandWithResult<rx> GetCueCommandSource()
+    {
+        return this.editCommand;
+    }
+
+    internal void ApplyCommand(MainLayoutManager.LayoutChangedArgs args)
+    {
+        // The edit command sees the layout change before the timeline does.
+        this.editCommand.OnCommandResult(args);
+        this.timeline.uqo(args);
+    }
+
+    public void SetChoreography(ZalraLix.Choreography choreography)
+    {
+        this.editCommand.SetChoreography(choreography);
+    }
+
+    /// <summary>
+    /// Pushes the same cue list to every part. The timeline receives it twice, first through uqq
+    /// and then through SetCues.
+    /// </summary>
+    public void Refresh(CueList cues)
+    {
+        this.selectionModel.SetCues(cues);
+        this.cameraState.SetCues(cues);
+        this.undoStack.SetCues(cues);
+        this.clipboardState.SetCues(cues);
+        this.overlay.SetCues(cues);
+        this.timeline.uqq(cues);
+        this.timeline.SetCues(cues);
+        this.grid.SetCues(cues);
+        this.export.SetCues(cues);
+    }
+}

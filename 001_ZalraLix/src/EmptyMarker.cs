@@ -1,0 +1,5 @@
+/// <summary>
+/// Has no members; holds no state.
+/// </summary>
+sealed class EmptyMarker {
+}

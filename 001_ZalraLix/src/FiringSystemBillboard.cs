@@ -1,0 +1,44 @@
+using System.Collections.Generic;
+using System.Linq;
+using ZalraLix;
+using ZalraLix.Choreography_Data_Model;
+using SlimDX;
+using SlimEngine;
+
+internal sealed class FiringSystemBillboard : BillboardHandle {
+	public readonly FiringSystemModule FiringModule;
+	public FiringSystemBillboard(FiringSystemModule module, Billboard billboard) : base(billboard) {
+		this.FiringModule = module;
+		this.normalColor = System.Drawing.Color.White;
+	}
+	[System.Runtime.CompilerServices.SpecialName]
+	public override Vector3 GetCenter() {
+		return this.FiringModule.AbsolutePosition;
+	}
+	public override List<Front> GetFronts() {
+		return this.FiringModule.ConnectedFronts.ToList<Front>();
+	}
+	protected override void RenderBillboard(BillboardHandle.LabelWriter writer) {
+		base.RenderBillboard(writer);
+		writer.Draw(this.FiringModule.Nr.ToString(), this.GetCenter(), this.GetCenter(), this.GetCurrentColor(), this.billboard.dimensions, this);
+	}
+	public override void __n6b9ebad6493b361df182f986(DragContext context) {
+		this.isInteractive = (this.FiringModule.AssignmentMode == BoxAssignmentModeEnum.AnyNearby);
+		base.__n6b9ebad6493b361df182f986(context);
+	}
+	protected override void OnDragMove(DragContext context, System.Drawing.PointF point) {
+		Vector3 position;
+		Plane plane = context.tkv(0f);
+		bool flag = context.tkx(point.Clamp<System.Drawing.PointF>(context.tkh, this.GetClampSize()), plane, out position);
+		if (flag) {
+			position.Y = 0f;
+			this.FiringModule.AbsolutePosition = position;
+		}
+		context.tkn.rsn(this);
+		base.OnDragMove(context, point);
+	}
+	[System.Runtime.CompilerServices.SpecialName]
+	public override int GetPriority() {
+		return 5;
+	}
+}

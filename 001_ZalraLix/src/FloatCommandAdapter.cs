@@ -1,0 +1,11 @@
+using ZalraLixShared;
+
+internal sealed class FloatCommandAdapter : ICommand<float> {
+	private FireworkShow show;
+	public FloatCommandAdapter(FireworkShow show) {
+		this.show = show;
+	}
+	public void Execute(float value) {
+		this.show.rbx(value);
+	}
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Returns a colour transform as a SlimDX matrix.
+/// </summary>
+internal interface IColorTransform
+{
+	SlimDX.Matrix Transform();
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Gives an intensity as a float.
+/// </summary>
+internal interface IIntensityProvider
+{
+	float GetIntensity();
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// Lists the module specifications that export can offer.
+/// </summary>
+internal interface IModuleCatalog
+{
+	IEnumerable<ZalraLix.Export.ModuleSpecification> GetAvailableModuleSpecifications();
+}

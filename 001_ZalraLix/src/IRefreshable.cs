@@ -1,0 +1,7 @@
+internal interface IRefreshable
+{
+	/// <summary>
+	/// Implemented by anything that can recompute its state on request.
+	/// </summary>
+	void Refresh();
+}

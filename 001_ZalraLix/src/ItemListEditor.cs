@@ -1,0 +1,7 @@
+using ZalraLix.UI;
+
+/// <summary>
+/// List editor specialised for RandomNamedItem.
+/// </summary>
+internal sealed class ItemListEditor : MyListEditor<RandomNamedItem> {
+}

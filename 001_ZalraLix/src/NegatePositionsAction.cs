@@ -1,0 +1,9 @@
+using ZalraLix;
+
+internal sealed class NegatePositionsAction : AutoSequenceAction
+{
+	protected override void Apply(AutoSequence a)
+	{
+		a.NegatePositions();
+	}
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Exposes the ScaledParticle provider behind a render entry.
+/// </summary>
+internal interface RenderItem
+{
+	ScaledParticle GetProvider();
+}

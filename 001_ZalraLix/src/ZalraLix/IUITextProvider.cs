@@ -1,0 +1,10 @@
+namespace ZalraLix
+{
+    /// <summary>
+    /// Supplies the text shown for this object in the UI.
+    /// </summary>
+    public interface IUITextProvider
+    {
+        string UIText { get; }
+    }
+}

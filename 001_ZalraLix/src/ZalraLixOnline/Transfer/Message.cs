@@ -1,0 +1,9 @@
+namespace ZalraLixOnline.Transfer
+{
+    /// <summary>
+    /// Marker type with no members.
+    /// </summary>
+    public class Message
+    {
+    }
+}

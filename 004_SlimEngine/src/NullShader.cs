@@ -1,0 +1,28 @@
+using System;
+
+namespace SlimEngine
+{
+    class NullShader : IEffectShader
+    {
+        public void Begin(Renderer renderer)
+        {
+
+        }
+
+        /// <summary>
+        /// Invokes the callback exactly once with a default PassInfo, so the caller's geometry is
+        /// drawn in a single pass.
+        /// </summary>
+        public void Draw(Renderer renderer, Action<PassInfo> render)
+        {
+            render(new PassInfo(){});
+        }
+
+        public void End()
+        {
+
+        }
+
+
+    }
+}
