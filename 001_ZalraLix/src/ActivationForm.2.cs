@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using PyroSoundLib;
 
 internal sealed partial class ActivationForm : Form {
-	private static char[] CharTable;
+	private static char[] CharTable = { 'P', 'L', 'A', 'C', 'E', 'H', 'O', 'L', 'D', 'E', 'R' };
 	internal static BigInteger KeyP;
 	internal static BigInteger KeyQ;
 	internal static BigInteger BaseOne;

@@ -12,3 +12,4 @@ using System.Runtime.InteropServices;
 [assembly:Guid("2f6c0c2c-1e84-47f1-b02b-943c9f52f94d")]
 [assembly:AssemblyVersion("2.3.5.11")]
 [assembly:AssemblyFileVersion("2.3.5.11")]
+[assembly:System.Runtime.CompilerServices.InternalsVisibleTo("ZalraLix.Tests")]

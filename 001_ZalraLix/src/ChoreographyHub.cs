@@ -1,3 +1,5 @@
+using SlimEngine;
+
 /// <summary>
 /// Holds the editing parts for one choreography and passes cue lists and layout changes on to them.
 /// </summary>

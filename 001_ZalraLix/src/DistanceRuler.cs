@@ -54,7 +54,7 @@ internal sealed class DistanceRuler : IDisposable
         this.lineRenderer = lineRenderer;
     }
 
-    private void DrawTicks(Vector3[] line, LabelWriter labels)
+    private void DrawTicks(Vector3[] line, BillboardHandle.LabelWriter labels)
     {
         DrawLine(line, false);
 
@@ -144,7 +144,7 @@ internal sealed class DistanceRuler : IDisposable
         );
     }
 
-    public void DrawDimension(LabelWriter labels, BillboardHandle target)
+    public void DrawDimension(BillboardHandle.LabelWriter labels, BillboardHandle target)
     {
         DrawTicks(this.baseLine, labels);
 

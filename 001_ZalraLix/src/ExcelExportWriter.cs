@@ -1,3 +1,4 @@
+using ZalraLix;
 using System.Collections.Generic;
 using System.Diagnostics.Contracts;
 using System.Globalization;

@@ -1,3 +1,4 @@
+using SlimEngine.Helper;
 using ZalraLix;
 using ZalraLix.Choreography_Data_Model;
 using ZalraLix.Effects;

@@ -1,3 +1,4 @@
+using SlimEngine.Helper;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;

@@ -3,8 +3,6 @@ using Microsoft.VisualBasic;
 using System.Web;
 using SlimDX;
 using SlimDX.Direct3D9;
-using SlimDX.DirectSound;
-using SlimDX.Multimedia;
 using SlimEngine;
 using ZalraLix;
 using ZalraLix.Properties;

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using SlimDX.Direct3D9;
 using SlimDX;
 using System;
-using SlimDX.Direct3D11;
 using ZalraLix.Choreography_Data_Model;
 using ZalraLix.Effects;
 

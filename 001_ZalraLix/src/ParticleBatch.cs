@@ -1,3 +1,5 @@
+using ZalraLix;
+
 /// <summary>
 /// Renders and advances a batch of particles in two passes, normal particles first and then sparks.
 /// </summary>

@@ -355,7 +355,7 @@ static class Program
 						{
 							context.mainWindow.scriptHost = renderJob;
 						}
-						SlimEngine.Action init_action = context.DismissSplash;
+						System.Action init_action = context.DismissSplash;
 						if (ZalraLix.GlobalSettings.GetInstance() == null)
 						{
 							throw new InvalidOperationException(ResourceStrings.DecodeString(-412352341));

@@ -10,7 +10,6 @@ using ZalraLixShared.Util;
 using System.Diagnostics.CodeAnalysis;
 using ZalraLix.Export.Requirements;
 using ZalraLixShared.UI;
-using ZalraLix.Log;
 using ZalraLix.Plugins;
 using ZalraLix.Systems;
 

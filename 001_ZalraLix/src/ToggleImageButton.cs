@@ -1,3 +1,4 @@
+using SlimEngine;
 using ZalraLix;
 using System;
 using System.Diagnostics.CodeAnalysis;

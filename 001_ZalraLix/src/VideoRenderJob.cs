@@ -1,3 +1,4 @@
+using SlimEngine;
 using System;
 using System.IO;
 using System.Linq;

@@ -11,7 +11,6 @@ using ZalraLix.UI.WorldEditor;
 using ZalraLix.World;
 using ZalraLix.Graphics;
 using ZalraLix.Camera_System;
-using ZalraLix.Math_Classes;
 using ZalraLix.UI.GenericUI;
 using ZalraLix.Videoexport;
 

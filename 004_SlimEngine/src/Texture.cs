@@ -28,32 +28,7 @@ namespace SlimEngine
         {
             // Size is read from the file so no power-of-two rounding happens; the file header is
             // read twice here. Mip level 0 requests a full chain.
-            this.DXTexture = this.DXTexture = Texture.FromFile(device, File, BaseTexture.SizeFromFile(device, File).Width, BaseTexture.SizeFromFile(device, File).Height, mipMapping ? 0 : 1, Usage.None, format, Pool.Managed, Filter.None, Filter.None, 0);
-        }
-    }
-
-    /// <summary>
-    /// A Texture that is loaded from memory.
-    /// </summary>
-    public class MemoryTexture : DXTexture
-    {
-        byte[] imgData;
-        bool mipMapping;
-        private Format format;
-
-        public MemoryTexture(MyDevice device, byte[] data, bool mipMapping,Format format) : base("TextureFromMemory", null)
-        {
-            this.imgData = data;
-            this.mipMapping = mipMapping;
-            this.format = format;
-            Load(device);
-        }
-
-        internal override void Load(MyDevice device)
-        {
-            // Keeps a reference to the image bytes, so changing the array afterwards changes what
-            // a reload produces.
-            this.DXTexture = this.DXTexture = Texture.FromMemory(device, imgData, BaseTexture.SizeFromMemory(device, imgData).Width, BaseTexture.SizeFromMemory(device, imgData).Height, mipMapping ? 0 : 1, Usage.None, format, Pool.Managed, Filter.None, Filter.None, 0);
+            this.Texture = Texture.FromFile(device, File, BaseTexture.SizeFromFile(device, File).Width, BaseTexture.SizeFromFile(device, File).Height, mipMapping ? 0 : 1, Usage.None, format, Pool.Managed, Filter.None, Filter.None, 0);
         }
     }
 
@@ -78,7 +53,7 @@ namespace SlimEngine
         internal override void Load(MyDevice device)
         {
             // Level count 0 asks for a full mip chain regardless of usage.
-            this.DXTexture = this.DXTexture = new Texture(device, width, height, 0, usage, format, pool);
+            this.Texture = new Texture(device, width, height, 0, usage, format, pool);
         }
     }
 }

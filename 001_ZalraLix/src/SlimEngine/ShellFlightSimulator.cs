@@ -10,7 +10,6 @@ using SlimDX;
 
 
 using SlimEngine;
-using VelnetoTools;
 
 
 namespace SlimEngine

@@ -18,7 +18,6 @@ using ZalraLix.Graphics;
 using MiscUtil.Collections;
 using SlimEngine;
 using System.Windows.Forms;
-using ZalraLix.Sound;
 using SlimDX;
 
 namespace ZalraLix

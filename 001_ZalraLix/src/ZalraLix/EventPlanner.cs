@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using ZalraLix.Properties;
 using System.Xml.Serialization;
 using SlimEngine;
-using SlimMath;
 
 namespace ZalraLix
 {

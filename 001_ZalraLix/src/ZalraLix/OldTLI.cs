@@ -27,7 +27,7 @@ namespace ZalraLix
             Name = "Hallo Choreographie";
         }
 
-        public void Draw(Graphics graphics)
+        public void Draw(System.Drawing.Graphics graphics)
         {
             graphics.DrawRectangle(new Pen(defaultColor), Position.X, Position.Y, Size.Width, Size.Height);
         }

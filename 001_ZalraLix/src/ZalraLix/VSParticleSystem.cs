@@ -4,7 +4,6 @@ using System.Linq;
 using SlimDX;
 using SlimDX.Direct3D9;
 
-using VelnetoTools;
 
 using SlimEngine;
 

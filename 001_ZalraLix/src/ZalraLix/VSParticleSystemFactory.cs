@@ -13,9 +13,8 @@ using Vector3 = SlimDX.Vector3;
 using Vector2 = SlimDX.Vector2;
 using SlimDX.Direct3D9;
 using ZalraLix.Effect_Simulation;
-using SlimEngine.Helpers;
+using SlimEngine.Helper;
 using ZalraLix.Graphics;
-using ZalraLix.Effect_Simulation.Particles;
 
 #endregion
 

@@ -2,7 +2,6 @@ using System.Linq.Bridge;
 using ZalraLix;
 
 #if ZalraLix
-using SlimShader;
 using ZalraLixShared;
 #endif
 

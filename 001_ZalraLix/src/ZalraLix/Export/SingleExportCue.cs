@@ -1,3 +1,4 @@
+using SlimEngine.Helper;
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Diagnostics.Contracts;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows.Forms;
 using ZalraLix.Effects;
 using ZalraLix.UI.GenericUI;
-using Microsoft.Contracts;
 
 namespace ZalraLix.UI
 {

@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using ZalraLix.UI.GenericUI;
-using Microsoft.Contracts;
 
 namespace ZalraLix.UI
 {

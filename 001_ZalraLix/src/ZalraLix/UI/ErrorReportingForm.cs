@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using ZalraLix;
 using ZalraLixShared;
-using Microsoft.Contracts;
 
 namespace ZalraLix.UI
 {

@@ -1,3 +1,4 @@
+using SlimEngine;
 using SlimDX;
 
 namespace ZalraLix.Utilities

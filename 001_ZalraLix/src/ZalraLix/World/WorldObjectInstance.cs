@@ -10,7 +10,6 @@ using ZalraLix.UI;
 using System.Diagnostics.CodeAnalysis;
 using System.Diagnostics.Contracts;
 using ZalraLixShared.GenericUI;
-using SlimEngine.HighLevel;
 
 namespace ZalraLix.World
 {

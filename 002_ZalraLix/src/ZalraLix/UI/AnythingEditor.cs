@@ -30,7 +30,7 @@ namespace ZalraLix.UI
 
 			Size proposedSize;
 			// Needs at least one open form; with none, indexing OpenForms throws.
-			using (Graphics g = System.Windows.Forms.Application.OpenForms[0].CreateGraphics())
+			using (System.Drawing.Graphics g = System.Windows.Forms.Application.OpenForms[0].CreateGraphics())
 			{
 				proposedSize = TextRenderer.MeasureText(g, box.Text, box.Font, constraintBounds.Size, flags);
 			}

@@ -113,12 +113,12 @@ namespace ZalraLix.UI
         /// <summary>
         /// Graphics cannot be used while the bits are locked.
         /// </summary>
-        internal Graphics CreateGraphics()
+        internal System.Drawing.Graphics CreateGraphics()
         {
             if (drawing)
                 throw new InvalidOperationException("Cannot create graphics because the bitmap is currently locked.");
 
-            return Graphics.FromImage(bitmap);
+            return System.Drawing.Graphics.FromImage(bitmap);
         }
 
         internal void Dispose()

@@ -41,7 +41,7 @@ namespace ZalraLix.UI
         /// <summary>
         /// Returns a <see cref="Graphics"/> object that you can use to render on the <see cref="Bitmap"/> this class is based on.
         /// </summary>
-        public Graphics CreateGraphics()
+        public System.Drawing.Graphics CreateGraphics()
         {
             return fastBitmap.CreateGraphics();
         }
@@ -64,7 +64,7 @@ namespace ZalraLix.UI
         /// <summary>
         /// Copies the content of the Bitmap to the drawing area.
         /// </summary>
-        public void CopyToScreen(Graphics g)
+        public void CopyToScreen(System.Drawing.Graphics g)
         {
             g.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.Low;
             g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.None; // Speed over quality.
@@ -79,7 +79,7 @@ namespace ZalraLix.UI
         /// Draws only the control-sized part of the bitmap that is scrolled into view.
         /// AutoScrollPosition is negative, so its sign is flipped to get the source offset.
         /// </summary>
-        public void CopyVisibleRegionToScreen(Graphics g)
+        public void CopyVisibleRegionToScreen(System.Drawing.Graphics g)
         {
             if (isDisposed)
                 throw new InvalidOperationException("Tried to copy visible region to screen, but OffscreenGraphics is disposed.");
@@ -148,7 +148,7 @@ namespace ZalraLix.UI
         /// </summary>
         public void Clear(Color color)
         {
-            using (Graphics g = CreateGraphics())
+            using (System.Drawing.Graphics g = CreateGraphics())
             {
                 g.Clear(color);
             }

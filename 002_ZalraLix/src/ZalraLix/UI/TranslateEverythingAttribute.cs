@@ -4,7 +4,6 @@ using ZalraLix;
 using ZalraLix.UI;
 using ZalraLix.UI.GenericUI;
 using SlimDX;
-using SlimDX.Windows;
 
 namespace ZalraLix.UI
 {

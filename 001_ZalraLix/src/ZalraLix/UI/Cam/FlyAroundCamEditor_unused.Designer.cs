@@ -15,12 +15,12 @@ namespace ZalraLix.UI.Cam
 
         private void InitializeComponent()
         {
-            this.angleTrackbar = new ZalraLix.UI.Cam.AdvancedTrackbar();
+            this.angleTrackbar = new ZalraLix.UI.AdvancedTrackbar();
             this.label1 = new System.Windows.Forms.Label();
             this.label2 = new System.Windows.Forms.Label();
             this.labl = new System.Windows.Forms.Label();
-            this.distanceTrackbar = new ZalraLix.UI.Cam.AdvancedTrackbar();
-            this.heightTrackbar = new ZalraLix.UI.Cam.AdvancedTrackbar();
+            this.distanceTrackbar = new ZalraLix.UI.AdvancedTrackbar();
+            this.heightTrackbar = new ZalraLix.UI.AdvancedTrackbar();
             this.SuspendLayout();
             // 
             // angleTrackbar

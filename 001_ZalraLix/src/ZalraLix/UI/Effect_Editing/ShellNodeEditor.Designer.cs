@@ -31,13 +31,13 @@ namespace ZalraLix.UI.Effect_Editing
             this.components = new System.ComponentModel.Container();
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ShellNodeEditor));
             this.lblD0 = new System.Windows.Forms.Label();
-            this.trkLiftingCharge = new ZalraLix.UI.Effect_Editing.AdvancedTrackbar();
+            this.trkLiftingCharge = new ZalraLix.UI.AdvancedTrackbar();
             this.advancedSize = new System.Windows.Forms.Panel();
             this.lnkSimple = new System.Windows.Forms.LinkLabel();
             this.cbLiftingCharge = new ZalraLix.UI.Effect_Editing.MyCheckbox();
             this.lblFlightLabel = new System.Windows.Forms.Label();
             this.lblChargeDuration = new System.Windows.Forms.Label();
-            this.trkDiameter = new ZalraLix.UI.Effect_Editing.AdvancedTrackbar();
+            this.trkDiameter = new ZalraLix.UI.AdvancedTrackbar();
             this.toolTip = new System.Windows.Forms.ToolTip(this.components);
             this.simpleSize = new System.Windows.Forms.Panel();
             this.lnkAdvanced = new System.Windows.Forms.LinkLabel();
@@ -182,7 +182,7 @@ namespace ZalraLix.UI.Effect_Editing
         }
         #endregion
 
-        private global::ZalraLix.UI.Effect_Editing.AdvancedTrackbar trkDiameter;
+        private global::ZalraLix.UI.AdvancedTrackbar trkDiameter;
         private System.Windows.Forms.Label lblD0;
         private System.Windows.Forms.ToolTip toolTip;
         private AdvancedTrackbar trkLiftingCharge;

@@ -39,19 +39,19 @@ namespace ZalraLix.UI.Effect_Editing
             this.lblTrkBurnrate = new System.Windows.Forms.Label();
             this.cbTrail = new ZalraLix.UI.Effect_Editing.MyCheckbox();
             this.cbTurnTrail = new ZalraLix.UI.Effect_Editing.MyCheckbox();
-            this.comboBox2 = new ZalraLix.UI.Effect_Editing.EnumComboBox();
-            this.trkTemperature = new ZalraLix.UI.Effect_Editing.AdvancedTrackbar();
-            this.trkMultiplicity = new ZalraLix.UI.Effect_Editing.AdvancedTrackbar();
-            this.trkBurnRate = new ZalraLix.UI.Effect_Editing.AdvancedTrackbar();
-            this.trackAmount = new ZalraLix.UI.Effect_Editing.AdvancedTrackbar();
+            this.comboBox2 = new ZalraLix.UI.EnumComboBox();
+            this.trkTemperature = new ZalraLix.UI.AdvancedTrackbar();
+            this.trkMultiplicity = new ZalraLix.UI.AdvancedTrackbar();
+            this.trkBurnRate = new ZalraLix.UI.AdvancedTrackbar();
+            this.trackAmount = new ZalraLix.UI.AdvancedTrackbar();
             this.lblVariation = new System.Windows.Forms.Label();
             this.lblOffsetVar = new System.Windows.Forms.Label();
-            this.trkTurnTrailLength = new ZalraLix.UI.Effect_Editing.AdvancedTrackbar();
-            this.trkVariation = new ZalraLix.UI.Effect_Editing.AdvancedTrackbar();
-            this.trkOffsetVar = new ZalraLix.UI.Effect_Editing.AdvancedTrackbar();
+            this.trkTurnTrailLength = new ZalraLix.UI.AdvancedTrackbar();
+            this.trkVariation = new ZalraLix.UI.AdvancedTrackbar();
+            this.trkOffsetVar = new ZalraLix.UI.AdvancedTrackbar();
             this.simpleDistributionEditor1 = new ZalraLix.UI.Effect_Editing.DistributionEditor();
-            this.trailColor = new ZalraLix.UI.Effect_Editing.BurnColorSelector();
-            this.colorSpectrum = new ZalraLix.UI.Effect_Editing.BurnColorSelector();
+            this.trailColor = new ZalraLix.UI.BurnColorSelector();
+            this.colorSpectrum = new ZalraLix.UI.BurnColorSelector();
             this.SuspendLayout();
             // 
             // lblTrkAmount

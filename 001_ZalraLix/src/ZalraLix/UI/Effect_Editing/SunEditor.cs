@@ -1,7 +1,5 @@
 using ZalraLix;
-using ZalraLix.Common;
 using ZalraLix.Effects;
-using ZalraLix.Formats;
 using SlimDX;
 using SlimDX.Direct3D9;
 using System.ComponentModel;

@@ -4,9 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using ZalraLix.Effects;
-using ZalraLix.Formats;
 using SlimDX.Direct3D9;
-using ZalraLix.Common;
 using SlimDX;
 
 namespace ZalraLix.UI.Effect_Editing {

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using ZalraLix.Export;
 using ZalraLix.UI.GenericUI;
 using PdfSharp.Drawing;
-using Microsoft.Contracts;
 
 namespace ZalraLix.UI.Export
 {
@@ -86,7 +85,7 @@ namespace ZalraLix.UI.Export
                                 checked((int)(LabelSettings.PageWidthMM * scale)),
                                 checked((int)(LabelSettings.PageHeightMM * scale))))
                         {
-                            using (Graphics g = Graphics.FromImage(hires))
+                            using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(hires))
                             {
                                 using (Brush brush = new SolidBrush(Color.White))
                                 {
