@@ -181,7 +181,7 @@ sealed class BeatEditorForm : Form {
 
 	private TBeat FindBeat<TBeat>(TimeSearchDirection direction, float maxDistance) where TBeat : BeatInfo {
 		TBeat result;
-		if (Cue.FindNearest<TBeat, BeatInfo>(beats, GetPlaybackPosition(), maxDistance, direction, out result, null)) {
+		if (Cue.TryFindNearest<TBeat, BeatInfo>(beats, GetPlaybackPosition(), maxDistance, direction, out result, null)) {
 			return result;
 		}
 		return default(TBeat);

@@ -37,6 +37,14 @@ internal abstract class ChoreographyCommand : ICommand<Choreography>
         this.menuBindings.Add(new MenuItemBinding(this, item, options));
     }
 
+    /// <summary>
+    /// Runs the command from the menu item on the choreography that the editor holds.
+    /// </summary>
+    public void Bind(ToolStripMenuItem item, EditorHost editorHost)
+    {
+        AddMenuItem(item, new CommandMenuOptions(editorHost));
+    }
+
     protected CueList choreography;
 
     private readonly List<MenuItemBinding> menuBindings = new List<MenuItemBinding>();

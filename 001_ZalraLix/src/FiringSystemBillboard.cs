@@ -22,9 +22,9 @@ internal sealed class FiringSystemBillboard : BillboardHandle {
 		base.RenderBillboard(writer);
 		writer.Draw(this.FiringModule.Nr.ToString(), this.GetCenter(), this.GetCenter(), this.GetCurrentColor(), this.billboard.dimensions, this);
 	}
-	public override void __n6b9ebad6493b361df182f986(DragContext context) {
+	public override void UpdateState(DragContext context) {
 		this.isInteractive = (this.FiringModule.AssignmentMode == BoxAssignmentModeEnum.AnyNearby);
-		base.__n6b9ebad6493b361df182f986(context);
+		base.UpdateState(context);
 	}
 	protected override void OnDragMove(DragContext context, System.Drawing.PointF point) {
 		Vector3 position;

@@ -42,7 +42,7 @@ internal sealed class FrontSegment : FrontVisual
 
     private string labelSuffix = string.Empty;
 
-    public override bool __n0729aae7043312654357acaf()
+    public override bool IsInteractive()
     {
         return false;
     }
@@ -77,7 +77,7 @@ internal sealed class FrontSegment : FrontVisual
         }
     }
 
-    public override void __n6b9ebad6493b361df182f986(DragContext context)
+    public override void UpdateState(DragContext context)
     {
         // Captures the camera state from the drag context. GetScale reads it later, so it has to
         // be refreshed before the base call.
@@ -102,7 +102,7 @@ internal sealed class FrontSegment : FrontVisual
             this.labelColor = System.Drawing.Color.LightGray;
         }
 
-        base.__n6b9ebad6493b361df182f986(context);
+        base.UpdateState(context);
     }
 
     protected override SlimDX.Plane GetHitPlane(DragContext context)

@@ -23,7 +23,7 @@ internal abstract class FrontVisual : BillboardHandle
         this.Front = editFront;
     }
 
-    public override void __n6b9ebad6493b361df182f986(DragContext context)
+    public override void UpdateState(DragContext context)
     {
         // The flag is only ever set here and never cleared, so once a type change is seen it stays
         // set.
@@ -32,7 +32,7 @@ internal abstract class FrontVisual : BillboardHandle
             frontTypeChanged = true;
         }
 
-        base.__n6b9ebad6493b361df182f986(context);
+        base.UpdateState(context);
     }
 
     public override int GetPriority()

@@ -931,7 +931,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 		AdapterHost adapterHost = choreography;
 		adapterHost.GetAdapter().SyncModules(choreography.Modules);
 
-		FrontsPane frontsPane = sessionHost.session.FrontsPane;
+		Choreographer frontsPane = sessionHost.session.FrontsPane;
 		bool recording = renderer.sequencer.IsRecording();
 		ViewSettings viewSettings = new ViewSettings(
 			sessionHost.session.ShortcutDispatcher.GetSelection(),
@@ -1044,7 +1044,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 
 	private void OnCopyClick(object sender, EventArgs e)
 	{
-		if (!PageCaching_Placeholder.IsActive)
+		if (!PageCaching_Placeholder.IsEditingComment)
 		{
 			sessionHost.session.ShortcutDispatcher.Copy();
 		}

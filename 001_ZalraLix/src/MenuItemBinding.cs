@@ -10,11 +10,11 @@ internal sealed class MenuItemBinding
 
     private readonly ChoreographyCommand command;
 
-    private readonly nl source;
+    private readonly CommandMenuOptions source;
 
     #region Existing Constructors and Methods.
 
-    public MenuItemBinding(ChoreographyCommand command, ToolStripItem reflectingStrip, nl specificCommand)
+    public MenuItemBinding(ChoreographyCommand command, ToolStripItem reflectingStrip, CommandMenuOptions specificCommand)
     {
         this.command = command;
         this.source = specificCommand;
@@ -26,7 +26,7 @@ internal sealed class MenuItemBinding
     private void OnClick(object sender, EventArgs e)
     {
         // The argument is read from the source at click time, not when the binding is made.
-        this.command.Execute(this.source.__n5b7b2fbc2daacf5fd729599c());
+        this.command.Execute(this.source.GetChoreography());
     }
 
     public void Refresh(CueList cues)

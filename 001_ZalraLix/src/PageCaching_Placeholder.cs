@@ -148,7 +148,7 @@ internal class PageCaching_Placeholder : UserControl
 			}
 			else
 			{
-				GetEditor().EndCueDrag(this);
+				GetEditor().ResetScrollWidth(this);
 			}
 		}
 	}

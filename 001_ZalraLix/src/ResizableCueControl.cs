@@ -10,18 +10,18 @@ internal sealed class ResizableCueControl:PageCaching_Placeholder
     private Point _xpoint;
     private bool _hasmouseovered;
     public ResizableCueControl(TimelineEditor editor,Cue c,bool isMain):base(editor,c) {
-        SetFlags(isMain);
+        SetSelected(isMain);
     }
     protected override void OnMouseDown (object sender,MouseEventArgs e) {
         if (e.Button==MouseButtons.Left) {
             // Pressing inside the right grab strip resizes the cue, but only if its duration can
             // change; any other press records where a column drag may start.
-            if (e.Location.X > Width - grab && GetControlCue().CanChangeDuration) {
-                grabbed=true;
+            if (e.Location.X > Width - resizeHandleWidth && GetCue().CanChangeDuration) {
+                isResizing=true;
                 Capture=true;
-                SetGrabbedWasMoved(false);
-                grabmp=e.Location;
-                originalwidth=Width;
+                SetDragAllowed(false);
+                resizeStartPoint=e.Location;
+                resizeOffset=Width;
             } else {
                 _xpoint=e.Location;
             }
@@ -29,41 +29,41 @@ internal sealed class ResizableCueControl:PageCaching_Placeholder
                 GetEditor().OnContentMouseDown(this,e);
             }
         }
-        else if (e.Button==MouseButtons.Right && mnu.Items.Count > 0) {
-            mnu.Show(this,e.Location);
+        else if (e.Button==MouseButtons.Right && contextMenu.Items.Count > 0) {
+            contextMenu.Show(this,e.Location);
         }
     }
     protected override void OnMouseMove (object sender,MouseEventArgs e) {
         Point locpoint=e.Location;
         // The resize cursor stays on during a grab even when the pointer leaves the strip.
-        if (locpoint.X > Width - grab && GetControlCue().CanChangeDuration || grabbed) {
+        if (locpoint.X > Width - resizeHandleWidth && GetCue().CanChangeDuration || isResizing) {
             Cursor=Cursors.SizeWE;
         } else {
             Cursor=Cursors.Default;
         }
-        if (grabbed) {
-            int w=originalwidth + e.Location.X - grabmp.X;
+        if (isResizing) {
+            int w=resizeOffset + e.Location.X - resizeStartPoint.X;
             // Dragging left past MinWidth stops at MinWidth.
-            w=Math.Max(w,MinWidth);
-            SetSize(new Size(w,Size.Height));
+            w=Math.Max(w,minWidth);
+            ResizeTo(new Size(w,Size.Height));
         }
         else
-        if (!IsDraggingColumn() && e.Location!=_xpoint && Control.MouseButtons.Has(MouseButtons.Left)) {
+        if (!IsDragging() && e.Location!=_xpoint && Control.MouseButtons.Has(MouseButtons.Left)) {
             var c=sender as Control;
             if (c != null) {
                 // Converts the press point through screen coordinates, because the sender may be a
                 // child control.
-                columnGrabMp=PointToClient(c.PointToScreen(_xpoint));
-                SetDraggingColumn(true);
+                dragStartPoint=PointToClient(c.PointToScreen(_xpoint));
+                SetDragging(true);
                 Capture=true;
             }
         }
-        if (IsDraggingColumn()) {
-            GrabColumnUpdate(e.Location,true);
+        if (IsDragging()) {
+            MoveTo(e.Location,true);
         }
         if (GetEditor()!=null) {
             GetEditor().OnContentMouseMove(this,e);
         }
-        _hasmouseovered=IsDraggingColumn();
+        _hasmouseovered=IsDragging();
     }
 }

@@ -55,7 +55,7 @@ internal sealed class SnapStepperToMusicCommand : ChoreographyCommand
             }
             try
             {
-                chor.Snapping.SnapToBeats(t, musicPlayingAt[0]);
+                chor.Snapping.SnapStepper(t, musicPlayingAt[0]);
             }
             catch (OverflowException)
             {

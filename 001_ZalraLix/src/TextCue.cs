@@ -37,10 +37,10 @@ internal sealed class TextCue : Cue {
         return 0;
     }
 
-    internal override int GetRequiredLevel() {
+    internal override int GetCount() {
         return 0;
     }
 
-    internal override void getCuesForFiring(float timeLimit, GetCuesForFiringArgs args, IList<ExportCue> allCues, ChannelAssignmentConverter channelAssignmentConverter) {
+    internal override void AddExportCues(float timeLimit, GetCuesForFiringArgs args, IList<ExportCue> allCues, ChannelAssignmentConverter channelAssignmentConverter) {
     }
 }

@@ -617,7 +617,7 @@ internal sealed class TimelineEditor : UserControl {
 	public void ActivateSelectedCue() {
 		// The panel lookup can return null if no panel shows that cue.
 		if (GetChoreography().ChViewstate.Selection.First() != null) {
-			FindPanel(GetChoreography().ChViewstate.Selection.First()).Activate();
+			FindPanel(GetChoreography().ChViewstate.Selection.First()).BeginEditComment();
 		}
 	}
 

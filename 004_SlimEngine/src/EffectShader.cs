@@ -68,6 +68,13 @@ namespace SlimEngine {
 			UpdateParameters(renderer);
 		}
 
+		/// <summary>
+		/// Begins with the technique as it is set, without a setup.
+		/// </summary>
+		public void Begin(Renderer renderer) {
+			Begin(renderer, NullShaderSetup.Instance);
+		}
+
 		void InitParameters() {
 			// Each of these stays null when the .fx declares no matching semantic; callers must
 			// check before use.

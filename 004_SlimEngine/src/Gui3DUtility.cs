@@ -67,11 +67,22 @@ namespace SlimEngine.Helper
     {
         public T Start { get; set; }
         public T End { get; set; }
+        public T Begin { get { return Start; } }
+        public T Length { get { return (T)Convert.ChangeType(Convert.ToDouble(End) - Convert.ToDouble(Start), typeof(T)); } }
 
         public Range(T s, T e)
         {
             Start = s;
             End = e;
+        }
+
+        /// <summary>
+        /// This range widened so that it covers at least other, e.g. 0..20 with -10..15 gives -10..20.
+        /// </summary>
+        public Range<T> EnsureMinMax(Range<T> other)
+        {
+            var c = Comparer<T>.Default;
+            return new Range<T>(c.Compare(other.Start, Start) < 0 ? other.Start : Start, c.Compare(other.End, End) > 0 ? other.End : End);
         }
     }
     public class IntRange : Range<int>

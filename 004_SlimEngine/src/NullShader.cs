@@ -4,7 +4,7 @@ namespace SlimEngine
 {
     class NullShader : IEffectShader
     {
-        public void Begin(Renderer renderer)
+        public void Begin(Renderer renderer, IShaderSetup setup)
         {
 
         }
@@ -13,7 +13,7 @@ namespace SlimEngine
         /// Invokes the callback exactly once with a default PassInfo, so the caller's geometry is
         /// drawn in a single pass.
         /// </summary>
-        public void Draw(Renderer renderer, Action<PassInfo> render)
+        public void Draw(Renderer renderer, Action<PassInfo> render, IShaderSetup setup)
         {
             render(new PassInfo(){});
         }

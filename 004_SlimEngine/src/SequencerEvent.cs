@@ -1,10 +1,15 @@
 namespace SlimEngine
 {
     /// <summary>
-    /// This type has no members yet, so an instance carries no event data.
+    /// Raised by the Sequencer when playback starts (IsStart) or stops.
     /// </summary>
-    class SequencerEvent
+    public class SequencerEvent
     {
+        public readonly bool IsStart;
 
+        public SequencerEvent(bool isStart)
+        {
+            IsStart = isStart;
+        }
     }
 }

@@ -4,7 +4,7 @@ namespace SlimEngineAssimp
 {
     static class AssimpUtility
     {
-        public static SlimDX.Vector3 ToVector(Vector3D vector)
+        public static SlimDX.Vector3 ToVector(this Vector3D vector)
         {
             return new SlimDX.Vector3(vector.X, vector.Y, vector.Z);
         }
@@ -53,7 +53,7 @@ namespace SlimEngineAssimp
         /// <summary>
         /// Components are matched by name, so w stays the scalar part.
         /// </summary>
-        internal static SlimDX.Quaternion ToQuaternion(Assimp.Quaternion quaternion)
+        internal static SlimDX.Quaternion ToQuaternion(this Assimp.Quaternion quaternion)
         {
             return new SlimDX.Quaternion(quaternion.X, quaternion.Y, quaternion.Z, quaternion.W);
         }

@@ -49,6 +49,17 @@ namespace System.Linq.Bridge
         /// <summary>The element whose key is smallest (the first of equals).</summary>
         public static T MinElement<T, TKey>(this IEnumerable<T> source, Func<T, TKey> selector)
         {
+            return Extreme(source, selector, -1);
+        }
+
+        /// <summary>The element whose key is largest (the first of equals).</summary>
+        public static T MaxElement<T, TKey>(this IEnumerable<T> source, Func<T, TKey> selector)
+        {
+            return Extreme(source, selector, 1);
+        }
+
+        private static T Extreme<T, TKey>(IEnumerable<T> source, Func<T, TKey> selector, int sign)
+        {
             Comparer<TKey> comparer = Comparer<TKey>.Default;
             bool found = false;
             T best = default(T);
@@ -56,7 +67,7 @@ namespace System.Linq.Bridge
             foreach (T item in source)
             {
                 TKey key = selector(item);
-                if (!found || comparer.Compare(key, bestKey) < 0)
+                if (!found || Math.Sign(comparer.Compare(key, bestKey)) == sign)
                 {
                     found = true;
                     best = item;

@@ -486,7 +486,7 @@ namespace ZalraLix
             this.OnRecreate();
         }
 
-        internal override void PrepareForFiring(Cue.CueFireArgs args)
+        internal override void ResetMethodsToDefault(Cue.FireModeHolder args)
         {
             if (SExportSettings == null)
             {
@@ -500,7 +500,7 @@ namespace ZalraLix
             }
         }
 
-        internal override void CollectExportCues(float time, Cue.GetCuesForFiringArgs args, IList<ZalraLix.Export.ExportCue> exportCues, ZalraLix.Export.ChannelAssignmentConverter converter)
+        internal override void AddExportCues(float time, Cue.GetCuesForFiringArgs args, IList<ZalraLix.Export.ExportCue> exportCues, ZalraLix.Export.ChannelAssignmentConverter converter)
         {
             this.exportMethod.Mode = this.SExportSettings.ResolveFireMode(args.FireMode);
             this.ExportMethod.GetExportCues(this, time, exportCues, converter);

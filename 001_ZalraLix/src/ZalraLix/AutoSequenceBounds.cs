@@ -22,7 +22,7 @@ namespace ZalraLix
     [Serializable]
     public class AutoSequenceBounds : BaseModel, IMySerializable, ICue3D, IFrontElement, IGraphicsObject, IAngled
     {
-        public event global::Action FrontChanged;
+        public event System.Action FrontChanged;
 
         [NonSerialized]
         [XmlIgnore]

@@ -192,6 +192,10 @@ namespace ZalraLix
         [XmlIgnore]
         public string OriginalFilename;
 
+        private string filename;
+        [NonSerialized]
+        private Action<string> fileNameChanged;
+
         [NonSerialized]
         [XmlIgnore]
         private float playbackPosition;
@@ -268,6 +272,23 @@ namespace ZalraLix
         public event Action BeforeSaving { add { this.beforeSaving += value; } remove { this.beforeSaving -= value; } }
 
         public event Action OtherPropertyChanged { add { this.otherPropertyChanged += value; } remove { this.otherPropertyChanged -= value; } }
+
+        public event Action<string> FileNameChanged { add { this.fileNameChanged += value; } remove { this.fileNameChanged -= value; } }
+
+        /// <summary>
+        /// Path of the show file; empty for a show that was never saved. Not stored in the file.
+        /// </summary>
+        [XmlIgnore]
+        public string FileName
+        {
+            get { return filename; }
+            set
+            {
+                filename = value;
+                if (this.fileNameChanged != null)
+                    this.fileNameChanged(value);
+            }
+        }
 
         [SuppressMessage("Microsoft.Usage", "CA2227:CollectionPropertiesShouldBeReadOnly")]
         public BindingList<Front> Fronts
@@ -666,8 +687,8 @@ namespace ZalraLix
             IEnumerable<AutoSequence> autoseqs = this.GetAllElements<AutoSequence>();
             foreach (AutoSequence autoseq in autoseqs)
             {
-                autoseq.Start.DeserializeInit(autoseq.FrontID);
-                autoseq.End.DeserializeInit(autoseq.FrontID);
+                autoseq.Start.SetFrontIdIfUnset(autoseq.FrontID);
+                autoseq.End.SetFrontIdIfUnset(autoseq.FrontID);
             }
 
             foreach (IFrontElement elem in GetAllFrontElements())
@@ -895,6 +916,60 @@ namespace ZalraLix
             return newstart;
         }
 
+        /// <summary>
+        /// Moves a dragged start time onto the start or end of a cue that is not being dragged
+        /// when it, or the dragged cue's end, comes within 0.1 s of it.
+        /// </summary>
+        internal float SnapToNeighbors(float val, Cue movingCue, IEnumerable<Cue> cuesToDrag)
+        {
+            const float snapRange = 0.1f;
+            float best = val;
+            float bestDistance = snapRange;
+            foreach (Cue cue in this.Items)
+            {
+                if (ReferenceEquals(cue, movingCue) || cuesToDrag.Contains(cue))
+                    continue;
+                foreach (float edge in new float[] { cue.StartTime, cue.EndTime })
+                {
+                    if (Math.Abs(edge - val) < bestDistance)
+                    {
+                        bestDistance = Math.Abs(edge - val);
+                        best = edge;
+                    }
+                    if (Math.Abs(edge - (val + movingCue.Duration)) < bestDistance)
+                    {
+                        bestDistance = Math.Abs(edge - (val + movingCue.Duration));
+                        best = edge - movingCue.Duration;
+                    }
+                }
+            }
+            return Math.Max(0, best);
+        }
+
+        /// <summary>
+        /// Clears the automatically given channels of all cues before they are given again; fixed
+        /// assignments stay.
+        /// </summary>
+        internal void Reset_CueOutputNumber()
+        {
+            foreach (Cue cue in this.GetAllElements<Cue>())
+                cue.FixChannelAssignment();
+        }
+
+        internal List<MusicCue> GetMusicPlayingAt(float playbackPosition)
+        {
+            return new List<MusicCue>(GetCuesPlayingAt<MusicCue>(playbackPosition));
+        }
+
+        /// <summary>
+        /// Tells the views bound to the show to show it again.
+        /// </summary>
+        internal void Redraw()
+        {
+            if (this.otherPropertyChanged != null)
+                this.otherPropertyChanged();
+        }
+
         private bool HasMusicCueAround(float playbackPosition, float range)
         {
             IList<MusicCue> musicCues = GetCuesPlayingAt<MusicCue>(playbackPosition);
@@ -933,7 +1008,7 @@ namespace ZalraLix
             ExtensionMethodsShared.Fire(beforeSaving);
         }
 
-        FiringSystemInformationToGUIAdapter AdapterHost.CreateFiringSystemAdapter()
+        FiringSystemInformationToGUIAdapter AdapterHost.GetAdapter()
         {
             return new FiringSystemInformationToGUIAdapter(ModuleBase.CreateByName(this.ExportSettings.ConstraintsPreset), FiringSystemConstraints.FromPreset(this.ExportSettings.ConstraintsPreset), Modules);
         }

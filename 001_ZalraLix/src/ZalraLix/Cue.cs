@@ -146,7 +146,13 @@ namespace ZalraLix
         /// <param name="id">Element to search</param>
         public abstract int GetNrUsed(EffectIdentifier id);
 
-        internal abstract int GetSubtreeCount();
+        /// <summary>
+        /// Number of fireworks the cue fires (its firing channels); cues without fireworks have none.
+        /// </summary>
+        internal virtual int GetCount()
+        {
+            return 0;
+        }
 
         /// <summary>
         /// Initializes a new instance of the Cue class.
@@ -805,7 +811,7 @@ namespace ZalraLix
             return true;
         }
 
-        internal virtual Cue CreateClone(FireworkEffectLibrary library)
+        internal virtual Cue CreateCopy(FireworkEffectLibrary library)
         {
             Cue result;
             // The clone is built by serializing and deserializing against the effect library.
@@ -820,6 +826,21 @@ namespace ZalraLix
         }
 
         internal virtual void OnAddedToChoreography(Choreography c)
+        {
+        }
+
+        /// <summary>
+        /// Called when the cue is the selected one or changes while selected; a hook for cues
+        /// that follow the selection.
+        /// </summary>
+        internal virtual void OnViewStateChanged(Choreography choreography)
+        {
+        }
+
+        /// <summary>
+        /// Moves the playhead to the end of the cue, for cues that support it.
+        /// </summary>
+        internal virtual void SeekToEnd(Choreography choreo)
         {
         }
 

@@ -94,12 +94,12 @@ namespace ZalraLix
 		/// <summary>
 		/// A music cue adds no channels of its own; the export method decides whether it gets one.
 		/// </summary>
-		internal override int GetChannelCount()
+		internal override int GetCount()
 		{
 			return 0;
 		}
 
-		internal override void PrepareForExport(Cue.CueFireArgs export)
+		internal override void ResetMethodsToDefault(Cue.FireModeHolder export)
 		{
 			if(ShouldGetChannel)
 				ExportMethod = new SingleChannelMethod();
@@ -107,13 +107,13 @@ namespace ZalraLix
 				ExportMethod = new NoChannelExportMethod();
 		}
 
-		internal override void CollectCuesForFiring(float activationTime, Cue.GetCuesForFiringArgs args, IList<ExportCue> cues, ChannelAssignmentConverter chnConv)
+		internal override void AddExportCues(float activationTime, Cue.GetCuesForFiringArgs args, IList<ExportCue> cues, ChannelAssignmentConverter chnConv)
 		{
 			//Set the export method.
 			if((this.ShouldGetChannel && this.ExportMethod is NoChannelExportMethod) ||
 			   (!this.ShouldGetChannel && this.ExportMethod is SingleChannelMethod))
-				PrepareForExport(new Cue.CueFireArgs(StepperFireMode.Default));
-			base.CollectCuesForFiring(activationTime, args, cues, chnConv);
+				ResetMethodsToDefault(new Cue.FireModeHolder(StepperFireMode.Default));
+			base.AddExportCues(activationTime, args, cues, chnConv);
 		}
 
 		/// <summary>
@@ -177,7 +177,7 @@ namespace ZalraLix
 			CheckLoad(p);
 		}
 
-		internal override void StartPlayback(FireworkShow show, float alreadyTime, ITimer timer, CuePlayingArgs args)
+		internal override void OnPerform(FireworkShow show, float alreadyTime, ITimer timer, CuePlayingArgs args)
 		{
 			// Starts only once until stopped; repeated calls during playback do nothing.
 			if(!this._hasStarted)
@@ -210,10 +210,10 @@ namespace ZalraLix
 			this._hasStarted = false;
 		}
 
-		internal override void StopPlayback()
+		public override void StopPerform()
 		{
 			StopPlayingSoundSource();
-			base.StopPlayback();
+			base.StopPerform();
 		}
 
 		protected override void OnStopPerform()

@@ -52,6 +52,34 @@ namespace ZalraLix.Choreography_Data_Model
             } while (System.Threading.Interlocked.CompareExchange(ref changeHandlers, value, original) != original);
         }
 
+        /// <summary>
+        /// The selected cues; the same list that raises the change handlers.
+        /// </summary>
+        internal CueList Selection
+        {
+            get { return changeNotifier; }
+        }
+
+        internal CueList FocusedCue
+        {
+            get { return changeNotifier; }
+        }
+
+        internal IEnumerable<Cue> SelectedCues
+        {
+            get { return changeNotifier.Cues; }
+        }
+
+        internal void AddSelectionChangedHandler(Action<CueList> handler)
+        {
+            AddChangeHandler(handler);
+        }
+
+        internal void RemoveSelectionChangedHandler(Action<CueList> handler)
+        {
+            RemoveChangeHandler(handler);
+        }
+
         private bool suspendComplexUpdates;
 
         public bool SuspendComplexUpdates
@@ -132,7 +160,7 @@ namespace ZalraLix.Choreography_Data_Model
         internal int GetCueY(Cue cue)
         {
             // In trigger mode cues keep their own Y; otherwise Y follows the track number.
-            if (Mode == ChoreographyViewMode.Triggers)
+            if (Mode == ChoreographyViewMode.FreeMoving)
             {
                 CueViewstate viewState = cue.ViewState;
                 return viewState.YCoordinate;
@@ -141,6 +169,11 @@ namespace ZalraLix.Choreography_Data_Model
             {
                 return GetTrackY(cue.ViewState.TrackNr);
             }
+        }
+
+        internal int GetVerticalPosition(Cue cue)
+        {
+            return GetCueY(cue);
         }
 
         internal void RaiseChanged()

@@ -80,7 +80,7 @@ namespace ZalraLix.Choreography_Data_Model
     {
         int FrontID { get; set; }
         Front Front { get; set; }
-        event global::Action FrontChanged;
+        event System.Action FrontChanged;
     }
 
     public interface IObjectInSpace

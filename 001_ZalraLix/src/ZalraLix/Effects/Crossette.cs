@@ -58,7 +58,7 @@ namespace ZalraLix.Effects
             UIText = Localizer.Loc("Crossette") + " (" + Color.ToString() + ")";
         }
 
-        public float[] Mapping { get { return Crackling.mapping; } }
+        public float[] Mapping { get { return Crackling.MappingValues; } }
 
         public override void OnDeserialized(DeserializationArgs args)
         {

@@ -18,7 +18,7 @@ namespace ZalraLix.Graphics {
         int factor = 2;
 
         List<int> AvailableSizes = new List<int>();
-        Dictionary<int, Stack<Geometry<VT>>> buffers = new Dictionary<int, Stack<Geometry<VT>>>();
+        protected Dictionary<int, Stack<Geometry<VT>>> buffers = new Dictionary<int, Stack<Geometry<VT>>>();
 
         private PrimitiveType type = PrimitiveType.PointList;
 
@@ -162,6 +162,36 @@ namespace ZalraLix.Graphics {
                     stack.Pop().Dispose();
                 }
             }
+        }
+    }
+
+    /// <summary>
+    /// A geometry lent out by a VertexBufferCache; Dispose pushes it back. The handle made with
+    /// the parameterless constructor holds nothing and gives nothing back.
+    /// </summary>
+    public class CachedGeometryHandle<VT> : IDisposable where VT : struct, IVertexType {
+        VertexBufferCache<VT> cache;
+
+        public Geometry<VT> Value { get; private set; }
+
+        public CachedGeometryHandle() {
+        }
+
+        public CachedGeometryHandle(VertexBufferCache<VT> cache, Geometry<VT> geometry) {
+            this.cache = cache;
+            Value = geometry;
+        }
+
+        public int SizeInByte { get { return Value.SizeInByte; } }
+
+        /// <summary>
+        /// Gives the geometry back only once.
+        /// </summary>
+        public void Dispose() {
+            if (cache == null) return;
+            cache.Push(this);
+            cache = null;
+            Value = null;
         }
     }
 }

@@ -91,7 +91,7 @@ namespace ZalraLix.UI {
 
         #region Mapping List Elements
 
-        private IList<T> List;
+        protected IList<T> List;
 
         public int Count {
             get { return List.Count; }
@@ -160,8 +160,14 @@ namespace ZalraLix.UI {
             listBox.EndUpdate();
         }
 
+        public virtual T CreateNewItem() {
+            return new T();
+        }
+
         private void addButton_Click(object sender, EventArgs e) {
-            T newItem = new T();
+            T newItem = CreateNewItem();
+            if (newItem == null)
+                return;
             List.Add(newItem);
             Rebuild();
 

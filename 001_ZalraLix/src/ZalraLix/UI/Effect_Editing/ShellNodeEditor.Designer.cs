@@ -34,7 +34,7 @@ namespace ZalraLix.UI.Effect_Editing
             this.trkLiftingCharge = new ZalraLix.UI.AdvancedTrackbar();
             this.advancedSize = new System.Windows.Forms.Panel();
             this.lnkSimple = new System.Windows.Forms.LinkLabel();
-            this.cbLiftingCharge = new ZalraLix.UI.Effect_Editing.MyCheckbox();
+            this.cbLiftingCharge = new ZalraLix.UI.MyCheckbox();
             this.lblFlightLabel = new System.Windows.Forms.Label();
             this.lblChargeDuration = new System.Windows.Forms.Label();
             this.trkDiameter = new ZalraLix.UI.AdvancedTrackbar();
@@ -90,7 +90,7 @@ namespace ZalraLix.UI.Effect_Editing
             this.trkLiftingCharge.Maximum = 0.6F;
             this.trkLiftingCharge.Minimum = 0.010F;
             this.trkLiftingCharge.Name = "trkLiftingCharge";
-            this.trkLiftingCharge.Scale = ZalraLix.UI.Effect_Editing.ScaleEnum.Linear;
+            this.trkLiftingCharge.Scale = ZalraLix.UI.ScaleEnum.Linear;
             this.trkLiftingCharge.TextboxMultiplicator = 1000F;
             this.toolTip.SetToolTip(this.trkLiftingCharge, resources.GetString("trkLiftingCharge.ToolTip"));
             this.trkLiftingCharge.ValueChanged += trkLiftingCharge_ValueChanged;
@@ -108,7 +108,7 @@ namespace ZalraLix.UI.Effect_Editing
             this.trkDiameter.Maximum = 300F;
             this.trkDiameter.Minimum = 0F;
             this.trkDiameter.Name = "trkDiameter";
-            this.trkDiameter.Scale = ZalraLix.UI.Effect_Editing.ScaleEnum.Linear;
+            this.trkDiameter.Scale = ZalraLix.UI.ScaleEnum.Linear;
             this.trkDiameter.TextboxMultiplicator = 1F;
             this.toolTip.SetToolTip(this.trkDiameter, resources.GetString("trkDiameter.ToolTip"));
             this.trkDiameter.ValueChanged += () =>

@@ -37,8 +37,8 @@ namespace ZalraLix.UI.Effect_Editing
             this.lblSpectrum = new System.Windows.Forms.Label();
             this.lblTrkMultiplicity = new System.Windows.Forms.Label();
             this.lblTrkBurnrate = new System.Windows.Forms.Label();
-            this.cbTrail = new ZalraLix.UI.Effect_Editing.MyCheckbox();
-            this.cbTurnTrail = new ZalraLix.UI.Effect_Editing.MyCheckbox();
+            this.cbTrail = new ZalraLix.UI.MyCheckbox();
+            this.cbTurnTrail = new ZalraLix.UI.MyCheckbox();
             this.comboBox2 = new ZalraLix.UI.EnumComboBox();
             this.trkTemperature = new ZalraLix.UI.AdvancedTrackbar();
             this.trkMultiplicity = new ZalraLix.UI.AdvancedTrackbar();
@@ -132,7 +132,7 @@ namespace ZalraLix.UI.Effect_Editing
             this.trkTemperature.Maximum = 15F;
             this.trkTemperature.Minimum = 0F;
             this.trkTemperature.Name = "trkAmount";
-            this.trkTemperature.Scale = ZalraLix.UI.Effect_Editing.ScaleEnum.Linear;
+            this.trkTemperature.Scale = ZalraLix.UI.ScaleEnum.Linear;
             this.trkTemperature.TextboxMultiplicator = 1F;
             // 
             // trkMultiplicity
@@ -146,7 +146,7 @@ namespace ZalraLix.UI.Effect_Editing
             this.trkMultiplicity.Maximum = 15F;
             this.trkMultiplicity.Minimum = 0F;
             this.trkMultiplicity.Name = "trkMultiplicity";
-            this.trkMultiplicity.Scale = ZalraLix.UI.Effect_Editing.ScaleEnum.Linear;
+            this.trkMultiplicity.Scale = ZalraLix.UI.ScaleEnum.Linear;
             this.trkMultiplicity.TextboxMultiplicator = 1F;
             // 
             // trkBurnRate
@@ -159,7 +159,7 @@ namespace ZalraLix.UI.Effect_Editing
             this.trkBurnRate.Maximum = 6F;
             this.trkBurnRate.Minimum = 0F;
             this.trkBurnRate.Name = "trkBurnRate";
-            this.trkBurnRate.Scale = ZalraLix.UI.Effect_Editing.ScaleEnum.Linear;
+            this.trkBurnRate.Scale = ZalraLix.UI.ScaleEnum.Linear;
             this.trkBurnRate.TextboxMultiplicator = 100F;
             // 
             // trackAmount
@@ -172,7 +172,7 @@ namespace ZalraLix.UI.Effect_Editing
             this.trackAmount.Maximum = 9999F;
             this.trackAmount.Minimum = 0F;
             this.trackAmount.Name = "trackAmount";
-            this.trackAmount.Scale = ZalraLix.UI.Effect_Editing.ScaleEnum.Exponential2;
+            this.trackAmount.Scale = ZalraLix.UI.ScaleEnum.Exponential2;
             this.trackAmount.TextboxMultiplicator = 1F;
             // 
             // lblVariation
@@ -196,7 +196,7 @@ namespace ZalraLix.UI.Effect_Editing
             this.trkTurnTrailLength.Maximum = 100F;
             this.trkTurnTrailLength.Minimum = 0.1F;
             this.trkTurnTrailLength.Name = "trkTurnTrailLength";
-            this.trkTurnTrailLength.Scale = ZalraLix.UI.Effect_Editing.ScaleEnum.Linear;
+            this.trkTurnTrailLength.Scale = ZalraLix.UI.ScaleEnum.Linear;
             this.trkTurnTrailLength.TextboxMultiplicator = 1F;
             // 
             // barTurnbright
@@ -210,7 +210,7 @@ namespace ZalraLix.UI.Effect_Editing
             this.trkVariation.Maximum = 12F;
             this.trkVariation.Minimum = 0F;
             this.trkVariation.Name = "barTurnbright";
-            this.trkVariation.Scale = ZalraLix.UI.Effect_Editing.ScaleEnum.Linear;
+            this.trkVariation.Scale = ZalraLix.UI.ScaleEnum.Linear;
             this.trkVariation.TextboxMultiplicator = 1F;
             // 
             // trkVariation
@@ -223,7 +223,7 @@ namespace ZalraLix.UI.Effect_Editing
             this.trkOffsetVar.Maximum = 1F;
             this.trkOffsetVar.Minimum = 0F;
             this.trkOffsetVar.Name = "trkVariation";
-            this.trkOffsetVar.Scale = ZalraLix.UI.Effect_Editing.ScaleEnum.Linear;
+            this.trkOffsetVar.Scale = ZalraLix.UI.ScaleEnum.Linear;
             this.trkOffsetVar.TextboxMultiplicator = 100F;
             // 
             // simpleDistributionEditor1

@@ -1,0 +1,10 @@
+/// <summary>
+/// Image button for live playback; it behaves as ButtonControl.
+/// </summary>
+class BtnLive : ButtonControl
+{
+    public BtnLive(string tooltip)
+        : base(tooltip)
+    {
+    }
+}

@@ -1,0 +1,39 @@
+using ZalraLixShared;
+
+/// <summary>
+/// Connects the effect dialog of the show editor with the renderer: a cue requested by the
+/// editor gets its effect from the dialog, and the choice is fired once in the 3D view.
+/// </summary>
+internal sealed class CueCommandRouter
+{
+    private RendererCommandBridge target;
+
+    private ICommandWithResult<rx> source;
+
+    public CueCommandRouter()
+    {
+    }
+
+    public void Connect(RendererCommandBridge target, ICommandWithResult<rx> source)
+    {
+        this.target = target;
+        this.source = source;
+    }
+
+    /// <summary>
+    /// Asks for an effect; null when the dialog is cancelled or nothing is connected.
+    /// </summary>
+    public rx RequestEffect()
+    {
+        if (source == null)
+        {
+            return null;
+        }
+        rx choice = source.Execute();
+        if (choice != null && target != null)
+        {
+            target.Preview(choice);
+        }
+        return choice;
+    }
+}

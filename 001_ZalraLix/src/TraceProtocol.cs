@@ -1,0 +1,6 @@
+/// <summary>
+/// Channel of a DebugHelper.Trace message.
+/// </summary>
+enum TraceProtocol
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Value of a dictionary used as a set: only its keys matter.
+/// </summary>
+sealed class Unused
+{
+}

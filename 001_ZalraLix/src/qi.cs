@@ -1,0 +1,17 @@
+using ZalraLix;
+
+/// <summary>
+/// Reverses the selected auto sequences: start and end change places, so the shots fire the
+/// other way round and the timing curve turns around too.
+/// </summary>
+internal sealed class qi : AutoSequenceAction
+{
+    public qi()
+    {
+    }
+
+    protected override void Apply(AutoSequence a)
+    {
+        a.SwapBounds();
+    }
+}

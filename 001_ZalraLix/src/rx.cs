@@ -1,0 +1,19 @@
+using ZalraLix;
+using ZalraLix.Effects;
+
+/// <summary>
+/// The effect and override chosen in the effect dialog, handed from the edit command to the
+/// code that places or previews it.
+/// </summary>
+internal sealed class rx
+{
+    public readonly EffectIdentifier Effect;
+
+    public readonly Override Override;
+
+    public rx(EffectIdentifier effect, Override ovr)
+    {
+        this.Effect = effect;
+        this.Override = ovr;
+    }
+}
