@@ -27,7 +27,11 @@ namespace ZalraLix.Effects
         public override void InitNew(MyTreeNode<BaseEffectNode>.TraversalStack s)
         {
             if (Children.Count == 0)
-                AddChild(new BurstingCharge() { Delay = 1f });
+            {
+                var charge = new BurstingCharge() { Delay = 1f };
+                charge.AddChild(new Stars());
+                AddChild(charge);
+            }
             base.InitNew(s);
         }
 
