@@ -68,11 +68,11 @@ public class EngineTests
             geometry.SetData(new[] { new PositionVertex(1, 2, 3), new PositionVertex(4, 5, 6), new PositionVertex(7, 8, 9) });
 
             Assert.Equal(1, geometry.PrimitiveCount);
-            var read = new float[9];
-            DataStream stream = geometry.VertexBuffer.Lock(0, 0, LockFlags.ReadOnly);
-            for (int i = 0; i < 9; i++)
-                read[i] = stream.Read<float>();
+            var bytes = new byte[36];
+            geometry.VertexBuffer.Lock(0, 0, LockFlags.ReadOnly).Read(bytes, 0, 36);
             geometry.VertexBuffer.Unlock();
+            var read = new float[9];
+            Buffer.BlockCopy(bytes, 0, read, 0, 36);
             Assert.Equal(new float[] { 1, 2, 3, 4, 5, 6, 7, 8, 9 }, read);
 
             Vector3 world = new Vector3(2, 1, 3);

@@ -325,6 +325,15 @@ namespace ZalraLix
             }
         }
 
+        public override void BeforeSerialized(SerializationArgs args)
+        {
+            foreach (Cue cue in items)
+            {
+                cue.BeforeSerialized(args);
+            }
+            base.BeforeSerialized(args);
+        }
+
         /// <summary>
         /// The cues of a loaded or cloned collection are deserialized first, then hooked up as if
         /// they had been added.
