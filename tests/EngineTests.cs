@@ -60,6 +60,7 @@ public class EngineTests
     {
         using (var form = new Form { Width = 320, Height = 240 })
         {
+            MyDevice.Init();
             MyDevice device = MyDevice.CreateDefaultWindowed(form, false, true);
             var camera = new Camera(new Vector3(0, 5, -20), Vector3.Zero);
             var renderer = new Renderer(device, form, camera);

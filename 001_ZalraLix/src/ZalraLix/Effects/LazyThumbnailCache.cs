@@ -149,15 +149,15 @@ namespace ZalraLix.Effects
         /// Copies the thumbnails of the given cache into this cache.
         /// </summary>
         /// <param name="tc"></param>
-        public void ImportThumbnails(ThumbnailCache tc, FireworkEffectLibrary library)
+        public void ImportThumbnails(LazyThumbnailCache tc, FireworkEffectLibrary library)
         {
-            foreach (var kvp in tc.Entries)
+            foreach (var kvp in tc.Mapping)
             {
                 try
                 {
                     // The clone is disposed after StoreThumbnail returns, so the source cache
                     // keeps its own bitmap.
-                    using (Bitmap b = (Bitmap)kvp.Value.Bitmap.Clone()) // Clone bitmap so it is not destroyed when ThumbnailCache is.
+                    using (Bitmap b = (Bitmap)tc.FetchThumbnail(kvp.Key).Bitmap.Clone()) // Clone bitmap so it is not destroyed when ThumbnailCache is.
                         StoreThumbnail(kvp.Key, new Thumbnail(b), null);
                 }
                 catch (ArgumentException)
