@@ -33,11 +33,6 @@ namespace ZalraLix
             get { return doOnlySync; }
         }
 
-        public ITimer Timer
-        {
-            get { return timer; }
-        }
-
         /// <summary>
         /// Aligns the playback to the given cue. Does nothing without a synchronize callback.
         /// </summary>

@@ -64,10 +64,16 @@ namespace PresentationControls
 			base.OnOpened(e);
 		}
 
-		protected override void OnClosed(ToolStripDropDownClosedEventArgs e)
+		/// <summary>
+		/// Taken on every hiding, whether the user clicked elsewhere or Hide was called.
+		/// </summary>
+		protected override void OnVisibleChanged(EventArgs e)
 		{
-			LastClosedTimeStamp = DateTime.Now;
-			base.OnClosed(e);
+			if (!Visible)
+			{
+				LastClosedTimeStamp = DateTime.Now;
+			}
+			base.OnVisibleChanged(e);
 		}
 	}
 }

@@ -168,11 +168,6 @@ namespace ZalraLix.UI
             return AbsoluteLocationToTime(x - contentPanel.AutoScrollPosition.X);
         }
 
-        public float ScreenLocationToTime(int x)
-        {
-            return PixelToTime(x);
-        }
-
         /// <summary>
         /// Time to the client x in the content panel where it is currently shown.
         /// </summary>
