@@ -16,6 +16,20 @@ namespace ZalraLix
         #region controls
 
         /// <summary>
+        /// The nearest parent control of type T, or null when none of the control's parents is one.
+        /// </summary>
+        public static T GetPredecessor<T>(this Control control) where T : Control
+        {
+            for (Control parent = control.Parent; parent != null; parent = parent.Parent)
+            {
+                T match = parent as T;
+                if (match != null)
+                    return match;
+            }
+            return null;
+        }
+
+        /// <summary>
         /// Runs the action on the control's UI thread: directly when already there, otherwise
         /// through Invoke, which waits for it.
         /// </summary>
