@@ -4,77 +4,75 @@ using System.Windows.Forms;
 using ZalraLix.Effects;
 
 /// <summary>
-/// View side of the effects panel. The presenter pushes effects, order, slots and images in, and
-/// registers callbacks for user commands.
+/// View side of the effects panel. The presenter pushes effects, sections, regroup options and
+/// images in, and registers callbacks for user commands.
 /// </summary>
 internal interface EffectsPanel
 {
-	void AddEffects(ICollection<EffectsPanelPresenter.SectionTagSet> sections);
+	void SetSections(ICollection<EffectsPanelPresenter.SectionTagSet> sections);
 
-	void SetEffectList(IList<ZalraLix.UI.EffectInUI<EffectIdentifier>> effects);
-
-	void ClearEffects();
+	void SetEffects(IList<ZalraLix.UI.EffectInUI<EffectIdentifier>> effects);
 
 	void SetOverride(ZalraLix.Override value);
 
 	ZalraLix.Override GetOverride();
 
-	void InsertEffect(EffectIdentifier effect, int index);
+	/// <summary>
+	/// The effect shown as the current one; null when there is none.
+	/// </summary>
+	EffectIdentifier Current();
 
-	EffectIdentifier GetSelectedEffect();
-
-	void RemoveEffect(EffectIdentifier effect);
-
-	IEnumerable<EffectIdentifier> GetEffects();
+	void SetEffect(EffectIdentifier effect);
 
 	/// <summary>
-	/// The Reversed variants walk the list from the end. The WithState variants also pass a bool
-	/// per effect.
+	/// Selects the effect if the list shows it; false otherwise.
 	/// </summary>
-	void ForEachEffect(Action<EffectIdentifier> action);
-
-	void ForEachEffectReversed(Action<EffectIdentifier> action);
-
-	void ForEachEffectWithState(Action<EffectIdentifier, bool> action);
-
-	void ForEachEffectWithStateReversed(Action<EffectIdentifier, bool> action);
-
-	void RegisterPlayHandler(Action handler);
-
-	void RegisterStopHandler(Action handler);
-
-	void RegisterResetHandler(Action handler);
-
-	void RegisterPauseHandler(Action handler);
-
-	void RegisterResumeHandler(Action handler);
-
-	void RegisterRefreshHandler(Action handler);
-
-	void RegisterSaveHandler(Action handler);
-
-	void RegisterCloseHandler(Action handler);
-
-	EffectsPanelPresenter.FilterOption GetSelectedSlot();
-
-	void SetSelectedSlot(EffectsPanelPresenter.FilterOption slot);
-
-	Control GetPanel();
-
-	void SetLocked(bool locked);
-
-	bool HasEffect(EffectIdentifier effect);
+	bool TrySelect(EffectIdentifier effect);
 
 	/// <summary>
-	/// The dirty flag is set and read through the view, so saving can check it.
+	/// In multi-select mode, marks exactly these effects.
 	/// </summary>
-	bool IsDirty();
+	void Highlight(IList<EffectIdentifier> effects);
 
-	void SetDirty(bool dirty);
+	bool IsMultiSelectEnabled();
 
-	void SetImageList(DynamicImageList images);
+	void SetMultiSelect(bool enabled);
 
-	void SetEffectOrder(IList<EffectIdentifier> order);
+	/// <summary>
+	/// Whether the panel picks the effects of a two-step cue (several at once).
+	/// </summary>
+	bool IsTwoStepTest { get; }
 
-	void SetSlots(EffectsPanelPresenter.FilterOption[] slots);
+	void OnEffectSelected(Action<EffectIdentifier> handler);
+
+	/// <summary>
+	/// An effect was chosen for good, e.g. by a double click.
+	/// </summary>
+	void OnEffectActivated(Action handler);
+
+	/// <summary>
+	/// The user wants the list rebuilt without changing the selection.
+	/// </summary>
+	void OnSkipSelect(Action handler);
+
+	void OnOverridden(Action handler);
+
+	/// <summary>
+	/// An effect was ticked (true) or unticked (false) in multi-select mode.
+	/// </summary>
+	void OnEffectModified(Action<EffectIdentifier, bool> handler);
+
+	void OnRegroupChanged(Action handler);
+
+	EffectsPanelPresenter.FilterOption GetSelectedRegroup();
+
+	void SetSelectedRegroup(EffectsPanelPresenter.FilterOption regroup);
+
+	void SetRegroupItems(EffectsPanelPresenter.FilterOption[] regroups);
+
+	Control GetControl();
+
+	void SetEnabled(bool enabled);
+
+	void SetThumbnails(DynamicImageList images);
 }

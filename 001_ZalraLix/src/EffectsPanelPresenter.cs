@@ -22,6 +22,11 @@ internal sealed class EffectsPanelPresenter
 
     public readonly EffectsPanel Panel;
 
+    /// <summary>
+    /// The view, as Panel.
+    /// </summary>
+    public EffectsPanel View { get { return Panel; } }
+
     private IEffectLibrary library;
     /// <summary>
     /// The current effect thumbnail renderer

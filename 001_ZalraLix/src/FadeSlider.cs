@@ -5,7 +5,6 @@ using ZalraLix.Effects;
 using ZalraLix.UI;
 using System.Diagnostics.CodeAnalysis;
 using System.Drawing;
-using ZalraLix.Properties;
 using ZalraLixShared.UI;
 using System.Drawing.Drawing2D;
 

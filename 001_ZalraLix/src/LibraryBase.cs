@@ -145,8 +145,15 @@ internal class LibraryBase<T0> : IBaseLibrary<T0>, IBaseLibraryNonGeneric where 
         // as a remove followed by an add.
         if (this.IDExists(eff.BaseID)) {
             this.Remove(this.Find(eff.BaseID));
+            this.AdjustReplacedObject(eff);
         }
         this.Add(eff);
+    }
+
+    /// <summary>
+    /// Called for an item that replaces one with the same ID, before it is added.
+    /// </summary>
+    protected virtual void AdjustReplacedObject(T0 item) {
     }
 
     /// <summary>

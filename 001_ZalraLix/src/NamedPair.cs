@@ -5,8 +5,6 @@ using SlimDX;
 using SlimDX.Direct3D9;
 using SlimEngine;
 using ZalraLix;
-using ZalraLix.Properties;
-using Resx=ZalraLix.Properties.Resources;
 
 /// <summary>
 /// Adds no behaviour; exists so callers can throw or catch this case as its own type.

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.IO;
 using ZalraLix;
 using ZalraLix.Export;
-using ZalraLix.Properties;
 using ZalraLixShared.Util;
 using System.Diagnostics.CodeAnalysis;
 using ZalraLix.Export.Requirements;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ZalraLix.Properties;
 using System.Xml.Serialization;
 using SlimEngine;
 

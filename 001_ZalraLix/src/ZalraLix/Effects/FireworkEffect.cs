@@ -333,6 +333,14 @@ namespace ZalraLix.Effects
         }
 
         /// <summary>
+        /// The effect and its file, for messages.
+        /// </summary>
+        internal string vhb()
+        {
+            return Identifier + " (" + FileName + ")";
+        }
+
+        /// <summary>
         /// Gets the version of Fireworks Simulator that created this effect.
         /// </summary>
         public MyVersion AuthorSoftwareVersion { get; set; }

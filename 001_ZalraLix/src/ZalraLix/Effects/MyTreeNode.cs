@@ -60,9 +60,12 @@ namespace ZalraLix.Effects
         }
 
         /// <summary>
-        /// Whether a child of the given type may be added.
+        /// Whether a child of the given type may be added. The base accepts none.
         /// </summary>
-        public abstract bool AcceptsChild(Type childType);
+        public virtual bool AcceptsChild(Type childType)
+        {
+            return false;
+        }
 
         public bool AcceptsChild(T node)
         {

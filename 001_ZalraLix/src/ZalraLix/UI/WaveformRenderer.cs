@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using ZalraLix;
-using ZalraLix.Properties;
 using PyroSoundLib;
 using SlimDX.Direct3D9;
 
