@@ -97,7 +97,7 @@ internal sealed partial class ActivationForm : Form {
 	private void OnAcceptClicked(object sender, EventArgs e) {
 		bool flag = !ActivationForm.IsKeyAccepted(this.InputBox.Text);
 		if (flag) {
-			MessageBox.Show(ZalraLix.Localizer.Loc("We hope you enjoy HotSpring!\r\n\r\nTo support our new company, you can e-mail feedback to support@sybevo.nl, \r\ntell other Pyrotechnic Artists about our new software or... \r\n\r\nOr, best of all, if you like HotSpring, you can purchase a license."), "HotSpring", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+			MessageBox.Show(ZalraLix.L.Loc("We hope you enjoy HotSpring!\r\n\r\nTo support our new company, you can e-mail feedback to support@sybevo.nl, \r\ntell other Pyrotechnic Artists about our new software or... \r\n\r\nOr, best of all, if you like HotSpring, you can purchase a license."), "HotSpring", MessageBoxButtons.OK, MessageBoxIcon.Hand);
 		} else {
 			PyroSoundEngine.Save(this.InputBox.Text);
 			MessageBox.Show("We hope you enjoy HotSpring!\r\n\r\nTo support our new company, you can e-mail feedback to support@sybevo.nl, \r\ntell other Pyrotechnic Artists about our new software or... \r\n\r\nOr, best of all, you can purchase a license. Those will be made available shortly.", "Thanks for your purchase!", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);

@@ -63,11 +63,11 @@ public class BaseIdentifier : ZalraLix.MySerializable, IEquatable<BaseIdentifier
 			return Name.Replace(ResourceStrings.DecodeString(-412302006), string.Empty);
 
 		if (IsValid)
-			return Name + ResourceStrings.DecodeString(-412302014) + Localizer.Loc(ResourceStrings.DecodeString(-412301989))
+			return Name + ResourceStrings.DecodeString(-412302014) + ZalraLix.L.Loc(ResourceStrings.DecodeString(-412301989))
 				+ ResourceStrings.DecodeString(-412301973) + Author;
 
 		// Without both a name and an author, a fixed localized text is shown.
-		return Localizer.Loc(ResourceStrings.DecodeString(-412301981));
+		return ZalraLix.L.Loc(ResourceStrings.DecodeString(-412301981));
 	}
 
 	public bool Equals(BaseIdentifier other)

@@ -110,7 +110,7 @@ sealed class CameraEditorControl : UserControl
 			// check fails.
 			if (!ActivationForm.IsKeyAccepted(MainForm.errorLogText))
 			{
-				return new SorryCam(ZalraLix.Localizer.Loc(ResourceStrings.DecodeString(-412347741)));
+				return new SorryCam(ZalraLix.L.Loc(ResourceStrings.DecodeString(-412347741)));
 			}
 			return new AnythingEditor(a, string.Empty, false, null);
 		}
@@ -118,7 +118,7 @@ sealed class CameraEditorControl : UserControl
 		{
 			if (!ActivationForm.IsKeyAccepted(MainForm.errorLogText))
 			{
-				return new SorryCam(ZalraLix.Localizer.Loc(ResourceStrings.DecodeString(-412347741)));
+				return new SorryCam(ZalraLix.L.Loc(ResourceStrings.DecodeString(-412347741)));
 			}
 			CameraSettingsPanel panel = new CameraSettingsPanel();
 			panel.Bind(a as FreeCamera, target);

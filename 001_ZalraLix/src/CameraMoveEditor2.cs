@@ -94,10 +94,10 @@ internal sealed class CameraMoveEditor2 : UserControl
 
 		if (radioMoving.Enabled)
 		{
-			toolTip.SetToolTip(radioMoving, Localizer.Loc(ResourceStrings.DecodeString(-412347418)));
+			toolTip.SetToolTip(radioMoving, L.Loc(ResourceStrings.DecodeString(-412347418)));
 			return;
 		}
-		toolTip.SetToolTip(radioMoving, Localizer.Loc(ResourceStrings.DecodeString(-412347418)));
+		toolTip.SetToolTip(radioMoving, L.Loc(ResourceStrings.DecodeString(-412347418)));
 	}
 
 	private void RebuildEditor()
@@ -112,7 +112,7 @@ internal sealed class CameraMoveEditor2 : UserControl
 			{
 				var moveEditor = new CameraMoveEditor();
 				moveEditor.BindMove(currentMove, target);
-				AddEditorGroup(Localizer.Loc(ResourceStrings.DecodeString(-412347513)), moveEditor);
+				AddEditorGroup(L.Loc(ResourceStrings.DecodeString(-412347513)), moveEditor);
 			}
 			radioMoving.Checked = true;
 			return;
@@ -122,7 +122,7 @@ internal sealed class CameraMoveEditor2 : UserControl
 		if (target != null)
 		{
 			cameraEditor.BindCamera(choreography, ResourceStrings.DecodeString(-412347501), target);
-			AddEditorGroup(Localizer.Loc(ResourceStrings.DecodeString(-412347458)), cameraEditor);
+			AddEditorGroup(L.Loc(ResourceStrings.DecodeString(-412347458)), cameraEditor);
 			// Checking Static here must not re-enter RebuildEditor through the Static handler.
 			notifyChanges = false;
 			radioStatic.Checked = true;
@@ -181,7 +181,7 @@ internal sealed class CameraMoveEditor2 : UserControl
 		// resets the ActiveCam set to Moving just above.
 		if (choreography.GetChildrenByType<CameraMoveBase>().Count == 0)
 		{
-			Dialogs.ShowMessage(Localizer.Get(ResourceStrings.DecodeString(-412347830), string.Empty));
+			Dialogs.ShowMessage(L.Get(ResourceStrings.DecodeString(-412347830), string.Empty));
 			notifyChanges = true;
 			radioStatic.Checked = true;
 			return;

@@ -22,7 +22,7 @@ internal sealed class ChannelListExporter : ExporterBase {
 
     public ChannelListExporter() {
         Requirements.List.Add(new MustHaveModulesAndChannelsRequirement());
-        rnq = Encoding.Default;
+        OutputEncoding = Encoding.Default;
     }
 
     public override string ExporterName {
@@ -52,14 +52,14 @@ internal sealed class ChannelListExporter : ExporterBase {
     /// hundredths.
     /// </summary>
     public static string FormatTime(float time) {
-        return ZalraLix.Utility.TimeToString(DefaultChoreographyRule.DefaultEffect.__n25d1e36bde7782edc46fdb29(time), "mm:ss.ff", 2);
+        return ZalraLix.Utility.TimeToString(DefaultChoreographyRule.DefaultEffect.Apply(time), "mm:ss.ff", 2);
     }
 
-    public override void WriteReport(ExportData<ExportCue> exportData, StreamWriter writer) {
+    public override void WriteExport(ExportData<ExportCue> exportData, StreamWriter writer) {
         writer.WriteLine(GUIExtensionMethods.MyFormat("Show: {0}\tMusic: {1}\tFile: {2}", new object[] {
-            rnp,
+            OutputPath,
             exportData.MusicFilename,
-            Path.GetFileName(rnp),
+            Path.GetFileName(OutputPath),
         }));
         writer.WriteLine("Unused channels");
         writer.WriteLine("Nr\tModule\tPin");

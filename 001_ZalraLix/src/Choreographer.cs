@@ -36,8 +36,8 @@ internal sealed class Choreographer : UserControl
         FrontsEditor.MouseEnter += delegate { mouseOverFronts = true; };
         FrontsEditor.MouseLeave += delegate { mouseOverFronts = false; };
 
-        cueTab = new TabPage(Localizer.Loc("Cue"));
-        frontsTab = new TabPage(Localizer.Loc("Fronts"));
+        cueTab = new TabPage(L.Loc("Cue"));
+        frontsTab = new TabPage(L.Loc("Fronts"));
         frontsTab.Controls.Add(FrontsEditor);
 
         tabs = new TabControl();

@@ -28,7 +28,7 @@ internal sealed class ChoreographyEditCommand : ICommandWithResult<rx> {
         if (GetChoreography() == null) {
             throw new InvalidOperationException("No choreography has been set.");
         }
-        if (effectSelector.ShowEffectDialog(Localizer.Loc("Select effect"), GetChoreography().Spec.AllowOverride, true, GetChoreography().Spec, GetChoreography(), true, false, null) == DialogResult.OK) {
+        if (effectSelector.ShowEffectDialog(L.Loc("Select effect"), GetChoreography().Spec.AllowOverride, true, GetChoreography().Spec, GetChoreography(), true, false, null) == DialogResult.OK) {
             return new rx(effectSelector.GetSelectedEffect(), effectSelector.GetOverride());
         }
         return null;

@@ -12,7 +12,7 @@ sealed class ClickCommandButton : ButtonControl
 {
   ICommand<Single> handler;
   public ClickCommandButton()
-    : base(Localizer.Loc(ResourceStrings.DecodeString(-412346855)))
+    : base(L.Loc(ResourceStrings.DecodeString(-412346855)))
   {
     this.Image = Skin.getExitButtonImage();
   }

@@ -23,7 +23,7 @@ sealed class CobraExporter : ExporterBase
     Requirements.List.Add(new ZalraLix.Export.Requirements.MaxPinNr(18));
     Requirements.List.Add(new ZalraLix.Export.Requirements.MinPinNr(1));
     Requirements.List.Add(new ZalraLix.Export.Requirements.MustHaveModulesAndChannelsRequirement());
-    utf8NoBomEncoding = new UTF8Encoding(false);
+    OutputEncoding = new UTF8Encoding(false);
   }
 
   public override String GetDisplayName()
@@ -55,7 +55,7 @@ sealed class CobraExporter : ExporterBase
   /// Builds the whole file in memory and writes it in one call, so nothing reaches the output until
   /// every row has been formatted.
   /// </summary>
-  public override void Export(ExportData<ExportCue> exportData, StreamWriter output)
+  public override void WriteExport(ExportData<ExportCue> exportData, StreamWriter output)
   {
     StringBuilder DataStr = new StringBuilder();
     var Settings = this.Settings as CobraSettings;

@@ -24,9 +24,9 @@ sealed class CsvDescriptionExporter : ExporterBase
         return new string[] { ResourceStrings.DecodeString(-412318185) };
     }
 
-    public override string FileExtension
+    public override string FileExtension()
     {
-        get { return ResourceStrings.DecodeString(-412313945); }
+        return ResourceStrings.DecodeString(-412313945);
     }
 
     public override void WriteExport(ExportData<ExportCue> d, StreamWriter output)

@@ -53,8 +53,8 @@ internal sealed class CsvExportPlugin : ZalraLix.Plugins.DataExportPlugin
                     // outer finally blocks dispose them again, hence the CA2202 suppression.
                     using (var writer = new CsvWriter(ZalraLix.GlobalSettings.CurrentUserSettings.ColumnsForCSV, streamWriter))
                     {
-                        writer.ums = ZalraLix.GlobalSettings.CurrentUserSettings.CSVSeparator;
-                        writer.yv(this.statProvider, data);
+                        writer.Separator = ZalraLix.GlobalSettings.CurrentUserSettings.CSVSeparator;
+                        writer.Write(this.statProvider, data);
                     }
                 }
                 finally

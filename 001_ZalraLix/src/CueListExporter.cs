@@ -8,8 +8,8 @@ internal sealed class CueListExporter:ExporterBase {
     public CueListExporter() {
         Requirements.List.Add(new MustHaveModulesAndChannelsRequirement());
     }
-    public override string GetFileFilter() => "Twin18-71 text";
-    public override void WriteCues(ExportData<ExportCue> data,StreamWriter sw) {
+    public override string GetDisplayName() => "Twin18-71 text";
+    public override void WriteExport(ExportData<ExportCue> data,StreamWriter sw) {
         // Two header lines come first: the column names, then a template row with the values each
         // column accepts.
         sw.WriteLine("Enabled,Time,ModuleNr,Channel,ChargeShortName,PropShortName,Description,Category,SubCategory");

@@ -87,7 +87,7 @@ sealed class CueTextExporter : ExporterBase
 		return ResourceStrings.DecodeString(-412312014);
 	}
 
-	public override void WriteContent(ExportData<ExportCue> data, StreamWriter stream)
+	public override void WriteExport(ExportData<ExportCue> data, StreamWriter stream)
 	{
 		IList<ExportColumn> exportColumns = this.columns
 			.Select(getter => new ExportDataFromDelegate(getter))

@@ -18,12 +18,12 @@ sealed class CueTextExporter2 : ExporterBase {
 		Requirements.List.Add(new MustHaveModulesAndChannelsRequirement());
 		// Output is written without a byte-order mark, so the file starts directly with the header
 		// text.
-		utf8EncodingNo_BOM = new UTF8Encoding(encoderShouldEmitUTF8Identifier: false);
+		OutputEncoding = new UTF8Encoding(encoderShouldEmitUTF8Identifier: false);
 	}
 
 	#region Overrides of ModuleBase
 
-    public override string FileFormatLabel()
+    public override string GetDisplayName()
     {
         return ResourceStrings.DecodeString(-412288167);
     }

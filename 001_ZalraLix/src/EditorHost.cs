@@ -190,7 +190,7 @@ internal sealed class EditorHost : UserControl
         }
         if (!File.Exists(path))
         {
-            Dialogs.ShowError(Localizer.Get(ResourceStrings.DecodeString(-412297779), string.Empty) + ResourceStrings.DecodeString(-412302727) + path, null);
+            Dialogs.ShowError(L.Get(ResourceStrings.DecodeString(-412297779), string.Empty) + ResourceStrings.DecodeString(-412302727) + path, null);
             return;
         }
         TryLoad(effectLibrary, path, showLoadErrors);
@@ -209,7 +209,7 @@ internal sealed class EditorHost : UserControl
             {
                 throw;
             }
-            Dialogs.ShowException(Localizer.Get(ResourceStrings.DecodeString(-412297774), string.Empty) + ResourceStrings.DecodeString(-412302727) + path, e);
+            Dialogs.ShowException(L.Get(ResourceStrings.DecodeString(-412297774), string.Empty) + ResourceStrings.DecodeString(-412302727) + path, e);
         }
     }
 
@@ -292,7 +292,7 @@ internal sealed class EditorHost : UserControl
         {
             return true;
         }
-        DialogResult answer = MessageBox.Show(ownerForm, Localizer.Loc("Do you want to save the changes to the show?"), choreography.HumanReadableFilename,
+        DialogResult answer = MessageBox.Show(ownerForm, L.Loc("Do you want to save the changes to the show?"), choreography.HumanReadableFilename,
             MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
         if (answer == DialogResult.Cancel)
         {
@@ -341,7 +341,7 @@ internal sealed class EditorHost : UserControl
     private string GetFileFilter()
     {
         Choreography sample = choreography ?? new Choreography();
-        return Localizer.Loc(sample.FileTypeDescription) + "|*." + sample.Extension;
+        return L.Loc(sample.FileTypeDescription) + "|*." + sample.Extension;
     }
 
     #endregion

@@ -40,7 +40,7 @@ internal sealed class EffectListView : UserControl, EffectsPanel
         regroupBox.SelectedIndexChanged += (sender, e) => { if (!updating && regroupChanged != null) regroupChanged(); };
 
         overrideBox = new ComboBox { Dock = DockStyle.Top, DropDownStyle = ComboBoxStyle.DropDownList };
-        overrideBox.Items.Add(Localizer.Loc("Calibre as in the effect"));
+        overrideBox.Items.Add(L.Loc("Calibre as in the effect"));
         foreach (ShellSizeOverride.DiameterEnum size in Enum.GetValues(typeof(ShellSizeOverride.DiameterEnum)))
             overrideBox.Items.Add(size);
         overrideBox.SelectedIndex = 0;

@@ -9,7 +9,7 @@ internal static class EffectRenamer
         {
             foreach (var effect in library.FindByAuthor(author))
             {
-                popup.ID = effect.Identifier.viv();
+                popup.ID = effect.Identifier.Duplicate();
                 // Rename is applied only on OK; a cancel leaves that effect as it is and moves on.
                 if (popup.ShowDialog("Edit old effect name", effect.Identifier.Name, false) == System.Windows.Forms.DialogResult.OK)
                 {

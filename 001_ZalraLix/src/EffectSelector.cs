@@ -52,7 +52,7 @@ internal sealed partial class EffectSelector : Form
     /// </summary>
     internal DialogResult ShowWithDefaultTag()
     {
-        return ShowEffectDialog(Localizer.Loc("Edit"), false, true, new UserEffectFilter(), null, false, true, new Tag[] { new Tag("twostep", "Nie") });
+        return ShowEffectDialog(L.Loc("Edit"), false, true, new UserEffectFilter(), null, false, true, new Tag[] { new Tag("twostep", "Nie") });
     }
 
     public DialogResult ShowForCue(string text, ICueWithFirework cue, bool WithEditor, IEffectFilter filter, Choreography chor, EffectIdentifier selectedEffect, bool showCloseCue)

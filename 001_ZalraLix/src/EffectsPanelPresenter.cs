@@ -99,9 +99,9 @@ internal sealed class EffectsPanelPresenter
         });
 
         TagCollection allTags = library.GetAllTags();
-        groups.Add(new SectionTagSet(allTags, ResourceStrings.DecodeString(-412290069), Localizer.Loc(ResourceStrings.DecodeString(-412339267)), false));
-        groups.Add(new SectionTagSet(allTags, ResourceStrings.DecodeString(-412287514), Localizer.Loc(ResourceStrings.DecodeString(-412339637)), true));
-        groups.Add(new SectionTagSet(allTags, ResourceStrings.DecodeString(-412287724), Localizer.Loc(ResourceStrings.DecodeString(-412287724)), true));
+        groups.Add(new SectionTagSet(allTags, ResourceStrings.DecodeString(-412290069), L.Loc(ResourceStrings.DecodeString(-412339267)), false));
+        groups.Add(new SectionTagSet(allTags, ResourceStrings.DecodeString(-412287514), L.Loc(ResourceStrings.DecodeString(-412339637)), true));
+        groups.Add(new SectionTagSet(allTags, ResourceStrings.DecodeString(-412287724), L.Loc(ResourceStrings.DecodeString(-412287724)), true));
         updategroupFilters();
 
         panel.SetThumbnails(effectThumbnails.Images);
@@ -484,7 +484,7 @@ internal sealed class EffectsPanelPresenter
         }
         public override string ToString() {
             Contract.Ensures(Contract.Result<string>() != null);
-            return Localizer.Loc(GetValue());
+            return L.Loc(GetValue());
         }
     }
 

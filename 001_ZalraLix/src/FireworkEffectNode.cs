@@ -19,9 +19,9 @@ internal sealed class FireworkEffectNode : Effect2
     private FireworkEffectNode(FireworkShow show, ZalraLix.Effects.FireworkEffect fireworkEffect, SlimEngine.ITimer parentTimer, ZalraLix.Mortar mortar, ParameterSet parameters)
     {
         context.position = mortar.LaunchPosition;
-        context.sim = mortar.RotationMatrix;
+        context.worldTransform = mortar.RotationMatrix;
         context.isFirstFrame = true;
-        context.sin = parameters;
+        context.parameters = parameters;
 
         timer = parentTimer.CreateChild();
         effect = fireworkEffect;

@@ -68,7 +68,7 @@ internal sealed class FireworkExportJob : IDisposable
 
             this.waitDialog = null;
 
-            var o = ZalraLix.Localizer.Loc(ResourceStrings.DecodeString(-412287189)) + ResourceStrings.DecodeString(-412301973);
+            var o = ZalraLix.L.Loc(ResourceStrings.DecodeString(-412287189)) + ResourceStrings.DecodeString(-412301973);
 
             string m;
             if (this.effects.Count == 1)
@@ -80,7 +80,7 @@ internal sealed class FireworkExportJob : IDisposable
                 m = o + this.outputDirectory;
             }
 
-            MessageBox.Show(m, ZalraLix.Localizer.Loc(ResourceStrings.DecodeString(-412297418)), MessageBoxButtons.OK, MessageBoxIcon.Information);
+            MessageBox.Show(m, ZalraLix.L.Loc(ResourceStrings.DecodeString(-412297418)), MessageBoxButtons.OK, MessageBoxIcon.Information);
             this.show.rbj(new sd());
             return true;
         }
@@ -114,7 +114,7 @@ internal sealed class FireworkExportJob : IDisposable
 
         if (this.waitDialog != null)
         {
-            this.waitDialog.SetTextInvoke(ZalraLix.Localizer.Loc(ResourceStrings.DecodeString(-412287183)) + ResourceStrings.DecodeString(-412302727) + currentTitle);
+            this.waitDialog.SetTextInvoke(ZalraLix.L.Loc(ResourceStrings.DecodeString(-412287183)) + ResourceStrings.DecodeString(-412302727) + currentTitle);
         }
 
         var dc = new ZalraLix.Camera_System.DirectCamera();

@@ -34,6 +34,7 @@ internal sealed class FireworkShow
     private ZalraLix.GlobalSettings settings;
     private FireworkEffectLibrary effectLibrary;
     public VideoExporter exporter;
+    private ProcessingFlags flagsBeforeExport;
     private EffectSimulator effectSimulator;
     public ZalraLix.Effects.LazyThumbnailCache thumbnailCache;
     private FinishedHandler recordingFinished;
@@ -85,12 +86,12 @@ internal sealed class FireworkShow
             PyroSoundEngine.DoPrescan = GlobalSettings.CurrentUserSettings.ImproveMusicAccuracy;
             if (noSound)
             {
-                Dialogs.ShowInfo(Localizer.Loc("No sound card found: No sound will be played"));
+                Dialogs.ShowInfo(L.Loc("No sound card found: No sound will be played"));
             }
         }
         catch (SoundException ex)
         {
-            throw new ExceptionWithUIMessageException("Sound error", Localizer.Loc("Unable to initialize sounds") + ": " + ex.Message, ex);
+            throw new ExceptionWithUIMessageException("Sound error", L.Loc("Unable to initialize sounds") + ": " + ex.Message, ex);
         }
         catch (DirectoryNotFoundException ex)
         {
@@ -128,6 +129,14 @@ internal sealed class FireworkShow
     public double GetFrameTime() { return GetTimer().FrameTime; }
 
     public SceneRenderer2 GetRenderer()
+    {
+        return renderer;
+    }
+
+    /// <summary>
+    /// The state an error report describes: the renderer, for DiagnosticsInfo.Collect.
+    /// </summary>
+    internal SceneRenderer2 GetDiagnosticState()
     {
         return renderer;
     }
@@ -343,7 +352,7 @@ internal sealed class FireworkShow
                 if (!overloadReported)
                 {
                     overloadReported = true;
-                    Dialogs.ShowNotification(Localizer.Loc("The effect manager is full and cannot display all effects.")
+                    Dialogs.ShowNotification(L.Loc("The effect manager is full and cannot display all effects.")
                         + Environment.NewLine +
                         "Ran out of memory: " + noMemFlag + ". Allowed time passed: " +
                         pastDieTime + Environment.NewLine);
@@ -355,7 +364,7 @@ internal sealed class FireworkShow
                 if (IsRecording())
                 {
                     Dialogs.Log.Write("Finalizing video...");
-                    FinishRecording(false, null, Localizer.Loc("All effects already stopped"));
+                    FinishRecording(false, null, L.Loc("All effects already stopped"));
                 }
                 else
                 {
@@ -465,7 +474,7 @@ internal sealed class FireworkShow
                             var dispStr = string.Empty;
                             if (renderedFrame == null)
                             {
-                                dispStr = Localizer.Loc("Recording: renderedFrame == null, aborting recording");
+                                dispStr = L.Loc("Recording: renderedFrame == null, aborting recording");
                                 Dialogs.ShowWarning(dispStr, null);
                                 abortVideoRec = true;
                             }
@@ -567,7 +576,7 @@ internal sealed class FireworkShow
         }
         catch (UnauthorizedAccessException ex)
         {
-            Dialogs.ShowWarning(Localizer.Loc("Insufficient user rights to save settings.") + Environment.NewLine + ex.Message, null);
+            Dialogs.ShowWarning(L.Loc("Insufficient user rights to save settings.") + Environment.NewLine + ex.Message, null);
         }
         catch (IOException ex)
         {
@@ -717,6 +726,51 @@ internal sealed class FireworkShow
         Initialize(renderControl, newFlags);
     }
 
+    /// <summary>Starts a video export: the show is recorded from its start while it plays.</summary>
+    /// <returns>False if the recording could not start.</returns>
+    internal bool PrepareVideoExport(VideoExportSettings exportSettings)
+    {
+        if (IsRecording()) return false;
+        var flags = GetRenderer().renderOptions;
+        if (!StartRecording(exportSettings)) return false;
+        flagsBeforeExport = flags;
+        if (sequencer.Choreography != null) sequencer.Choreography.PlaybackPosition = 0f;
+        sequencer.Play(null);
+        return true;
+    }
+
+    [Pure]
+    internal bool IsExportingVideo() { return IsRecording(); }
+
+    /// <summary>Ends the video export: stops the playback and finishes the recording, then renders
+    /// at the window's size with the flags from before the export again.</summary>
+    /// <param name="saveFile">Whether to save the video (false = drop it)</param>
+    internal void StopVideoExport(bool saveFile, VideoRenderingForm videoForm, string errorText)
+    {
+        // Closing the progress form at the end of an export calls this once more.
+        if (IsRecording())
+        {
+            StopPlayback();
+            FinishRecording(saveFile, videoForm, errorText);
+        }
+        if (!IsRecording() && flagsBeforeExport != null)
+        {
+            var flags = flagsBeforeExport;
+            flagsBeforeExport = null;
+            RecreateRenderer(flags);
+        }
+    }
+
+    /// <summary>The state of the running export, for the log.</summary>
+    internal string GetExportDiagnostics()
+    {
+        var choreography = sequencer.Choreography;
+        return "Frames: " + (exporter != null ? exporter.GetFrameNumber() : 0)
+            + ", timer: " + GetTimer().FrameTimestamp
+            + ", playback position: " + (choreography != null ? choreography.PlaybackPosition + " of " + choreography.Duration : "no show")
+            + ", effects: " + effectNodes.Count;
+    }
+
     /// <summary>Starts recording the show with the given export settings.</summary>
     internal bool StartRecording(VideoExportSettings exportSettings)
     {
@@ -730,13 +784,13 @@ internal sealed class FireworkShow
             foreach (var s in Screen.AllScreens)
                 if (s.BitsPerPixel == 16)
                 {
-                    error = Localizer.Loc("Cannot record video when using 16-bit color mode");
+                    error = L.Loc("Cannot record video when using 16-bit color mode");
                     uses16BitMode = true;
                 }
 
             if (!uses16BitMode)
             {
-                if (exportSettings.GetOutput() == RenderType.Avi)
+                if (exportSettings.GetOutput() == VideoRenderingOutput.AVI)
                 {
                     var writer = new AviVideoWriter();
                     exporter = new AviExporter(exportSettings, GetSoundEngine(), writer);
@@ -835,7 +889,7 @@ internal sealed class FireworkShow
                         if (exporter.Settings.ShowProgress)
                         {
                             //User has to select a file name on his own
-                            using (var saveFileDialog = new SaveFileDialog { DefaultExt = ".avi", Filter = @"AVI files (*.avi)|*.avi", FileName = exportSettings.TempFolder, AddExtension = true, Title = Localizer.Loc("Save video as..."), CheckPathExists = true })
+                            using (var saveFileDialog = new SaveFileDialog { DefaultExt = ".avi", Filter = @"AVI files (*.avi)|*.avi", FileName = exportSettings.TempFolder, AddExtension = true, Title = L.Loc("Save video as..."), CheckPathExists = true })
                             {
                                 if (saveFileDialog.ShowDialog(handle) == DialogResult.OK)
                                     destFileName = saveFileDialog.FileName;
@@ -861,7 +915,7 @@ internal sealed class FireworkShow
                             }
                             catch (UnauthorizedAccessException)
                             {
-                                Dialogs.ShowWarning(Localizer.Loc("Access denied: Cannot save to selected directory."), null);
+                                Dialogs.ShowWarning(L.Loc("Access denied: Cannot save to selected directory."), null);
                                 repeat = true;
                             }
                     }
@@ -954,7 +1008,7 @@ internal sealed class FireworkShow
         if (!GetRenderer().TryAddTrail(t, tail, tailLength, simulator)) ShowEffectSystemOverloaded();
     }
 
-    private static void ShowEffectSystemOverloaded() { Dialogs.ShowWarning(Localizer.Loc("Cannot place new effect") + ". Effect system too loaded." + Environment.NewLine + Localizer.Loc("Stopping is highly recommended!"), null); }
+    private static void ShowEffectSystemOverloaded() { Dialogs.ShowWarning(L.Loc("Cannot place new effect") + ". Effect system too loaded." + Environment.NewLine + L.Loc("Stopping is highly recommended!"), null); }
 
     /// <summary>
     /// Transforms the given particle data and registers it with the renderer.

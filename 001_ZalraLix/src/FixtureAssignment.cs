@@ -42,7 +42,7 @@ internal sealed class PinAssigner : ExportStep
         return closest;
     }
 
-    public void AssignChannels(Choreography choreo, ExportSettings2 errorLog)
+    public void Apply(Choreography choreo, ExportSettings2 errorLog)
     {
         choreo.Reset_CueOutputNumber();
 
@@ -55,7 +55,7 @@ internal sealed class PinAssigner : ExportStep
 
         if (savePlay.GetLocked() && choreo.Modules.Count == 0)
         {
-            errorLog.headers.Add(Localizer.Loc("You have not added any firing modules to this project."));
+            errorLog.headers.Add(L.Loc("You have not added any firing modules to this project."));
             errorLog.hasHeader = true;
             return;
         }
@@ -116,7 +116,7 @@ internal sealed class PinAssigner : ExportStep
                         if (possibleFMs.Count == 0)
                         {
                             errorLog.hasHeader = true;
-                            errorLog.headers.Add(Localizer.Loc("All centralized firing module firing channels emptied, some cues could not be assigned. " +
+                            errorLog.headers.Add(L.Loc("All centralized firing module firing channels emptied, some cues could not be assigned. " +
                                 "To resolve it, assign those cues manually to firing modules using the Capacities dialog, into which FMs those cues are in big number format. Alternatively you could specify the regions of each FM, or change the capacities to have sufficient space."));
                             // Once every nearby module is full, the warning is added a single time
                             // and the pass stops, leaving the remaining cues without a module.
@@ -211,7 +211,7 @@ internal sealed class PinAssigner : ExportStep
             }
         }
         if (count > 0)
-            errorLog.values.Add(Localizer.Loc("There were {0} override groups, receiving same firing channels where originally different assignment stated. Change all to fixed if you want to override this.").Replace("{0}", count.ToString()).Replace("override", savePlay.GetTypeName()));
+            errorLog.values.Add(L.Loc("There were {0} override groups, receiving same firing channels where originally different assignment stated. Change all to fixed if you want to override this.").Replace("{0}", count.ToString()).Replace("override", savePlay.GetTypeName()));
 
     }
 }

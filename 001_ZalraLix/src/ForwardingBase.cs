@@ -7,5 +7,10 @@ abstract class ForwardingBase : IWrappedItem
 
     public bool dirty;
 
+    /// <summary>
+    /// Set (dirty) once the first frames have gone through; the show clears it after handling that.
+    /// </summary>
+    public bool IsFirstFrame { get => dirty; set => dirty = value; }
+
     public ForwardingBase(IWrappedItem inner) => this.inner = inner;
 }

@@ -72,7 +72,7 @@ internal sealed class HtmlExportPlugin : DataExportPlugin
                 {
                     switch (front.FrontType)
                     {
-                        case FrontType.Effect_Line:
+                        case Front.FrontTypeEnum.Line:
                             svg.DrawLine(front.StartPosition.TakeXZ(), front.EndPosition.TakeXZ(), penLines);
                             break;
                         default:
@@ -177,15 +177,15 @@ internal sealed class HtmlExportPlugin : DataExportPlugin
 			ggf. erhaltene CONTACT-Datei mitzugeben.";
             }
 
-            m_title = Localizer.Loc(TITLE).Replace("{TITLE}", "<h1>" + WebUtility.HtmlEncode(data.ShowTitle) + "</h1>");
+            m_title = L.Loc(TITLE).Replace("{TITLE}", "<h1>" + WebUtility.HtmlEncode(data.ShowTitle) + "</h1>");
 
             using (var writer = new MyHTMLWriter(stream, m_title))
             {
                 var infos = new[,]
                                 {
-                                    { Localizer.Loc("Show length:"), TimeSpan.FromSeconds(data.GetLengthOfShow()).ToStringMinSec() },
-                                    { Localizer.Loc("Total number of effect calculations:"), data.GetCalculationCount().ToString() },
-                                    { Localizer.Loc("Firing system:"), data.FiringSystem },
+                                    { L.Loc("Show length:"), TimeSpan.FromSeconds(data.GetLengthOfShow()).ToStringMinSec() },
+                                    { L.Loc("Total number of effect calculations:"), data.GetCalculationCount().ToString() },
+                                    { L.Loc("Firing system:"), data.FiringSystem },
                                 };
 
                 for (int i = 0; i < infos.GetLength(0); i++)
@@ -212,15 +212,15 @@ internal sealed class HtmlExportPlugin : DataExportPlugin
                 {
                     if (settings.Grouping == HTMLExportPluginSettings.GroupingEnum.OneListForAll)
                     {
-                        writer.WriteSubHeadline(Localizer.Loc("Cue list:"));
+                        writer.WriteSubHeadline(L.Loc("Cue list:"));
                     }
                     else if (cueGroup.Key == string.Empty)
                     {
-                        writer.WriteSubHeadline(Localizer.Loc("Cues without area:"));
+                        writer.WriteSubHeadline(L.Loc("Cues without area:"));
                     }
                     else
                     {
-                        writer.WriteSubHeadline(Localizer.Loc("Area {0}:").MyFormat(cueGroup.Key));
+                        writer.WriteSubHeadline(L.Loc("Area {0}:").MyFormat(cueGroup.Key));
                     }
 
                     var table = new List<string[]>();
@@ -245,15 +245,15 @@ internal sealed class HtmlExportPlugin : DataExportPlugin
 
                     if (!oneListForAll)
                     {
-                        WriteEffectStats(writer, cueGroup, Localizer.Loc("Effects in this area"));
+                        WriteEffectStats(writer, cueGroup, L.Loc("Effects in this area"));
                         writer.WriteSeparator();
                     }
                 }
 
-                WriteEffectStats(writer, data.CuesSorted, Localizer.Loc("Effect List"));
+                WriteEffectStats(writer, data.CuesSorted, L.Loc("Effect List"));
 
-                writer.WriteSubHeadline(Localizer.Loc("Firing system"));
-                writer.Write("Firing System: " + WebUtility.HtmlEncode(data.FiringSystem) + "<br/> " + Localizer.Loc("Modules used") + " " + data.DefinedModules.Count + "<br/>");
+                writer.WriteSubHeadline(L.Loc("Firing system"));
+                writer.Write("Firing System: " + WebUtility.HtmlEncode(data.FiringSystem) + "<br/> " + L.Loc("Modules used") + " " + data.DefinedModules.Count + "<br/>");
 
                 var moduleStats =
                     data.DefinedModules.OrderBy(m => m.NrChannels).GroupBy(m => m.NrChannels).Select(a => new[]
@@ -262,7 +262,7 @@ internal sealed class HtmlExportPlugin : DataExportPlugin
                                                                                                                   a.Count().ToString()
                                                                                                               });
 
-                writer.WriteVerticalTable(moduleStats, Localizer.Loc("Module Name"), Localizer.Loc("# Channels"), Localizer.Loc("Modules used"));
+                writer.WriteVerticalTable(moduleStats, L.Loc("Module Name"), L.Loc("# Channels"), L.Loc("Modules used"));
             }
         }
 
@@ -288,7 +288,7 @@ internal sealed class HtmlExportPlugin : DataExportPlugin
     {
         get
         {
-            return "HTML " + Localizer.Loc("Export");
+            return "HTML " + L.Loc("Export");
         }
     }
 
@@ -321,6 +321,7 @@ internal sealed class HtmlExportPlugin : DataExportPlugin
 
     public override bool DoesDisplayTrialLimitationItself { get { return true; } }
 
+    private const string TITLE = "{TITLE}";
     private string m_fileInput;
     private string m_title;
     private IList<ExportDataDescription> m_exportDataDescription;

@@ -112,7 +112,7 @@ class ItemEditor<T> : IDisposable
 			idPopup.ID = currentItem.BaseID;
 			// Pre-fills the author with the name last used, as the default for the dialog.
 			currentItem.BaseID.Author = GlobalSettings.CurrentUserSettings.LastUsedAuthorName;
-			string format = Localizer.Loc(ResourceStrings.DecodeString(-412333754));
+			string format = L.Loc(ResourceStrings.DecodeString(-412333754));
 			if (idPopup.ShowDialog(GUIExtensionMethods.MyFormat(format, new object[] { itemTypeDescription }), string.Empty, allowOverwrite) == DialogResult.OK) {
 				RaiseChanged();
 			} else {
@@ -128,11 +128,11 @@ class ItemEditor<T> : IDisposable
 			// prompt only reports edits made after this save.
 			SetItem(GetWorkingItem());
 		} catch (InvalidOperationException ex) {
-			Dialogs.ShowException(Localizer.Loc(ResourceStrings.DecodeString(-412333734)) + currentItem.FileName, ex);
+			Dialogs.ShowException(L.Loc(ResourceStrings.DecodeString(-412333734)) + currentItem.FileName, ex);
 		} catch (IOException) {
-			Dialogs.ShowError(Localizer.Loc(ResourceStrings.DecodeString(-412333719)) + currentItem.FileName, null);
+			Dialogs.ShowError(L.Loc(ResourceStrings.DecodeString(-412333719)) + currentItem.FileName, null);
 		} catch (Exception ex) {
-			Dialogs.ShowException(Localizer.Loc(ResourceStrings.DecodeString(-412297774)) + ResourceStrings.DecodeString(-412302727) + currentItem.FileName, ex);
+			Dialogs.ShowException(L.Loc(ResourceStrings.DecodeString(-412297774)) + ResourceStrings.DecodeString(-412302727) + currentItem.FileName, ex);
 		}
 	}
 
@@ -140,7 +140,7 @@ class ItemEditor<T> : IDisposable
 		// Items are compared by their serialized XML, so an edit that does not change the
 		// serialized form does not trigger the prompt.
 		if (!SerializeHelper.XMLCodeEquals(originalItem, currentItem)
-			&& MessageBox.Show(Localizer.Loc(ResourceStrings.DecodeString(-412333709)).Replace(ResourceStrings.DecodeString(-412289195), itemTypeDescription),
+			&& MessageBox.Show(L.Loc(ResourceStrings.DecodeString(-412333709)).Replace(ResourceStrings.DecodeString(-412289195), itemTypeDescription),
 				currentItem.BaseID.ToString(), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes) {
 			// Overwriting is not allowed here, unlike a save the caller requests directly.
 			SaveItem(false);

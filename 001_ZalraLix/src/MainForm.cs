@@ -247,7 +247,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 		}
 		errorLogText = PyroSoundEngine.read(GlobalSettings.GetInstance().ErrorFile);
 		this.Text = GlobalSettings.ProductPrefix + ResourceStrings.DecodeString(-412300371)
-			+ Localizer.Loc(ResourceStrings.DecodeString(-412300381)) + ResourceStrings.DecodeString(-412300363);
+			+ L.Loc(ResourceStrings.DecodeString(-412300381)) + ResourceStrings.DecodeString(-412300363);
 		rightMenuItem.Visible = false;
 		bool registered = ActivationForm.IsKeyAccepted(errorLogText);
 		aboutItem.Visible = registered;
@@ -362,7 +362,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 			bool outdated = !GlobalSettings.IsPortableMode && version == string.Empty;
 			if (outdated || !assemblyVerified)
 			{
-				licenseInfo = ResourceStrings.DecodeString(-412300710) + Localizer.Loc(ResourceStrings.DecodeString(-412300717)) + ResourceStrings.DecodeString(-412303241);
+				licenseInfo = ResourceStrings.DecodeString(-412300710) + L.Loc(ResourceStrings.DecodeString(-412300717)) + ResourceStrings.DecodeString(-412303241);
 				GlobalSettings.ProductName = ResourceStrings.DecodeString(-412300704) + 100;
 			}
 			else
@@ -377,9 +377,9 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 			DateTime remaining = DateTime.FromBinary(clockBinary ^ ClockKey);
 			string format = ResourceStrings.DecodeString(-412300800);
 			string separator = ResourceStrings.DecodeString(-412300775);
-			licenseInfo = ResourceStrings.DecodeString(-412300710) + Localizer.Loc(ResourceStrings.DecodeString(-412300683)) + ResourceStrings.DecodeString(-412302014)
+			licenseInfo = ResourceStrings.DecodeString(-412300710) + L.Loc(ResourceStrings.DecodeString(-412300683)) + ResourceStrings.DecodeString(-412302014)
 				+ remaining.Hour.ToString(format) + separator + remaining.Minute.ToString(format) + separator + remaining.Second.ToString(format)
-				+ ResourceStrings.DecodeString(-412301973) + Localizer.Loc(ResourceStrings.DecodeString(-412300783)) + ResourceStrings.DecodeString(-412303241);
+				+ ResourceStrings.DecodeString(-412301973) + L.Loc(ResourceStrings.DecodeString(-412300783)) + ResourceStrings.DecodeString(-412303241);
 			lastErrorText = licenseInfo;
 			GlobalSettings.ProductName = ResourceStrings.DecodeString(-412300767) + 3 + ResourceStrings.DecodeString(-412300746) + 2
 				+ ResourceStrings.DecodeString(-412300746) + 100;
@@ -474,7 +474,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 				// errors, shown at the end of Init, and written in full to the log file.
 				if (failedToLoadEffects.Count > 0)
 				{
-					errors += Localizer.Loc(ResourceStrings.DecodeString(-412300579)) + Environment.NewLine
+					errors += L.Loc(ResourceStrings.DecodeString(-412300579)) + Environment.NewLine
 						+ string.Join(Environment.NewLine, failedToLoadEffects.Select(a => a.GetFilePath()).ToArray())
 						+ Environment.NewLine + Environment.NewLine;
 
@@ -513,7 +513,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 						// reported and skipped. Any other exception is rethrown.
 						if (e is IOException || e is InvalidCastException || e is UnauthorizedAccessException)
 						{
-							Dialogs.ShowInfo(GUIExtensionMethods.MyFormat(Localizer.Loc(ResourceStrings.DecodeString(-412297886)), new object[] { GlobalSettings.SharedCachePath }));
+							Dialogs.ShowInfo(GUIExtensionMethods.MyFormat(L.Loc(ResourceStrings.DecodeString(-412297886)), new object[] { GlobalSettings.SharedCachePath }));
 						}
 						else
 						{
@@ -597,7 +597,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 			{
 				choreographyHub.ApplyCommand(args);
 			});
-			renderer.SetExportFinishedHandler(new FireworkShow.FinishedHandler(OnExportFinished));
+			renderer.AddRecordingFinished(new FireworkShow.FinishedHandler(OnExportFinished));
 			sessionHost.session.GetFrontsEditor().AfterMovingAnyFrontViaSlider += OnFrontMovedViaSlider;
 			commandRouter.Connect(rendererBridge, choreographyHub.GetCueCommandSource());
 			sessionHost.activeContext = renderer;
@@ -617,6 +617,8 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 				onlineEffectsItem.Visible = false;
 			}
 			UpdateWindowTitle();
+			pluginLoader = new PluginLoader(globalSettings.PluginDirectory_DataExport);
+			pluginLoader.FillMenu(exportMenu, GetChoreography, effectLibrary);
 			hiddenOnlineItem.Visible = exportMenu.Visible = false;
 
 			//load the last used show
@@ -660,7 +662,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 					}
 					else if (showLoadErrors)
 					{
-						Dialogs.ShowError(Localizer.Get(ResourceStrings.DecodeString(-412297779), string.Empty) + ResourceStrings.DecodeString(-412302727) + lastShowPath, null);
+						Dialogs.ShowError(L.Get(ResourceStrings.DecodeString(-412297779), string.Empty) + ResourceStrings.DecodeString(-412302727) + lastShowPath, null);
 					}
 				}
 			}
@@ -668,7 +670,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 			{
 				if (showLoadErrors)
 				{
-					Dialogs.ShowException(Localizer.Get(ResourceStrings.DecodeString(-412297774), string.Empty) + ResourceStrings.DecodeString(-412302727) + lastShowPath, e);
+					Dialogs.ShowException(L.Get(ResourceStrings.DecodeString(-412297774), string.Empty) + ResourceStrings.DecodeString(-412302727) + lastShowPath, e);
 				}
 			}
 			recoverTimer.Enabled = true;
@@ -688,11 +690,11 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 		}
 		catch (SlimCapsNotSupportedException e)
 		{
-			using (ErrorReportingForm form = new ErrorReportingForm(Localizer.Loc(ResourceStrings.DecodeString(-412297844)),
-				e, null, Localizer.Loc(ResourceStrings.DecodeString(-412297840))))
+			using (ErrorReportingForm form = new ErrorReportingForm(L.Loc(ResourceStrings.DecodeString(-412297844)),
+				e, null, L.Loc(ResourceStrings.DecodeString(-412297840))))
 			{
-				form.shouldZalraLixSendMessageLabel.Text = Localizer.Loc(ResourceStrings.DecodeString(-412297808));
-				form.whatDidYouDoLabel.Text = Localizer.Loc(ResourceStrings.DecodeString(-412298155));
+				form.shouldZalraLixSendMessageLabel.Text = L.Loc(ResourceStrings.DecodeString(-412297808));
+				form.whatDidYouDoLabel.Text = L.Loc(ResourceStrings.DecodeString(-412298155));
 				form.ShowDialog();
 			}
 			return false;
@@ -706,7 +708,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 		}
 		catch (SlimDX.SlimDXException e)
 		{
-			Dialogs.ShowException(Localizer.Loc(ResourceStrings.DecodeString(-412297844)), e);
+			Dialogs.ShowException(L.Loc(ResourceStrings.DecodeString(-412297844)), e);
 			return false;
 		}
 		return true;
@@ -767,7 +769,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 					{
 						if (ExtensionMethodsShared.IsNullOrEmpty(outputFile))
 						{
-							MessageBox.Show(Localizer.Loc(ResourceStrings.DecodeString(-412297418)), ResourceStrings.DecodeString(-412297271),
+							MessageBox.Show(L.Loc(ResourceStrings.DecodeString(-412297418)), ResourceStrings.DecodeString(-412297271),
 								MessageBoxButtons.OK, MessageBoxIcon.Information);
 						}
 						else
@@ -781,7 +783,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 				}
 				else
 				{
-					MessageBox.Show(sessionHost.videoForm, Localizer.Loc(ResourceStrings.DecodeString(-412297260)), Localizer.Loc(ResourceStrings.DecodeString(-412297247)),
+					MessageBox.Show(sessionHost.videoForm, L.Loc(ResourceStrings.DecodeString(-412297260)), L.Loc(ResourceStrings.DecodeString(-412297247)),
 						MessageBoxButtons.OK, MessageBoxIcon.Information);
 				}
 			}
@@ -951,7 +953,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 
 		if (renderer.GetEffectsNeedingPreparation().Count > 0)
 		{
-			using (LoadingBAr progressBar = new LoadingBAr(Localizer.Loc(ResourceStrings.DecodeString(-412298923)) + ResourceStrings.DecodeString(-412300363)))
+			using (LoadingBAr progressBar = new LoadingBAr(L.Loc(ResourceStrings.DecodeString(-412298923)) + ResourceStrings.DecodeString(-412300363)))
 			{
 				progressBar.ShowOnProgressChangedIfMoreThanXSecondsElapsed = 1f;
 				renderer.PrepareEffects(progress => progressBar.SetProgress(progress));
@@ -993,14 +995,14 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 				}
 				if (renderer.exporter == null) throw new NullReferenceException(ResourceStrings.DecodeString(-412298854));
 
-				string smoke = GlobalSettings.CurrentUserSettings.SmokeEnabled ? Localizer.Loc(ResourceStrings.DecodeString(-412298828)) : Localizer.Loc(ResourceStrings.DecodeString(-412298818));
-				string shadows = GlobalSettings.CurrentUserSettings.ShadowsEnabled ? Localizer.Loc(ResourceStrings.DecodeString(-412298828)) : Localizer.Loc(ResourceStrings.DecodeString(-412298818));
-				string quality = Localizer.Loc(ResourceStrings.DecodeString(-412299187)) + smoke + ResourceStrings.DecodeString(-412302014)
-					+ Localizer.Loc(ResourceStrings.DecodeString(-412299170)) + shadows;
+				string smoke = GlobalSettings.CurrentUserSettings.SmokeEnabled ? L.Loc(ResourceStrings.DecodeString(-412298828)) : L.Loc(ResourceStrings.DecodeString(-412298818));
+				string shadows = GlobalSettings.CurrentUserSettings.ShadowsEnabled ? L.Loc(ResourceStrings.DecodeString(-412298828)) : L.Loc(ResourceStrings.DecodeString(-412298818));
+				string quality = L.Loc(ResourceStrings.DecodeString(-412299187)) + smoke + ResourceStrings.DecodeString(-412302014)
+					+ L.Loc(ResourceStrings.DecodeString(-412299170)) + shadows;
 				sessionHost.videoForm.Update(progress, renderer.exporter.GetFrameNumber(),
-					Localizer.Loc(ResourceStrings.DecodeString(-412299183)) + ResourceStrings.DecodeString(-412301973)
+					L.Loc(ResourceStrings.DecodeString(-412299183)) + ResourceStrings.DecodeString(-412301973)
 					+ GlobalSettings.CurrentUserSettings.VideoRenderingMode.ToString().Substring(1) + ResourceStrings.DecodeString(-412302014)
-					+ quality + ResourceStrings.DecodeString(-412300710) + Localizer.Loc(ResourceStrings.DecodeString(-412299138)) + ResourceStrings.DecodeString(-412303241));
+					+ quality + ResourceStrings.DecodeString(-412300710) + L.Loc(ResourceStrings.DecodeString(-412299138)) + ResourceStrings.DecodeString(-412303241));
 				// Progress past 1.001 means playback ran beyond the show length, so export
 				// diagnostics are logged.
 				if (progress > 1.001)
@@ -1350,7 +1352,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 	private void ShiftCuesAfterPlayhead(int direction)
 	{
 		InsertTimeModel model = new InsertTimeModel();
-		using (TrackbarRequestPopup popup = new TrackbarRequestPopup(Localizer.Loc(ResourceStrings.DecodeString(-412298693)), model,
+		using (TrackbarRequestPopup popup = new TrackbarRequestPopup(L.Loc(ResourceStrings.DecodeString(-412298693)), model,
 			ResourceStrings.DecodeString(-412298551), 0, 120, 2, ResourceStrings.DecodeString(-412298539)))
 		{
 			if (popup.ShowDialog() != DialogResult.OK || model.TimeInSeconds < 0f)
@@ -1364,7 +1366,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 			// moves.
 			if (direction == -1 && cues.Any(cue => cue.StartTime - model.TimeInSeconds < startPosition))
 			{
-				Dialogs.ShowError(Localizer.Loc(ResourceStrings.DecodeString(-412298517)), null);
+				Dialogs.ShowError(L.Loc(ResourceStrings.DecodeString(-412298517)), null);
 				return;
 			}
 			foreach (Cue cue in cues)
@@ -1384,7 +1386,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 
 	private void OnLocalizationTestClick(object sender, EventArgs e)
 	{
-		Localizer.Loc(ResourceStrings.DecodeString(-412298614));
+		L.Loc(ResourceStrings.DecodeString(-412298614));
 	}
 
 	[SuppressMessage("Microsoft.Usage", "CA2213:DisposableFieldsShouldBeDisposed", MessageId = "deManager")]

@@ -23,7 +23,7 @@ internal sealed class MainLayoutManager {
 	ToolStripMenuItem layoutMenu;
 	readonly GeneralUISettings uiSettings;
 	public readonly List<PanelBuilderBase> layouts = new List<PanelBuilderBase>();
-	public readonly IList<ScreenWindow> screenWindows = new List<ScreenWindow>();
+	public readonly IList<IMainWindow> screenWindows = new List<IMainWindow>();
 
 	public MainLayoutManager(MainForm mainForm, FrontsEditorHost session, GeneralUISettings uiSettings) {
 		this.uiSettings = uiSettings;
@@ -89,7 +89,7 @@ internal sealed class MainLayoutManager {
 	void DisposeScreenWindows() {
 		// The main form may be in this list, and it must not be disposed along with the extra
 		// screen windows.
-		foreach (ScreenWindow window in screenWindows.Where(w => (object)w != mainForm)) {
+		foreach (IMainWindow window in screenWindows.Where(w => (object)w != mainForm)) {
 			window.Dispose();
 		}
 		screenWindows.Clear();
@@ -117,7 +117,7 @@ internal sealed class MainLayoutManager {
 	}
 
 	void ClearClientAreas() {
-		foreach (ScreenWindow window in screenWindows) {
+		foreach (IMainWindow window in screenWindows) {
 			window.ClearClientArea();
 		}
 		mainForm.ClearClientArea();
@@ -203,7 +203,7 @@ internal sealed class MainLayoutManager {
 		}
 	}
 
-	internal ScreenWindow CreateScreenWindow(string title) {
+	internal IMainWindow CreateScreenWindow(string title) {
 		var screenForm = new ScreenForm(title);
 		screenForm.FormClosed += OnScreenWindowClosed;
 		screenForm.SetKeyHandler(e => OnScreenWindowKeyDown(screenForm, e));
@@ -242,7 +242,7 @@ internal sealed class MainLayoutManager {
 		uiSettings.ActiveLayoutInternalName = layout.InternalName;
 	}
 
-	internal void RemoveScreenWindow(ScreenWindow window) {
+	internal void RemoveScreenWindow(IMainWindow window) {
 		screenWindows.Remove(window);
 		window.Dispose();
 	}

@@ -32,7 +32,7 @@ sealed class MinimumCueSpacingConstraint : ModuleBase
 
   internal override string GetTypeName()
   {
-    return Localizer.Loc(ResourceStrings.DecodeString(-412318454))
+    return L.Loc(ResourceStrings.DecodeString(-412318454))
       .Replace(ResourceStrings.DecodeString(-412289195), MinimumSpacing.ToString(ResourceStrings.DecodeString(-412300436)));
   }
 }

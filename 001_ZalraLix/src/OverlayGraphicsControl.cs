@@ -47,7 +47,7 @@ internal sealed class BurstEffectNode : Effect2, IDiameterSource
     // the parent is at this node's delay.
     if (pupi == null)
     {
-      dir = cuei.rotation; srcPos = cuei.position;
+      dir = cuei.worldTransform; srcPos = cuei.position;
     }
     else
     {
@@ -138,7 +138,7 @@ internal sealed class BurstEffectNode : Effect2, IDiameterSource
 
           // Lifetime is randomized between 0.04 and 0.06.
           fh.AddNewPExplosion(nowDelayStart, startpos,
-            args.rotation, energy, SlimEngine.MyRandom.GetFloat(0.04f, 0.06f), args.isFirstFrame && !cuei.isLastFrame,
+            args.worldTransform, energy, SlimEngine.MyRandom.GetFloat(0.04f, 0.06f), args.isFirstFrame && !cuei.isLastFrame,
             BC.TestSound, BC.Sound, c);
         }
       }

@@ -42,17 +42,17 @@ internal class PageCaching_Placeholder : UserControl
 
 	protected int resizeHandleWidth = 11;
 
-	private string startFireworksText = Localizer.Get("Click to start fireworks now.", string.Empty) + "Double click to preview this cue.";
+	private string startFireworksText = L.Get("Click to start fireworks now.", string.Empty) + "Double click to preview this cue.";
 
-	private string customTextMenuText = Localizer.Loc("Enter Custom Text");
+	private string customTextMenuText = L.Loc("Enter Custom Text");
 
-	private string setNowText = Localizer.Loc("Set Now (Skyline)");
+	private string setNowText = L.Loc("Set Now (Skyline)");
 
-	private string removeCueText = Localizer.Loc("Remove Cue");
+	private string removeCueText = L.Loc("Remove Cue");
 
-	private string previewText = Localizer.Loc("preview");
+	private string previewText = L.Loc("preview");
 
-	private string setTimeText = Localizer.Loc("Set Time");
+	private string setTimeText = L.Loc("Set Time");
 
 	private TextBox customTextBox;
 
@@ -302,7 +302,7 @@ internal class PageCaching_Placeholder : UserControl
 			contextMenu.SuspendLayout();
 			if (cue is MusicCue)
 			{
-				ToolStripItem toolStripItem = contextMenu.Items.Add(Localizer.Loc(ResourceStrings.DecodeString(-412346189)) + ResourceStrings.DecodeString(-412300363));
+				ToolStripItem toolStripItem = contextMenu.Items.Add(L.Loc(ResourceStrings.DecodeString(-412346189)) + ResourceStrings.DecodeString(-412300363));
 				toolStripItem.Click += delegate
 				{
 					// Type is checked again inside the handler because the cue field can be

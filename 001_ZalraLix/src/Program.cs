@@ -138,7 +138,7 @@ static class Program
 		ReminderForm reminderForm = new ReminderForm();
 		if (!global::PyroSoundLib.PyroSoundEngine.ThreadedLoading)
 		{
-			reminderForm.Text = ZalraLix.Localizer.Loc(ResourceStrings.DecodeString(-412349100));
+			reminderForm.Text = ZalraLix.L.Loc(ResourceStrings.DecodeString(-412349100));
 		}
 		reminderForm.ShowDialog();
 	}
@@ -174,7 +174,7 @@ static class Program
 
 	internal static void InitializeLocalization()
 	{
-		ZalraLix.Localizer.Init(ResourceStrings.DecodeString(-412352107), new ResourceManager(ResourceStrings.DecodeString(-412352079), typeof(MainForm).Assembly));
+		ZalraLix.L.Init(ResourceStrings.DecodeString(-412352107), new ResourceManager(ResourceStrings.DecodeString(-412352079), typeof(MainForm).Assembly));
 	}
 
 	[STAThread]
@@ -365,7 +365,7 @@ static class Program
 						if (File.Exists(ZalraLix.GlobalSettings.GetInstance().RecoverFilename))
 						{
 							init_action();
-							if (MessageBox.Show(ZalraLix.Localizer.Loc(ResourceStrings.DecodeString(-412351673)), ZalraLix.Localizer.Loc(ResourceStrings.DecodeString(-412351633)), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+							if (MessageBox.Show(ZalraLix.L.Loc(ResourceStrings.DecodeString(-412351673)), ZalraLix.L.Loc(ResourceStrings.DecodeString(-412351633)), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
 							{
 								context.mainWindow.lastShowPath = ZalraLix.GlobalSettings.GetInstance().RecoverFilename;
 								// Loading the recover file itself, so it must not be kept as the

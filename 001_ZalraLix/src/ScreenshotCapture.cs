@@ -12,8 +12,8 @@ internal sealed class ScreenshotCapture {
 		job.ups(new Action<FrameContext>(this.OnEngineCreated));
 	}
 	public void OnEngineCreated(FrameContext context) {
-		this.renderer = context.uop.rag();
-		context.uop.rag().AddPostRenderHandler(new Action<IRenderTarget>(this.OnPostRender));
+		this.renderer = context.Host.GetRenderer();
+		context.Host.GetRenderer().AddPostRenderHandler(new Action<IRenderTarget>(this.OnPostRender));
 	}
 	private void OnPostRender(IRenderTarget target) {
 		bool flag = this.job.FrameCount == 8;

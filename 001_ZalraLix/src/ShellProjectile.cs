@@ -60,11 +60,11 @@ internal sealed class ShellProjectile : ParamSource
         }
         else
         {
-            this.burstRotation = k.sim;
+            this.burstRotation = k.worldTransform;
         }
 
         this.launchPosition = k.position;
-        this.launchOrientation = k.sim;
+        this.launchOrientation = k.worldTransform;
     }
 
     public ZalraLix.Effects.Shell GetShell()
@@ -100,17 +100,17 @@ internal sealed class ShellProjectile : ParamSource
         {
             // The lift velocity is scaled by a Gaussian factor with mean 1 and spread 0.08, so
             // repeated shells fly slightly differently.
-            shellGfxData.launchVelocity = s.vne(k.sim) * SlimEngine.MyRandom.GetGaussianFloat(1f, 0.08f);
-            shellGfxData.trajectory = shellGfxData.CreateHeightTracker(k.sin.__nb3e50a45dfd1343b0d5631ee());
+            shellGfxData.launchVelocity = s.vne(k.worldTransform) * SlimEngine.MyRandom.GetGaussianFloat(1f, 0.08f);
+            shellGfxData.trajectory = shellGfxData.CreateHeightTracker(k.GetHeightDetermination());
             shellGfxData.tvh(false);
         }
         else if (s.StartVelocity != SlimDX.Vector3.Zero)
         {
             shellGfxData.launchVelocity = SlimDX.Vector3.TransformCoordinate(
-                s.StartVelocity, k.sim);
+                s.StartVelocity, k.worldTransform);
             shellGfxData.trajectory =
                 shellGfxData.CreateHeightTracker(
-                    k.sin.__nb3e50a45dfd1343b0d5631ee());
+                    k.GetHeightDetermination());
             shellGfxData.tvh(false);
         }
         else
@@ -119,7 +119,7 @@ internal sealed class ShellProjectile : ParamSource
             shellGfxData.tvh(true);
             shellGfxData.trajectory = null;
             shellGfxData.restPosition = k.position;
-            shellGfxData.restOrientation = k.sim;
+            shellGfxData.restOrientation = k.worldTransform;
         }
 
         if (!shellGfxData.tvg())
@@ -186,8 +186,8 @@ internal sealed class ShellProjectile : ParamSource
                         SlimDX.Vector3.TransformCoordinate(new SlimDX.Vector3(0,
                                                                               1,
                                                                               0),
-                                                           k.sim) + k.position;
-                    show.raw(launchPoint, k.sim,
+                                                           k.worldTransform) + k.position;
+                    show.raw(launchPoint, k.worldTransform,
                              this.shell.LaunchEnergy);
                 }
             }
@@ -215,12 +215,12 @@ internal sealed class ShellProjectile : ParamSource
                 rotation = this.restOrientation;
             }
 
-            k.sim = this.restOrientation;
+            k.worldTransform = this.restOrientation;
             if (this.trajectory != null)
             {
                 // Children are oriented by the rest orientation combined with the trajectory's
                 // rotation.
-                k.sim = k.sim * this.trajectory.RotationMatrix;
+                k.worldTransform = k.worldTransform * this.trajectory.RotationMatrix;
             }
         }
 

@@ -28,7 +28,7 @@ internal sealed class SnapStepperToMusicCommand : ChoreographyCommand
         // instead of being partly applied.
         if (this.choreography.Cues.Count > 1)
         {
-            Dialogs.ShowMessage(Localizer.Loc("Select a stepper in a single cue."));
+            Dialogs.ShowMessage(L.Loc("Select a stepper in a single cue."));
             return;
         }
         if (chor.ChViewstate.FocusedCue.Single() is Stepper)
@@ -43,14 +43,14 @@ internal sealed class SnapStepperToMusicCommand : ChoreographyCommand
             }
             if (musicPlayingAt.Count == 0)
             {
-                Dialogs.ShowMessage(Localizer.Loc("No music cue found at this time."));
+                Dialogs.ShowMessage(L.Loc("No music cue found at this time."));
                 return;
             }
             // When several music cues overlap, only the first one returned is used, and it must
             // carry beat data.
             if (!musicPlayingAt[0].HasBeatInformation)
             {
-                Dialogs.ShowMessage(Localizer.Loc("The music cue has no beats detected. Use the smaller surrounding circles to snap the stepper to specific angles."));
+                Dialogs.ShowMessage(L.Loc("The music cue has no beats detected. Use the smaller surrounding circles to snap the stepper to specific angles."));
                 return;
             }
             try

@@ -10,7 +10,6 @@ using System.Diagnostics.CodeAnalysis;
 using ZalraLix.Export.Requirements;
 using ZalraLixShared.UI;
 using ZalraLix.Plugins;
-using ZalraLix.Systems;
 
 internal sealed class TextDataExporter : DataExportPlugin {
     private string fullPathToFile;

@@ -55,7 +55,7 @@ sealed class TextExporter : ExporterBase
   static String[] colonial = { "#","#" , "Ae", "ae", "Oe", "oe", "Ue", "ue", "ss" };
 
 
-  public override void Export(ExportData<ExportCue> exportData, StreamWriter output)
+  public override void WriteExport(ExportData<ExportCue> exportData, StreamWriter output)
   {
     output.WriteLine(ResourceStrings.DecodeString(-412313595) + GlobalSettings.ProductPrefix
       + ResourceStrings.DecodeString(-412301973) + GlobalSettings.NormalizedVersionText
@@ -107,7 +107,7 @@ sealed class TextExporter : ExporterBase
     // The warning comes only after every row has been written, so the export still completes.
     if (triggered)
     {
-      var msg = Localizer.Loc(ResourceStrings.DecodeString(-412312643)).MyFormat(shortAudioName);
+      var msg = L.Loc(ResourceStrings.DecodeString(-412312643)).MyFormat(shortAudioName);
       Dialogs.ExportWarning(msg, ExporterName);
     }
   }

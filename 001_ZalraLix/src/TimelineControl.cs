@@ -71,7 +71,7 @@ internal sealed class TimelineEditor : UserControl {
 		timelinePanel.ContentPanel.MouseMove += new MouseEventHandler(OnContentMouseMove);
 		timelinePanel.ContentPanel.MouseUp += new MouseEventHandler(TimelinePanel_MouseUp);
 
-		this.selectUnusedShells = new ToolStripMenuItem(Localizer.Loc(ResourceStrings.DecodeString(-412346107)), MainForm.windowIcon);
+		this.selectUnusedShells = new ToolStripMenuItem(L.Loc(ResourceStrings.DecodeString(-412346107)), MainForm.windowIcon);
 		this.contextMenu_CueCollection.Items.Add(selectUnusedShells);
 
 		timelinePanel.ContentPanel.MouseClick += new MouseEventHandler(this.ContentPanel_MouseClick);
@@ -214,7 +214,7 @@ internal sealed class TimelineEditor : UserControl {
 						// The warning shows only for refused adds; a trimmed sequence is added
 						// silently.
 						if (!args.Allow) {
-							Dialogs.ShowWarning(Localizer.Get(ResourceStrings.DecodeString(-412346087), string.Empty) + cueWithFirework.Model.Name, null);
+							Dialogs.ShowWarning(L.Get(ResourceStrings.DecodeString(-412346087), string.Empty) + cueWithFirework.Model.Name, null);
 						}
 					}
 				}
@@ -573,7 +573,7 @@ internal sealed class TimelineEditor : UserControl {
 				GetChoreography().ChViewstate.Selection.SetCues(copies);
 				return;
 			}
-			Dialogs.ShowInformation(Localizer.Loc(ResourceStrings.DecodeString(-412346243)), Localizer.Loc(ResourceStrings.DecodeString(-412346343)));
+			Dialogs.ShowInformation(L.Loc(ResourceStrings.DecodeString(-412346243)), L.Loc(ResourceStrings.DecodeString(-412346343)));
 		}
 	}
 
@@ -623,7 +623,7 @@ internal sealed class TimelineEditor : UserControl {
 
 	internal void EditSelectedFirework(FireworkEffectLibrary library) {
 		if (Bridge.Enumerable.Count(GetChoreography().ChViewstate.Selection) != 1) {
-			Dialogs.ShowMessage(Localizer.Loc(ResourceStrings.DecodeString(-412347138)));
+			Dialogs.ShowMessage(L.Loc(ResourceStrings.DecodeString(-412347138)));
 			return;
 		}
 		// Exactly one cue is selected here, so Single does not throw.

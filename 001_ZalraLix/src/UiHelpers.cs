@@ -16,7 +16,7 @@ static class UiHelpers
 		}
 	}
 
-	internal static void AddToClientArea(ToolPanel a, Control b)
+	internal static void AddToClientArea(IMainWindow a, Control b)
 	{
 		a.ClientArea.Controls.Add(b);
 	}

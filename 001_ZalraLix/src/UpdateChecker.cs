@@ -120,11 +120,11 @@ internal sealed class UpdateChecker {
 						}
 					} else {
 						bool flag7 = MessageBox.Show(string.Concat(new string[] {
-							Localizer.Get("Please upgrade to ", string.Empty),
+							L.Get("Please upgrade to ", string.Empty),
 							"\r\n\r\nOld version: ",
 							version,
 							" - New version: ",
-							Localizer.Get("http://www.sybevo.nl/HotSpring/ng/", string.Empty)
+							L.Get("http://www.sybevo.nl/HotSpring/ng/", string.Empty)
 						}), current.HumanReadableName + " - Sybevo Online Update", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes;
 						if (flag7) {
 							UpdateChecker.DownloadAndInstallUpdate(current, version, downloadUrl, signature);
@@ -136,10 +136,10 @@ internal sealed class UpdateChecker {
 						string caption = current.HumanReadableName;
 						string message;
 						if (ActivationForm.IsKeyAccepted(MainForm.errorLogText)) {
-							message = Localizer.Loc("HotSpring is currently up to date.");
+							message = L.Loc("HotSpring is currently up to date.");
 						} else {
-							message = Localizer.Loc("HotSpring is currently up to date, and license-valid.");
-							caption = caption + " /// " + Localizer.Loc("PERSONALISED COPY - NOT FOR REDISTRIBUTION");
+							message = L.Loc("HotSpring is currently up to date, and license-valid.");
+							caption = caption + " /// " + L.Loc("PERSONALISED COPY - NOT FOR REDISTRIBUTION");
 						}
 						if (showUpToDate) {
 							MessageBox.Show(message, caption, MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -152,12 +152,12 @@ internal sealed class UpdateChecker {
 		} catch (WebException) {
 			failed = true;
 			if (showErrors) {
-				MessageBox.Show(Localizer.Loc("Unable to connect to server right now, please try again later."));
+				MessageBox.Show(L.Loc("Unable to connect to server right now, please try again later."));
 			}
 		} catch (XmlException ex) {
 			failed = true;
 			if (showErrors) {
-				MessageBox.Show(Localizer.Loc("Unable to connect to server right now, please try again later.") + Environment.NewLine + ex.Message);
+				MessageBox.Show(L.Loc("Unable to connect to server right now, please try again later.") + Environment.NewLine + ex.Message);
 			}
 		}
 	}
@@ -169,7 +169,7 @@ internal sealed class UpdateChecker {
 		tracker.CompletedArgs = null;
 		using (HttpTransfer transfer = new HttpTransfer()) {
 			transfer.DownloadFileCompleted += tracker.OnDownloadCompleted;
-			using (ProgressDialog progressDialog = new ProgressDialog(transfer, Localizer.Loc("Downloading update..."), ProgressDialog.TransferKind.DownloadFile)) {
+			using (ProgressDialog progressDialog = new ProgressDialog(transfer, L.Loc("Downloading update..."), ProgressDialog.TransferKind.DownloadFile)) {
 				transfer.DownloadFileAsync(new Uri(downloadUrl), text);
 				progressDialog.xf();
 			}
@@ -179,7 +179,7 @@ internal sealed class UpdateChecker {
 			bool flag2 = tracker.CompletedArgs.Error != null;
 			if (flag2) {
 				Dialogs.rnm(tracker.CompletedArgs.Error);
-				Dialogs.rmw(Localizer.Loc("Downloading the update failed."), null);
+				Dialogs.rmw(L.Loc("Downloading the update failed."), null);
 			} else {
 				bool flag3 = ZalraLix.ExtensionMethodsShared.IsNullOrEmpty(signature);
 				if (flag3) {
@@ -236,7 +236,7 @@ internal sealed class UpdateChecker {
 		}
 	}
 	internal void CheckForUpdatesManually() {
-		using (WaitDialog waitDialog = new WaitDialog(Localizer.Loc("Connecting to update server...") + "\r\n\r\nPlease do *NOT* sign in with Gmail, we don't have Gmail.")) {
+		using (WaitDialog waitDialog = new WaitDialog(L.Loc("Connecting to update server...") + "\r\n\r\nPlease do *NOT* sign in with Gmail, we don't have Gmail.")) {
 			waitDialog.ShowInSeparateThread();
 			bool flag;
 			this.CheckForUpdates(true, true, out flag);
@@ -247,7 +247,7 @@ internal sealed class UpdateChecker {
 		if (autoUpdate) {
 			bool flag = DateTime.Now.Subtract(GlobalSettings.CurrentUserSettings.LastAutoUpdateTime).TotalDays > 5.0;
 			if (flag) {
-				using (WaitDialog waitDialog = new WaitDialog(Localizer.Loc("Connecting to update server...") + "\r\n\r\nPlease do *NOT* sign in with Gmail, we don't have Gmail.")) {
+				using (WaitDialog waitDialog = new WaitDialog(L.Loc("Connecting to update server...") + "\r\n\r\nPlease do *NOT* sign in with Gmail, we don't have Gmail.")) {
 					waitDialog.ShowInSeparateThread();
 					bool flag2;
 					this.CheckForUpdates(false, false, out flag2);

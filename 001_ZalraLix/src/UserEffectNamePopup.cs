@@ -7,7 +7,7 @@ using ZalraLix.UI.Effect_Editing;
 sealed class UserEffectNamePopup : BaseIdentifierPopup
 {
 	public UserEffectNamePopup(FireworkEffectLibrary library)
-		: base(Localizer.Loc(ResourceStrings.DecodeString(-412343509)), GlobalSettings.GetInstance().UserEffectPath, library)
+		: base(L.Loc(ResourceStrings.DecodeString(-412343509)), GlobalSettings.GetInstance().UserEffectPath, library)
 	{
 	}
 }

@@ -50,7 +50,7 @@ sealed class VideoRenderJob : RenderJob {
 
     public override void Action(FrameContext context) {
         context.MainForm.LoadShowFile(JobName);
-        context.Show.AddFinishedHandler(new FireworkShow.FinishedHandler(VideoRenderingOutDone));
+        context.Show.AddRecordingFinished(new FireworkShow.FinishedHandler(VideoRenderingOutDone));
 
         // Without a new video request only a stat file is produced.
         VideoRenderingOutput outputType = NewVideoRenderingNeeded ? VideoRenderingOutput.VideoFile : VideoRenderingOutput.StatFile;

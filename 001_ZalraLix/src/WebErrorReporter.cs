@@ -14,7 +14,7 @@ sealed class WebErrorReporter
 
     public static void ShowGenericError()
     {
-        Dialogs.ShowError(Localizer.Loc("ERROR: Your registration failed."), null);
+        Dialogs.ShowError(L.Loc("ERROR: Your registration failed."), null);
     }
 
     internal static void ShowWebError(WebException ex)
@@ -26,11 +26,11 @@ sealed class WebErrorReporter
             Dialogs.ShowException("MyContract.Invariant", ex, null);
             return;
         }
-        var msg = Localizer.Loc("ERROR: Your registration failed.");
+        var msg = L.Loc("ERROR: Your registration failed.");
         // The extra help text and server details appear only when an HTTP response exists; a
         // missing response gives the short message.
         if (wRes != null)
-            msg += Environment.NewLine + Localizer.Loc(
+            msg += Environment.NewLine + L.Loc(
                 "If you paid for your license, please resend the data from the email 'Your license file for ZalraLix-APS'" +
                 " or pull your login info from the online_payment-folder. You can NOT use this registration with any other effect system." +
                 " Otherwise, please forgive me for this irritating system intrusiveness.") +

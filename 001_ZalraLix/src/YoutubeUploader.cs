@@ -186,7 +186,7 @@ sealed class YoutubeUploader
         // An empty code means the window was closed without finishing sign-in.
         if (code == string.Empty)
         {
-            Dialogs.ShowMessage(Localizer.Loc(ResourceStrings.DecodeString(-412222947)), null);
+            Dialogs.ShowMessage(L.Loc(ResourceStrings.DecodeString(-412222947)), null);
             return false;
         }
 
@@ -278,7 +278,7 @@ sealed class YoutubeUploader
                 });
                 worker.Start();
 
-                using (LoadingBAr progressDialog = new LoadingBAr(Localizer.Loc(ResourceStrings.DecodeString(-412222023))))
+                using (LoadingBAr progressDialog = new LoadingBAr(L.Loc(ResourceStrings.DecodeString(-412222023))))
                 {
                     progressDialog.AllowUserClose = true;
                     progressDialog.userTimer.Tick += (sender, args) =>
@@ -345,21 +345,21 @@ sealed class YoutubeUploader
         }
         catch (IOException ex)
         {
-            Dialogs.ShowError(Localizer.Loc(ResourceStrings.DecodeString(-412222218)) + ResourceStrings.DecodeString(-412301973) + Localizer.Loc(ResourceStrings.DecodeString(-412223681)), ex, null);
+            Dialogs.ShowError(L.Loc(ResourceStrings.DecodeString(-412222218)) + ResourceStrings.DecodeString(-412301973) + L.Loc(ResourceStrings.DecodeString(-412223681)), ex, null);
             failed = true;
         }
         catch (Exception ex)
         {
-            Dialogs.ShowError(Localizer.Loc(ResourceStrings.DecodeString(-412222218)), ex, null);
+            Dialogs.ShowError(L.Loc(ResourceStrings.DecodeString(-412222218)), ex, null);
             failed = true;
         }
 
         if (failed)
         {
-            if (MessageBox.Show(Localizer.Loc(ResourceStrings.DecodeString(-412224836)), string.Empty, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+            if (MessageBox.Show(L.Loc(ResourceStrings.DecodeString(-412224836)), string.Empty, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                 return TryUpload(filePath, out url);
 
-            MessageBox.Show(Localizer.Loc(ResourceStrings.DecodeString(-412222306)).MyFormat(filePath));
+            MessageBox.Show(L.Loc(ResourceStrings.DecodeString(-412222306)).MyFormat(filePath));
         }
         return false;
     }

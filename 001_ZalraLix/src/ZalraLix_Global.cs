@@ -33,7 +33,7 @@ sealed class DefaultChoreographyRule : ModuleBase
     /// <summary>
     /// Both rules here report the same order value, 24.
     /// </summary>
-    public override int GetOrder => 24;
+    public override int GetOrder() => 24;
 }
 
 sealed class PyrosureExportRule : ModuleBase
@@ -66,12 +66,12 @@ sealed class PyrosureExportRule : ModuleBase
         return 0;
     }
 
-    public override int GetOrder => 24;
+    public override int GetOrder() => 24;
 
     /// <summary>
     /// Each read of this property returns a new converter.
     /// </summary>
-    public override ChannelAssignmentConverter CreateChannelConverter => new PyrosureChannelAssignmentConverter();
+    public override ChannelAssignmentConverter CreateChannelConverter() => new PyrosureChannelAssignmentConverter();
 }
 
 sealed class ViewSettings

@@ -50,7 +50,7 @@ internal sealed class si : ChoreographyCommand
         {
             return;
         }
-        this.effectSelector.ShowForCue(Localizer.Loc("Change effect"), this.target, this.layout == PopupMode.Popup, chor.Spec, chor, null, false);
+        this.effectSelector.ShowForCue(L.Loc("Change effect"), this.target, this.layout == PopupMode.Popup, chor.Spec, chor, null, false);
         editorHost.RefreshTimeline();
     }
 }

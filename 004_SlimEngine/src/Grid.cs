@@ -10,6 +10,7 @@ namespace SlimEngine
     [Serializable]
     public abstract class Grid<T, TSelf> where TSelf : Grid<T, TSelf>
     {
+        [System.Xml.Serialization.XmlIgnore]
         public T[,] Values;
 
         protected Grid(int width, int height)

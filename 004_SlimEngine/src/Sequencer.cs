@@ -35,9 +35,9 @@ namespace SlimEngine
         public bool IsPlaying() { return playing; }
 
         /// <summary>
-        /// Whether the show was recording a video in the last Frame.
+        /// Whether the show was recording a video in the last Frame and the playback still runs.
         /// </summary>
-        public bool IsRecording() { return recording; }
+        public bool IsRecording() { return recording && playing; }
 
         public void SetEffectGain(float gain) { EffectGain = gain; }
 

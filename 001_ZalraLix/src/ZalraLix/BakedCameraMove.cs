@@ -90,7 +90,7 @@ namespace ZalraLix
 
         public override string GenericName
         {
-            get { return Localizer.Loc("generic_baked_camera_move"); }
+            get { return L.Loc("generic_baked_camera_move"); }
         }
 
         internal static BakedCameraMove ImportFromFile(string path)
@@ -102,7 +102,7 @@ namespace ZalraLix
             float duration;
 
             var importres = CameraImporter.Import(path, list, rotations, out fov, out fps, out duration);
-            if (importres == CameraImporter.ImportResultCode.Success)
+            if (importres == CameraImporter.ImportResultCode.OK)
             {
                 BakedCameraMove cameraMove = new BakedCameraMove(fps, fov);
                 for (int i = 0; i < list.Count; i++)

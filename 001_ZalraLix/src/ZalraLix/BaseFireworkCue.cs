@@ -288,7 +288,7 @@ namespace ZalraLix
 
         public override string GenericName
         {
-            get { return Localizer.Loc("Firework"); }
+            get { return L.Loc("Firework"); }
         }
 
         public override string Description

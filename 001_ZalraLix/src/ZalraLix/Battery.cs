@@ -24,7 +24,7 @@ namespace ZalraLix
 
         public override string GenericName
         {
-            get { return Localizer.Loc("Battery"); }
+            get { return L.Loc("Battery"); }
         }
 
         protected override void RecreateInternal()

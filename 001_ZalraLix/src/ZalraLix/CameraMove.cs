@@ -44,7 +44,7 @@ namespace ZalraLix
 
         public override string GenericName
         {
-            get { return Localizer.Get("Camera move", String.Empty); }
+            get { return L.Get("Camera move", String.Empty); }
         }
 
         public override void SetFireDuration(float duration, int widthInPixels)

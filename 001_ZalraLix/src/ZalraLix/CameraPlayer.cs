@@ -51,7 +51,7 @@ namespace ZalraLix
             if (firstMove == null)
             {
                 if (nextMove == null)
-                    throw new InvalidOperationException(Localizer.Get("No moves found", String.Empty));
+                    throw new InvalidOperationException(L.Get("No moves found", String.Empty));
 
                 return nextMove;
             }

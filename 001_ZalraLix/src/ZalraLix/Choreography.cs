@@ -221,7 +221,7 @@ namespace ZalraLix
 
         private ZalraLix.UI.TimelineSnapping snapping;
 
-        private readonly string untitled = Localizer.Loc("ZALRALIX_NATIVE_STRING_UNTITLED");
+        private readonly string untitled = L.Loc("ZALRALIX_NATIVE_STRING_UNTITLED");
 
         private ZalraLix.Export.ChoreographyExportSettings exportSettings;
         private MyVersion authorSoftwareVersion;
@@ -507,7 +507,7 @@ namespace ZalraLix
                 if (missingstr != string.Empty)
                 {
                     if (loadMissingMusicFiles)
-                        Dialogs.ShowWarning(Localizer.Loc("ZALRALIX_NATIVE_STRING_459") + GlobalSettings.GetInstance().GetLibraryPathList() + System.Environment.NewLine + System.Environment.NewLine + missingstr, null);
+                        Dialogs.ShowWarning(L.Loc("ZALRALIX_NATIVE_STRING_459") + GlobalSettings.GetInstance().GetLibraryPathList() + System.Environment.NewLine + System.Environment.NewLine + missingstr, null);
                 }
 
 
@@ -518,11 +518,11 @@ namespace ZalraLix
 						musicCue.ReloadMusic(Path.GetDirectoryName(file));
 
                     if (musicCue.fileNotFound && loadMissingMusicFiles)
-                        Dialogs.ShowError(Localizer.Get("ZALRALIX_NATIVE_STRING_453", string.Empty) + musicCue.MusicFileName);
+                        Dialogs.ShowError(L.Get("ZALRALIX_NATIVE_STRING_453", string.Empty) + musicCue.MusicFileName);
                     else if (musicCue.loadError)
                     {
                         if (loadMissingMusicFiles)
-                            Dialogs.ShowError(Localizer.Get("ZALRALIX_NATIVE_STRING_438", string.Empty) + musicCue.MusicFileName);
+                            Dialogs.ShowError(L.Get("ZALRALIX_NATIVE_STRING_438", string.Empty) + musicCue.MusicFileName);
                     }
                 }
             }

@@ -747,7 +747,7 @@ namespace ZalraLix
         /// Localized once per instance when the field is initialized, which happens before the
         /// constructor body.
         /// </summary>
-        private string andxmore = "Rocket" + " " + Localizer.Loc("and x more");
+        private string andxmore = "Rocket" + " " + L.Loc("and x more");
 
         /// <summary>
         /// Returns the time of the first explosion of this cue, shifted by the given offset.

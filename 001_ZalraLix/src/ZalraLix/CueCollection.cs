@@ -59,7 +59,7 @@ namespace ZalraLix
 
         public override string GenericName
         {
-            get { return Localizer.Loc("SubChoreography"); }
+            get { return L.Loc("SubChoreography"); }
         }
 
         public override string Description

@@ -48,5 +48,8 @@ namespace ZalraLix
     {
         AVI = 0,
         PNG = 1,
+        // A command-line render job asks for a video file, or for images when no new video is needed.
+        VideoFile = AVI,
+        StatFile = PNG,
     }
 }

@@ -19,7 +19,7 @@ namespace ZalraLix
         float BirthTime { get; set; }
         bool IsAlive { get; }
         float Size { get; set; }
-        Tail Tail { get; set; }
+        Effects.Tail Tail { get; set; }
         bool HasTail { get; }
         IParticleSystem Parent { get; }
     

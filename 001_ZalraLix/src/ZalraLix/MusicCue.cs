@@ -79,12 +79,12 @@ namespace ZalraLix
 		{
 			get
 			{
-				return Localizer.Loc("Music:") + " " + Path.GetFileName(MusicFileName);
+				return L.Loc("Music:") + " " + Path.GetFileName(MusicFileName);
 			}
 		}
 
 		public string MusicFileName { get; set; }
-		public override string GenericName { get { return Localizer.Loc("MusicCue"); } }
+		public override string GenericName { get { return L.Loc("MusicCue"); } }
 
 		[LocDisplayName("AssignAChannel")]
 		[Checkbox]
@@ -161,7 +161,7 @@ namespace ZalraLix
 			else if(this._soundSource == null)
 			{
 				if(SoundEngine != null)
-					Title = @"[" + Localizer.Get("NOT LOADED", string.Empty) + @"] = " + MusicFileName;
+					Title = @"[" + L.Get("NOT LOADED", string.Empty) + @"] = " + MusicFileName;
 				else
 					Title = this.MusicFileName;
 				// A cue that did not load still gets a 60 second duration, so it stays visible on

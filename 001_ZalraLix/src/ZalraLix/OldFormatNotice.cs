@@ -10,7 +10,7 @@ namespace ZalraLix
     {
         public static void Show(string file)
         {
-            Dialogs.ShowMessage(Localizer.Loc("This show was saved in the format of an older version and cannot be opened here:")
+            Dialogs.ShowMessage(L.Loc("This show was saved in the format of an older version and cannot be opened here:")
                 + Environment.NewLine + file);
         }
     }

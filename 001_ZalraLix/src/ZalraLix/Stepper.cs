@@ -44,7 +44,7 @@ namespace ZalraLix
 
         public override string GenericName
         {
-            get { return Localizer.Loc("Stepper"); }
+            get { return L.Loc("Stepper"); }
         }
 
         protected override void RecreateInternal()

@@ -146,8 +146,8 @@ namespace ZalraLix.Choreography_Data_Model
         public override string ToString()
         {
             // Text ends after "=", with no value appended.
-            string a = Localizer.Loc("_MODULE") + "  " + Nr + "  Channels:"
-                        + NrChannels + "  " + Localizer.Loc("Module_UseFor_Value") + "=";
+            string a = L.Loc("_MODULE") + "  " + Nr + "  Channels:"
+                        + NrChannels + "  " + L.Loc("Module_UseFor_Value") + "=";
             Contract.Assert(a != null);
             return a;
         }

@@ -31,7 +31,7 @@ namespace ZalraLix.Choreography_Data_Model
             // unchanged onto the default line.
             MinInputX = -250f;
             MaxInputX = 250f;
-            Name = Localizer.Get("([Noname])", String.Empty);
+            Name = L.Get("([Noname])", String.Empty);
             this.StartPosition = new Vector3(-250f, 0, 0);
             this.EndPosition = new Vector3(250f, 0, 0);
         }

@@ -22,7 +22,7 @@ namespace ZalraLix.Effects
             duration = 30f;
             color = new BurnColor(BurnColor.ColorEnum.Red);
             intensity = 50f;
-            UIText = Localizer.Loc("Bengal fire");
+            UIText = L.Loc("Bengal fire");
         }
 
         /// <summary>

@@ -85,7 +85,7 @@ namespace ZalraLix.Effects
             get
             {
                 // The lookup key is the enum name, e.g. "BurnColors.Gold".
-                string colname = Localizer.Get("BurnColors." + Color.ToString(), string.Empty);
+                string colname = L.Get("BurnColors." + Color.ToString(), string.Empty);
                 if (colname != null)
                 {
                     return colname;

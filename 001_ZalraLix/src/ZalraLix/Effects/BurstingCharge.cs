@@ -149,7 +149,7 @@ namespace ZalraLix.Effects
 
         protected override void UpdateUIText()
         {
-            UIText = Localizer.Loc("Bursting charge") + " (" + delay.ToString("0.00") + "s)";
+            UIText = L.Loc("Bursting charge") + " (" + delay.ToString("0.00") + "s)";
         }
 
         internal override float GetDuration()

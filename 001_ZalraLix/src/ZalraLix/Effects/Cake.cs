@@ -67,7 +67,7 @@ namespace ZalraLix.Effects
             Sequence = new CakeSequenceList();
             Shape = new FanShapeDescription();
 
-            UIText = Localizer.Loc("Cake");
+            UIText = L.Loc("Cake");
             Interval = 0.4f;
             AutoAssignedIndex = 1;
             IntervalVariance = 0.05f;

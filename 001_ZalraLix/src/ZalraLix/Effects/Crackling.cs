@@ -30,7 +30,7 @@ namespace ZalraLix.Effects
             MaxLifetime = 0.25f;
             IlluminationTimeRange = 0.28f;
             
-            UIText =Localizer.Loc( TW.EffectNames.CracklingPoppingFlowers);
+            UIText =L.Loc( TW.EffectNames.CracklingPoppingFlowers);
             Color = BurnColor.Tail;
             EnergyInfo = new EnergyDependentOnParentInfo(24);
         }

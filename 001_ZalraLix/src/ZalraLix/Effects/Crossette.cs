@@ -55,7 +55,7 @@ namespace ZalraLix.Effects
 
         protected override void UpdateUIText()
         {
-            UIText = Localizer.Loc("Crossette") + " (" + Color.ToString() + ")";
+            UIText = L.Loc("Crossette") + " (" + Color.ToString() + ")";
         }
 
         public float[] Mapping { get { return Crackling.MappingValues; } }
@@ -187,7 +187,7 @@ namespace ZalraLix.Effects
             Speed = 50;
         }
 
-        private static readonly string displayName = Localizer.Loc("Eruption");
+        private static readonly string displayName = L.Loc("Eruption");
         private float vjc;
         public float Duration
         {
@@ -255,7 +255,7 @@ namespace ZalraLix.Effects
 
         public override string ToString()
         {
-            var baseLoc = Localizer.Loc("Eruption");
+            var baseLoc = L.Loc("Eruption");
             // Lets the contract checker treat the localized text as non-null.
             Contract.Assume(baseLoc != null);
             return baseLoc;
@@ -304,7 +304,7 @@ namespace ZalraLix.Effects
         {
             Density = 160;
             RotSpeed = 0;
-            UIText = Localizer.Loc("Farfalle"); 
+            UIText = L.Loc("Farfalle"); 
             NrNozzles = 2;
             RandomVelocity = 2;
             Count = 40;

@@ -29,6 +29,14 @@ namespace ZalraLix.Effects
         {
             return new EffectIdentifier(TW.EffectNames.StarPistil, TW.EffectNames.StarPistil);
         }
+
+        /// <summary>
+        /// An identifier with empty name and author, which names no effect.
+        /// </summary>
+        internal static EffectIdentifier CreateEmpty()
+        {
+            return new EffectIdentifier(string.Empty, string.Empty);
+        }
     }
 
 

@@ -29,7 +29,7 @@ namespace ZalraLix.Effects
         /// A BindingList raises ListChanged on add and remove, so bound views follow the library.
         /// </summary>
         private BindingList<FireworkEffect> effects = new BindingList<FireworkEffect>();
-        private IEnumerable<EffectLibLocation> Locations;
+        private IEnumerable<LibraryLocation> Locations;
         /// <summary>
         /// The pattern is built from the extension a new effect reports, so only files with that
         /// extension are found.
@@ -49,7 +49,7 @@ namespace ZalraLix.Effects
             }
 
             Locations = GlobalSettings.Instance.EffectLibraryLocations;
-            foreach (EffectLibLocation location in Locations)
+            foreach (LibraryLocation location in Locations)
             {
                 string effectpath = location.Path;
                 if (!Directory.Exists(location.Path))

@@ -311,7 +311,7 @@ namespace ZalraLix.Effects
         {
             get
             {
-                return Localizer.Loc("Fireworks Effect");
+                return L.Loc("Fireworks Effect");
             }
         }
 

@@ -60,7 +60,7 @@ namespace ZalraLix.Effects
 
         public override string ToString()
         {
-            return (Localizer.Loc("Heart"));
+            return (L.Loc("Heart"));
         }
 
         #endregion

@@ -14,7 +14,7 @@ namespace ZalraLix.Effects
     {
         public Mine()
         {
-            UIText = Localizer.Loc("Mine");
+            UIText = L.Loc("Mine");
         }
 
         public override bool AcceptsChild(Type childType)

@@ -8,7 +8,8 @@ namespace ZalraLix.Effects
     /// <summary>
     /// A node of a tree whose nodes all derive from T. Children keeps the parent link of each
     /// child up to date, whether a child goes in through AddChild or straight into the list (as the
-    /// XmlSerializer does). Parent is not serialized.
+    /// XmlSerializer does); only AddChild and RemoveChild check the tree rules and raise the change
+    /// events. Parent is not serialized.
     /// </summary>
     [Serializable]
     public abstract class MyTreeNode<T> : IMyTreeNode where T : MyTreeNode<T>
@@ -82,6 +83,7 @@ namespace ZalraLix.Effects
             if (!AcceptsChild(node.GetType()))
                 throw new ArgumentException(node.GetType().Name + " cannot be a child of " + GetType().Name);
             children.Add(node);
+            OnChildAdded(node);
             return node;
         }
 
@@ -90,7 +92,10 @@ namespace ZalraLix.Effects
         /// </summary>
         public bool RemoveChild(T node)
         {
-            return children.Remove(node);
+            if (!children.Remove(node))
+                return false;
+            OnChildRemoved(node);
+            return true;
         }
 
         protected virtual void OnChildAdded(T child)
@@ -152,8 +157,7 @@ namespace ZalraLix.Effects
         }
 
         /// <summary>
-        /// The children of a node. Adding and removing set the parent link of the child and raise
-        /// the owner's OnChildAdded or OnChildRemoved.
+        /// The children of a node. Adding and removing set the parent link of the child.
         /// </summary>
         [Serializable]
         public sealed class ChildList : Collection<T>
@@ -173,7 +177,6 @@ namespace ZalraLix.Effects
                     throw new ArgumentNullException("item");
                 base.InsertItem(index, item);
                 item.parent = owner;
-                if (owner != null) owner.OnChildAdded(item);
             }
 
             protected override void SetItem(int index, T item)
@@ -184,11 +187,6 @@ namespace ZalraLix.Effects
                 base.SetItem(index, item);
                 old.parent = null;
                 item.parent = owner;
-                if (owner != null)
-                {
-                    owner.OnChildRemoved(old);
-                    owner.OnChildAdded(item);
-                }
             }
 
             protected override void RemoveItem(int index)
@@ -196,7 +194,6 @@ namespace ZalraLix.Effects
                 T old = this[index];
                 base.RemoveItem(index);
                 old.parent = null;
-                if (owner != null) owner.OnChildRemoved(old);
             }
 
             protected override void ClearItems()
@@ -204,10 +201,7 @@ namespace ZalraLix.Effects
                 var old = new List<T>(this);
                 base.ClearItems();
                 foreach (T child in old)
-                {
                     child.parent = null;
-                    if (owner != null) owner.OnChildRemoved(child);
-                }
             }
         }
 

@@ -50,7 +50,7 @@ namespace ZalraLix.Effects
 
         public Shell()
         {
-            UIText = Localizer.Loc("Shell");
+            UIText = L.Loc("Shell");
             appearance = AppearanceEnum.Shell;
             sizeSelection = SizeSelectionEnum.Simple;
             size = new ShellSizeOverride(ShellSizeOverride.DiameterEnum.Hülse100);

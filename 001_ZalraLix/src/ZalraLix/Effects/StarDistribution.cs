@@ -76,7 +76,7 @@ namespace ZalraLix.Effects
 
         public override string ToString()
         {
-            return Localizer.Loc(GetType().Name);
+            return L.Loc(GetType().Name);
         }
     }
 
@@ -96,7 +96,7 @@ namespace ZalraLix.Effects
 
         public override string ToString()
         {
-            return Localizer.Loc("Sphere");
+            return L.Loc("Sphere");
         }
     }
 
@@ -132,7 +132,7 @@ namespace ZalraLix.Effects
 
         public override string ToString()
         {
-            return Localizer.Loc("Upwards");
+            return L.Loc("Upwards");
         }
     }
 
@@ -159,7 +159,7 @@ namespace ZalraLix.Effects
 
         public override string ToString()
         {
-            return Localizer.Loc("Mine");
+            return L.Loc("Mine");
         }
     }
 }

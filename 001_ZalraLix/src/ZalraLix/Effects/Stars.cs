@@ -340,7 +340,7 @@ namespace ZalraLix.Effects
 
         protected override void UpdateUIText()
         {
-            UIText = Localizer.Loc("Stars") + " (" + color.ToString() + ")";
+            UIText = L.Loc("Stars") + " (" + color.ToString() + ")";
         }
 
         protected override void GetTags(TagCollection list)
@@ -361,7 +361,7 @@ namespace ZalraLix.Effects
     {
         public StarTails()
         {
-            UIText = Localizer.Loc("Star tails");
+            UIText = L.Loc("Star tails");
         }
     }
 }

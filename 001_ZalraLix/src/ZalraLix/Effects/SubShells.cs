@@ -13,7 +13,7 @@ namespace ZalraLix.Effects
     {
         public SubShells()
         {
-            UIText = Localizer.Loc("Subshells");
+            UIText = L.Loc("Subshells");
         }
 
         public override bool AcceptsChild(Type childType)

@@ -25,7 +25,7 @@ namespace ZalraLix.Effects
             burnDuration = 20f;
             burnEnergy = 2f;
             color = BurnColor.Tail;
-            UIText = Localizer.Loc("Sun");
+            UIText = L.Loc("Sun");
         }
 
         public float HeightAboveGround

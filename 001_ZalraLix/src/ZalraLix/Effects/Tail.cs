@@ -37,7 +37,7 @@ namespace ZalraLix.Effects
             maximumSize = 1.8f;
             width = 0.8f;
             brightness = 0.12f;
-            UIText = Localizer.Loc("Tail");
+            UIText = L.Loc("Tail");
         }
 
         /// <summary>

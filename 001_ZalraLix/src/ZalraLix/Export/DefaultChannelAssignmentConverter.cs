@@ -9,6 +9,6 @@ namespace ZalraLix.Export
         /// Used when no protocol-specific assignment exists, so a localized notice is shown
         /// instead.
         /// </summary>
-        internal override string GetDefaultAssignment() { return Localizer.Loc("StandardProtocolNotAvailable"); }
+        internal override string GetDefaultAssignment() { return L.Loc("StandardProtocolNotAvailable"); }
     }
 }

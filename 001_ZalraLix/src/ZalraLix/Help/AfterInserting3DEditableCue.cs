@@ -15,8 +15,8 @@ namespace ZalraLix.Help
 		{
 			if(ShouldShow())
 			{
-				ShowInfoBubble(Localizer.Loc("You can edit a cue by double clicking it on the timeline."),
-						Localizer.Loc("You can drag the red marker to change the description and time at the same time."),
+				ShowInfoBubble(L.Loc("You can edit a cue by double clicking it on the timeline."),
+						L.Loc("You can drag the red marker to change the description and time at the same time."),
 						targetPanel, GetMiddlePoint(targetPanel), 2000);
 				OnShown();
 			}

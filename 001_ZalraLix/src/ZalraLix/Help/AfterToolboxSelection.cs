@@ -55,8 +55,8 @@ namespace ZalraLix.Help
 				// Counted before the bubble is shown, so a showing also counts when no form is
 				// active and the bubble is skipped.
 				OnShown(toolboxItemType);
-				ShowInfoBubble(Localizer.Loc("Drag this cue to the timeline and double click it to program the play times."),
-						Localizer.Loc("You can hold down shift or control to move the cue after dragging it to the preview window."),
+				ShowInfoBubble(L.Loc("Drag this cue to the timeline and double click it to program the play times."),
+						L.Loc("You can hold down shift or control to move the cue after dragging it to the preview window."),
 						targetPanel, wherePoint, 0);
 			}
 		}

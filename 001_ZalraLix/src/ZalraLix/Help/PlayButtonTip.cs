@@ -14,7 +14,7 @@ namespace ZalraLix.Help
         {
             if (ShouldShow())
             {
-                ShowInfoBubble(Localizer.Loc("Hit the play button"), Localizer.Loc("Restart playback from the beginning by hitting the play button."),
+                ShowInfoBubble(L.Loc("Hit the play button"), L.Loc("Restart playback from the beginning by hitting the play button."),
                         playButton, (playButton.GetMiddle()), 1000);
                 OnShown();
             }

@@ -15,8 +15,8 @@ namespace ZalraLix.Help
         {
             if (ShouldShow())
             {
-                ShowInfoBubble(Localizer.Loc("You can also drag the lines in the 3D view"),
-                               Localizer.Loc("Drag the rocket lines (bright and white) up or down to change the height when the cue is played."),
+                ShowInfoBubble(L.Loc("You can also drag the lines in the 3D view"),
+                               L.Loc("Drag the rocket lines (bright and white) up or down to change the height when the cue is played."),
                                targetCtrl, DefaultBubbleHelpAction.GetMiddlePoint(targetCtrl), 300);
                 OnShown();
             }

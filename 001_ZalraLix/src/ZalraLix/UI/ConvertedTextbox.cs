@@ -52,7 +52,7 @@ namespace ZalraLix.UI
 				if (numberProvider.TryParse(Text, out val))
 				{
 					if (val.IsLessThan(Minimum) || val.IsGreaterThan(Maximum))
-						Dialogs.ShowMessage(Localizer.Loc("Value should be between {0} and {1}!").MyFormat(Minimum, Maximum), Localizer.Loc("Wrongly formatted number!"), null);
+						Dialogs.ShowMessage(L.Loc("Value should be between {0} and {1}!").MyFormat(Minimum, Maximum), L.Loc("Wrongly formatted number!"), null);
 					else
 						binding.SetValue(val);
 				}

@@ -42,7 +42,7 @@ namespace ZalraLix.UI
                 (
                     cb = new CheckBox
                     {
-                        Text = Localizer.Loc("Override ") + lbl,
+                        Text = L.Loc("Override ") + lbl,
                         Tag = lbl,
                         Checked = ovr.IsOverridden(lbl),
                     }

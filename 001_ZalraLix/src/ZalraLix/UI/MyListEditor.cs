@@ -252,7 +252,7 @@ namespace ZalraLix.UI
                 {
                     GenericComboBox<object> comboBox = new GenericComboBox<object>();
                     comboBox.ChangeBindingTo(data, this.columns[j].dataMember, this.columns[j].possibleValues);
-                    comboBox.Text = ZalraLix.Localizer.Loc("None Selected");
+                    comboBox.Text = ZalraLix.L.Loc("None Selected");
                     comboBox.SelectedIndexChanged += (sender, args) => {
                         // Only the pending item is added to the list, and only once every field is
                         // assigned; ItemAdded then promotes the row.
@@ -309,7 +309,7 @@ namespace ZalraLix.UI
                 list.Add(control);
             }
             Button button = new Button();
-            button.Text = ZalraLix.Localizer.Loc("Remove");
+            button.Text = ZalraLix.L.Loc("Remove");
             button.Click += delegate (object sender, EventArgs args) {
                 this.boundList.Remove(data);
             };

@@ -93,7 +93,7 @@ namespace ZalraLix.UI {
         /// </summary>
         void CheckGrouser_CheckedChanged(object sender, EventArgs e) {
             if (!checkGrouser.Checked) {
-                if (MessageBox.Show(Localizer.Loc("Switching from lensed to smooth cues while a game is in progress will invalidate all the shots that you've done. Are you sure you want to do this?"), "Are you sure?", MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes) {
+                if (MessageBox.Show(L.Loc("Switching from lensed to smooth cues while a game is in progress will invalidate all the shots that you've done. Are you sure you want to do this?"), "Are you sure?", MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes) {
                     checkGrouser.Checked = true;
                 }
             }

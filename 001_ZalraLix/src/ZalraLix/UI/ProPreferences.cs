@@ -38,8 +38,8 @@ namespace ZalraLix.UI
 			{
 				// Plain assignment rather than a binding, so the notice text is never written into
 				// CompanyTitleEmbed.
-				this.companytitleembed.Text = Localizer.Loc("(N/A for non-Director mode)");
-				this.showridinheader.Text +=  Localizer.Loc(" (will not work in non-Director mode).");
+				this.companytitleembed.Text = L.Loc("(N/A for non-Director mode)");
+				this.showridinheader.Text +=  L.Loc(" (will not work in non-Director mode).");
 				this.companytitleembed.Enabled = false;
 				this.showridinheader.Enabled = false;
 				this.showfilenameinheader.Enabled = false;

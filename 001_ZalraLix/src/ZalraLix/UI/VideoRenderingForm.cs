@@ -26,7 +26,7 @@ namespace ZalraLix.UI
 			progressBar1.Value = checked((int)(progress * 100f));
             Dialogs.VideoEncoding.Write("frameNr=" + frameNr + " progress=" + (progress * 100f).ToString("0.0"));
             // The title shows the frame number and the percentage with one decimal, such as 42.5%.
-            Text = Localizer.Get("Rendering Video", string.Empty) + frameNr + " (" + (progress * 100f).ToString("0.0") + "%)";
+            Text = L.Get("Rendering Video", string.Empty) + frameNr + " (" + (progress * 100f).ToString("0.0") + "%)";
 			label1.Text = comments;
 		}
 

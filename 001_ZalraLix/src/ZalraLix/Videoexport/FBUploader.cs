@@ -120,7 +120,7 @@ namespace ZalraLix.Videoexport
                     // thrown afterwards.
                     upload.Error = null;
 
-                    using (var progress = new ProgressDialog(wc, Localizer.Loc("Uploading video to Facebook"), ProgressDialog.TransferKind.UploadFile))
+                    using (var progress = new ProgressDialog(wc, L.Loc("Uploading video to Facebook"), ProgressDialog.TransferKind.UploadFile))
                     {
                         // The handler is attached before the asynchronous upload starts so that a
                         // fast completion still records its error.
@@ -138,7 +138,7 @@ namespace ZalraLix.Videoexport
                         {
                             throw upload.Error;
                         }
-                        MessageBox.Show(Localizer.Loc("Upload was successful!"), "Export to Facebook", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                        MessageBox.Show(L.Loc("Upload was successful!"), "Export to Facebook", MessageBoxButtons.OK, MessageBoxIcon.Information);
                         return true;
                     }
                 }

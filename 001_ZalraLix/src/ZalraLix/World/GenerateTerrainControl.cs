@@ -24,7 +24,7 @@ namespace ZalraLix.World
             set { generateParams = value; }
         }
 
-        public event global::Action GeneratePressed;
+        public event System.Action GeneratePressed;
 
         /// <summary>
         /// Keeps Params and the editor bound to the same object, so the edits show up in Params.

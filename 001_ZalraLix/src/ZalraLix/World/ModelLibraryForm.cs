@@ -6,7 +6,6 @@ using System.Linq;
 using System.Windows.Forms;
 using System.IO;
 using ZalraLix.Serialization;
-using ZalraLix.Properties;
 using System.ComponentModel.Design;
 using SlimEngineAssimp;
 using SlimEngine;
@@ -175,7 +174,7 @@ namespace ZalraLix.World
                         
                         if (list.Count == 0) //no models found
                         {
-                            Dialogs.ShowBeep(Localizer.Loc(Strings.zYtXfTmr5PJyuv6KH_puxXH79NxLXt_s_), modelName);
+                            Dialogs.ShowBeep(L.Loc(Strings.zYtXfTmr5PJyuv6KH_puxXH79NxLXt_s_), modelName);
                             try //try to remove directory that we created even though it does not contain anything
                             {
                                 // To MAKE SURE we do not delete a directory that is less-specific than the tmp directory:

@@ -11,7 +11,7 @@ namespace ZalraLix.World
         /// instance.
         /// </summary>
         public WorldIdentifierPopup() :
-            base(Localizer.Loc(Strings.t3Te9g2ZhE9csCPQVyYd8OLFNh5f), GlobalSettings.GetInstance().UserWorldsPath, WorldRepository.GetInstance())
+            base(L.Loc(Strings.t3Te9g2ZhE9csCPQVyYd8OLFNh5f), GlobalSettings.GetInstance().UserWorldsPath, WorldRepository.GetInstance())
         { }
     }
 }

@@ -10,7 +10,7 @@ namespace ZalraLix.Graphics.Terrain
 	/// </summary>
 	public class TerrainGenParams
 	{
-		public event global::Action Changed;
+		public event System.Action Changed;
 
 		public TerrainGenParams()
 		{

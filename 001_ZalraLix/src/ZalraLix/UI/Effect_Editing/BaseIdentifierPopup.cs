@@ -50,7 +50,7 @@ namespace ZalraLix.UI.Effect_Editing
 		/// </summary>
 		private void updateText()
 		{
-			lbAffix.Text = Localizer.Loc("Enter the author name and specific name for this %\r\n" +
+			lbAffix.Text = L.Loc("Enter the author name and specific name for this %\r\n" +
 				"%s be saved in \"%\".").Replace("%", label).Replace("\"%\"", defaultLoc);
 			// additionalText starts empty and is set only by the three-argument ShowDialog, so the
 			// plain ShowDialog shows the base text alone.
@@ -84,7 +84,7 @@ namespace ZalraLix.UI.Effect_Editing
 			if (other != null && other.ReadOnly)
 			{
 				Dialogs.ShowError(
-					Localizer.Loc("Facility named \"%1\" is read-only, and thus is not available for editing.").
+					L.Loc("Facility named \"%1\" is read-only, and thus is not available for editing.").
 						Replace("%1", label), null);
 				result = false;
 			}
@@ -92,10 +92,10 @@ namespace ZalraLix.UI.Effect_Editing
 			{
 				if (other != null)
 					if (MessageBox.Show(
-						Localizer.Loc("A % named %1 already exists.").Replace("%1", ID.ToString()) +
+						L.Loc("A % named %1 already exists.").Replace("%1", ID.ToString()) +
 						Environment.NewLine +
-						Localizer.Loc("This item will be overwritten. Do you wish to continue?"),
-						Localizer.Loc("A % named %1 already exists.").Replace("%1", label),
+						L.Loc("This item will be overwritten. Do you wish to continue?"),
+						L.Loc("A % named %1 already exists.").Replace("%1", label),
 						MessageBoxButtons.YesNo,
 						MessageBoxIcon.Question) == DialogResult.Yes)
 						result = true;
@@ -115,7 +115,7 @@ namespace ZalraLix.UI.Effect_Editing
 			if (!ID.IsValid)
 			{
 				closeForm = false;
-				Dialogs.ShowError(Localizer.Loc("Name and Author fields must not be empty."), null);
+				Dialogs.ShowError(L.Loc("Name and Author fields must not be empty."), null);
 			}
 			else closeForm = CanClose();
 			if (closeForm)

@@ -48,13 +48,13 @@ namespace ZalraLix.UI.Effect_Editing
 			updateDropdown();
 
 			// Configure ActionCombobox
-			cboxFireworkChoice.DefaultText = Localizer.Loc("Actions");
-			cboxFireworkChoice.AddAction(Localizer.Loc("Add to sequence..."), () =>
+			cboxFireworkChoice.DefaultText = L.Loc("Actions");
+			cboxFireworkChoice.AddAction(L.Loc("Add to sequence..."), () =>
 			{
 				// The popup allows 1 to 50 copies. Each round appends a clone of every checked
 				// entry, so with 3 checked entries and 2 rounds, 6 entries are added in checked
 				// order.
-				using (TrackbarRequestPopup p = new TrackbarRequestPopup(Localizer.Loc("How many should be added?"), null, null, 1, 50, 0, string.Empty))
+				using (TrackbarRequestPopup p = new TrackbarRequestPopup(L.Loc("How many should be added?"), null, null, 1, 50, 0, string.Empty))
 				if (p.ShowDialog() == System.Windows.Forms.DialogResult.OK && p.IntValue > 0)
 				{
 					// Updates are suspended during bulk edits so that the list is rebuilt once, on
@@ -67,8 +67,8 @@ namespace ZalraLix.UI.Effect_Editing
 					cakeListEditor.ResumeUpdate();
 				}
 			});
-			cboxFireworkChoice.AddAction(Localizer.Loc("Remove from sequence"), removeSelItems);
-			cboxFireworkChoice.AddAction(Localizer.Loc("Select all fireworks"), () => { cakeListEditor.CheckAllCheckboxes(); });
+			cboxFireworkChoice.AddAction(L.Loc("Remove from sequence"), removeSelItems);
+			cboxFireworkChoice.AddAction(L.Loc("Select all fireworks"), () => { cakeListEditor.CheckAllCheckboxes(); });
 
 			this.cakeListEditor.CheckedItemsChanged += CakeListEditor_CheckedItemsChanged;
 			// This is called once at start so the Actions box begins disabled when nothing is
@@ -130,10 +130,10 @@ namespace ZalraLix.UI.Effect_Editing
 
 			cakeListEditor.ClearColumns();
 			cakeListEditor.AddUnboundCheckboxColumn(7f);
-			cakeListEditor.AddIntBoxColumn("...", 14f, Localizer.Loc("Add to sequence..."));
+			cakeListEditor.AddIntBoxColumn("...", 14f, L.Loc("Add to sequence..."));
 			cakeListEditor.AddLabelColumn("No.", 6f);
 			cakeListEditor.AddComboboxColumn("Firework", AttachedFirework, 63f);
-			cakeListEditor.AddTextboxColumn("Delay", Localizer.Loc("Delay before doing the next break (in milliseconds).\nDelay before stopping, if this is the last break."), 20f);
+			cakeListEditor.AddTextboxColumn("Delay", L.Loc("Delay before doing the next break (in milliseconds).\nDelay before stopping, if this is the last break."), 20f);
 			cakeListEditor.ChangeBindingTo(cake.Sequence);
 		}
 
@@ -203,9 +203,9 @@ namespace ZalraLix.UI.Effect_Editing
 					cake.AddChild(copiedChild);
 					return;
 				}
-				Dialogs.ShowInfo(Localizer.Loc("%1 cannot be attached to a %2.")
+				Dialogs.ShowInfo(L.Loc("%1 cannot be attached to a %2.")
 					.Replace("%1", firstChild.UIText)
-					.Replace("%2", Localizer.Loc("cake")));
+					.Replace("%2", L.Loc("cake")));
 			}
 		}
 

@@ -42,9 +42,9 @@ namespace ZalraLix.UI
             tree.AfterSelect += (sender, e) => ShowNodeEditor(SelectedNode);
 
             addMenu = new ContextMenuStrip();
-            addButton = new Button { Text = Localizer.Loc("Add"), Dock = DockStyle.Left };
+            addButton = new Button { Text = L.Loc("Add"), Dock = DockStyle.Left };
             addButton.Click += (sender, e) => ShowAddMenu();
-            removeButton = new Button { Text = Localizer.Loc("Remove"), Dock = DockStyle.Right };
+            removeButton = new Button { Text = L.Loc("Remove"), Dock = DockStyle.Right };
             removeButton.Click += (sender, e) => RemoveSelectedNode();
 
             var buttons = new Panel { Dock = DockStyle.Bottom, Height = 28 };

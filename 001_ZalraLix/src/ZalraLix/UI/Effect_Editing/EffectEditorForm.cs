@@ -31,7 +31,7 @@ namespace ZalraLix.UI
             this.effectSelector = effectSelector;
             this.readOnly = readOnly;
 
-            Text = Localizer.Loc("Effect editor");
+            Text = L.Loc("Effect editor");
             Size = size;
             ShowInTaskbar = false;
 
@@ -39,16 +39,16 @@ namespace ZalraLix.UI
 
             nameBox = new TextBox { Width = 200 };
             authorBox = new TextBox { Width = 150 };
-            playBox = new CheckBox { Text = Localizer.Loc("Play"), Checked = true, AutoSize = true };
-            saveButton = new Button { Text = Localizer.Loc("Save"), AutoSize = true };
+            playBox = new CheckBox { Text = L.Loc("Play"), Checked = true, AutoSize = true };
+            saveButton = new Button { Text = L.Loc("Save"), AutoSize = true };
             saveButton.Click += (sender, e) => Save();
-            var closeButton = new Button { Text = Localizer.Loc("Close"), AutoSize = true };
+            var closeButton = new Button { Text = L.Loc("Close"), AutoSize = true };
             closeButton.Click += (sender, e) => Hide();
 
             var bar = new FlowLayoutPanel { Dock = DockStyle.Bottom, AutoSize = true };
-            bar.Controls.Add(new Label { Text = Localizer.Loc("Name"), AutoSize = true });
+            bar.Controls.Add(new Label { Text = L.Loc("Name"), AutoSize = true });
             bar.Controls.Add(nameBox);
-            bar.Controls.Add(new Label { Text = Localizer.Loc("Author"), AutoSize = true });
+            bar.Controls.Add(new Label { Text = L.Loc("Author"), AutoSize = true });
             bar.Controls.Add(authorBox);
             bar.Controls.Add(playBox);
             bar.Controls.Add(saveButton);
@@ -101,7 +101,7 @@ namespace ZalraLix.UI
             FireworkEffectLibrary library = show.GetEffectLibrary();
             using (var popup = new UserEffectNamePopup(library))
             {
-                if (popup.ShowDialog(Localizer.Loc("New effect"), string.Empty, false) != DialogResult.OK || popup.ID == null)
+                if (popup.ShowDialog(L.Loc("New effect"), string.Empty, false) != DialogResult.OK || popup.ID == null)
                     return false;
                 FireworkEffect effect = FireworkEffect.NewDefaultShell();
                 effect.Identifier = new EffectIdentifier(popup.ID.Name, popup.ID.Author);

@@ -11,7 +11,7 @@ namespace ZalraLix.UI.Effect_Editing
     public partial class EffectLibraryPopup : Form
     {
         EffectLibrary library;
-        ThumbnailCache tnCache;
+        LazyThumbnailCache tnCache;
 
         /// <summary>
         /// Returns the selected effect in this library.
@@ -32,7 +32,7 @@ namespace ZalraLix.UI.Effect_Editing
         /// </summary>
         /// <param name="lib"></param>
         /// <param name="tnCache"></param>
-        public EffectLibraryPopup(EffectLibrary lib, ThumbnailCache tnCache)
+        public EffectLibraryPopup(EffectLibrary lib, LazyThumbnailCache tnCache)
         {
             library = lib;
             this.tnCache = tnCache;

@@ -33,8 +33,8 @@ namespace ZalraLix.UI.Effect_Editing
             table.BeginUpdate();
             table.Items.Clear();
             table.Columns.Clear();
-            table.Columns.Add(Localizer.Loc("Name"), 200);
-            table.Columns.Add(Localizer.Loc("Author"), 120);
+            table.Columns.Add(L.Loc("Name"), 200);
+            table.Columns.Add(L.Loc("Author"), 120);
             var keys = new List<string>();
             if (preferences != null)
             {

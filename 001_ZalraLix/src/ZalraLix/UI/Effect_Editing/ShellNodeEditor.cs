@@ -32,7 +32,7 @@ namespace ZalraLix.UI.Effect_Editing
             node.Changed += node_Changed;
         }
 
-        void node_Changed(MyTreeNode<ZalraLix.Effects.BaseEffectNode> obj)
+        void node_Changed(ZalraLix.Effects.MyTreeNode<ZalraLix.Effects.BaseEffectNode> obj)
         {
         }
 
@@ -54,7 +54,7 @@ namespace ZalraLix.UI.Effect_Editing
                 float charge_duration;
                 float height = node.PredictMaximumHeight(out charge_duration);
                 lblFlightLabel.Text = "Startmasse: " + node.Mass.ToString("0.00") + " kg" + Environment.NewLine +
-                Localizer.Loc("mittlere Beschleunigung in den ersten {0} s bis maximale Höhe").MyFormat(height.ToString("0.00"), charge_duration.ToString("0.000"));
+                L.Loc("mittlere Beschleunigung in den ersten {0} s bis maximale Höhe").MyFormat(height.ToString("0.00"), charge_duration.ToString("0.000"));
             }
             else
             {

@@ -19,8 +19,8 @@ namespace ZalraLix.UI.Export
         {
             this.p = p;
             InitializeComponent();
-            ttip.SetToolTip(lockIcon, ZalraLix.Localizer.Loc("This field is locked by an owning cue. To unlock, just click on the lock icon."));
-            ttip.SetToolTip(labelPanel, ZalraLix.Localizer.Loc("This field is locked by an owning cue. To unlock, just click on the lock icon."));
+            ttip.SetToolTip(lockIcon, ZalraLix.L.Loc("This field is locked by an owning cue. To unlock, just click on the lock icon."));
+            ttip.SetToolTip(labelPanel, ZalraLix.L.Loc("This field is locked by an owning cue. To unlock, just click on the lock icon."));
         }
 
         public void ChangeBindingTo(object v, ZalraLix.UI.CreateControlParams p)
@@ -200,7 +200,7 @@ namespace ZalraLix.UI.Export
             {
                 // The firing-system adapter comes from the cue entry in the property bag, so that
                 // entry must hold an AdapterHost or the cast throws.
-                ZalraLix.Export.FiringSystemInformationToGUIAdapter a = ((global::AdapterHost)parmesan.propertyBag[GenericUI.GenericEditor.propertyBagKeyData_Cue]).GetFiringSystemAdapter();
+                ZalraLix.Export.FiringSystemInformationToGUIAdapter a = ((global::AdapterHost)parmesan.propertyBag[GenericUI.GenericEditor.propertyBagKeyData_Cue]).GetAdapter();
                 var editor = new ChannelAssignmentEditor(a);
                 return editor;
             }

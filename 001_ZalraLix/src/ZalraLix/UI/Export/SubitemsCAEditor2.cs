@@ -25,7 +25,7 @@ namespace ZalraLix.UI.Export
             if (e.ColumnIndex == 1)
             {
                 var c = this.grid.Rows[e.RowIndex].Cells[e.ColumnIndex];
-                c.ToolTipText = ZalraLix.Localizer.Loc("This field is locked by an owning cue. To unlock, just click on the lock icon.");
+                c.ToolTipText = ZalraLix.L.Loc("This field is locked by an owning cue. To unlock, just click on the lock icon.");
             }
         }
 
@@ -398,7 +398,7 @@ namespace ZalraLix.UI.Export
                         if(errorString != string.Empty)
                         {
                             cell.Style.BackColor = System.Drawing.Color.Red;
-                            ZalraLix.Help.HelpAction.ShowInfoBubble(ZalraLix.Localizer.Loc("Invalid Channel Assignment"), errorString, this);
+                            ZalraLix.Help.HelpAction.ShowInfoBubble(ZalraLix.L.Loc("Invalid Channel Assignment"), errorString, this);
                         }
                     }
                 };
@@ -467,7 +467,7 @@ namespace ZalraLix.UI.Export
             [SuppressMessage("Microsoft.Reliability", "CA2000:Dispose objects before losing scope")]
             protected override IMutableEditControl CreateEditor_internal(CreateControlParams parmesan)
             {
-                return new SubitemsCAEditor2(((global::AdapterHost)parmesan.propertyBag[GenericUI.GenericEditor.propertyBagKeyData_Cue]).GetFiringSystemAdapter());
+                return new SubitemsCAEditor2(((global::AdapterHost)parmesan.propertyBag[GenericUI.GenericEditor.propertyBagKeyData_Cue]).GetAdapter());
             }
 
 

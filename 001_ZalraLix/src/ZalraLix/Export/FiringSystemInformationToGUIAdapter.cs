@@ -1,0 +1,60 @@
+using System.Collections.Generic;
+using System.Linq;
+using ZalraLix.Choreography_Data_Model;
+
+namespace ZalraLix.Export
+{
+    /// <summary>
+    /// What the channel editors and the export need to know of a show's firing system: how its
+    /// channels are written, and which channels it accepts.
+    /// </summary>
+    public class FiringSystemInformationToGUIAdapter
+    {
+        private readonly FiringSystemConstraints constraints;
+        private readonly IList<FiringSystemModule> modules;
+
+        internal FiringSystemInformationToGUIAdapter(ModuleBase module, FiringSystemConstraints constraints, IList<FiringSystemModule> modules)
+        {
+            this.constraints = constraints;
+            this.modules = modules;
+            Converter = module.CreateChannelConverter();
+        }
+
+        internal ChannelAssignmentConverter Converter { get; private set; }
+
+        internal string FiringSystem
+        {
+            get { return constraints.Preset; }
+        }
+
+        /// <summary>
+        /// Checks a channel the user typed: it must keep the firing system's number limits, and a
+        /// module, when the show defines modules, must be one of them and have the pin. On success
+        /// errorString is empty.
+        /// </summary>
+        public bool TryValidateProposedChannelAssignment(ChannelAssignment proposed, out string errorString)
+        {
+            errorString = constraints.FindViolation(proposed);
+            if (errorString != null)
+                return false;
+
+            if (proposed.Module.IsAssigned && modules.Count > 0)
+            {
+                FiringSystemModule module = modules.FirstOrDefault(m => m.Address.Equals(proposed.Module));
+                if (module == null)
+                {
+                    errorString = L.Loc("Module {0} is not defined in this show.").MyFormat(proposed.Module);
+                    return false;
+                }
+                if (proposed.Pin.IsAssigned && proposed.Pin.IntRepresentation > module.NrChannels)
+                {
+                    errorString = L.Loc("Module {0} has only {1} channels.").MyFormat(proposed.Module, module.NrChannels);
+                    return false;
+                }
+            }
+
+            errorString = string.Empty;
+            return true;
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using System.Collections.Generic;
+
+namespace ZalraLix.Export
+{
+    /// <summary>
+    /// The cue fires nothing and takes no channel.
+    /// </summary>
+    public class NoChannelExportMethod : CueExportMethod
+    {
+        public override void GetExportCues(Cue parentCue, float timeOffset, IList<ExportCue> list, ChannelAssignmentConverter conv)
+        {
+        }
+    }
+}

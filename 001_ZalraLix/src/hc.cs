@@ -1,0 +1,17 @@
+/// <summary>
+/// Export module of the "Christmas Concerto" and "Wireless" firing systems (see
+/// ModuleBase.CreateByName). It is locked: at export every cue without a fixed channel gets the
+/// nearest firing module, then a pin on it.
+/// </summary>
+sealed class hc : ModuleBase
+{
+	public hc()
+	{
+		this.SetLocked(true);
+	}
+
+	public override int GetOrder()
+	{
+		return 32;
+	}
+}
