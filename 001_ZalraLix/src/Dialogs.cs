@@ -111,7 +111,7 @@ internal static class Dialogs
 		{
 			caption = GlobalSettings.GetEditionTitle();
 		}
-		Log.Write(icon + ": " + text);
+		Log.Write(KindOf(icon) + ": " + text);
 		if (icon == MessageBoxIcon.Error)
 		{
 			Interlocked.Increment(ref errorCount);
@@ -121,6 +121,24 @@ internal static class Dialogs
 			return;
 		}
 		MessageBox.Show(text, caption, MessageBoxButtons.OK, icon);
+	}
+
+	/// <summary>
+	/// The kind of message, as the log names it.
+	/// </summary>
+	private static string KindOf(MessageBoxIcon icon)
+	{
+		switch (icon)
+		{
+			case MessageBoxIcon.Error:
+				return "Error";
+			case MessageBoxIcon.Warning:
+				return "Warning";
+			case MessageBoxIcon.Information:
+				return "Information";
+			default:
+				return "Message";
+		}
 	}
 
 	public static void ShowError(string text)
@@ -227,7 +245,7 @@ internal static class Dialogs
 	/// </summary>
 	public static void ShowNotification(string text)
 	{
-		Log.Write(MessageBoxIcon.Information + ": " + text);
+		Log.Write(KindOf(MessageBoxIcon.Information) + ": " + text);
 		if (L.IsInUnitTestMode)
 		{
 			return;
@@ -355,7 +373,7 @@ internal static class Dialogs
 	private static void ShowReportForm(string text, Exception exception, DiagnosticsInfo info)
 	{
 		text = text ?? string.Empty;
-		Log.Write(MessageBoxIcon.Error + ": " + text);
+		Log.Write(KindOf(MessageBoxIcon.Error) + ": " + text);
 		if (exception != null)
 		{
 			LogException(exception);

@@ -92,7 +92,7 @@ internal sealed class SceneBackground : IHeightDetermination, IDisposable
     {
         // With a skybox the sky only counts as shown when the ground is shown too; a background
         // image always counts unless hideSky is set.
-        return !hideSky && (GetEnvironment().SkyMode == FWEnvironment.SkyEnum.BackgroundImage
+        return !hideSky && (GetEnvironment().SkyMode == FWEnvironment.SkyEnum.SingleImage
             || GetEnvironment().SkyMode == FWEnvironment.SkyEnum.Skybox && GetEnvironment().ShowGround);
     }
 
@@ -275,7 +275,7 @@ internal sealed class SceneBackground : IHeightDetermination, IDisposable
             {
                 model.overrideHLSLTexturesViaRenderer = true;
                 instance.PrepareForRender(lightEffect, model, renderer.AutoDepthStencilEnabled);
-                depthList.Add(new DrawEntry(instance.SceneObject));
+                depthList.Add(new DrawEntry(instance.so));
             }
         }
     }
@@ -405,7 +405,7 @@ internal sealed class SceneBackground : IHeightDetermination, IDisposable
         {
             return;
         }
-        if (GetEnvironment().SkyMode == FWEnvironment.SkyEnum.BackgroundImage)
+        if (GetEnvironment().SkyMode == FWEnvironment.SkyEnum.SingleImage)
         {
             LoadBackgroundImage(GetEnvironment().BackgroundImg);
         }
@@ -485,7 +485,7 @@ internal sealed class SceneBackground : IHeightDetermination, IDisposable
                 Size screenSize = renderer.BackBuffer.Size;
                 float screenAspect = (float)screenSize.Width / (float)screenSize.Height;
                 SizeF quadSize;
-                if (GetEnvironment().Bg2DPositioningMode == FWEnvironment.Bg2DPositioningModeEnum.ScreenquadSize)
+                if (GetEnvironment().Bg2DPositioningMode == FWEnvironment.Bg2DPositioningModeEnum.Fill)
                 {
                     if (GetEnvironment().BackgroundImgScreenquadSize.IsEmpty)
                     {
@@ -587,7 +587,7 @@ internal sealed class SceneBackground : IHeightDetermination, IDisposable
         renderer.ApplyCamera();
         if (!hideSky && GetEnvironment() != null)
         {
-            if (GetEnvironment().SkyMode == FWEnvironment.SkyEnum.BackgroundImage && backgroundQuad != null)
+            if (GetEnvironment().SkyMode == FWEnvironment.SkyEnum.SingleImage && backgroundQuad != null)
             {
                 backgroundQuad.Render(renderer);
             }

@@ -69,7 +69,7 @@ sealed class WorldEditorForm : Form, CameraTarget
 
         worldEditorSidebar.LoadModelLibrary(ModelLibrary);
 
-        // frCam is assigned only after SetWorld, which is why ApplyCameraPose checks it for null.
+        // frCam is assigned only after SetWorld, which is why UpdateFrame checks it for null.
         frCam = new FreeCamera();
         cameraSettingsPanel.Bind(frCam, this);
 
@@ -169,7 +169,7 @@ sealed class WorldEditorForm : Form, CameraTarget
     /// <summary>
     /// Input only moves the free camera once it exists; before that, calls do nothing.
     /// </summary>
-    public void ApplyCameraPose()
+    public void UpdateFrame()
     {
         if(frCam != null)
         {

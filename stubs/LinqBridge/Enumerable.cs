@@ -39,6 +39,10 @@ namespace System.Linq.Bridge
         public static int Min<T>(this IEnumerable<T> source, Func<T, int> selector) { return Std.Min(source, selector); }
         public static float Max<T>(this IEnumerable<T> source, Func<T, float> selector) { return Std.Max(source, selector); }
         public static int Max<T>(this IEnumerable<T> source, Func<T, int> selector) { return Std.Max(source, selector); }
+        public static T Single<T>(this IEnumerable<T> source) { return Std.Single(source); }
+        public static int Sum<T>(this IEnumerable<T> source, Func<T, int> selector) { return Std.Sum(source, selector); }
+        public static float Sum<T>(this IEnumerable<T> source, Func<T, float> selector) { return Std.Sum(source, selector); }
+        public static IOrderedEnumerable<T> OrderByDescending<T, TKey>(this IEnumerable<T> source, Func<T, TKey> keySelector) { return Std.OrderByDescending(source, keySelector); }
         public static IOrderedEnumerable<T> OrderBy<T, TKey>(this IEnumerable<T> source, Func<T, TKey> keySelector) { return Std.OrderBy(source, keySelector); }
         public static IEnumerable<IGrouping<TKey, T>> GroupBy<T, TKey>(this IEnumerable<T> source, Func<T, TKey> keySelector) { return Std.GroupBy(source, keySelector); }
         public static IEnumerable<T> Distinct<T>(this IEnumerable<T> source) { return Std.Distinct(source); }

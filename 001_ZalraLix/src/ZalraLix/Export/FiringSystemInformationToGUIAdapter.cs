@@ -10,11 +10,13 @@ namespace ZalraLix.Export
     /// </summary>
     public class FiringSystemInformationToGUIAdapter
     {
+        private readonly ModuleBase module;
         private readonly FiringSystemConstraints constraints;
         private readonly IList<FiringSystemModule> modules;
 
         internal FiringSystemInformationToGUIAdapter(ModuleBase module, FiringSystemConstraints constraints, IList<FiringSystemModule> modules)
         {
+            this.module = module;
             this.constraints = constraints;
             this.modules = modules;
             Converter = module.CreateChannelConverter();
@@ -25,6 +27,23 @@ namespace ZalraLix.Export
         internal string FiringSystem
         {
             get { return constraints.Preset; }
+        }
+
+        /// <summary>
+        /// Gives every module the specification of its kind: the firing system's module type with
+        /// the module's number of channels, or else one named after the firing system.
+        /// </summary>
+        public void SyncModules(IList<FiringSystemModule> showModules)
+        {
+            IEnumerable<ModuleSpecification> specifications = module.GetModuleSpecifications() ?? new ModuleSpecification[0];
+            foreach (FiringSystemModule showModule in showModules)
+            {
+                ModuleSpecification wanted = specifications.FirstOrDefault(s => s.NrChannels == showModule.NrChannels)
+                    ?? new ModuleSpecification { Name = FiringSystem, NrChannels = showModule.NrChannels };
+                ModuleSpecification current = showModule.Specification;
+                if (current == null || current.NrChannels != wanted.NrChannels || current.Name != wanted.Name)
+                    showModule.Specification = wanted;
+            }
         }
 
         /// <summary>

@@ -23,7 +23,7 @@ namespace ZalraLix.Export
             output.WriteLine("<html>");
             output.WriteLine("<head>");
             output.WriteLine("<meta charset=\"utf-8\" />");
-            output.WriteLine("<title>" + WebUtility.HtmlEncode(Regex.Replace(title, "<[^>]*>", string.Empty).Trim()) + "</title>");
+            output.WriteLine("<title>" + WebUtility.HtmlEncode(WebUtility.HtmlDecode(Regex.Replace(title, "<[^>]*>", string.Empty)).Trim()) + "</title>");
             output.WriteLine("<style>table { border-collapse: collapse; } th, td { border: 1px solid #999; padding: 2px 6px; }</style>");
             output.WriteLine("</head>");
             output.WriteLine("<body>");

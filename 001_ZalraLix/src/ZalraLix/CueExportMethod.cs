@@ -1,7 +1,8 @@
 using System.Collections.Generic;
+using ZalraLix.Export;
 using System.Xml.Serialization;
 
-namespace ZalraLix.Export
+namespace ZalraLix
 {
     /// <summary>
     /// How a cue becomes export cues: the firings it puts on channels. Stored with the cue in the

@@ -1,14 +1,16 @@
 using System.Collections.Generic;
+using ZalraLix.Export;
 
-namespace ZalraLix.Export
+namespace ZalraLix
 {
     /// <summary>
-    /// The cue fires nothing and takes no channel.
+    /// The cue fires once, on its own channel.
     /// </summary>
-    public class NoChannelExportMethod : CueExportMethod
+    public class SingleChannelMethod : CueExportMethod
     {
         public override void GetExportCues(Cue parentCue, float timeOffset, IList<ExportCue> list, ChannelAssignmentConverter conv)
         {
+            list.Add(new SingleExportCue(parentCue, timeOffset, conv));
         }
     }
 }

@@ -1,15 +1,15 @@
 using System.Collections.Generic;
+using ZalraLix.Export;
 
-namespace ZalraLix.Export
+namespace ZalraLix
 {
     /// <summary>
-    /// The cue fires once, on its own channel.
+    /// The cue fires nothing and takes no channel.
     /// </summary>
-    public class SingleChannelMethod : CueExportMethod
+    public class NoChannelExportMethod : CueExportMethod
     {
         public override void GetExportCues(Cue parentCue, float timeOffset, IList<ExportCue> list, ChannelAssignmentConverter conv)
         {
-            list.Add(new SingleExportCue(parentCue, timeOffset, conv));
         }
     }
 }
