@@ -62,41 +62,41 @@ sealed class SceneryEditor : ZalraLixPopup
 
 		worldBox.DropDownStyle = ComboBoxStyle.DropDownList;
 		worldBox.SelectedIndexChanged += OnWorldSelected;
-		editWorldButton.Text = Localizer.Loc("Edit...");
+		editWorldButton.Text = L.Loc("Edit...");
 		editWorldButton.Click += OnEditWorldClick;
-		AddRow(table, Localizer.Loc("World"), worldBox, editWorldButton);
+		AddRow(table, L.Loc("World"), worldBox, editWorldButton);
 
 		skyModeBox.DropDownStyle = ComboBoxStyle.DropDownList;
 		foreach (FWEnvironment.SkyEnum mode in Enum.GetValues(typeof(FWEnvironment.SkyEnum)))
 			skyModeBox.Items.Add(mode);
 		skyModeBox.SelectedIndexChanged += (sender, e) => Apply(() => environment.SkyMode = (FWEnvironment.SkyEnum)skyModeBox.SelectedItem);
-		AddRow(table, Localizer.Loc("Sky"), skyModeBox, null);
+		AddRow(table, L.Loc("Sky"), skyModeBox, null);
 
 		skyboxBox.DropDownStyle = ComboBoxStyle.DropDownList;
 		skyboxBox.SelectedIndexChanged += (sender, e) => Apply(() => environment.SkyboxFolder = (string)skyboxBox.SelectedItem);
-		AddRow(table, Localizer.Loc("Skybox"), skyboxBox, null);
+		AddRow(table, L.Loc("Skybox"), skyboxBox, null);
 
 		backgroundImageBox.Leave += (sender, e) => Apply(() => environment.BackgroundImg = backgroundImageBox.Text);
 		browseButton.Text = "...";
 		browseButton.Click += OnBrowseClick;
-		AddRow(table, Localizer.Loc("Background image"), backgroundImageBox, browseButton);
+		AddRow(table, L.Loc("Background image"), backgroundImageBox, browseButton);
 
 		showGroundBox.CheckedChanged += (sender, e) => Apply(() => environment.ShowGround = showGroundBox.Checked);
-		AddRow(table, Localizer.Loc("Show ground"), showGroundBox, null);
+		AddRow(table, L.Loc("Show ground"), showGroundBox, null);
 
 		ambientLightBox.DecimalPlaces = 2;
 		ambientLightBox.Increment = 0.01m;
 		ambientLightBox.Maximum = 1;
 		ambientLightBox.ValueChanged += (sender, e) => Apply(() => environment.AmbientLight = (float)ambientLightBox.Value);
-		AddRow(table, Localizer.Loc("Ambient light"), ambientLightBox, null);
+		AddRow(table, L.Loc("Ambient light"), ambientLightBox, null);
 
 		brightnessBox.DecimalPlaces = 2;
 		brightnessBox.Increment = 0.1m;
 		brightnessBox.Maximum = 10;
 		brightnessBox.ValueChanged += (sender, e) => Apply(() => environment.BackgroundBrightness = (float)brightnessBox.Value);
-		AddRow(table, Localizer.Loc("Background brightness"), brightnessBox, null);
+		AddRow(table, L.Loc("Background brightness"), brightnessBox, null);
 
-		closeButton.Text = Localizer.Loc("Close");
+		closeButton.Text = L.Loc("Close");
 		closeButton.DialogResult = DialogResult.OK;
 		AddRow(table, string.Empty, null, closeButton);
 
@@ -105,7 +105,7 @@ sealed class SceneryEditor : ZalraLixPopup
 		AutoSize = true;
 		AutoSizeMode = AutoSizeMode.GrowAndShrink;
 		ShowInTaskbar = false;
-		Text = Localizer.Loc("Scenery");
+		Text = L.Loc("Scenery");
 	}
 
 	private static void AddRow(TableLayoutPanel table, string label, Control control, Control extra)

@@ -38,7 +38,7 @@ namespace ZalraLix.Choreography_Data_Model
         [ZalraLix.UI.GenericUI.Vector2EditorAttribute(-1000f, 1000f, -1000f, 1000f)]
         [ZalraLix.UI.LocDisplayNameAttribute("PositionXY")]
         [ZalraLix.UI.EnableOnValueMatchAttribute("AssignmentMode", new object[] {
-                    BoxAssignmentModeEnum.FiringAbsolute})]
+                    BoxAssignmentModeEnum.AnyNearby})]
         public SlimDX.Vector3 AbsolutePosition
         {
             get { return absolutePosition; }
@@ -116,7 +116,7 @@ namespace ZalraLix.Choreography_Data_Model
         [ZalraLix.UI.PriorityAttribute(15)]
         [System.ComponentModel.DisplayName("")]
         [ZalraLix.UI.ShowOnValueMatchAttribute("AssignmentMode", new object[] {
-                    BoxAssignmentModeEnum.FiringRelative})]
+                    BoxAssignmentModeEnum.OnlySpecific})]
         [System.Xml.Serialization.XmlIgnore]
         public BindingList<Front> ConnectedFronts
         {

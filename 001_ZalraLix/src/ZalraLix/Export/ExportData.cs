@@ -101,8 +101,8 @@ namespace ZalraLix.Export
 
         /// <summary>
         /// Collects the export cues of all cues of the show. The channels are formatted with the
-        /// converter of the adapter's firing system; steppers without a fire mode of their own
-        /// fire in the show's fire mode.
+        /// converter of the adapter's firing system, whose module specifications the show's
+        /// modules get; steppers without a fire mode of their own fire in the show's fire mode.
         /// </summary>
         internal static ExportData<ExportCue> Create(Choreography choreo, ExportDataProcessing processing, DefaultStepperFireMode mode, FiringSystemInformationToGUIAdapter adapter)
         {
@@ -111,6 +111,7 @@ namespace ZalraLix.Export
             foreach (Cue cue in choreo.Items)
                 cue.GetCuesForFiring(0f, args, cues, adapter.Converter);
 
+            adapter.SyncModules(choreo.Modules);
             string music = choreo.GetAllElements<MusicCue>().Select(m => m.MusicFileName).FirstOrDefault(f => !string.IsNullOrEmpty(f)) ?? string.Empty;
             return new ExportData<ExportCue>(cues, choreo.Modules, choreo.HumanReadableFilenameWithoutExtension, music, adapter.FiringSystem, choreo.Duration);
         }

@@ -44,19 +44,30 @@ namespace ZalraLix.Export
         }
 
         /// <summary>
-        /// The export module that assigns channels for the firing system; a firing system that
-        /// has none gets the default one.
+        /// The export module that assigns channels for the firing system; false when the firing
+        /// system has none of its own.
         /// </summary>
-        internal static ModuleBase CreateModule(string preset)
+        internal static bool TryCreateModule(string preset, out ModuleBase module)
         {
             try
             {
-                return ModuleBase.CreateByName(preset ?? string.Empty);
+                module = ModuleBase.CreateByName(preset ?? string.Empty);
+                return true;
             }
             catch (NotImplementedException)
             {
-                return ModuleBase.CreateByName(string.Empty);
+                module = null;
+                return false;
             }
+        }
+
+        /// <summary>
+        /// The export module of the firing system, or the default one when it has none.
+        /// </summary>
+        internal static ModuleBase CreateModule(string preset)
+        {
+            ModuleBase module;
+            return TryCreateModule(preset, out module) ? module : ModuleBase.CreateByName(string.Empty);
         }
     }
 }

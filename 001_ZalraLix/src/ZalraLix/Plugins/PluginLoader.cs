@@ -123,9 +123,9 @@ namespace ZalraLix.Plugins
 
         /// <summary>
         /// Asks for the target and the settings, assigns the channels of the firing system the
-        /// export is for (an export for any firing system keeps the show's channels), checks the
-        /// plug-in's requirements and writes the export. The first requirement not fulfilled stops
-        /// the export with its description.
+        /// export is for (an export for any firing system keeps the show's channels as they are),
+        /// checks the plug-in's requirements and writes the export. The first requirement not
+        /// fulfilled stops the export with its description.
         /// </summary>
         private static void Export(DataExportPlugin plugin, Choreography choreo, IEffectLibrary library)
         {
@@ -148,10 +148,16 @@ namespace ZalraLix.Plugins
                 }
             }
 
+            // Channels are assigned as the plug-in's firing system does when the program knows
+            // it, otherwise as the show's firing system does.
             IList<string> constraints = plugin.GetAvailableConstraints();
-            string firingSystem = plugin.IndependentOfFiringSystem ? choreo.ExportSettings.ConstraintsPreset
-                : constraints.Count > 0 ? constraints[0] : "DICOMV3";
-            ModuleBase module = FiringSystemConstraints.CreateModule(firingSystem);
+            string firingSystem = choreo.ExportSettings.ConstraintsPreset;
+            ModuleBase module;
+            if (plugin.IndependentOfFiringSystem || constraints.Count == 0 || !FiringSystemConstraints.TryCreateModule(constraints[0], out module))
+                module = FiringSystemConstraints.CreateModule(firingSystem);
+            else
+                firingSystem = constraints[0];
+
             if (!plugin.IndependentOfFiringSystem)
             {
                 if (!module.ValidateChoreography(choreo))
