@@ -14,6 +14,7 @@ namespace System.Linq.Bridge
         public static IEnumerable<TResult> Select<T, TResult>(this IEnumerable<T> source, Func<T, TResult> selector) { return Std.Select(source, selector); }
         public static IEnumerable<TResult> SelectMany<T, TResult>(this IEnumerable<T> source, Func<T, IEnumerable<TResult>> selector) { return Std.SelectMany(source, selector); }
         public static IEnumerable<T> Where<T>(this IEnumerable<T> source, Func<T, bool> predicate) { return Std.Where(source, predicate); }
+        public static IEnumerable<T> Where<T>(this IEnumerable<T> source, Func<T, int, bool> predicate) { return Std.Where(source, predicate); }
         public static IEnumerable<TResult> OfType<TResult>(this IEnumerable source) { return Std.OfType<TResult>(source); }
         public static IEnumerable<TResult> Cast<TResult>(this IEnumerable source) { return Std.Cast<TResult>(source); }
         public static bool Any<T>(this IEnumerable<T> source) { return Std.Any(source); }

@@ -7,7 +7,7 @@ namespace ZalraLix
    /// <summary>
    /// A list that raises ItemAdded and ItemRemoved for every change made through its own methods.
    /// </summary>
-   public class MVCCollection<ItemType> : IMVCCollection<ItemType>
+   public class MVCCollection<ItemType> : IMVCCollection<ItemType>, IEnumerable<ItemType>
    {
       #region IMVCCollection<ItemType> Members
 

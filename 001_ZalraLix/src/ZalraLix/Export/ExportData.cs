@@ -150,8 +150,8 @@ namespace ZalraLix.Export
             double labelWidth = settings.PageWidthMM * PointsPerMM / columns;
             double labelHeight = settings.PageHeightMM * PointsPerMM / rows;
             double padding = Math.Min(labelWidth, labelHeight) * 0.08;
-            var titleFont = new XFont(Utility.GetSuitableFontFor3DDisplay(), labelHeight * 0.16, XFontStyle.Bold);
-            var textFont = new XFont(Utility.GetSuitableFontFor3DDisplay(), labelHeight * 0.12, XFontStyle.Regular);
+            var titleFont = new XFont(Utility.GetSuitableFontFor3DDisplay(), labelHeight * 0.13, XFontStyle.Bold);
+            var textFont = new XFont(Utility.GetSuitableFontFor3DDisplay(), labelHeight * 0.1, XFontStyle.Regular);
 
             List<T> all = this.ToList();
             int perPage = columns * rows;

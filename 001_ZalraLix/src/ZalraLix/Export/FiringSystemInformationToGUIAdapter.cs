@@ -47,9 +47,9 @@ namespace ZalraLix.Export
         }
 
         /// <summary>
-        /// Checks a channel the user typed: it must keep the firing system's number limits, and a
-        /// module, when the show defines modules, must be one of them and have the pin. On success
-        /// errorString is empty.
+        /// Checks a channel: it must keep the firing system's number limits, and on a module the
+        /// show defines the pin must be one of the module's channels. On success errorString is
+        /// empty.
         /// </summary>
         public bool TryValidateProposedChannelAssignment(ChannelAssignment proposed, out string errorString)
         {
@@ -57,19 +57,11 @@ namespace ZalraLix.Export
             if (errorString != null)
                 return false;
 
-            if (proposed.Module.IsAssigned && modules.Count > 0)
+            FiringSystemModule module = modules.FirstOrDefault(m => m.Address.Equals(proposed.Module));
+            if (module != null && proposed.Pin.IsAssigned && proposed.Pin.IntRepresentation > module.NrChannels)
             {
-                FiringSystemModule module = modules.FirstOrDefault(m => m.Address.Equals(proposed.Module));
-                if (module == null)
-                {
-                    errorString = L.Loc("Module {0} is not defined in this show.").MyFormat(proposed.Module);
-                    return false;
-                }
-                if (proposed.Pin.IsAssigned && proposed.Pin.IntRepresentation > module.NrChannels)
-                {
-                    errorString = L.Loc("Module {0} has only {1} channels.").MyFormat(proposed.Module, module.NrChannels);
-                    return false;
-                }
+                errorString = L.Loc("Module {0} has only {1} channels.").MyFormat(proposed.Module, module.NrChannels);
+                return false;
             }
 
             errorString = string.Empty;

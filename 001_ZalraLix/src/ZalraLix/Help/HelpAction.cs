@@ -42,7 +42,7 @@ namespace ZalraLix.Help
 
 			// Deferred so the bubble can be shown after a delay. The disposed check runs when it
 			// fires, since the target may have closed meanwhile.
-			global::Action showAction = delegate
+			System.Action showAction = delegate
 			                    	{
 			                    		ToolTip tt = new ToolTip { IsBalloon = true, ToolTipIcon = ToolTipIcon.Info, ToolTipTitle = title};
 

@@ -123,9 +123,10 @@ namespace ZalraLix.Plugins
 
         /// <summary>
         /// Asks for the target and the settings, assigns the channels of the firing system the
-        /// export is for (an export for any firing system keeps the show's channels as they are),
-        /// checks the plug-in's requirements and writes the export. The first requirement not
-        /// fulfilled stops the export with its description.
+        /// export is for and checks them against the firing system and the show's modules (an
+        /// export for any firing system keeps the show's channels as they are), checks the
+        /// plug-in's requirements and writes the export. The first channel or requirement that
+        /// fails stops the export with its message.
         /// </summary>
         private static void Export(DataExportPlugin plugin, Choreography choreo, IEffectLibrary library)
         {
@@ -170,6 +171,19 @@ namespace ZalraLix.Plugins
 
             var adapter = new FiringSystemInformationToGUIAdapter(module, FiringSystemConstraints.FromPreset(firingSystem), choreo.Modules);
             ExportData<ExportCue> data = ExportData.Create(choreo, new ExportDataProcessing(false), choreo.ExportSettings.Mode, adapter);
+
+            if (!plugin.IndependentOfFiringSystem)
+            {
+                foreach (ExportCue cue in data.CuesSorted)
+                {
+                    string error;
+                    if (!adapter.TryValidateProposedChannelAssignment(cue.ChannelAsg, out error))
+                    {
+                        Dialogs.ShowError(cue + " (" + cue.FullAddress + "): " + error, null);
+                        return;
+                    }
+                }
+            }
 
             foreach (Requirement requirement in plugin.Requirements.List)
             {

@@ -17,7 +17,7 @@ namespace ZalraLix.UI
 			this.Panel.Click+= (o,e)=>{if (ClickOnPanel!=null)ClickOnPanel(o,e);};
 		}
 		
-		public event global::Action<object,EventArgs> ClickOnPanel;
+		public event System.Action<object,EventArgs> ClickOnPanel;
 		
 		public Control RenderControl
 		{

@@ -9,7 +9,7 @@ namespace ZalraLix.UI
 
     public interface IMyTree
     {
-        event global::Action Changed;
+        event System.Action Changed;
     }
 
     /// <summary>

@@ -15,7 +15,7 @@ internal class BindableTextBox : TextBox
     private ChannelAssignment assignment;
     private ChannelAssignmentConverter converter;
     private FiringSystemInformationToGUIAdapter adapter;
-    private global::Action leaveCallback;
+    private System.Action leaveCallback;
     private readonly ToolTip errorTip = new ToolTip();
 
     public void ChangeBindingTo(ChannelAssignment assignment, ChannelAssignmentConverter converter, FiringSystemInformationToGUIAdapter adapter)
@@ -29,7 +29,7 @@ internal class BindableTextBox : TextBox
         ShowAssignment();
     }
 
-    public void onLeave(global::Action callback)
+    public void onLeave(System.Action callback)
     {
         leaveCallback = callback;
     }

@@ -158,7 +158,7 @@ namespace ZalraLix.UI.Export
             // 
             resources.ApplyResources(this.cellModelEditor1, "cellModelEditor1");
             this.cellModelEditor1.Name = "cellModelEditor1";
-            this.cellModelEditor1.onLeave(new global::Action(this.cellModelEditor1_Leave));
+            this.cellModelEditor1.onLeave(new System.Action(this.cellModelEditor1_Leave));
             this.cellModelEditor1.Enter += (_, _2) => { if (keepSelectedOnEnter) { this.cellModelEditor1.SelectAll(); } };
             this.cellModelEditor1.MouseDown += (_, _2) => { if(keepSelectedOnEnter) { this.cellModelEditor1.SelectAll(); } };
             // 
