@@ -35,11 +35,6 @@ namespace SlimEngineAssimp
         /// </summary>
         public string TextureFile;
 
-        public int TriangleCount
-        {
-            get { return Indices.Length / 3; }
-        }
-
         /// <summary>
         /// Faces with more than three corners are split into a fan around their first corner.
         /// Texture paths are taken relative to folder unless rooted. Returns null for a mesh

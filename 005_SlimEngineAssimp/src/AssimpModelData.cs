@@ -18,9 +18,10 @@ namespace SlimEngineAssimp
         /// </summary>
         internal readonly IList<AssimpMeshData> Meshes = new List<AssimpMeshData>();
 
-        public string FileName { get; private set; }
-
-        public float Scaling { get; private set; }
+        /// <summary>
+        /// The factor from the file's length unit to world units.
+        /// </summary>
+        internal readonly float Scaling;
 
         /// <summary>
         /// Meshes without faces become null entries of the mesh list the nodes index into, so the
@@ -28,7 +29,6 @@ namespace SlimEngineAssimp
         /// </summary>
         internal AssimpModelData(Scene scene, string fileName, float scaling)
         {
-            FileName = fileName;
             Scaling = scaling;
 
             string folder = Path.GetDirectoryName(Path.GetFullPath(fileName));
