@@ -1,13 +1,11 @@
 using System.Windows.Forms;
 
 /// <summary>
-/// Supplies the control, owner form and show host that a camera is bound to.
+/// Supplies the render control and show that a camera is bound to.
 /// </summary>
 internal interface CameraTarget
 {
-	Control GetControl();
+	Control GetRenderControl();
 
-	Form GetOwnerForm();
-
-	FireworkShow GetFormHost();
+	FireworkShow GetShow();
 }

@@ -11,18 +11,45 @@ internal abstract class EffectCollection
 {
     #region Existing Fields and Properties.
 
-    public ry items = new ry();
+    public GroupList items = new GroupList();
 
-    public ry backup = new ry();
+    public GroupList backup = new GroupList();
 
-    protected ry pending = new ry();
+    protected GroupList pending = new GroupList();
 
     #endregion
 
-    public abstract ry __need080dae51f88cb73f85a71(System.Collections.Generic.IList<rr> list);
+    public abstract GroupList Accept(System.Collections.Generic.IList<CueItem> list);
 
     protected EffectCollection()
     {
+    }
+
+    /// <summary>
+    /// Groups this frame's new lights in with the lights still alive from earlier frames.
+    /// </summary>
+    internal void AddCueLights(System.Collections.Generic.IList<CueItem> cues)
+    {
+        this.Accept(cues);
+    }
+
+    /// <summary>
+    /// The current light groups, as lights.
+    /// </summary>
+    public IEnumerable<LightSource> LightSources
+    {
+        get { return this.items.GetLightList(); }
+    }
+
+    /// <summary>
+    /// Adds every grouped light to target.
+    /// </summary>
+    internal void CollectItems(System.Collections.Generic.IList<CueItem> target)
+    {
+        foreach (CueItem item in this.items.GetAllItems())
+        {
+            target.Add(item);
+        }
     }
 
     internal void ClearPending()
@@ -30,14 +57,14 @@ internal abstract class EffectCollection
         this.pending.Clear();
     }
 
-    public List<rr> GetItems()
+    public List<CueItem> GetItems()
     {
-        var Fronts = new List<rr>();
+        var Fronts = new List<CueItem>();
 
         if (this.items != null)
         {
             // A null item set yields an empty list rather than throwing.
-            Fronts.AddRange(this.items.uot().Cast<rr>());
+            Fronts.AddRange(this.items.GetAllItems().Cast<CueItem>());
         }
 
         return Fronts;
@@ -84,7 +111,7 @@ internal abstract class EffectCollection
     /// Orders items by the X of the returned position. Equal X compares as zero, so this comparer
     /// leaves the order among ties open.
     /// </summary>
-    private sealed class XPositionComparer : IComparer<rr>
+    private sealed class XPositionComparer : IComparer<CueItem>
     {
         protected XPositionComparer()
         {
@@ -92,10 +119,10 @@ internal abstract class EffectCollection
 
         public static EffectCollection.XPositionComparer Instance = new EffectCollection.XPositionComparer();
 
-        public int Compare(rr x, rr y)
+        public int Compare(CueItem x, CueItem y)
         {
-            var x1 = x.__nae3a5a04b091b630ef0182ad().X;
-            return x1.CompareTo(y.__nae3a5a04b091b630ef0182ad().X);
+            var x1 = x.GetPosition().X;
+            return x1.CompareTo(y.GetPosition().X);
         }
     }
 }

@@ -8,7 +8,7 @@ internal static class ErrorReporter
         System.Collections.Specialized.NameValueCollection values;
         // Posts the report XML as a form field and shows a marquee progress bar in its own thread
         // while it uploads.
-        string url = ResourceStrings.DecodeString(-412287013);
+        string url = ZalraLix.GlobalSettings.ServerAddress(ZalraLix.GlobalSettings.ErrorReportServer, "report", ResourceStrings.DecodeString(-412287013));
         progress = new ZalraLix.UI.GenericUI.LoadingBAr(ResourceStrings.DecodeString(-412287089));
         try
         {

@@ -121,7 +121,7 @@ internal sealed class FireworkExportJob : IDisposable
         float f;
         // Sets up the camera from the effect's flash time before the render starts.
         this.enumerator.Current.ComputeFlashTime(out f, ref dc);
-        dc.__ndb471c7e4e22c5d7a02b9b8e(this.show.rag().bkp);
+        dc.Activate(this.show.GetRenderer().cameraBinding);
 
         this.show.rbd(this.enumerator.Current, new ZalraLix.Mortar());
         // OnRenderFinished continues the chain once this render completes.

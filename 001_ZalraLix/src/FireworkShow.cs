@@ -449,13 +449,13 @@ internal sealed class FireworkShow
                     FrameBenchmark.instance.OnStartNewFrame();
 
                     Contract.Assume(currentChoreography != null);
-                    GetRenderer().renderPipeline.SetCueElements(currentChoreography.GetCue3DElements());
+                    GetRenderer().renderPipeline.SetCues(currentChoreography.GetCue3DElements());
                 }
                 else if (isEditorMode)
                 {
                     Contract.Assume(editor != null);
                     Contract.Assume(GetRenderer().renderPipeline != null);
-                    GetRenderer().renderPipeline.SetCueElements(editor.GetCue3DElements());
+                    GetRenderer().renderPipeline.SetCues(editor.GetCue3DElements());
                 }
 
                 // The editor view always draws with empty view settings and is never sent to the

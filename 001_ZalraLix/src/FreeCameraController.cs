@@ -97,6 +97,6 @@ internal sealed class FreeCameraController : ViewportMouseController
 			cameraMove.Y = 0;
 		}
 		if (cameraMove.LengthSquared() >0) 
-			camera.MoveCameraAndFocus(cameraMove.Z*(float)FrameTiming.FrameTime, cameraMove.X*(float)FrameTiming.FrameTime, cameraMove.Y*(float)FrameTiming.FrameTime);
+			camera.MoveCameraAndFocus(cameraMove.Z*(float)FrameTimer.FrameTime, cameraMove.X*(float)FrameTimer.FrameTime, cameraMove.Y*(float)FrameTimer.FrameTime);
 	}
 }

@@ -3,5 +3,5 @@
 /// </summary>
 internal interface IColorTransform
 {
-	SlimDX.Matrix Transform();
+	SlimDX.Matrix Transform { get; }
 }

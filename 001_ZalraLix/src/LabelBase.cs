@@ -3,5 +3,5 @@
 /// </summary>
 internal interface LabelBase
 {
-	void AttachRenderer(SlimEngine.Renderer renderer);
+	void Render(SlimEngine.Renderer renderer);
 }

@@ -19,7 +19,22 @@ sealed class LightGroup : LightSource
     /// </summary>
     Vector3 LightSource.GetDirection() => Position;
 
+    public Vector3 GetPosition() => Position;
+
+    public Vector3 GetOrigin() => Position;
+
+    public Vector3 GetWorldPosition() => Position;
+
     float LightSource.GetRange() => WeightedSum(light => light.GetRange(), Position, Target);
+
+    public float GetRadius() => Bounds.Radius;
+
+    public BoundingSphere GetBoundingSphere() => Bounds;
+
+    /// <summary>
+    /// A group is spent once all its lights are.
+    /// </summary>
+    public bool IsExpired() => IsEmpty();
 
     /// <summary>
     /// Plain mean of the children's average intensities; 0 for an empty group.
@@ -111,7 +126,7 @@ sealed class LightGroup : LightSource
         return center / totalIntensity;
     }
 
-    public Color4 GetColor => WeightedColor(light => light.GetColor, Position, Target);
+    public Color4 GetColor() => WeightedColor(light => light.GetColor(), Position, Target);
 
     public Color4 DirectColor => ColorAt(Position, Target);
 
@@ -141,7 +156,7 @@ sealed class LightGroup : LightSource
     {
         ZalraLix.Graphics.LightInfoStruct lis = new ZalraLix.Graphics.LightInfoStruct()
         {
-            Color = GetColor,
+            Color = GetColor(),
             Position = Position
         };
         return lis;

@@ -1,28 +1,40 @@
 using SlimDX;
 
 /// <summary>
-/// Describes a light's colours, intensity, direction, range and bounds, and converts it to a
+/// Describes a light's colours, intensity, position, range and bounds, and converts it to a
 /// LightInfoStruct.
 /// </summary>
 internal interface LightSource
 {
 	Color4 GetColor();
 
-	Color4 GetEdgeColor();
+	Color4 GetCenterColor { get; }
 
-	Color4 GetCenterColor();
+	Color4 DirectColor { get; }
 
-	float Intensity();
+	float Intensity { get; }
 
 	ZalraLix.Graphics.LightInfoStruct ToLightInfo();
 
 	Vector3 GetDirection();
 
+	Vector3 GetPosition();
+
+	Vector3 GetOrigin();
+
+	Vector3 GetWorldPosition();
+
 	float GetRange();
 
-	float AverageIntensity();
+	float GetRadius();
 
-	BoundingSphere Bounds();
+	float AverageIntensity { get; }
+
+	BoundingSphere Bounds { get; }
+
+	BoundingSphere GetBoundingSphere();
 
 	bool IsEmpty();
+
+	bool IsExpired();
 }

@@ -319,7 +319,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 	{
 		if ((cue is FireworkCue || cue is AutoSequence) && renderer.sequencer != null && !renderer.sequencer.IsRecording())
 		{
-			GlobalSettings.CurrentUserSettings.Help.AfterInserting3DCue.Show(sessionHost.session.Renderer);
+			GlobalSettings.CurrentUserSettings.Help.AfterInserting3DCue.ShowInsertingTip(sessionHost.session.Renderer);
 		}
 		if (sessionHost.session.FrontsPane.IsActive())
 		{
@@ -744,7 +744,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 
 	private void OnFrontMovedViaSlider()
 	{
-		GlobalSettings.CurrentUserSettings.Help.YouCanAlsoDragFronts.ShowOnce(sessionHost.session.Document.GetRenderControl());
+		GlobalSettings.CurrentUserSettings.Help.YouCanAlsoDragFronts.ShowDragTip(sessionHost.session.Document.GetRenderControl());
 	}
 
 	private void OnExportFinished(bool succeeded, string outputFile, string message, VideoExportSettings settings)
@@ -1263,6 +1263,11 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 	}
 
 	public FireworkShow GetRenderer()
+	{
+		return renderer;
+	}
+
+	public FireworkShow GetShow()
 	{
 		return renderer;
 	}

@@ -68,7 +68,7 @@ internal sealed class MultiLightEffect:EffectFromMemoryShader
                     if (multLightStart+i >= lightSources.Count) {
                         break;
                     }
-                    lis[i]=lightSources[multLightStart+i].GetLightInfo();
+                    lis[i]=lightSources[multLightStart+i].ToLightInfo();
                     lis[i].Color*=0.7f;
                 }
                 cst.Set(lis);

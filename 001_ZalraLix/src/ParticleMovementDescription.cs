@@ -42,6 +42,34 @@ internal static class ParticleMovementDescription
     }
 
     /// <summary>
+    /// The particle's velocity at time t: v0 at 0, tending to the falling speed g/k.
+    /// </summary>
+    public static unsafe void GetVelocity(out Vector3 velocity, ParticleVertex* particle, float time)
+    {
+        float t = Math.Max(0f, time);
+        float k = Drag / Math.Max(MinimumMass, (float)particle->Mass);
+        Vector3 fall = new Vector3(0f, -Gravity / k, 0f);
+        velocity = (particle->Velocity - fall) * (float)Math.Exp(-k * t) + fall;
+    }
+
+    /// <summary>
+    /// The particle's mean velocity over the last EstimationInterval before time, from two
+    /// positions: what an observer of the drawn particle would see.
+    /// </summary>
+    public static unsafe void EstimateVelocity(out Vector3 velocity, ParticleVertex* particle, float time)
+    {
+        Vector3 before, now;
+        GetPosition(out before, particle, time - EstimationInterval);
+        GetPosition(out now, particle, time);
+        velocity = (now - before) / EstimationInterval;
+    }
+
+    /// <summary>
+    /// The interval EstimateVelocity measures over: one frame at 30 frames per second.
+    /// </summary>
+    private const float EstimationInterval = 1f / 30f;
+
+    /// <summary>
     /// The same movement as HLSL that assigns the position to target. It reads startPosition,
     /// startVelocity, mass and localTime from the shader's main function.
     /// </summary>

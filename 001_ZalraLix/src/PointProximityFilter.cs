@@ -36,7 +36,7 @@ internal sealed class PointProximityFilter : CueGrouperBase
         return flag2;
     }
 
-    protected override LightGroup CreateGroup(LightSource input)
+    protected override LightGroup FindGroup(LightSource input)
     {
         return null;
     }

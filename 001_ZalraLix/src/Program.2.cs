@@ -47,7 +47,7 @@ sealed class HeatmapRenderer : SpriteBase
         return sum;
     }
 
-    public unsafe override void Write(ParticleSnapshot* particle, ref Vector3 fragmentPositionInWorld, Vector4 brightnessRemanenz, Camera cam)
+    public unsafe override void DrawParticle(ParticleSnapshot* particle, ref Vector3 fragmentPositionInWorld, Vector4 brightnessRemanenz, Camera cam)
     {
         const int ColorMax = 255;
         int sx = 0, sy = 0;

@@ -3,5 +3,5 @@
 /// </summary>
 internal interface RenderItem
 {
-	ScaledParticle GetProvider();
+	ScaledParticle Shape();
 }

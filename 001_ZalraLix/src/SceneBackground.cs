@@ -70,7 +70,7 @@ internal sealed class SceneBackground : IHeightDetermination, IDisposable
         groundTexture = resourcePool.LoadTexture(GlobalSettings.GetSkyboxesRoot() + ResourceStrings.DecodeString(-412307563), true);
         shadowMapper = new ShadowMapper(sceneRenderer, lightEffect);
         mortarTrailRenderer = new MortarTrailRenderer(lightEffect, sceneRenderer);
-        renderQueue = new RenderQueue(new GlareRenderer(renderer, geometryFactory, resourcePool, GlareRenderer.RenderMode.Default));
+        renderQueue = new RenderQueue(new GlareRenderer(renderer, geometryFactory, resourcePool, GlareRenderer.LightingMode.Heatmap));
     }
 
     public FWEnvironment GetEnvironment()

@@ -202,7 +202,7 @@ internal sealed class SceneRenderer2 : SlimGraphics, IDisposable
         
         // Screen blending is preferred when the device supports it. Additive blending is used if
         // it is configured, or as the fallback.
-        if (this.graphicsQuality.BloomMode == ZalraLix.Graphics.GraphicsQuality.PostProcessingMode.Additive)
+        if (this.graphicsQuality.BloomMode == ZalraLix.Graphics.BloomMode.OneOne)
         {
             this.bloomBlendState = this.additiveBlend;
         }
@@ -470,7 +470,7 @@ internal sealed class SceneRenderer2 : SlimGraphics, IDisposable
         // Every render item is turned into a light cue for this frame. The list is then cleared,
         // so items added after this frame must be added again to keep lighting.
         List<CueItem> list =
-            this.renderItems.Select(item => item.Shape()).ToList();
+            this.renderItems.Select(item => (CueItem)item.Shape()).ToList();
         this.renderPipeline.UpdateLights(list, (float)elapsed);
         this.renderItems.Clear();
         this.renderPipeline.Render(this.GetCameraPosition(), firstPipelineFlag, secondPipelineFlag, renderOptions.showGrid ? this.overlayRenderer.GetLights().Cast<LightSource>().ToList() : new List<LightSource>(), (float) elapsed, sortedEntries);
@@ -1001,7 +1001,7 @@ internal sealed class SceneRenderer2 : SlimGraphics, IDisposable
         private float size = 60f;
 
         public ScaledParticle
-            CreateParticle()
+            Shape()
         {
             float x = SlimEngine.MyRandom.GetFloat(-1f, 1f);
             float z = SlimEngine.MyRandom.GetFloat(-1f, 1f);

@@ -16,7 +16,7 @@ abstract class SpriteBase {
         Rectangle viewport, Camera camera);
 
     public abstract unsafe void
-        Render(ParticleSnapshot* snapshot, ref Vector3 position, Vector4 color, Camera camera);
+        DrawParticle(ParticleSnapshot* snapshot, ref Vector3 position, Vector4 color, Camera camera);
 
     protected SpriteBase(Bitmap texture, Size size) {
         Texture = texture;

@@ -44,7 +44,7 @@ internal sealed class UpdateChecker {
 		bool result;
 		using (HttpTransfer transfer = new HttpTransfer()) {
 			string address = string.Concat(new object[] {
-				"http://version.sybevo.nl/v1.aspx/CheckForUpdatesRequest?productVersion=",
+				GlobalSettings.ServerAddress(GlobalSettings.UpdateServer, string.Empty, "http://version.sybevo.nl/") + "v1.aspx/CheckForUpdatesRequest?productVersion=",
 				nf.tju(),
 				"&productName=",
 				ZalraLixShared.EditionEnum.HotSpring96,

@@ -33,7 +33,7 @@ sealed class FireworkLabel : LabelBase {
         li = a;
     }
 
-    public void Initialize(Renderer r) {
+    public void Render(Renderer r) {
         rend = r;
         // The effect draws its labels back through this label, so rend has to be assigned first.
         if (li != null) li.DrawLabels(this);

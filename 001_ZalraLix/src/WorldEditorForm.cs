@@ -118,7 +118,7 @@ sealed class WorldEditorForm : Form, CameraTarget
             return this;
         }
     }
-    public FireworkShow GetHostContext()
+    public FireworkShow GetShow()
     {
         return GetContext();
     }

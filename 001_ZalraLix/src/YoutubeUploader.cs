@@ -161,7 +161,7 @@ sealed class YoutubeUploader
 
     private static bool Authorize(out string accessToken)
     {
-        string authUrl = ResourceStrings.DecodeString(-412222602).MyFormat(ResourceStrings.DecodeString(-412222564)) + ResourceStrings.DecodeString(-412222868);
+        string authUrl = GlobalSettings.ServerAddress(GlobalSettings.YoutubeServer, "auth", ResourceStrings.DecodeString(-412222602).MyFormat(ResourceStrings.DecodeString(-412222564)) + ResourceStrings.DecodeString(-412222868));
         accessToken = string.Empty;
         string code = string.Empty;
 
@@ -198,7 +198,7 @@ sealed class YoutubeUploader
             values.Add(ResourceStrings.DecodeString(-412222731), ResourceStrings.DecodeString(-412222847));
             values.Add(ResourceStrings.DecodeString(-412222816), ResourceStrings.DecodeString(-412252849));
             values.Add(ResourceStrings.DecodeString(-412252817), ResourceStrings.DecodeString(-412252804));
-            string response = Encoding.UTF8.GetString(client.UploadValues(ResourceStrings.DecodeString(-412222943), values));
+            string response = Encoding.UTF8.GetString(client.UploadValues(GlobalSettings.ServerAddress(GlobalSettings.YoutubeServer, "token", ResourceStrings.DecodeString(-412222943)), values));
             accessToken = ExtractXMLValue(response, ResourceStrings.DecodeString(-412252923), ResourceStrings.DecodeString(-412316290));
         }
         return true;
@@ -251,7 +251,7 @@ sealed class YoutubeUploader
                         // matches the bytes actually sent.
                         metadata.SetLength(metadata.GetContent().Length);
 
-                        string url = ResourceStrings.DecodeString(-412223013) + authCode;
+                        string url = GlobalSettings.ServerAddress(GlobalSettings.YoutubeServer, "upload?access_token=", ResourceStrings.DecodeString(-412223013)) + authCode;
 
                         MultipartPart file = new MultipartPart();
                         file.SetFileName(Path.GetFileName(filePath));

@@ -9,7 +9,7 @@ namespace SlimEngine
         /// Undefined is the first member, so InternalCode reads Undefined unless the thrower sets
         /// it.
         /// </summary>
-        public enum InternalCodeEnum { Undefined, CannotLoadTexture };
+        public enum InternalCodeEnum { Undefined, CannotLoadTexture, NoOpenALInstalled };
         public InternalCodeEnum InternalCode
         {
             get;

@@ -85,7 +85,7 @@ namespace ZalraLix
             Vector3 vec = new Vector3(0, 0, 1);
             vec = Vector3.Transform(vec, kf.Rotation).TakeXYZ();
             Vector3 target = kf.Position + vec;
-            gEngine.cameraBinding.LookAtRH(kf.Position, target, (float)VerticalFov);   
+            gEngine.cameraBinding.AddSegment(kf.Position, target, (float)VerticalFov);
         }
 
         public override string GenericName

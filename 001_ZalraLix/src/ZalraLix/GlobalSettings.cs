@@ -139,5 +139,17 @@ public static float GetDisplayDpi() { return displayDpi; }static void SetDisplay
  internal static Version GetAssemblyVersion() => typeof(SlimDX.Configuration).Assembly.GetName().Version; internal static string BuildVersionInfo() {return ProductPrefix + "ShitScrambler_AntiCrowd_" + ProductName + "_(" + GetAssemblyVersion() + ")f" + Dialogs.rnd();
  } internal static void CheckVersionMismatch(IFileSerializable a) { if (SerializeHelper.IsVersionMismatch(a, System.Reflection.Assembly.GetExecutingAssembly())) { if (MessageBox.Show(L.Loc(@"Tooltip_Bg2DPositioningMode_Fill"), a.FileName, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes) { new UpdateChecker(null, MainForm.GetMachineFingerprint()).CheckForUpdatesManually(); } } } internal static string BuildDataPath(string a) { return System.Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments) + @"ZalraLix\" + a + @"\"; }public static float GetDisplayScale() => GetDisplayDpi() / 96f;
  public static GlobalSettings Instance => GetInstance(); public static string ResourceDirectory => ResourceRoot + @"\"; public static string ActiveSfxPath => ResourceDirectory; internal static string vzi => ApplicationDirectory; public float FadeInRatio = 0F; public float FadeOutRatio = 0.37F; public float ParticleSizeDecline = 0F;
+ /// <summary>
+ /// Base addresses of stand-ins for the servers the program calls (stubs/Servers: update check, error
+ /// reports, online effects, YouTube with its Google sign-in, Facebook), from the appSettings of the
+ /// program's config file. Unset, the code's own address stays (see ServerAddress).
+ /// </summary>
+ internal static string UpdateServer = GetAppSetting("UpdateServer"), ErrorReportServer = GetAppSetting("ErrorReportServer"), OnlineEffectsServer = GetAppSetting("OnlineEffectsServer"), YoutubeServer = GetAppSetting("YoutubeServer"), FacebookServer = GetAppSetting("FacebookServer");
+ static string GetAppSetting(string a) => System.Configuration.ConfigurationSettings.AppSettings[a];
+ /// <summary>
+ /// The code's own address, or, when the server's setting is set, the setting followed by the
+ /// stand-in's path.
+ /// </summary>
+ internal static string ServerAddress(string setting, string standInPath, string codeAddress) => string.IsNullOrEmpty(setting) ? codeAddress : setting + standInPath;
 } // class Settings
 } // ns

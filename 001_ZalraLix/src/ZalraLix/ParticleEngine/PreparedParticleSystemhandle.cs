@@ -1,12 +1,13 @@
+using System;
 using SlimDX;
 
 namespace ZalraLix
 {
     /// <summary>
     /// A particle system queued for building ahead of its burst, at the place it will burst. Source
-    /// is set to null once it is built.
+    /// is set to null once it is built, or when the handle is disposed without being activated.
     /// </summary>
-    public class PreparedParticleSystemhandle
+    public class PreparedParticleSystemhandle : IDisposable
     {
         public NewParticleSystem Source;
 
@@ -16,6 +17,11 @@ namespace ZalraLix
         {
             Source = source;
             Position = position;
+        }
+
+        public void Dispose()
+        {
+            Source = null;
         }
     }
 }

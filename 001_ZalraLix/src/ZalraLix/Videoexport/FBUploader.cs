@@ -63,9 +63,12 @@ namespace ZalraLix.Videoexport
 
             const string APP_ID = "YOUR_FACEBOOK_APP_ID";
             const string API_VERSION = "v2.1";
-            const string API_PATH = "https://graph.facebook.com/" + API_VERSION + "/";
+            string API_PATH = GlobalSettings.ServerAddress(GlobalSettings.FacebookServer, string.Empty, "https://graph.facebook.com/") + API_VERSION + "/";
             const string URL_TO_GRAB = "https://www.facebook.com/dialog/oauth/?permission_scopes=publish_actions&response_type=token&display=popup&client_id={APP_ID}&redirect_uri=http%3A%2F%2Fauth.example%2Fdev%2Fclient_token.html";
             string loginUrl = URL_TO_GRAB.Replace("{APP_ID}", APP_ID);
+            // A set FacebookServer address stands for the sign-in page and its redirect as well.
+            if (!string.IsNullOrEmpty(GlobalSettings.FacebookServer))
+                loginUrl = loginUrl.Replace("https://www.facebook.com/", GlobalSettings.FacebookServer).Replace("http%3A%2F%2Fauth.example%2F", Uri.EscapeDataString(GlobalSettings.FacebookServer));
 
             // An empty access token means no login succeeded; the dialog handler replaces it only
             // when the redirect carries one.
@@ -197,7 +200,7 @@ namespace ZalraLix.Videoexport
 
                 var url = al.webBrowser1.Url;
                 // The token arrives in the URL fragment of the redirect page.
-                if (url.Host.EndsWith("auth.example") && url.LocalPath == "/dev/client_token.html")
+                if (url.Host.EndsWith(new Uri(GlobalSettings.ServerAddress(GlobalSettings.FacebookServer, string.Empty, "http://auth.example/")).Host) && url.LocalPath == "/dev/client_token.html")
                 {
                     NameValueCollection qscoll = HttpUtility.ParseQueryString(url.Fragment);
                     const string stComp = "access_token";
