@@ -1,6 +1,6 @@
 /// <summary>
-/// Processing flags for the main 3D view: the editing overlay (fronts and firing system) is drawn
-/// on top of the show.
+/// Processing flags for the main 3D view, the editor view: the editing overlay (OverlayRenderer)
+/// is drawn over the show.
 /// </summary>
 internal class MainViewCameraTarget : ProcessingFlags
 {

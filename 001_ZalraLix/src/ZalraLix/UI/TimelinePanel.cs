@@ -8,19 +8,6 @@ using ZalraLix;
 namespace ZalraLix.UI
 {
     /// <summary>
-    /// Arguments of TimelinePanel.Seek: the time the user clicked in the ruler.
-    /// </summary>
-    public class SeekEventArgs : EventArgs
-    {
-        public readonly float Time;
-
-        public SeekEventArgs(float time)
-        {
-            Time = time;
-        }
-    }
-
-    /// <summary>
     /// A scrolling time axis: a ruler on top (seekPanel) and a content panel below that holds
     /// the cue panels. Time t lies PixelsPerSecond * t pixels from the left end of the content.
     /// Clicking or dragging in the ruler asks for a seek; the playback position is shown as a
@@ -297,7 +284,7 @@ namespace ZalraLix.UI
             float time = Math.Max(0f, PixelToTime(e.X));
             if (Seek != null)
             {
-                Seek(this, new SeekEventArgs(time));
+                Seek(this, new SeekEventArgs { Time = time });
             }
         }
 
