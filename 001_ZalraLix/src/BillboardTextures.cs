@@ -5,7 +5,7 @@ using ZalraLix;
 /// <summary>
 /// The pictures the scene draws particles and billboards with, from the resource folder: the
 /// particle halo and centre (the trail material, and an alpha-blended twin for views drawn into
-/// their own target), the spark texture, and the glow, flare and arrow billboards, which are
+/// their own target), the spark texture, and the glow, flare, shell and arrow billboards, which are
 /// loaded when first used or when a show starts playing.
 /// </summary>
 internal sealed class BillboardTextures
@@ -14,6 +14,8 @@ internal sealed class BillboardTextures
     private readonly GeometryFactory factory;
     private Billboard glow;
     private Billboard flare;
+    private Billboard shell;
+    private Billboard subShell;
     private DXTexture arrow;
 
     public readonly ComplexMaterial TrailTexture;
@@ -61,6 +63,34 @@ internal sealed class BillboardTextures
             }
             return flare;
         }
+    }
+
+    /// <summary>
+    /// A new billboard of a flying shell, turned with the shell's flight, for one shell to scale
+    /// as its size is.
+    /// </summary>
+    public Billboard GetShellBillboard()
+    {
+        if (shell == null)
+        {
+            shell = factory.CreateBillboard(pool.LoadTexture(GlobalSettings.ResourceDirectory + "shell.png", true), 1f,
+                new AlphaBlendState(true, Blend.SourceAlpha, Blend.InverseSourceAlpha));
+        }
+        return shell.Clone();
+    }
+
+    /// <summary>
+    /// A new billboard of a small sub-shell, facing the camera.
+    /// </summary>
+    public Billboard GetSubShellBillboard()
+    {
+        if (subShell == null)
+        {
+            subShell = factory.CreateBillboard(pool.LoadTexture(GlobalSettings.ResourceDirectory + "subshell.png", true), 0.2f,
+                new AlphaBlendState(true, Blend.SourceAlpha, Blend.InverseSourceAlpha));
+            subShell.Alignment = BillboardAlignment.Camera;
+        }
+        return subShell.Clone();
     }
 
     public DXTexture GetArrowTexture()

@@ -109,7 +109,7 @@ internal sealed class FireworkExportJob : IDisposable
         var currentTitle = this.enumerator.Current.Identifier.Name;
         if (ActivationForm.IsKeyAccepted(MainForm.errorLogText))
         {
-            this.show.rag().bno(currentTitle, false);
+            this.show.GetRenderer().RenderTextSprite(currentTitle, false);
         }
 
         if (this.waitDialog != null)

@@ -53,23 +53,6 @@ internal static class ParticleMovementDescription
     }
 
     /// <summary>
-    /// The particle's mean velocity over the last EstimationInterval before time, from two
-    /// positions: what an observer of the drawn particle would see.
-    /// </summary>
-    public static unsafe void EstimateVelocity(out Vector3 velocity, ParticleVertex* particle, float time)
-    {
-        Vector3 before, now;
-        GetPosition(out before, particle, time - EstimationInterval);
-        GetPosition(out now, particle, time);
-        velocity = (now - before) / EstimationInterval;
-    }
-
-    /// <summary>
-    /// The interval EstimateVelocity measures over: one frame at 30 frames per second.
-    /// </summary>
-    private const float EstimationInterval = 1f / 30f;
-
-    /// <summary>
     /// The same movement as HLSL that assigns the position to target. It reads startPosition,
     /// startVelocity, mass and localTime from the shader's main function.
     /// </summary>

@@ -38,11 +38,11 @@ internal sealed class ShellProjectile : ParamSource
         this.shell = s;
         if (s.Appearance == ZalraLix.Effects.Shell.AppearanceEnum.Shell)
         {
-            this.billboard = show.rag().bky.tji();
+            this.billboard = show.GetRenderer().billboardTextures.GetShellBillboard();
         }
         else if (s.Appearance == ZalraLix.Effects.Shell.AppearanceEnum.SubShell)
         {
-            this.billboard = show.rag().bky.tjj();
+            this.billboard = show.GetRenderer().billboardTextures.GetSubShellBillboard();
         }
         else
         {
