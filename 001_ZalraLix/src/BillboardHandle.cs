@@ -218,6 +218,15 @@ abstract class BillboardHandle : IDisposable
 		return this.isInteractive;
 	}
 
+	/// <summary>
+	/// Whether the handle is drawn: ProcessInput draws it only while the isInteractive field is
+	/// set, even where IsInteractive() is overridden to refuse input.
+	/// </summary>
+	public bool IsVisible()
+	{
+		return this.isInteractive;
+	}
+
 	protected virtual void OnActiveInput(DragContext context)
 	{
 	}

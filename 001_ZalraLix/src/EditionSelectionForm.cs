@@ -145,7 +145,7 @@ sealed class EditionSelectionForm : Form
         this.pictureLogo.SetHoverImage( (Image)resources.GetObject( ResourceStrings.DecodeString( -412345082 ) ) );
         resources.ApplyResources( this.pictureLogo, ResourceStrings.DecodeString( -412344966 ) );
         this.pictureLogo.Name = ResourceStrings.DecodeString( -412344966 );
-        this.pictureLogo.SetImage( (Image)resources.GetObject( ResourceStrings.DecodeString( -412345047 ) ) );
+        this.pictureLogo.SetNormalImage( (Image)resources.GetObject( ResourceStrings.DecodeString( -412345047 ) ) );
         this.pictureLogo.TabStop = false;
         // 
         // buttonOk

@@ -324,7 +324,7 @@ internal sealed class EffectsPanelPresenter
     }
     internal bool UpdateSectionsFromTags(IList<Tag> tags) {
         bool update = false;
-        foreach (IGrouping<string, Tag> group in tags.GroupBy(t => t.Category)) {
+        foreach (System.Linq.IGrouping<string, Tag> group in tags.GroupBy(t => t.Category)) {
             SectionTagSet section = groups.First(g => g.Category == group.Key);
             List<Tag> groupTags = group.ToList();
             if (!GUIExtensionMethods.ScrambledEquals(section.GetSelectedTags(), groupTags)) {

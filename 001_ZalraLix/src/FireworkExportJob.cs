@@ -81,7 +81,7 @@ internal sealed class FireworkExportJob : IDisposable
             }
 
             MessageBox.Show(m, ZalraLix.L.Loc(ResourceStrings.DecodeString(-412297418)), MessageBoxButtons.OK, MessageBoxIcon.Information);
-            this.show.rbj(new sd());
+            this.show.rbj(new MainViewCameraTarget());
             return true;
         }
 

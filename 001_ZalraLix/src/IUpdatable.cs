@@ -1,9 +1,10 @@
 /// <summary>
-/// IsAttached reports whether Attach has been called on this object.
+/// A frame task for UpdateList: OnFrame runs once a frame, and TicksRemaining reports whether the
+/// task wants further frames; once it reports false the list drops it.
 /// </summary>
 internal interface IUpdatable
 {
-	void Attach(UnusedPlaceholder target);
+	void OnFrame(UnusedPlaceholder target);
 
-	bool IsAttached();
+	bool TicksRemaining();
 }

@@ -186,7 +186,7 @@ internal class LibraryBase<T0> : IBaseLibrary<T0>, IBaseLibraryNonGeneric where 
         // can no longer be found.
         this.internalRemove(eff);
 
-        eff.BaseID.changeBaseIDUNSAFE(newEffectID);
+        eff.BaseID.CopyFrom(newEffectID);
         this.Add(eff);
 
         // Add followed by SaveDefault's AddOrOverwrite removes and re-adds the item, so listeners

@@ -27,6 +27,12 @@ internal sealed class Particle : IComparable<Particle>, RenderItem, SlimEngine.I
 
     public PooledGeometry<ZalraLix.ParticleVertex> vertexBuffer;
 
+    /// <summary>
+    /// The sideways angle in radians that a cake's fan shape (FanShapeDescription) gives this
+    /// shot; 0 when no shape applies.
+    /// </summary>
+    public float FanAngle;
+
     private float deathStamp;
 
     private float birthStamp;

@@ -10,6 +10,17 @@ namespace SlimEngine
         public const float PI = 3.1415927f;
 
         /// <summary>
+        /// A full turn, 2 * PI.
+        /// </summary>
+        public const float PI2 = PI * 2f;
+
+        /// <summary>
+        /// Number format for distances shown in metres: at most one decimal, e.g. 12.46 gives
+        /// "12.5" and 12 gives "12".
+        /// </summary>
+        public const string rt = "0.#";
+
+        /// <summary>
         /// Both fields sit at offset 0, so writing one and reading the other reinterprets the
         /// float's bits as an int without unsafe code.
         /// </summary>

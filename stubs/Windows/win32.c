@@ -92,6 +92,18 @@ int32_t SetWindowLong(void *hWnd, int32_t nIndex, int32_t dwNewLong)
 	return old;
 }
 
+/* No other program's windows are here: FindWindow finds none, and ShowWindow reports that the
+ * window was hidden before. */
+void *FindWindowW(const uint16_t *lpClassName, const uint16_t *lpWindowName)
+{
+	return 0;
+}
+
+BOOL ShowWindow(void *hWnd, int32_t nCmdShow)
+{
+	return 0;
+}
+
 /* gdi32: a plain stand-in that hands out handles and reports success, and draws nothing. */
 
 static uintptr_t nextHandle = 0x1000;

@@ -14,7 +14,7 @@ namespace ZalraLix {
         /// negative.
         /// </summary>
         public float Angle {
-            get { return base.CurrentPosition.X % MathUtils.PI2; }
+            get { return base.CurrentPosition.X % SlimEngine.MyMath.PI2; }
         }
 
         public SunPhysicsSimulator(float radius, float initialOrientation, float burnDuration, float burnEnergy)

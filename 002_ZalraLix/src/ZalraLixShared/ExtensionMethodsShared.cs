@@ -140,6 +140,20 @@ namespace ZalraLix
         }
 
         /// <summary>
+        /// Whether at least one of the flags is set in value (all bits of that flag); T is an enum
+        /// type. An empty list gives false.
+        /// </summary>
+        public static bool HasAny<T>(this T value, T[] flags) where T : struct
+        {
+            foreach (T flag in flags)
+            {
+                if (value.Has(flag))
+                    return true;
+            }
+            return false;
+        }
+
+        /// <summary>
         /// The same color with the given alpha (0 to 255).
         /// </summary>
         public static Color SetAlpha(this Color color, int alpha)

@@ -18,6 +18,14 @@ namespace ZalraLixShared
         }
 
         /// <summary>
+        /// A latch cast to bool is its IsFree: true while no token is held.
+        /// </summary>
+        public static explicit operator bool(Latch latch)
+        {
+            return latch.IsFree;
+        }
+
+        /// <summary>
         /// Holds the latch until the returned token is disposed; use it in a using block.
         /// </summary>
         public SuspendLatchToken GetToken()

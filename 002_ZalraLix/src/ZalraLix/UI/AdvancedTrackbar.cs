@@ -50,6 +50,15 @@ namespace ZalraLix.UI {
         [DefaultValue(false)]
         public bool AllowExceedMinimum;
 
+        /// <summary>
+        /// Whether a value may be typed into the text box; when false the box only shows the value.
+        /// </summary>
+        [DefaultValue(true)]
+        public bool AllowTextInput {
+            get { return !this.textBox1.ReadOnly; }
+            set { this.textBox1.ReadOnly = !value; }
+        }
+
 
         private float floatValue = float.NaN;
 

@@ -116,7 +116,7 @@ namespace ZalraLixShared.UI
             if (!filtered.Any())
                 return -1;
 
-            int minIndex = filtered.MinElement(index => Math.Abs(values[index] - mouseXValue));
+            int minIndex = System.Linq.Bridge.Enumerable.MinElement(filtered, index => Math.Abs(values[index] - mouseXValue));
             // Handles on the same value can only be pulled apart outward, so the side of the mouse
             // picks which one moves.
             var indicesWithSameValue = range.Where(i => values[i] == values[minIndex]); // there could be several minimal indices because the values could be the same when on start all values are the same (mouseXValue == Values[all])

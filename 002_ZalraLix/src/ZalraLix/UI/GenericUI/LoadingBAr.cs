@@ -186,9 +186,50 @@ namespace ZalraLix.UI.GenericUI
 			}
 		}
 
+		/// <summary>
+		/// Replaces the message from any thread; the dialog is laid out again for the new text.
+		/// </summary>
+		public void SetTextInvoke(string message)
+		{
+			if (IsDisposed)
+			{
+				return;
+			}
+			if (InvokeRequired)
+			{
+				try
+				{
+					BeginInvoke(new Action<string>(SetTextInvoke), message);
+				}
+				catch (InvalidOperationException)
+				{
+					// The dialog's thread has just closed it.
+				}
+				return;
+			}
+
+			messageLabel.Text = message;
+			if (IsHandleCreated)
+			{
+				ArrangeControls();
+			}
+			if (Visible && ownThread == null)
+			{
+				Refresh();
+			}
+		}
+
 		protected override void OnLoad(EventArgs e)
 		{
 			base.OnLoad(e);
+			ArrangeControls();
+		}
+
+		/// <summary>
+		/// The progress bar goes below the message, and the dialog's height follows.
+		/// </summary>
+		private void ArrangeControls()
+		{
 			messageLabel.Location = new Point(margin, margin);
 			int y = messageLabel.Text.Length > 0 ? messageLabel.Bottom + 8 : margin;
 			progressBar.Location = new Point(margin, y);
