@@ -109,6 +109,12 @@ internal sealed class AviCaptureWriter:ForwardingBase
             return true;
         }
     }
+    /// <summary>
+    /// Frames handed over that the worker has not written yet.
+    /// </summary>
+    public int GetQueuedFrameCount() {
+        return sch.Count();
+    }
     public override void Close (PyroSoundEngine engine,bool export) {
         Contract.Assert(sch!=null);
         // The null is the end marker for the worker loop; the wait then lasts until the queue

@@ -33,12 +33,12 @@ internal sealed class ChoreographyHub
     {
         this.timeline = new si(editorHost, effectSelector);
         this.editCommand = new ChoreographyEditCommand(effectSelector);
-        this.cueCommand = new CueExecuteCommand(choreographer, show.rat(), show.thumbnailCache, this, frontsEditorHost);
+        this.cueCommand = new CueExecuteCommand(choreographer, show.GetEffectLibrary(), show.thumbnailCache, this, frontsEditorHost);
         this.navigation = new ViewContext(sequencer, show);
         this.snapping = new FloatCommandAdapter(show);
         this.overlay = new MenuBinder(editorHost.bad);
         this.grid = new ru(editorHost);
-        this.export = new ChoreographyExecuteHandler(editorHost, show.rat());
+        this.export = new ChoreographyExecuteHandler(editorHost, show.GetEffectLibrary());
     }
 
     public si GetTimeline()

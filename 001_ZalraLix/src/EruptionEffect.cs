@@ -61,7 +61,7 @@ internal sealed class EruptionEffect : Effect2, ICastRay
                 StarsEffectNode stars = child as StarsEffectNode;
                 if (stars != null && stars.GetPlacementInfo() != null)
                 {
-                    prog.PlaceParticles(invariables.time, stars.GetPlacementInfo(), invariables.position, invariables.worldTransform, invariables.velocity);
+                    prog.AddParticleData(invariables.time, stars.GetParticles(), invariables.position, invariables.worldTransform, invariables.velocity);
                 }
             }
         }

@@ -81,11 +81,11 @@ internal sealed class FireworkExportJob : IDisposable
             }
 
             MessageBox.Show(m, ZalraLix.L.Loc(ResourceStrings.DecodeString(-412297418)), MessageBoxButtons.OK, MessageBoxIcon.Information);
-            this.show.rbj(new MainViewCameraTarget());
+            this.show.RecreateRenderer(new MainViewCameraTarget());
             return true;
         }
 
-        this.show.rbe();
+        this.show.ClearEffects();
         // Each video is named after its effect's identifier, formatted as a file name, inside the
         // chosen folder.
         var location = Path.Combine(this.outputDirectory, ZalraLix.ExtensionMethodsShared.FormatAsFilename(this.enumerator.Current.Identifier.ToString()));
@@ -99,7 +99,7 @@ internal sealed class FireworkExportJob : IDisposable
         vro2.ValidateOutput = false;
         vro2.FileName = location;
 
-        if (!this.show.rbk(vro2))
+        if (!this.show.StartRecording(vro2))
         {
             // Returns before subscribing to the finished event, so no further effects are
             // rendered.
@@ -123,9 +123,9 @@ internal sealed class FireworkExportJob : IDisposable
         this.enumerator.Current.ComputeFlashTime(out f, ref dc);
         dc.Activate(this.show.GetRenderer().cameraBinding);
 
-        this.show.rbd(this.enumerator.Current, new ZalraLix.Mortar());
+        this.show.LoadEffect(this.enumerator.Current, new ZalraLix.Mortar());
         // OnRenderFinished continues the chain once this render completes.
-        this.show.rap(new FireworkShow.FinishedHandler(this.OnRenderFinished));
+        this.show.AddRecordingFinished(new FireworkShow.FinishedHandler(this.OnRenderFinished));
 
         return true;
     }
@@ -137,7 +137,7 @@ internal sealed class FireworkExportJob : IDisposable
     {
         // Unsubscribes first, because RenderNext subscribes again for the next effect and the
         // handler would otherwise be added twice.
-        this.show.raq(new FireworkShow.FinishedHandler(this.OnRenderFinished));
+        this.show.RemoveRecordingFinished(new FireworkShow.FinishedHandler(this.OnRenderFinished));
         this.results.Add(result);
         this.enumerator.MoveNext();
         this.RenderNext();

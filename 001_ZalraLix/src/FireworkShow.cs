@@ -42,6 +42,8 @@ internal sealed class FireworkShow
     private readonly bool isInVideoMode;
     private bool overloadReported, soundLoadingStarted, wasPlaying;
     internal bool frameDropped;
+    private bool resumeAfterPause;
+    private readonly Input input = new Input();
     private bool isDisposed;
     private RenderingControl renderTarget;
     public static Form mainForm;
@@ -742,6 +744,15 @@ internal sealed class FireworkShow
     [Pure]
     internal bool IsExportingVideo() { return IsRecording(); }
 
+    /// <summary>The frames of the running export that still wait to be written; 0 when no writer
+    /// thread queues them.</summary>
+    [Pure]
+    internal int GetPendingFrameCount()
+    {
+        var writer = exporter != null ? exporter.Progress as AviCaptureWriter : null;
+        return writer != null ? writer.GetQueuedFrameCount() : 0;
+    }
+
     /// <summary>Ends the video export: stops the playback and finishes the recording, then renders
     /// at the window's size with the flags from before the export again.</summary>
     /// <param name="saveFile">Whether to save the video (false = drop it)</param>
@@ -1148,9 +1159,32 @@ internal sealed class FireworkShow
         if (sequencer.IsPlaying()) sequencer.Stop();
     }
 
+    /// <summary>Stops the playback, and with it the music, where it is; Resume goes on from
+    /// there if it was playing.</summary>
+    internal void Pause()
+    {
+        resumeAfterPause = IsPlaying();
+        StopPlayback();
+    }
+
+    /// <summary>Plays on from where the last Pause stopped; does nothing if nothing was playing
+    /// then.</summary>
+    internal void Resume()
+    {
+        if (!resumeAfterPause) return;
+        resumeAfterPause = false;
+        sequencer.Play(null);
+    }
+
     internal void SetChoreography(Choreography value)
     {
         sequencer.Choreography = value;
+    }
+
+    /// <summary>Moves the playback of the current show to the given time (seek).</summary>
+    internal void rbx(float position)
+    {
+        if (sequencer.Choreography != null) sequencer.Choreography.PlaybackPosition = position;
     }
 
     private void OnSequencerEvent(SequencerEvent evt)
@@ -1171,10 +1205,20 @@ internal sealed class FireworkShow
     [Pure]
     internal IList<FireworkEffect> GetPendingEffects() { return pendingEffects; }
 
+    /// <summary>The user's input, for cameras steered by hand.</summary>
+    [Pure]
+    internal Input GetInput() { return input; }
+
     internal void SimulatePendingEffects(Action<float> value)
     {
         effectSimulator.Simulate(pendingEffects, value);
         // A new list is assigned, so a list handed out before keeps its content.
         pendingEffects = new List<FireworkEffect>();
+    }
+
+    /// <summary>What the user does with the keyboard: KeyState tells whether a key is held down.</summary>
+    internal sealed class Input
+    {
+        public readonly Func<Keys, bool> KeyState = KeyboardState.GetKey;
     }
 }

@@ -307,7 +307,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 	private void OnBeforeSaving()
 	{
 		renderer.sequencer.Stop();
-		renderer.ReleaseResources();
+		renderer.FreeEffects();
 		GC.Collect();
 	}
 
@@ -412,7 +412,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 	{
 		terminating = true;
 		if (renderer != null)
-			renderer.OnAppClosing();
+			renderer.Shutdown();
 		// Update checks at shutdown are best effort, and an InvalidOperationException is ignored.
 		try
 		{
@@ -553,7 +553,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 				voltageGraphItem.Enabled = choreo.Spec.T == Choreography.Specification.Type.FeuxDeChantilly2011;
 
 				renderer.SetChoreography(choreo);
-				renderer.SetWorld(choreo.Environment);
+				renderer.SetEnvironment(choreo.Environment);
 				choreographyHub.SetChoreography(choreo);
 				choreo.ChViewstate.AddSelectionChangedHandler(OnViewstateSelectionChanged);
 				OnViewstateSelectionChanged(choreo.ChViewstate.Selection);
@@ -590,7 +590,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 			choreographyHub.grid.Bind(gridItem, sessionHost.session.ShortcutDispatcher);
 			choreographyHub.export.Bind(exportViewItem, sessionHost.session.ShortcutDispatcher);
 			choreographyHub.overlay.Bind(pasteItem, sessionHost.session.ShortcutDispatcher);
-			sessionHost.session.ShortcutDispatcher.Initialize(commandRouter, effectLibrary, this, renderer.GetCommandTarget(), choreographyHub);
+			sessionHost.session.ShortcutDispatcher.Initialize(commandRouter, effectLibrary, this, rendererBridge, choreographyHub);
 			sessionHost.SelectDefaultLayout();
 			sessionHost.BuildLayoutMenu(layoutMenu);
 			sessionHost.AddLayoutChangedHandler((MainLayoutManager.LayoutChangedArgs args) =>
@@ -680,7 +680,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 				LogOutput.Show(ResourceStrings.DecodeString(-412297729), errors);
 			}
 			sessionHost.RestoreActiveLayout();
-			renderer.Start(editorHost.Renderer, new RenderCallbacks());
+			renderer.Initialize(editorHost.Renderer, new RenderCallbacks());
 			if (scriptHost != null)
 			{
 				scriptHost.Start(new FrameContext(renderer, this));
@@ -806,10 +806,10 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 		// No frame is drawn while any tracked form is open or the renderer is suspended.
 		if (openForms.Count > 0)
 			return;
-		if (renderer.IsSuspended())
+		if (renderer.IsDisposed())
 			return;
 
-		Contract.Assert(renderer.GetEngine() != null);
+		Contract.Assert(renderer.GetRenderer() != null);
 		Contract.Assert(!terminating);
 
 		if (benchmarkMode)
@@ -818,7 +818,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 			frameCount = checked(frameCount + 1L);
 			if (benchmarkStarted)
 			{
-				frameTimings.Add(renderer.GetLastFrameDuration());
+				frameTimings.Add(renderer.GetFrameTime());
 			}
 		}
 		if (ErrorReportingForm.AnyInstanceOpen)
@@ -888,17 +888,17 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 		{
 			scriptHost.OnFrame(new FrameContext(renderer, this));
 		}
-		renderer.Update();
-		if (renderer.GetEngine() == null) throw new NullReferenceException(ResourceStrings.DecodeString(-412297668));
-		if (renderer.GetEngine().Flags == null) throw new NullReferenceException(ResourceStrings.DecodeString(-412297529));
+		renderer.AdvanceGlobalTimer();
+		if (renderer.GetRenderer() == null) throw new NullReferenceException(ResourceStrings.DecodeString(-412297668));
+		if (renderer.GetRenderer().renderOptions == null) throw new NullReferenceException(ResourceStrings.DecodeString(-412297529));
 		if (sessionHost == null) throw new NullReferenceException(ResourceStrings.DecodeString(-412297493));
 
 		bool editorVisible = sessionHost.effectEditor != null && sessionHost.effectEditor.Visible;
 		bool previewVisible = sessionHost.previewForm != null && sessionHost.previewForm.Visible;
-		bool showOverlays = renderer.GetEngine().Flags.showOverlays;
+		bool showOverlays = renderer.GetRenderer().renderOptions.showOverlays;
 		if (editorVisible && renderer.camera != null)
 		{
-			renderer.camera.GetTracker().Follow(renderer.GetEngine().Camera);
+			renderer.camera.GetCurrentCamera().Activate(renderer.GetRenderer().cameraBinding);
 		}
 		// frameCount only rises in benchmark mode, so only there does it reach 2. It is then reset
 		// so timings start from frame 0, and playback is started with OnBenchmarkFinished as the
@@ -944,19 +944,19 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 			choreography.FrontsViewstate,
 			choreography.ModulesViewstate,
 			choreography.Modules,
-			renderer.GetEngine().Scene,
+			renderer.GetRenderer().renderPipeline,
 			GlobalSettings.CurrentUserSettings.ShowDimensionsInShowEditor && !recording,
 			GlobalSettings.CurrentUserSettings.ShowTimeIn3DWindow && !renderer.IsExportingVideo() ? choreography.PlaybackPosition_NicelyFormatted : string.Empty);
 
 		renderer.RenderFrame(viewSettings, choreography, ignoreResize, editorVisible, sessionHost.videoForm, showOverlays,
 			editorVisible | previewVisible, sessionHost.effectEditor != null ? sessionHost.effectEditor.PreviewControl : null);
 
-		if (renderer.GetEffectsNeedingPreparation().Count > 0)
+		if (renderer.GetPendingEffects().Count > 0)
 		{
 			using (LoadingBAr progressBar = new LoadingBAr(L.Loc(ResourceStrings.DecodeString(-412298923)) + ResourceStrings.DecodeString(-412300363)))
 			{
 				progressBar.ShowOnProgressChangedIfMoreThanXSecondsElapsed = 1f;
-				renderer.PrepareEffects(progress => progressBar.SetProgress(progress));
+				renderer.SimulatePendingEffects(progress => progressBar.SetProgress(progress));
 			}
 		}
 
@@ -965,12 +965,12 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 			if (renderer.sequencer == null) throw new NullReferenceException(ResourceStrings.DecodeString(-412298936));
 			Dialogs.Log.Write(ResourceStrings.DecodeString(-412298887) + renderer.sequencer.IsRecording()
 				+ ResourceStrings.DecodeString(-412298989) + renderer.GetPendingFrameCount()
-				+ ResourceStrings.DecodeString(-412298952) + renderer.GetEngine().IsBusy());
+				+ ResourceStrings.DecodeString(-412298952) + renderer.GetRenderer().HasPendingEffects());
 			if (!renderer.sequencer.IsRecording())
 			{
 				// The export stops once recording has ended and either the exporter is idle, or no
 				// frames are waiting and the engine is not busy.
-				if (!renderer.exporter.IsRunning || renderer.GetPendingFrameCount() == 0 && !renderer.GetEngine().IsBusy())
+				if (!renderer.exporter.IsRunning || renderer.GetPendingFrameCount() == 0 && !renderer.GetRenderer().HasPendingEffects())
 				{
 					renderer.StopVideoExport(true, sessionHost.videoForm, string.Empty);
 				}
@@ -1031,7 +1031,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 			{
 				Thread.Sleep(30);
 			}
-			else if (!GlobalSettings.CurrentUserSettings.Vsync && renderer.GetPendingFrameCount() == 0 && !renderer.GetEngine().IsBusy())
+			else if (!GlobalSettings.CurrentUserSettings.Vsync && renderer.GetPendingFrameCount() == 0 && !renderer.GetRenderer().HasPendingEffects())
 			{
 				Thread.Sleep(5);
 			}
@@ -1221,12 +1221,12 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 			// The statistics come from one zero entry, not from frameTimings.
 			double deviation = MyMath.StandardDeviation(timings);
 			double max = MyMath.Max(timings);
-			string vsync = ResourceStrings.DecodeString(-412299096) + renderer.GetEngine().VSync;
+			string vsync = ResourceStrings.DecodeString(-412299096) + renderer.GetRenderer().VSync;
 			Dialogs.ShowText(vsync + Environment.NewLine
 				+ ResourceStrings.DecodeString(-412298295) + frameCount + Environment.NewLine
 				+ ResourceStrings.DecodeString(-412298261) + deviation + Environment.NewLine
 				+ ResourceStrings.DecodeString(-412298364) + max + Environment.NewLine
-				+ renderer.GetEngine().Device.Adapter.GetDescription(), ResourceStrings.DecodeString(-412298326));
+				+ renderer.GetRenderer().Device.GPUName, ResourceStrings.DecodeString(-412298326));
 			// Benchmark runs end the process after the results dialog closes.
 			Application.Exit();
 		}
@@ -1239,7 +1239,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 			editor.UserRequestOpenWorldEditor = (FWWorld world) => sessionHost.ShowPreviewForm(renderer, world);
 			editor.ShowDialog();
 			GetChoreography().Environment = editor.Environment;
-			renderer.SetWorld(editor.Environment);
+			renderer.SetEnvironment(editor.Environment);
 		}
 	}
 
@@ -1274,7 +1274,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 
 	private void OnReloadShadersClick(object sender, EventArgs e)
 	{
-		renderer.GetEngine().ReloadShaders();
+		renderer.GetRenderer().ReloadShaders();
 	}
 
 	private void OnRecoverTimerTick(object sender, EventArgs e)
@@ -1924,7 +1924,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 		resources.ApplyResources(this.screenshotItem, ResourceStrings.DecodeString(-412293659));
 		this.screenshotItem.Image = ImageResources.ImageResource06();
 		this.screenshotItem.Name = ResourceStrings.DecodeString(-412293659);
-		this.screenshotItem.Click += (object sender, EventArgs e) => renderer.GetEngine().TakeScreenshot(new Action(renderer.OnScreenshotTaken));
+		this.screenshotItem.Click += (object sender, EventArgs e) => renderer.GetRenderer().AddPostRenderAction(new Action(renderer.SaveScreenshot));
 		// 
 		// screenshotFolderItem
 		// 
@@ -1950,7 +1950,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 				if (preferences.GraphicsPreferencesChanged)
 				{
 					renderer.Pause();
-					renderer.Reinitialize(true, ViewSettings.Empty, GetChoreography(), false, true);
+					renderer.UpdateEffects(true, ViewSettings.Empty, GetChoreography(), false, true);
 					renderer.Resume();
 				}
 				if (preferences.TimelinePreferencesChanged)
@@ -2180,7 +2180,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 		// 
 		resources.ApplyResources(this.toggleStatisticsItem, ResourceStrings.DecodeString(-412295104));
 		this.toggleStatisticsItem.Name = ResourceStrings.DecodeString(-412295104);
-		this.toggleStatisticsItem.Click += (object sender, EventArgs e) => renderer.GetEngine().ToggleStatistics();
+		this.toggleStatisticsItem.Click += (object sender, EventArgs e) => renderer.GetRenderer().ToggleStatistics();
 		// 
 		// debugItem8
 		// 
@@ -2263,7 +2263,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 			effects.AddRange(Presets.CreateSomeRandomly(20));
 			foreach (FireworkEffect effect in effects)
 			{
-				renderer.LaunchEffect(effect, new Mortar());
+				renderer.LoadEffect(effect, new Mortar());
 			}
 		};
 		// 

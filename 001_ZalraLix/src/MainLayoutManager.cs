@@ -182,10 +182,10 @@ internal sealed class MainLayoutManager {
 	void UpdateRenderTarget() {
 		activeContext.Pause();
 		if (effectEditor != null && effectEditor.Visible) {
-			activeContext.SetRenderTarget(effectEditor.GetRenderView(), new EffectEditorCameraTarget(effectEditor));
+			activeContext.Initialize(effectEditor.GetRenderView(), new EffectEditorCameraTarget(effectEditor));
 			mainForm.SetClickThrough(false);
 		} else if (previewForm != null && previewForm.Visible) {
-			activeContext.SetRenderTarget(previewForm.RenderView, new ChannelDefaultsCue());
+			activeContext.Initialize(previewForm.RenderView, new ChannelDefaultsCue());
 			mainForm.SetClickThrough(false);
 		} else if (videoForm != null && videoForm.Visible) {
 			mainForm.SetClickThrough(false);
@@ -193,7 +193,7 @@ internal sealed class MainLayoutManager {
 			mainForm.SetClickThrough(true);
 			session.ShortcutDispatcher.GetCurrentWorld().Environment.Reset();
 			activeContext.SetEnvironment(session.ShortcutDispatcher.GetCurrentWorld().Environment);
-			activeContext.SetRenderTarget(session.Renderer, new MainViewCameraTarget());
+			activeContext.Initialize(session.Renderer, new MainViewCameraTarget());
 		}
 
 		// A hidden preview is disposed, so the next ShowPreviewForm call creates a new one.

@@ -94,7 +94,7 @@ internal sealed class BurstEffectNode : Effect2, IDiameterSource
         var lnk = item as IParticleSource;
         if (lnk.GetParticles() != null)
         {
-          var burstVisObj = fh.AddVisibleOverlayProcess(lnk.GetParticles(), srcPos, dir, bpos);
+          var burstVisObj = fh.RegisterParticleData(lnk.GetParticles(), srcPos, dir, bpos);
           burstVisObj.Tag = this;
           vops.Add(burstVisObj);
         }
@@ -116,7 +116,7 @@ internal sealed class BurstEffectNode : Effect2, IDiameterSource
         hasBurst = true;
         SetVisible(true);
         foreach (var vop in vops)
-          fh.StartVisibleOverlayProcess(vop, nowDelayStart);
+          fh.AddRegisteredParticleData(vop, nowDelayStart);
 
         // Cleared so the processes are started only once; Dispose then no longer frees them.
         vops.Clear();
@@ -137,9 +137,9 @@ internal sealed class BurstEffectNode : Effect2, IDiameterSource
             c = null;
 
           // Lifetime is randomized between 0.04 and 0.06.
-          fh.AddNewPExplosion(nowDelayStart, startpos,
+          fh.AddExplosion(nowDelayStart, startpos,
             args.worldTransform, energy, SlimEngine.MyRandom.GetFloat(0.04f, 0.06f), args.isFirstFrame && !cuei.isLastFrame,
-            BC.TestSound, BC.Sound, c);
+            BC.Sound == ExplosionEnum.Salut, BC.TestSound, c);
         }
       }
 

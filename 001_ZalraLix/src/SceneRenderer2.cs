@@ -61,6 +61,7 @@ internal sealed class SceneRenderer2 : SlimGraphics, IDisposable
     private ScreenshotFacility screenshotFacility;
 
     private List<SceneRenderer2.TimedSceneObject> timedObjects = new List<TimedSceneObject>();
+    private bool showStatistics;
 
 
     
@@ -577,6 +578,11 @@ internal sealed class SceneRenderer2 : SlimGraphics, IDisposable
             BillboardHandle.DrawText(this.captionText, new Vector2(13, 13),
                            viewSettings.Caption, Color.DarkGray);
         }
+        if (this.showStatistics)
+        {
+            BillboardHandle.DrawText(this.captionText, new Vector2(13, 40),
+                           this.FramesPerSecond.ToString("F1") + " fps, " + this.GetDebugInfo(), Color.DarkGray);
+        }
 
         // Notices with framesLeft -1 stay until removed elsewhere. A notice with framesLeft 1 is
         // drawn once, disposed when it reaches zero, and then filtered out of the list.
@@ -965,6 +971,24 @@ internal sealed class SceneRenderer2 : SlimGraphics, IDisposable
     internal long GetAvailableTextureMemory()
     {
         return this.Device.AvailableTextureMemory;
+    }
+
+    /// <summary>
+    /// Switches the statistics line (frames per second and vertex buffers) below the caption on or
+    /// off.
+    /// </summary>
+    internal void ToggleStatistics()
+    {
+        this.showStatistics = !this.showStatistics;
+    }
+
+    /// <summary>
+    /// Compiles the shaders again, and with them the other pool resources, as after a device reset.
+    /// </summary>
+    internal void ReloadShaders()
+    {
+        this.Pool.UnloadAllResources();
+        this.Pool.ReloadAllResources();
     }
 
     internal void ClearTextureCaches()

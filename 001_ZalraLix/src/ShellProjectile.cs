@@ -161,7 +161,7 @@ internal sealed class ShellProjectile : ParamSource
         }
         else
         {
-            return FireworkShow.rbo(this);
+            return FireworkShow.GetTailLengthFactor(this);
         }
     }
 
@@ -187,14 +187,14 @@ internal sealed class ShellProjectile : ParamSource
                                                                               1,
                                                                               0),
                                                            k.worldTransform) + k.position;
-                    show.raw(launchPoint, k.worldTransform,
+                    show.AddShellBurst(launchPoint, k.worldTransform,
                              this.shell.LaunchEnergy);
                 }
             }
 
             if (this.trajectory != null)
             {
-                this.trajectory.Update(show.raf());
+                this.trajectory.Update(show.GetFrameTime());
                 position = this.trajectory.CurrentPosition;
                 if (this.shell.Appearance == ZalraLix.Effects.Shell.AppearanceEnum.Shell)
                 {

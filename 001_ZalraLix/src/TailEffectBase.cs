@@ -78,9 +78,9 @@ internal abstract class TailEffectBase : Effect2
             {
                 if (context.time >= CrackleStart())
                 {
-                    if ((object)show.GetSoundPlayer() != null)
+                    if ((object)show.GetSoundEngine() != null)
                     {
-                        show.GetSoundPlayer().PlayCrackling(CrackleEnd() - CrackleStart(), context.position);
+                        show.GetSoundEngine().PlayCrackling(CrackleEnd() - CrackleStart(), context.position);
                     }
                     SetStarted(true);
                 }

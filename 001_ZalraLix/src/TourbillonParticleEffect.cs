@@ -102,10 +102,10 @@ internal sealed class TourbillonParticleEffect:EffectBase
         if (!usedSfx) {
             usedSfx=true;
             if (seek.WhistleSound) {
-                if (m.GetCreator()!=null) {
+                if (m.GetSoundEngine()!=null) {
                     // The last argument is Count/15 clamped to 0.22..0.9; for example, 6 particles
                     // give 0.4.
-                    m.GetCreator().PlayWhistle(seek.DriverLifetime,ci.position,0.3f,MyMath.Clamp(seek.Count/15f,0.22f,0.9f));
+                    m.GetSoundEngine().PlayWhistle(seek.DriverLifetime,ci.position,0.3f,MyMath.Clamp(seek.Count/15f,0.22f,0.9f));
                 }
             }
         }

@@ -19,7 +19,7 @@ internal abstract class ViewportMouseController : System.IDisposable
         MouseTarget.MouseWheel += new System.Windows.Forms.MouseEventHandler(OnMouseWheel);
         show = target.GetShow();
         FrameTimer = show.GetTimer();
-        show.AddSceneChangedHandler(new System.Action(OnSceneChanged));
+        show.AddFrameStarting(new System.Action(OnSceneChanged));
     }
     protected virtual void OnMouseWheel(object sender, System.Windows.Forms.MouseEventArgs e)
     {
@@ -31,7 +31,7 @@ internal abstract class ViewportMouseController : System.IDisposable
         MouseTarget.MouseMove -= new System.Windows.Forms.MouseEventHandler(OnMouseMove);
         MouseTarget.MouseDown -= new System.Windows.Forms.MouseEventHandler(OnMouseDown);
         MouseTarget.MouseWheel -= new System.Windows.Forms.MouseEventHandler(OnMouseWheel);
-        show.RemoveSceneChangedHandler(new System.Action(OnSceneChanged));
+        show.RemoveFrameStarting(new System.Action(OnSceneChanged));
     }
     /// <summary>
     /// The shortcut filter follows the main form, being rebuilt only when that form has changed.

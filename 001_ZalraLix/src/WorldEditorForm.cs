@@ -41,7 +41,7 @@ sealed class WorldEditorForm : Form, CameraTarget
     private ZalraLix.World.GenerateTerrainControl genTerrainControl;
 
     /// <summary>
-    /// Order matters here: SetWorld below ends in GetContext().RawGlobalIllumination, so the
+    /// Order matters here: SetWorld below ends in GetContext().SetEnvironment, so the
     /// context must be set first and bg must exist first.
     /// </summary>
     public WorldEditorForm(FireworkShow context)
@@ -61,7 +61,7 @@ sealed class WorldEditorForm : Form, CameraTarget
                 worldEditorSidebar.ShowWorld(w);
                 environment.World = w;
 
-                GetContext().RawGlobalIllumination(environment);
+                GetContext().SetEnvironment(environment);
             };
         // Starts with a blank world so GetWorld never returns the unset value once construction is
         // done.
@@ -138,7 +138,7 @@ sealed class WorldEditorForm : Form, CameraTarget
     private void SetTerrain(FWWorldTerrain ter)
     {
         GetWorld().Terrain = ter;
-        GetContext().RawGlobalIllumination(environment);
+        GetContext().SetEnvironment(environment);
     }
     /// <summary>
     /// Gets the current World

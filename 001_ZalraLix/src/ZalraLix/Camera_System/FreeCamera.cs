@@ -1,4 +1,6 @@
 using System;
+using System.Diagnostics;
+using System.Windows.Forms;
 using SlimDX;
 
 namespace ZalraLix.Camera_System
@@ -18,6 +20,19 @@ namespace ZalraLix.Camera_System
         /// How close to straight up or down the camera may look, in radians from the vertical.
         /// </summary>
         private const float MinimumPolarAngle = 0.02f;
+
+        /// <summary>
+        /// Units ProcessInput moves per second; with Shift five times as many.
+        /// </summary>
+        private const float KeyMoveSpeed = 50f;
+
+        /// <summary>
+        /// Longest time one ProcessInput call moves for, in seconds, so a stalled frame does not
+        /// make the camera jump.
+        /// </summary>
+        private const double MaximumInputStep = 0.1;
+
+        private readonly Stopwatch inputClock = new Stopwatch();
 
         private Vector3 position = new Vector3(0f, 40f, -350f);
         private Vector3 focus = new Vector3(0f, 100f, 0f);
@@ -76,6 +91,25 @@ namespace ZalraLix.Camera_System
             Vector3 move = level * forward + side * right + new Vector3(0f, up, 0f);
             position += move;
             focus += move;
+        }
+
+        /// <summary>
+        /// Moves the camera by the keys held down (keyState tells whether a key is down) for the
+        /// time since the last call: W and S forward and back, A and D left and right, R and F up
+        /// and down. The first call only starts the clock.
+        /// </summary>
+        public void ProcessInput(Func<Keys, bool> keyState)
+        {
+            double elapsed = Math.Min(inputClock.Elapsed.TotalSeconds, MaximumInputStep);
+            inputClock.Restart();
+            float step = (float)elapsed * KeyMoveSpeed * (keyState(Keys.ShiftKey) ? 5f : 1f);
+            float forward = keyState(Keys.W) ? step : (keyState(Keys.S) ? -step : 0f);
+            float right = keyState(Keys.D) ? step : (keyState(Keys.A) ? -step : 0f);
+            float up = keyState(Keys.R) ? step : (keyState(Keys.F) ? -step : 0f);
+            if (forward != 0f || right != 0f || up != 0f)
+            {
+                MoveCameraAndFocus(forward, right, up);
+            }
         }
 
         protected override Vector3 GetPosition()
