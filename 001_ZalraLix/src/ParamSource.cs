@@ -133,12 +133,14 @@ internal abstract class ParamSource : Effect2
     }
 
     /// <summary>
-    /// Draws the node's billboard at its place this frame, when the camera is within
-    /// maxDistance of it; once a burst under it has gone off, the node is gone and nothing is
-    /// drawn.
+    /// Moves the children on with the context (which carries the node's place for the bursts
+    /// under it), then draws the node's billboard at its place this frame, when the camera is
+    /// within maxDistance of it; once a burst under it has gone off, the node is gone and nothing
+    /// is drawn.
     /// </summary>
     protected void tvm(FireworkShow show, UpdateContext context, SlimEngine.Billboard billboard, Vector3 position, Matrix rotation, BallisticSimulator trajectory, float maxDistance)
     {
+        base.Update(show, context);
         if (Children.OfType<BurstEffectNode>().Any(burst => burst.IsTriggered()))
         {
             return;
