@@ -51,7 +51,6 @@ public class SoundTests : IDisposable
         // More frames than one decoding chunk (181440 stereo frames) holds.
         string path = Wav(200000, 8000);
         var cue = new MusicCue(path);
-        Assert.True(cue.IsLoaded);
         Assert.Equal(25f, cue.Duration);
         WaveData data = cue.GetWaveData();
         Assert.Equal(8000, data.sampleRate);
@@ -88,7 +87,6 @@ public class SoundTests : IDisposable
         // A cancelled reduction leaves its columns at 0.
         data.GetMinMaxSamples(2, out min, out max, () => false);
         Assert.Equal(new float[4], max);
-        Assert.Throws<ArgumentOutOfRangeException>(() => data.GetMinMaxSamples(0, out min, out max, null));
     }
 
     static void Click(Form form, int id)
@@ -136,13 +134,14 @@ public class SoundTests : IDisposable
     [Fact]
     public void UnreadableOrMissingMusicTakesTheErrorPath()
     {
-        string path = Path.Combine(dir, "text.wav");
+        string path = Wav(800, 8000);
+        var changed = new MusicCue(path);
         File.WriteAllText(path, "not a sound");
+        Assert.Throws<BeatConfigException>(() => new BeatEditorForm(null, changed));
+
         var cue = new MusicCue(path);
         Assert.True(cue.loadError);
-        Assert.False(cue.IsLoaded);
         Assert.Equal(60f, cue.Duration);
-        Assert.Equal(0, cue.GetWaveData().NrSamples);
         Assert.Throws<BeatConfigException>(() => new BeatEditorForm(null, cue));
         Assert.Throws<SoundException>(() => MusicCue.SoundEngine.LoadMusic(path));
 

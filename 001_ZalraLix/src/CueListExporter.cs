@@ -15,9 +15,8 @@ internal sealed class CueListExporter:ExporterBase {
         sw.WriteLine("Enabled,Time,ModuleNr,Channel,ChargeShortName,PropShortName,Description,Category,SubCategory");
         sw.WriteLine("1,Time,BoardNr(1-29),BoardChannel(1-16),ChargeName(PyroSetup),PropolNr(PyroSetup),Descr,Bar__Effect/__SubEffect,Bar__Effect__SubEffect__Property");
         foreach (ExportCue c in data) {
-            // Double quotes are removed from the description, and one quote is then appended after
-            // it.
-            sw.WriteLine("1,"+c.GlobalStartTime.Timecode(2)+","+c.ChannelAsg.Module.IntRepresentation.ToString("0")+","+c.ChannelAsg.Pin.IntRepresentation.ToString("0")+",ATashShTtpDfrAT,79,"
+            // Double quotes are removed from the description, which is then written in quotes.
+            sw.WriteLine("1,"+c.GlobalStartTime.Timecode(2)+","+c.ChannelAsg.Module.IntRepresentation.ToString("0")+","+c.ChannelAsg.Pin.IntRepresentation.ToString("0")+",ATashShTtpDfrAT,79,\""
                 +c.Description.Replace("\"",string.Empty)+"\"");
         }
         // A closing template row whose leading 0 marks it as not enabled.

@@ -28,6 +28,7 @@ sealed class CueTextExporter : ExporterBase
 				if (this.cueIndex == 0)
 				{
 					this.cueIndex = 1;
+					lastGst = args.cue.GetGSTasTimespan(3);
 				}
 				else
 				{
@@ -96,8 +97,7 @@ sealed class CueTextExporter : ExporterBase
 		using (CsvWriter writer = new CsvWriter(new string[0], exportColumns, stream))
 		{
 			writer.Separator = ResourceStrings.DecodeString(-412314276);
-			// Resets numbering so each export starts at 1. lastGst is not reset and carries over
-			// from the last export.
+			// Resets numbering so each export starts at 1.
 			this.cueIndex = 0;
 			writer.WriteAll(this.statProvider, data);
 		}

@@ -66,7 +66,18 @@ internal abstract class Effect2 : IDisposable
         }
         else if (node is BurstingCharge)
         {
-            effect = new BurstEffectNode((BurstingCharge)node, parent as ParamSource, context);
+            var burst = new BurstEffectNode((BurstingCharge)node, parent as ParamSource, context);
+            effect = burst;
+            // What the burst throws (subshells ...) starts where the flying parent is when it
+            // bursts, and its bursts time themselves from this one.
+            var source = parent as ParamSource;
+            if (source != null)
+            {
+                context.worldTransform = source.GetPositionAndRotationRelativeToEnd(burst.GetDelay());
+                context.position = source.GetDiameterRelativeToEnd(burst.GetDelay(), context.GetHeightDetermination(), out context.velocity);
+            }
+            context.isLastFrame = true;
+            context.deltaTime = 0;
         }
         else if (node is Stars)
         {

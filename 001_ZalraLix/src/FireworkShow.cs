@@ -1160,9 +1160,10 @@ internal sealed class FireworkShow
     }
 
     /// <summary>Stops the playback, and with it the music, where it is; Resume goes on from
-    /// there if it was playing.</summary>
+    /// there if it was playing. A recording plays on: showing its progress form pauses.</summary>
     internal void Pause()
     {
+        if (IsRecording()) return;
         resumeAfterPause = IsPlaying();
         StopPlayback();
     }

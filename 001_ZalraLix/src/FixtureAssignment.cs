@@ -78,7 +78,7 @@ internal sealed class PinAssigner : ExportStep
                 foreach (var fsm in choreo.Modules)
                 {
                     Contract.Assert(!fsm.ConnectedFronts.Contains((ZalraLix.Choreography_Data_Model.Front)null));
-                    if (fsm.AssignmentMode == BoxAssignmentModeEnum.OnlySpecific)
+                    if (fsm.AssignmentMode == BoxAssignmentModeEnum.OnlySpecific && eligibleCuesEachFM.ContainsKey(fsm))
                     {
                         // Cues are taken in CuesSorted order; the ToArray snapshot keeps the
                         // filter from being re-run while each cue's Module is being set.
@@ -87,9 +87,6 @@ internal sealed class PinAssigner : ExportStep
                         {
                             cue.ChannelAsg.Module = fsm.Address;
 
-                            // A module with no free channels left was never added to the
-                            // dictionary, so its front cues still get its address but nothing is
-                            // counted against it.
                             if (eligibleCuesEachFM.ContainsKey(fsm))
                             {
                                 Contract.Assert(eligibleCuesEachFM.ContainsKey(fsm));

@@ -135,13 +135,19 @@ internal abstract class ParamSource : Effect2
     /// <summary>
     /// Moves the children on with the context (which carries the node's place for the bursts
     /// under it), then draws the node's billboard at its place this frame, when the camera is
-    /// within maxDistance of it; once a burst under it has gone off, the node is gone and nothing
-    /// is drawn.
+    /// within maxDistance of it. The node is done once all bursts under it have gone off, or,
+    /// without bursts, once it rests on the ground; once a burst has gone off, the node is gone
+    /// and nothing is drawn.
     /// </summary>
     protected void tvm(FireworkShow show, UpdateContext context, SlimEngine.Billboard billboard, Vector3 position, Matrix rotation, BallisticSimulator trajectory, float maxDistance)
     {
         base.Update(show, context);
-        if (Children.OfType<BurstEffectNode>().Any(burst => burst.IsTriggered()))
+        BurstEffectNode[] bursts = Children.OfType<BurstEffectNode>().ToArray();
+        if (bursts.Length > 0 ? bursts.All(burst => burst.IsTriggered()) : trajectory == null || trajectory.WillNeverLeaveTheGroundAgain)
+        {
+            bcx(true);
+        }
+        if (bcw() || bursts.Any(burst => burst.IsTriggered()))
         {
             return;
         }

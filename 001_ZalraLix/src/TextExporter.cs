@@ -48,8 +48,7 @@ sealed class TextExporter : ExporterBase
   
   
   /// <summary>
-  /// These arrays are paired by index. TransformInput starts at index 6, so only the replacements
-  /// from that index on are applied.
+  /// These arrays are paired by index.
   /// </summary>
   static String[] decoloniser = { "£", "$", "Ä", "ä", "Ö", "ö", "Ü", "ü", "ß" };
   static String[] colonial = { "#","#" , "Ae", "ae", "Oe", "oe", "Ue", "ue", "ss" };
@@ -114,7 +113,7 @@ sealed class TextExporter : ExporterBase
 
   static String TransformInput(String s)
   {
-    for (Int32 i = 6; i < colonial.Length; i++)
+    for (Int32 i = 0; i < colonial.Length; i++)
       s = s.Replace(decoloniser[i], colonial[i]);
 
     // Fields containing '|' are wrapped in double quotes.

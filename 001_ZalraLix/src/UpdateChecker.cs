@@ -135,7 +135,7 @@ internal sealed class UpdateChecker {
 					if (flag8) {
 						string caption = current.HumanReadableName;
 						string message;
-						if (ActivationForm.IsKeyAccepted(MainForm.errorLogText)) {
+						if (!ActivationForm.IsKeyAccepted(MainForm.errorLogText)) {
 							message = L.Loc("HotSpring is currently up to date.");
 						} else {
 							message = L.Loc("HotSpring is currently up to date, and license-valid.");

@@ -89,7 +89,7 @@ namespace SlimEngineAssimp
                     {
                         MessageBox.Show("Info: Cannot read field-of-view, because no suitable camera was found.");
 
-                        verticalFov = 60;
+                        verticalFov = 60 * Math.PI / 180;
                     }
                     else
                     {

@@ -249,8 +249,8 @@ namespace ZalraLix
 		}
 
 		/// <summary>
-		/// Returns empty data instead of throwing when nothing is loaded or the channel does not
-		/// fit in memory.
+		/// Returns empty data instead of throwing when nothing is loaded, the file can no longer be
+		/// decoded or the channel does not fit in memory.
 		/// </summary>
 		public PyroSoundLib.WaveData GetWaveData()
 		{
@@ -259,6 +259,10 @@ namespace ZalraLix
 				if(this._soundSource == null)
 					return FullWaveData.Empty;
 				return this._soundSource.GetFirstChannelData();
+			}
+			catch(SoundException)
+			{
+				return FullWaveData.Empty;
 			}
 			catch(OutOfMemoryException)
 			{
