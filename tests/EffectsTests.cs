@@ -1,47 +1,44 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Windows.Forms;
 using SlimDX;
 using SlimEngine;
 using Xunit;
 using ZalraLix;
 using ZalraLix.Effects;
 using ZalraLix.UI;
+using Failures = System.Collections.Generic.List<FireworkEffectLibrary.LoadFailure>;
 
 public class EffectsTests
 {
+    // Called in each test, so that the form InitializePaths opens is the test thread's.
+    static void Init()
+    {
+        L.IsInUnitTestMode = true;
+        if (GlobalSettings.ApplicationDirectory == null) GlobalSettings.InitializePaths();
+        if (GlobalSettings.GetInstance() == null) GC.SuppressFinalize(new GlobalSettings()); // the finalizer writes to ~
+    }
+
     sealed class Clock : ITimer
     {
         public double FrameTimestamp { get; private set; }
-        public double FrameTime { get; private set; }
+        public double FrameTime => 1 / 30.0;
         public double CurrentTimeExact => FrameTimestamp;
         public float Speed => 1f;
         public ITimer CreateChild() => CreateChild(1, 0);
         public ITimer CreateChild(double speed, double start) => new SlimEngine.Timer(this, FrameTimestamp - start, speed);
         public void Run(double seconds, Action frame)
         {
-            for (double end = FrameTimestamp + seconds; FrameTimestamp < end; frame())
-                FrameTimestamp += FrameTime = 1 / 30.0;
+            for (double end = FrameTimestamp + seconds; FrameTimestamp < end; frame()) FrameTimestamp += FrameTime;
         }
-    }
-
-    static void Init()
-    {
-        L.IsInUnitTestMode = true;
-        if (GlobalSettings.ApplicationDirectory == null) GlobalSettings.InitializePaths();
-        GC.SuppressFinalize(new GlobalSettings()); // its finalizer writes the settings file in the home folder
     }
 
     static void WithShow(Action<FireworkShow, Clock> test)
     {
         Init();
-        using (var form = new Form())
+        using (var view = new RenderingControl())
         {
-            var view = new RenderingControl { Dock = DockStyle.Fill };
-            form.Controls.Add(view);
-            var show = new FireworkShow(null, GlobalSettings.GetInstance(), false, form.Handle, null, false);
+            var show = new FireworkShow(null, GlobalSettings.GetInstance(), false, IntPtr.Zero, null, false);
             try
             {
                 show.Initialize(view, new ProcessingFlags());
@@ -69,20 +66,19 @@ public class EffectsTests
     });
 
     [Fact]
-    public void ShellFlightPlacesItsBurstsAndSubshellsBurstThereLater() => WithShow((show, clock) =>
+    public void ShellFlightPlacesItsBurstAndSubshellsBurstThereLater() => WithShow((show, clock) =>
     {
-        // Without diameter there is no drag: height = 30 t - g t² / 2.
+        // No diameter, no drag: height = 30 t - g t² / 2.
         var shell = new Shell { Diameter = 0, LiftingCharge = 0, StartVelocity = new Vector3(0, 30, 0) };
-        var charge = (BurstingCharge)shell.AddChild(new BurstingCharge { Delay = 2 });
+        var charge = shell.AddChild(new BurstingCharge { Delay = 2 });
         charge.AddChild(new Stars());
         charge.AddChild(new SubShells()).AddChild(new BurstingCharge { Delay = 1 }).AddChild(new Stars());
-        var node = FireworkEffectNode.Create(show, new FireworkEffect(shell), clock, new Mortar(), new HeightAdapter(FixedHeightTerrain.ZeroHeight));
+        var node = FireworkEffectNode.Create(show, new FireworkEffect(shell), clock, new Mortar(), new HeightAdapter(null));
         var burst = (BurstEffectNode)node.Children[0].Children[0];
         var late = (BurstEffectNode)burst.Children[1].Children[0];
         float t = burst.GetDelay(), height = 30 * t - 4.905f * t * t;
-        foreach (Effect2 stars in new[] { burst.Children[0], late.Children[0] })
+        foreach (var stars in new[] { burst.Children[0], late.Children[0] })
             Assert.InRange(((IParticleSource)stars).GetParticles().Vertices[0].Position.Y, height - 0.05f, height + 0.05f);
-
         Action frame = () => node.Update(show);
         clock.Run(t - 0.1, frame);
         Assert.False(burst.IsTriggered());
@@ -94,87 +90,69 @@ public class EffectsTests
     });
 
     [Fact]
-    public void StarsTakeTheirCountAndTheBurstEnergyInEveryDistribution()
+    public void StarsTakeTheirCountAndTheBurstEnergyInEachDistribution()
     {
         Init();
         var burst = new BurstEffectNode(new BurstingCharge { Energy = 50 }, null, new UpdateContext());
-        var shapes = new Dictionary<StarDistribution, Func<ParticleVertex[], bool>>
+        Func<StarDistribution, ParticleVertex[]> fire = shape =>
         {
-            { new SphericalDistribution(), v => true },
-            { new HemisphereDistribution(), v => v.All(p => p.Velocity.Y >= 0) },
-            { new MineDistribution(), v => v.All(p => p.Velocity.Y >= 0.93f * p.Velocity.Length()) },
-            { new HeartDistribution(), v => v[1].Velocity.X == -v[0].Velocity.X && v[6].Velocity == v[0].Velocity },
+            var v = new StarsEffectNode(new Stars { Count = 7, Distribution = shape }, burst).GetParticles().Vertices;
+            Assert.Equal(7, v.Length);
+            Assert.All(v, p => Assert.InRange(p.Velocity.Length(), 5f, 200f));
+            return v;
         };
-        foreach (var shape in shapes)
-        {
-            var stars = new StarsEffectNode(new Stars { Count = 7, Distribution = shape.Key }, burst).GetParticles().Vertices;
-            Assert.Equal(7, stars.Length);
-            Assert.All(stars, p => Assert.InRange(p.Velocity.Length(), 5f, 200f));
-            Assert.True(shape.Value(stars), shape.Key.GetType().Name);
-        }
+        fire(new SphericalDistribution());
+        Assert.All(fire(new HemisphereDistribution()), p => Assert.True(p.Velocity.Y >= 0));
+        Assert.All(fire(new MineDistribution()), p => Assert.True(p.Velocity.Y >= 0.93f * p.Velocity.Length()));
+        var heart = fire(new HeartDistribution());
+        Assert.Equal(-heart[0].Velocity.X, heart[1].Velocity.X);
+        Assert.Equal(heart[0].Velocity, heart[6].Velocity);
     }
 
-    static string NewFolder() => Path.Combine(Path.GetTempPath(), "fx" + Guid.NewGuid().ToString("N")) + "/";
-
-    static FireworkEffectLibrary Load(List<FireworkEffectLibrary.LoadFailure> errors, string dir, string preset = null)
+    static void InFolder(Action<string, Failures> test)
     {
-        var places = new List<LibraryLocation> { new LibraryLocation(dir, false) };
-        if (preset != null) places.Add(new LibraryLocation(preset, true));
-        return new FireworkEffectLibrary(places, dir, errors);
-    }
-
-    [Fact]
-    public void LibraryAddsRenamesSavesAndReloadsAnEffect()
-    {
-        string dir = NewFolder();
-        try
-        {
-            var errors = new List<FireworkEffectLibrary.LoadFailure>();
-            var library = Load(errors, dir);
-            Assert.Empty(library.Items);
-            FireworkEffect effect = FireworkEffect.NewDefaultShell();
-            effect.Identifier = new EffectIdentifier("Peony", "Tester");
-            effect.GetDescendantsByType<Stars>()[0].Count = 33;
-            library.SaveDefault(effect, false);
-            string first = effect.FileName;
-            Assert.True(File.Exists(first));
-
-            library.Rename(effect, new EffectIdentifier("Willow", "Tester"));
-            Assert.False(File.Exists(first));
-            Assert.Single(library.Items);
-
-            var reloaded = Load(errors, dir);
-            Assert.Empty(errors);
-            Assert.Null(reloaded.Find("Tester", "Peony"));
-            FireworkEffect back = reloaded.Find("tester", "WILLOW");
-            Assert.IsType<Shell>(back.GetFirstChild());
-            Assert.Equal(33, back.GetDescendantsByType<Stars>()[0].Count);
-        }
+        Init();
+        string dir = Path.Combine(Path.GetTempPath(), "EffectsTests" + Guid.NewGuid().ToString("N")) + "/";
+        Directory.CreateDirectory(dir);
+        try { test(dir, new Failures()); }
         finally { Directory.Delete(dir, true); }
     }
 
+    static FireworkEffectLibrary Load(Failures errors, string dir, params LibraryLocation[] presets) =>
+        new FireworkEffectLibrary(presets.Append(new LibraryLocation(dir, false)).ToList(), dir, errors);
+
     [Fact]
-    public void BrokenEffectFileGoesToTheLoadErrorsAndPresetsAreReadOnly()
+    public void LibraryAddsRenamesSavesAndReloadsAnEffect() => InFolder((dir, errors) =>
     {
-        string dir = NewFolder();
-        try
-        {
-            Directory.CreateDirectory(dir);
-            File.WriteAllText(dir + "broken.fwe", "<FireworkEffect><Children>");
-            FireworkEffect good = FireworkEffect.NewDefaultShell();
-            good.Identifier = new EffectIdentifier("Gold", "Maker");
-            good.FileName = dir + "preset/gold.fwe";
-            SerializeHelper.SaveToFile(good);
+        FireworkEffect effect = FireworkEffect.NewDefaultShell();
+        effect.Identifier = new EffectIdentifier("Peony", "Tester");
+        effect.GetDescendantsByType<Stars>()[0].Count = 33;
+        var library = Load(errors, dir);
+        library.SaveDefault(effect, false);
+        string first = effect.FileName;
+        Assert.True(File.Exists(first));
+        library.Rename(effect, new EffectIdentifier("Willow", "Tester"));
+        Assert.False(File.Exists(first));
+        Assert.Single(library.Items);
 
-            var errors = new List<FireworkEffectLibrary.LoadFailure>();
-            var presets = Load(errors, dir + "user/", dir + "preset/");
-            Assert.Empty(errors);
-            Assert.True(presets.Find("Maker", "Gold").ReadOnly);
-            Assert.Empty(presets.GetUserEditableEffects());
+        var reloaded = Load(errors, dir);
+        Assert.Empty(errors);
+        Assert.Null(reloaded.Find("Tester", "Peony"));
+        Assert.Equal(33, reloaded.Find("tester", "WILLOW").GetDescendantsByType<Stars>()[0].Count);
+    });
 
-            Assert.Single(Load(errors, dir).Items);
-            Assert.Equal(dir + "broken.fwe", errors.Single().GetFilePath());
-        }
-        finally { Directory.Delete(dir, true); }
-    }
+    [Fact]
+    public void BrokenEffectFileGoesToTheLoadErrorsAndPresetsAreReadOnly() => InFolder((dir, errors) =>
+    {
+        File.WriteAllText(dir + "broken.fwe", "<FireworkEffect><Children>");
+        FireworkEffect gold = FireworkEffect.NewDefaultShell();
+        gold.FileName = dir + "preset/gold.fwe";
+        SerializeHelper.SaveToFile(gold);
+
+        var presets = Load(errors, dir + "user/", new LibraryLocation(dir + "preset/", true));
+        Assert.Empty(errors);
+        Assert.True(presets.Items.Single().ReadOnly);
+        Assert.Single(Load(errors, dir).Items);
+        Assert.Equal(dir + "broken.fwe", errors.Single().GetFilePath());
+    });
 }

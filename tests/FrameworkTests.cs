@@ -22,6 +22,7 @@ public class FrameworkTests : IDisposable
     {
         var settings = new UserSettings { FileName = Path.Combine(dir, "sub", "settings.xml"), LastOpenedShow = "show.zalralix2", SoundCardNr = 3, Speed = 0.5f };
         settings.ShownUpdatePopups.Add("popup");
+        settings.LastUsedFolders[StorageLocation.Music] = "/music";
         Assembly before = SerializeHelper.executingAssembly;
         SerializeHelper.executingAssembly = typeof(UserSettings).Assembly; // as the start sets it
         try
@@ -38,6 +39,7 @@ public class FrameworkTests : IDisposable
         Assert.Equal(3, back.SoundCardNr);
         Assert.Equal(0.5f, back.Speed);
         Assert.Equal(new[] { "popup" }, back.ShownUpdatePopups);
+        Assert.Equal("/music", back.LastUsedFolders[StorageLocation.Music]);
         Assert.Equal(settings.FileName, back.FileName);
         Assert.Equal(settings.MD5Hash, back.MD5Hash);
         Assert.Equal(SerializeHelper.GetVersion(typeof(UserSettings).Assembly), back.AuthorSoftwareVersion);

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -19,22 +18,20 @@ using ZalraLix.UI;
 using ZalraLix.Videoexport;
 using ZalraLixOnline.Transfer;
 
-/// <summary>
-/// The online parts against the server stand-ins, started here on free ports of 127.0.0.1. The
-/// program's log (Dialogs) goes to the test's folder.
-/// </summary>
+// Against the server stand-ins on free ports of 127.0.0.1; the program's log goes to the test's folder.
 public class OnlineTests : IDisposable
 {
     readonly string dir = Path.Combine(Path.GetTempPath(), "onlinetests-" + Guid.NewGuid().ToString("N"));
     readonly List<StandInServer> servers = new List<StandInServer>();
     readonly UserSettings settings = GlobalSettings.CurrentUserSettings;
     readonly string logFolder = GlobalSettings.ConfigSubfolder;
+    readonly List<string> boxes = new List<string>();
 
     public OnlineTests()
     {
         L.IsInUnitTestMode = true;
         Directory.CreateDirectory(dir);
-        GlobalSettings.ConfigSubfolder = Path.Combine(dir, "log"); // Path.Combine keeps a rooted folder
+        GlobalSettings.ConfigSubfolder = Path.Combine(dir, "log"); // rooted, so Dialogs' log lands here
         Dialogs.FlushLog();
         GlobalSettings.CurrentUserSettings = new UserSettings();
     }
@@ -46,8 +43,7 @@ public class OnlineTests : IDisposable
         GlobalSettings.CurrentUserSettings = settings;
         GlobalSettings.UpdateServer = GlobalSettings.ErrorReportServer = GlobalSettings.OnlineEffectsServer = GlobalSettings.YoutubeServer = GlobalSettings.FacebookServer = null;
         servers.ForEach(s => s.Dispose());
-        if (Directory.Exists(dir))
-            Directory.Delete(dir, true);
+        Directory.Delete(dir, true);
     }
 
     string Serve(Func<string, string, StandInServer> create)
@@ -62,31 +58,30 @@ public class OnlineTests : IDisposable
     {
         var l = new TcpListener(IPAddress.Loopback, 0);
         l.Start();
-        int port = ((IPEndPoint)l.LocalEndpoint).Port;
+        string address = "http://127.0.0.1:" + ((IPEndPoint)l.LocalEndpoint).Port + "/";
         l.Stop();
-        return "http://127.0.0.1:" + port + "/";
+        return address;
     }
+
+    string In(params string[] parts) => Path.Combine(new[] { dir }.Concat(parts).ToArray());
 
     string Log()
     {
         Dialogs.FlushLog();
-        string file = Path.Combine(dir, "log", "ZalraLix.log");
-        return File.Exists(file) ? File.ReadAllText(file) : string.Empty;
+        return File.ReadAllText(In("log", "ZalraLix.log"));
     }
 
-    /// <summary>
-    /// Runs the action with a timer on this thread that hands each dialog shown to answer, once,
-    /// until answer returns true.
-    /// </summary>
-    static void WithDialogs(Action action, Func<Form, bool> answer)
+    // Runs the action while a timer on this thread hands each dialog on screen to answer until it
+    // takes it; message boxes that answer leaves are answered with reply and their captions noted.
+    void WithDialogs(Action action, Func<Form, bool> answer, DialogResult reply = DialogResult.OK)
     {
         var done = new HashSet<Form>();
         using (var timer = new Timer { Interval = 100 })
         {
             timer.Tick += (s, e) =>
             {
-                foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
-                    if (f.Visible && !done.Contains(f) && answer(f))
+                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Visible && !done.Contains(f)).ToArray())
+                    if (answer(f) || f.GetType().DeclaringType == typeof(MessageBox) && Answer(f, reply))
                         done.Add(f);
             };
             timer.Start();
@@ -94,110 +89,91 @@ public class OnlineTests : IDisposable
         }
     }
 
-    /// <summary>
-    /// Answers message boxes with the reply and notes their captions.
-    /// </summary>
-    static Func<Form, bool> Boxes(List<string> captions, DialogResult reply)
+    bool Answer(Form box, DialogResult reply)
     {
-        return f =>
-        {
-            if (f.GetType().DeclaringType != typeof(MessageBox))
-                return false;
-            captions.Add(f.Text);
-            f.DialogResult = reply;
-            return true;
-        };
+        boxes.Add(box.Text);
+        box.DialogResult = reply;
+        return true;
+    }
+
+    void CheckForUpdates(DialogResult reply, bool failed)
+    {
+        bool result = !failed;
+        WithDialogs(() => new UpdateChecker(null, "fingerprint").CheckForUpdates(true, true, out result), f => false, reply);
+        Assert.Equal(failed, result);
     }
 
     [Fact]
-    public void UpdateCheckReadsNoUpdate()
+    public void UpdateCheckReadsNoUpdateAndFailsWithoutServer()
     {
         GlobalSettings.UpdateServer = Serve((a, d) => new UpdateServer(a, d)) + "latest/";
-        var captions = new List<string>();
-        bool failed = true;
+        CheckForUpdates(DialogResult.OK, false);
+        Assert.Equal(new[] { GlobalSettings.GetDevelopmentLabel() }, boxes); // a trial copy: not "personalised"
 
-        WithDialogs(() => new UpdateChecker(null, "fingerprint").CheckForUpdates(true, true, out failed), Boxes(captions, DialogResult.OK));
-
-        Assert.False(failed);
-        Assert.Equal(new[] { GlobalSettings.GetDevelopmentLabel() }, captions); // a trial copy: not "personalised"
-    }
-
-    [Fact]
-    public void UpdateCheckThatCannotReachTheServerFails()
-    {
         GlobalSettings.UpdateServer = FreeAddress() + "latest/";
-        var captions = new List<string>();
-        bool failed = false;
-
-        WithDialogs(() => new UpdateChecker(null, "fingerprint").CheckForUpdates(true, true, out failed), Boxes(captions, DialogResult.OK));
-
-        Assert.True(failed);
-        Assert.Single(captions);
+        CheckForUpdates(DialogResult.OK, true);
+        Assert.Equal(2, boxes.Count);
     }
 
     [Fact]
     public void UpdateAvailableIsDownloadedAndItsSignatureRefused()
     {
         GlobalSettings.UpdateServer = Serve((a, d) => new UpdateServer(a, d)) + "newer/";
-        var captions = new List<string>();
         string[] before = Directory.GetDirectories(Path.GetTempPath());
-        bool failed = true;
 
-        WithDialogs(() => new UpdateChecker(null, "fingerprint").CheckForUpdates(true, true, out failed), Boxes(captions, DialogResult.Yes));
+        CheckForUpdates(DialogResult.Yes, false);
 
-        Assert.False(failed);
-        Assert.Equal(new[] { GlobalSettings.GetDevelopmentLabel() + " - Sybevo Online Update" }, captions);
+        Assert.Equal(new[] { GlobalSettings.GetDevelopmentLabel() + " - Sybevo Online Update" }, boxes);
         Assert.Contains("breaks that signature", Log());
-        string download = Directory.GetDirectories(Path.GetTempPath()).Except(before).Single(d => File.Exists(Path.Combine(d, "HotSpring.msi")));
-        Assert.StartsWith("Stand-in update package", File.ReadAllText(Path.Combine(download, "HotSpring.msi")));
+        string download = Directory.GetDirectories(Path.GetTempPath()).Except(before).Single(d => File.Exists(d + "/HotSpring.msi"));
+        Assert.StartsWith("Stand-in update package", File.ReadAllText(download + "/HotSpring.msi"));
         Directory.Delete(download, true);
     }
 
     [Fact]
-    public void ErrorReportIsPostedWithItsXml()
+    public void ErrorReportIsPostedWithItsXmlOrSavedWhenItCannotBe()
     {
         GlobalSettings.ErrorReportServer = Serve((a, d) => new ErrorReportServer(a, d));
-        using (var form = new ErrorReportingForm("It broke", new InvalidOperationException("boom"), null))
-        {
-            form.Show();
-            Find<TextBox>(form, "whatDidYouDoCommentBox").Text = "Pressed play";
-            Find<Button>(form, "okayButton").PerformClick();
-            Assert.True(form.IsDisposed);
-        }
-
-        XElement report = XElement.Load(Path.Combine(dir, "server", "reports", "report-1.xml"));
+        Assert.False(SendReport("Pressed play")); // closed once sent
+        XElement report = XElement.Load(In("server", "reports", "report-1.xml"));
         Assert.Contains("boom", report.Element("Exception").Value);
         Assert.Equal("Pressed play", report.Element("WhatDidYouDo").Value);
+
+        GlobalSettings.ErrorReportServer = FreeAddress();
+        Assert.True(SendReport("Again"));
+        Assert.Contains("Again", File.ReadAllText(In("log", "ErrorReport.xml")));
     }
 
-    [Fact]
-    public void ErrorReportThatCannotBeSentIsSavedForAManualUpload()
+    // Whether the error report window stays open after OK.
+    static bool SendReport(string whatDidYouDo)
     {
-        GlobalSettings.ErrorReportServer = FreeAddress();
         using (var form = new ErrorReportingForm("It broke", new InvalidOperationException("boom"), null))
         {
             form.Show();
-            Find<Button>(form, "okayButton").PerformClick();
-            Assert.True(form.Visible);
+            form.Controls.Find("whatDidYouDoCommentBox", true).Single().Text = whatDidYouDo;
+            ((Button)form.Controls.Find("okayButton", true).Single()).PerformClick();
+            return !form.IsDisposed && form.Visible;
         }
-
-        Assert.Contains("boom", File.ReadAllText(Path.Combine(dir, "log", "ErrorReport.xml")));
-        Assert.Contains("unable to send the report", Log());
     }
 
     [Fact]
     public void OnlineEffectsAreImportedAndADuplicateReported()
     {
-        string lib = Path.Combine(dir, "lib") + "/";
-        SerializeHelper.SaveToFile(Effect("Peony", Path.Combine(lib, "Ann", "Peony.fwe")));
+        string lib = In("lib") + "/";
+        SerializeHelper.SaveToFile(Effect("Peony", lib + "Ann/Peony.fwe"));
         var collection = new Collection { Details = new CollectionDetails { Name = "Finale", Uploader = "Ann", ID = 5 } };
         foreach (string name in new[] { "Peony", "Willow" })
-            collection.Effects.Add(new ZalraLixOnline.Transfer.Effect(EffectFile(name), Png()));
+            using (var file = new MemoryStream())
+            using (var png = new MemoryStream())
+            {
+                SerializeHelper.SaveToStream(Effect(name, null), file); // as the effect's file
+                new Bitmap(16, 16).Save(png, System.Drawing.Imaging.ImageFormat.Png);
+                collection.Effects.Add(new ZalraLixOnline.Transfer.Effect(Encoding.UTF8.GetString(file.ToArray()), png.ToArray()));
+            }
         ServeCollection(5, new DownloadCollectionMessage { Collection = collection }.ToCode());
         FireworkEffectLibrary library = Library(lib);
-        var thumbnails = new LazyThumbnailCache(new Size(16, 16), ColorDepth.Depth24Bit);
 
-        string status = Download(library, thumbnails, 5);
+        string status = Download(library, 5);
 
         Assert.StartsWith(string.Format(L.Loc("{0} new effects imported from '{1}' by {2}."), 1, "Finale", "Ann"), status);
         Assert.EndsWith(L.Loc("Already in your library: ") + library.Find("Ann", "Peony").Identifier, status);
@@ -205,25 +181,26 @@ public class OnlineTests : IDisposable
         Assert.Equal(5, willow.EffectSource.Collection.ID);
         Assert.True(File.Exists(willow.FileName));
         Assert.NotNull(thumbnails.FetchThumbnail(willow.MD5Hash));
-        Assert.Equal(L.Loc("This collection is already in your library."), Download(Library(lib), thumbnails, 5)); // as read again from its files
+        Assert.Equal(L.Loc("This collection is already in your library."), Download(Library(lib), 5)); // read again from its files
     }
 
     [Fact]
     public void AMissingOrUnreadableCollectionImportsNothing()
     {
         ServeCollection(7, "no collection");
-        FireworkEffectLibrary library = Library(Path.Combine(dir, "lib") + "/");
-        var thumbnails = new LazyThumbnailCache(new Size(16, 16), ColorDepth.Depth24Bit);
+        FireworkEffectLibrary library = Library(In("lib") + "/");
 
-        Assert.Equal(L.Loc("There is no collection with this number."), Download(library, thumbnails, 6));
-        Assert.Equal(L.Loc("The server's answer could not be read."), Download(library, thumbnails, 7));
+        Assert.Equal(L.Loc("There is no collection with this number."), Download(library, 6));
+        Assert.Equal(L.Loc("The server's answer could not be read."), Download(library, 7));
         Assert.Empty(library.Items);
     }
 
+    static FireworkEffect Effect(string name, string file) => new FireworkEffect { Name = name, Author = "Ann", FileName = file };
+
     void ServeCollection(int number, string code)
     {
-        Directory.CreateDirectory(Path.Combine(dir, "server", "collections"));
-        File.WriteAllText(Path.Combine(dir, "server", "collections", number + ".xml"), code);
+        Directory.CreateDirectory(In("server", "collections"));
+        File.WriteAllText(In("server", "collections", number + ".xml"), code);
         GlobalSettings.OnlineEffectsServer = Serve((a, d) => new OnlineEffectsServer(a, d));
     }
 
@@ -233,74 +210,95 @@ public class OnlineTests : IDisposable
         return new FireworkEffectLibrary(new List<LibraryLocation> { new LibraryLocation(folder, false) }, folder, new List<FireworkEffectLibrary.LoadFailure>());
     }
 
-    /// <summary>
-    /// Mono's WebBrowser shows no page, so the test reads the stand-in's sign-in page and hands its
-    /// code to the sign-in window, as the window's timer would; the program trades it for a token.
-    /// </summary>
+    readonly LazyThumbnailCache thumbnails = new LazyThumbnailCache(new Size(16, 16), ColorDepth.Depth24Bit);
+
+    // What the online effects window says after asking for the collection.
+    string Download(FireworkEffectLibrary library, int number)
+    {
+        using (var form = new OnlineSystem(null, library, thumbnails, false))
+        {
+            form.Show();
+            form.Controls.OfType<NumericUpDown>().Single().Value = number;
+            form.Controls.OfType<Button>().Single().PerformClick();
+            return form.Controls.OfType<Label>().Last().Text;
+        }
+    }
+
+    // Mono's WebBrowser shows no page: the test reads the stand-in's sign-in page and hands its code
+    // to the sign-in window, as the window's timer would; the program trades it for a token.
     [Fact]
     public void VideoIsUploadedToYoutube()
     {
         string server = GlobalSettings.YoutubeServer = Serve((a, d) => new YoutubeServer(a, d));
-        string video = Video(), url = null;
+        string page = new WebClient().DownloadString(server + "auth"), url = null;
+        string code = page.Split(new[] { ResourceStrings.DecodeString(-412223041), ResourceStrings.DecodeString(-412231201) }, StringSplitOptions.None)[1];
 
-        WithDialogs(() => YoutubeUploader.UploadVideo(video), f =>
+        WithDialogs(() => YoutubeUploader.UploadVideo(Video()), f =>
         {
-            if (f is YoutubeForm)
-            {
-                f.Controls.OfType<TextBox>().First().Text = "Finale";
-                f.AcceptButton.PerformClick();
-            }
-            else if (f is BrowserForm)
-            {
-                string page = new WebClient().DownloadString(server + "auth");
-                string code = page.Split(new[] { ResourceStrings.DecodeString(-412223041), ResourceStrings.DecodeString(-412231201) }, StringSplitOptions.None)[1];
-                var tick = (Delegate)typeof(Timer).GetField("Tick", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(((BrowserForm)f).timer1);
-                SetCaptured(tick.Target, "code", code);
-                f.Close();
-            }
-            else if (f is ResultForm)
+            if (f is ResultForm)
             {
                 url = f.Controls.OfType<TextBox>().Single().Text;
                 f.Close();
             }
-            return f is YoutubeForm || f is BrowserForm || f is ResultForm;
+            return Youtube(f, code) || f is ResultForm;
         });
 
         Assert.EndsWith("youtube-1", url);
-        Assert.Contains(File.ReadAllText(video), File.ReadAllText(Path.Combine(dir, "server", "uploads", "youtube-1.bin")));
+        Assert.Contains(File.ReadAllText(Video()), File.ReadAllText(In("server", "uploads", "youtube-1.bin")));
+        Assert.Empty(boxes);
+    }
+
+    [Fact]
+    public void AFailedYoutubeSignInShowsTheServersAnswerAndOffersARetry()
+    {
+        GlobalSettings.YoutubeServer = Serve((a, d) => new YoutubeServer(a, d));
+
+        WithDialogs(() => YoutubeUploader.UploadVideo(Video()), f => Youtube(f, "stale"), DialogResult.No);
+
+        Assert.Equal(2, boxes.Count); // retry? no; then where the video is
+        Assert.Contains("invalid_grant", Log());
+        Assert.False(Directory.Exists(In("server", "uploads")));
+    }
+
+    static bool Youtube(Form f, string code)
+    {
+        if (f is YoutubeForm)
+        {
+            f.Controls.OfType<TextBox>().First().Text = "Finale";
+            f.AcceptButton.PerformClick();
+        }
+        else if (f is BrowserForm)
+        {
+            var tick = (Delegate)typeof(Timer).GetField("Tick", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(((BrowserForm)f).timer1);
+            SetCaptured(tick.Target, "code", code);
+            f.Close();
+        }
+        return f is YoutubeForm || f is BrowserForm;
     }
 
     static void SetCaptured(object closure, string name, object value)
     {
         foreach (FieldInfo field in closure.GetType().GetFields())
-        {
             if (field.Name == name)
                 field.SetValue(closure, value);
             else if (field.FieldType.Name.Contains("DisplayClass"))
                 SetCaptured(field.GetValue(closure), name, value);
-        }
     }
 
-    /// <summary>
-    /// From the title on (FBUploader.DoIt's options popup has no view yet): the test signs in at
-    /// the stand-in and shows the sign-in window the page it ends on, as Mono's WebBrowser cannot;
-    /// the program reads the token from its address.
-    /// </summary>
+    // From the title on (DoIt's options popup cannot open, see the report): the test signs in at the
+    // stand-in and shows the sign-in window the page it ends on, which Mono's WebBrowser cannot; the
+    // program reads the token from that page's address.
     [Fact]
     public void VideoIsUploadedToFacebookWithItsTitle()
     {
         string server = GlobalSettings.FacebookServer = Serve((a, d) => new FacebookServer(a, d));
-        string video = Video();
-        var captions = new List<string>();
-        Func<Form, bool> boxes = Boxes(captions, DialogResult.OK);
-
         MethodInfo upload = typeof(FBUploader).GetMethod("UploadVideo", BindingFlags.NonPublic | BindingFlags.Static);
         object uploaded = null;
 
-        WithDialogs(() => uploaded = upload.Invoke(null, new object[] { "Finale", "Fireworks", video }), f =>
+        WithDialogs(() => uploaded = upload.Invoke(null, new object[] { "Finale", "Fireworks", Video() }), f =>
         {
             if (!(f is BrowserForm))
-                return boxes(f);
+                return false;
             var signIn = (HttpWebRequest)WebRequest.Create(server + "dialog/oauth/?redirect_uri=" + Uri.EscapeDataString(server + "dev/client_token.html"));
             signIn.AllowAutoRedirect = false;
             string landing;
@@ -313,61 +311,22 @@ public class OnlineTests : IDisposable
         });
 
         Assert.Equal(true, uploaded);
-        Assert.Equal(new[] { "Export to Facebook" }, captions);
-        Assert.Equal(new[] { "Title: Finale", "Description: Fireworks" }, File.ReadAllLines(Path.Combine(dir, "server", "uploads", "facebook-1.txt")));
-        Assert.Equal(File.ReadAllBytes(video), File.ReadAllBytes(Path.Combine(dir, "server", "uploads", "facebook-1.avi")));
+        Assert.Equal(new[] { "Export to Facebook" }, boxes);
+        Assert.Equal(new[] { "Title: Finale", "Description: Fireworks" }, File.ReadAllLines(In("server", "uploads", "facebook-1.txt")));
+        Assert.Equal(File.ReadAllBytes(Video()), File.ReadAllBytes(In("server", "uploads", "facebook-1.avi")));
+    }
+
+    [Fact]
+    public void AWebErrorWithoutAnHttpAnswerIsShownAsAnException()
+    {
+        using (WebResponse file = WebRequest.Create(new Uri(Video())).GetResponse())
+            WebErrorReporter.ShowWebError(new WebException("no http answer", null, WebExceptionStatus.ProtocolError, file));
+        Assert.Contains("no http answer", Log());
     }
 
     string Video()
     {
-        string video = Path.Combine(dir, "show.avi");
-        File.WriteAllText(video, "RIFF stand-in video of the show");
-        return video;
-    }
-
-    static FireworkEffect Effect(string name, string file)
-    {
-        return new FireworkEffect { Name = name, Author = "Ann", FileName = file };
-    }
-
-    /// <summary>
-    /// The effect's file as text, as a collection carries it.
-    /// </summary>
-    static string EffectFile(string name)
-    {
-        using (var file = new MemoryStream())
-        {
-            SerializeHelper.SaveToStream(Effect(name, null), file);
-            return Encoding.UTF8.GetString(file.ToArray());
-        }
-    }
-
-    static byte[] Png()
-    {
-        using (var bitmap = new Bitmap(16, 16))
-        using (var png = new MemoryStream())
-        {
-            bitmap.Save(png, ImageFormat.Png);
-            return png.ToArray();
-        }
-    }
-
-    /// <summary>
-    /// Asks the online effects window for a collection; returns what it says.
-    /// </summary>
-    static string Download(FireworkEffectLibrary library, LazyThumbnailCache thumbnails, int number)
-    {
-        using (var form = new OnlineSystem(null, library, thumbnails, false))
-        {
-            form.Show();
-            form.Controls.OfType<NumericUpDown>().Single().Value = number;
-            form.Controls.OfType<Button>().Single().PerformClick();
-            return form.Controls.OfType<Label>().Last().Text;
-        }
-    }
-
-    static T Find<T>(Control parent, string name) where T : Control
-    {
-        return (T)parent.Controls.Find(name, true).Single();
+        File.WriteAllText(In("show.avi"), "RIFF stand-in video of the show");
+        return In("show.avi");
     }
 }

@@ -11,10 +11,8 @@ public class StartTests
     [Fact]
     public void MainWindowRunsFramesUntilClosed()
     {
-        L.IsInUnitTestMode = true;
-        Program.InitializeLocalization();
-        GlobalSettings.InitializePaths();
-        var window = new RenderWindow(false, new Size(640, 480), new GlobalSettings());
+        TestProgram.Start();
+        var window = new RenderWindow(false, new Size(640, 480), GlobalSettings.GetInstance());
         window.commandArgs = new string[0];
         var app = new FrameCounter(window);
         window.Show();
@@ -26,9 +24,7 @@ public class StartTests
     [Fact]
     public void TrialClockIsStoredAndGoesOnAcrossStarts()
     {
-        GlobalSettings.InitializePaths();
-        if (GlobalSettings.GetInstance() == null)
-            new GlobalSettings();
+        TestProgram.Start();
         System.IO.File.Delete(GlobalSettings.GetInstance().LicenseLogPath);
         bool isTrial;
         long first;
@@ -47,9 +43,7 @@ public class StartTests
     [Fact]
     public void WrongKeysAreRefused()
     {
-        GlobalSettings.InitializePaths();
-        if (GlobalSettings.GetInstance() == null)
-            new GlobalSettings();
+        TestProgram.Start();
         Assert.False(ActivationForm.IsKeyAccepted(string.Empty));
         Assert.False(ActivationForm.IsKeyAccepted("ABCDE-FGHIJ-KLMNO-PQRST-UVWXY-Z1234-56789"));
         Assert.False(LicenseCheck.IsRegistered());

@@ -19,12 +19,9 @@ public class VideoTests : IDisposable
     static string Show()
     {
         L.IsInUnitTestMode = true;
-        if (GlobalSettings.GetInstance() == null)
-        {
-            Program.InitializeLocalization();
-            GlobalSettings.InitializePaths();
-            GC.SuppressFinalize(new GlobalSettings());
-        }
+        Program.InitializeLocalization();
+        if (GlobalSettings.ApplicationDirectory == null) GlobalSettings.InitializePaths();
+        if (GlobalSettings.GetInstance() == null) GC.SuppressFinalize(new GlobalSettings());
         string show = Path.Combine(Dir, "show.zalralix2"), song = Path.Combine(Dir, "song.wav");
         if (File.Exists(show)) return show;
         Directory.CreateDirectory(Dir);
@@ -49,7 +46,7 @@ public class VideoTests : IDisposable
         new Framework(window, new Frames(window, start)).Run();
     }
 
-    static VideoExportSettings Png(string folder, bool[] saved)
+    static void Png(string folder, bool[] saved)
     {
         string show = Show();
         // As OnRenderImagesClick sets it up for images, without its dialogs.
@@ -66,7 +63,6 @@ public class VideoTests : IDisposable
             w.renderer.AddRecordingFinished((ok, file, error, s) => saved[0] = ok);
             w.OpenVideoRenderDialog(settings);
         });
-        return settings;
     }
 
     static int Find(byte[] data, string code)

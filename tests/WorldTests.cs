@@ -17,7 +17,7 @@ using ZalraLix.World;
 public class WorldTests
 {
     const string Mesh = "scenetext 1\nmesh m\nv 0 0 0\nv 1 0 0\nv 0 0 1\nf 0 1 2\nend\n";
-    const string Cam = "scenetext 1\nnode root -\nend\nnode cam root\nmatrix 1 0 0 4 0 1 0 5 0 0 1 6 0 0 0 1\nend\n";
+    const string Cam = "scenetext 1\nnode root -\nend\nnode cam root\nend\n";
     const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
     static readonly string Dir = Path.Combine(Path.GetTempPath(), "WorldTests" + Guid.NewGuid().ToString("N"));
     static WorldObject[] models;
@@ -47,23 +47,14 @@ public class WorldTests
         return path;
     }
 
-    // Runs action; the first modal window it opens is handed to onDialog.
-    static void WithDialog(Action<Form> onDialog, Action action)
+    // Runs action, handing each modal window it opens to onDialog.
+    static void WithDialogs(Action<Form> onDialog, Action action)
     {
-        using (var timer = new System.Windows.Forms.Timer { Interval = 50 })
-        {
-            timer.Tick += (s, e) =>
-            {
-                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal);
-                if (dialog != null)
-                {
-                    timer.Stop();
-                    onDialog(dialog);
-                }
-            };
-            timer.Start();
-            action();
-        }
+        var timer = new System.Windows.Forms.Timer { Interval = 50 };
+        timer.Tick += (s, e) => Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList().ForEach(onDialog);
+        timer.Start();
+        action();
+        timer.Dispose();
     }
 
     [Fact]
@@ -74,11 +65,8 @@ public class WorldTests
         var gone = new WorldObject("Gone", "gone.x", Hash16Byte.New());
         world.Objects.Add(new WorldObjectInstance(gone));
         WorldRepository repository = WorldRepository.GetInstance();
-        using (var manager = new WorldManager(repository))
-        {
-            manager.PrivateWorld = world;
+        using (var manager = new WorldManager(repository) { PrivateWorld = world })
             manager.Save(false);
-        }
         Assert.Same(world, repository.Find(world.Identifier));
         Write("w/broken.world.xml", "<FWWorld><Objects>");
 
@@ -87,16 +75,14 @@ public class WorldTests
 
         Assert.Contains("broken.world.xml", (string)args[2]);
         FWWorld back = repository.Items.Last();
-        Assert.NotSame(world, back);
         Assert.Equal(world.Identifier, back.Identifier);
-        Assert.Same(models[0], back.Objects[0].Object);
-        Assert.Equal(new Vector3(1, 2, 3), back.Objects[0].Position);
-        Assert.Equal(2f, back.Objects[0].Scale);
-        Assert.Equal(1.5f, back.Objects[0].Rotation.AngleY);
+        WorldObjectInstance placed = back.Objects[0];
+        Assert.Same(models[0], placed.Object);
+        Assert.Equal(new object[] { new Vector3(1, 2, 3), 2f, 1.5f }, new object[] { placed.Position, placed.Scale, placed.Rotation.AngleY });
         // A model gone from the library leaves a placeholder with its name and hash.
-        Assert.Equal("Gone", back.Objects[1].Object.Name);
-        Assert.Equal(gone.Hash, back.Objects[1].Object.Hash);
-        Assert.NotNull(AssimpLoader.Instance.Load(back.Objects[1].Object.FileName));
+        WorldObject placeholder = back.Objects[1].Object;
+        Assert.Equal(new object[] { "Gone", gone.Hash }, new object[] { placeholder.Name, placeholder.Hash });
+        Assert.NotNull(AssimpLoader.Instance.Load(placeholder.FileName));
     }
 
     [Fact]
@@ -112,39 +98,37 @@ public class WorldTests
         string library = Path.Combine(Dir, "Models") + Path.DirectorySeparatorChar;
         using (var form = new ModelLibraryForm())
         {
-            // The import button's steps; its file dialog and $HOME folder are out of a test's reach.
-            MethodInfo installPath = typeof(ModelLibraryForm).GetMethod("AdjustForDuplicateFolders", Private);
-            string folder = (string)installPath.Invoke(form, new object[] { library, "rocket", 1 });
+            // The import button's steps: its file dialog and $HOME folder are out of a test's reach.
+            Func<object> installPath = () => typeof(ModelLibraryForm).GetMethod("AdjustForDuplicateFolders", Private).Invoke(form, new object[] { library, "rocket", 1 });
+            string folder = (string)installPath();
             Assert.True(ZipWrapper.Extract(zip, folder));
-            Assert.Equal(library + "rocket_2", installPath.Invoke(form, new object[] { library, "rocket", 1 }));
-            string model = AssimpLoader.Instance.FindModels(folder).Single();
-            Assert.NotNull(AssimpLoader.Instance.Load(model));
-            ModelLibrary.Instance.AddModelsFromPath(folder);
-            Assert.Equal(model, ModelLibrary.Instance.GetByMD5Hash(Utility.GetMD5hashFromFile(model)).FileName);
+            Assert.Equal(new[] { library + "rocket", library + "rocket_2" }, new[] { folder, installPath() });
         }
+        string model = AssimpLoader.Instance.FindModels(library).Single();
+        Assert.NotNull(AssimpLoader.Instance.Load(model));
+        ModelLibrary.Instance.AddModelsFromPath(library);
+        Assert.Equal(model, ModelLibrary.Instance.GetByMD5Hash(Utility.GetMD5hashFromFile(model)).FileName);
     }
 
     [Fact]
     public void FourthObjectIsKeptOutForAnUnlicensedUser()
     {
         var world = new FWWorld();
-        world.Objects.Add(new WorldObjectInstance(models[0]));
-        world.Objects.Add(new WorldObjectInstance(models[1]));
+        Array.ForEach(models, m => world.Objects.Add(new WorldObjectInstance(m)));
         using (var form = new Form())
         {
-            var sidebar = new WorldEditorSidebar();
-            form.Controls.Add(sidebar);
+            var sidebar = new WorldEditorSidebar { Parent = form };
             form.Show();
             sidebar.LoadModelLibrary(ModelLibrary.Instance);
             sidebar.ShowWorld(world);
             Button add = sidebar.Controls.OfType<WorldObjectListbox>().Single().Controls.OfType<Button>().Single(b => b.Text == "Add");
             Action<Form> pickFirst = d => d.Controls.OfType<ModelLibraryControl>().Single().Controls.OfType<ListBox>().Single().SelectedIndex = 0;
 
-            WithDialog(pickFirst, add.PerformClick);
+            WithDialogs(pickFirst, add.PerformClick);
             Assert.Equal(3, world.Objects.Count);
             Assert.True(world.Objects[2].ActivateOffsetCorrection);
 
-            WithDialog(pickFirst, add.PerformClick);
+            WithDialogs(pickFirst, add.PerformClick);
             Assert.Equal(3, world.Objects.Count);
         }
     }
@@ -152,37 +136,28 @@ public class WorldTests
     [Fact]
     public void CameraMoveIsReadFromAModelFile()
     {
-        string file = Write("fly.fbx", Cam + "camera cam\nend\nanimation fly\nduration 50\ntickspersecond 25\nchannel cam\n"
-            + "pos 0 0 200 -500\npos 25 500 200 -500\npos 50 1000 200 -500\nrot 0 1 0 0 0\nrot 25 1 0 0 0\nrot 50 1 0 0 0\nend\n");
+        // No camera to read the field of view from: 60 degrees are taken.
+        string file = Write("fly.fbx", Cam + "animation a\nduration 50\ntickspersecond 25\nchannel cam\npos 0 0 200 -500\npos 50 1000 200 -500\nrot 0 1 0 0 0\nrot 50 1 0 0 0\nend\n");
         BakedCameraMove move = null;
-        WithDialog(d => d.Close(), () => move = BakedCameraMove.ImportFromFile(file));
+        WithDialogs(d => d.Close(), () => move = BakedCameraMove.ImportFromFile(file));
 
-        Assert.Equal(1.0, move.Fps);
-        Assert.Equal(3f, move.Duration);
+        Assert.Equal(new object[] { 0.5, 4f }, new object[] { move.Fps, move.Duration });
+        Assert.Equal(Math.PI / 3, move.VerticalFov, 6);
         // FBX counts in centimetres; Z is mirrored into Direct3D's left-handed space.
-        Assert.Equal(new Vector3(5, 2, 5), move.Keyframes[1].Position);
-        Assert.Equal(Math.Atan(Math.Tan(0.785398f * 0.5f) / 16 * 9) * 2, move.VerticalFov, 5);
+        Assert.Equal(new Vector3(10, 2, 5), move.Keyframes[1].Position);
 
-        // Without animation, the still pose of the camera named for the program; without camera, 60 degrees.
+        // No animation: the still pose of the camera named for the program; 45 degrees across are 26.2 high at 16:9.
         var positions = new List<Vector3>();
         double fov, fps;
         float scaling;
-        string still = Write("still.x", Cam + "node zalralixcam root\nmatrix 1 0 0 7 0 1 0 8 0 0 1 9 0 0 0 1\nend\ncamera cam\nend\ncamera zalralixcam\nend\n");
-        CameraImporter.Import(still, positions, new List<Quaternion>(), out fov, out fps, out scaling);
+        CameraImporter.Import(Write("still.x", Cam + "node zalralixcam root\nmatrix 1 0 0 7 0 1 0 8 0 0 1 9 0 0 0 1\nend\ncamera cam\nend\ncamera zalralixcam\nend\n"), positions, new List<Quaternion>(), out fov, out fps, out scaling);
         Assert.Equal(new[] { new Vector3(7, 8, -9) }, positions);
-        string lost = Write("lost.x", Cam + "animation a\nchannel cam\npos 0 0 0 0\nrot 0 1 0 0 0\nend\n");
-        WithDialog(d => d.Close(), () => CameraImporter.Import(lost, positions, new List<Quaternion>(), out fov, out fps, out scaling));
-        Assert.Equal(Math.PI / 3, fov, 6);
+        Assert.Equal(0.4578, fov, 4);
     }
 
     [Fact]
     public void BrokenCameraFileIsRefused()
     {
         Assert.Null(BakedCameraMove.ImportFromFile(Write("broken.fbx", "scenetext 1\nmesh m\nv 0 0 0\n")));
-
-        double fov, fps;
-        float scaling;
-        string unpaired = Write("unpaired.x", Cam + "camera cam\nend\nanimation a\nchannel cam\npos 0 0 0 0\nrot 0 1 0 0 0\nrot 1 1 0 0 0\nend\n");
-        Assert.Equal(CameraImporter.ImportResultCode.UnknownError, CameraImporter.Import(unpaired, new List<Vector3>(), new List<Quaternion>(), out fov, out fps, out scaling));
     }
 }

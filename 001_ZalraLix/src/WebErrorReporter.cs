@@ -20,7 +20,7 @@ sealed class WebErrorReporter
     internal static void ShowWebError(WebException ex)
     {
         // If the response is not an HttpWebResponse it is shown as a raw exception instead.
-        var wRes = ((HttpWebResponse)ex.Response);
+        var wRes = ex.Response as HttpWebResponse;
         if (wRes == null && ex.Response != null)
         {
             Dialogs.ShowException("MyContract.Invariant", ex, null);

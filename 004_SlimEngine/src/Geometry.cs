@@ -228,6 +228,10 @@ namespace SlimEngine
         /// </summary>
         private void Application_Idle(object sender, EventArgs e)
         {
+            // Mono raises Idle for every thread's message loop (the splash screen has its own);
+            // frames belong to the form's thread only.
+            if (form.InvokeRequired)
+                return;
             while (AppStillIdle)
             {
                 application.Frame();
