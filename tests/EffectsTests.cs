@@ -11,14 +11,6 @@ using Failures = System.Collections.Generic.List<FireworkEffectLibrary.LoadFailu
 
 public class EffectsTests
 {
-    // Called in each test, so that the form InitializePaths opens is the test thread's.
-    static void Init()
-    {
-        L.IsInUnitTestMode = true;
-        if (GlobalSettings.ApplicationDirectory == null) GlobalSettings.InitializePaths();
-        if (GlobalSettings.GetInstance() == null) GC.SuppressFinalize(new GlobalSettings()); // the finalizer writes to ~
-    }
-
     sealed class Clock : ITimer
     {
         public double FrameTimestamp { get; private set; }
@@ -35,7 +27,7 @@ public class EffectsTests
 
     static void WithShow(Action<FireworkShow, Clock> test)
     {
-        Init();
+        TestProgram.Start();
         using (var view = new RenderingControl())
         {
             var show = new FireworkShow(null, GlobalSettings.GetInstance(), false, IntPtr.Zero, null, false);
@@ -92,7 +84,7 @@ public class EffectsTests
     [Fact]
     public void StarsTakeTheirCountAndTheBurstEnergyInEachDistribution()
     {
-        Init();
+        TestProgram.Start();
         var burst = new BurstEffectNode(new BurstingCharge { Energy = 50 }, null, new UpdateContext());
         Func<StarDistribution, ParticleVertex[]> fire = shape =>
         {
@@ -111,7 +103,7 @@ public class EffectsTests
 
     static void InFolder(Action<string, Failures> test)
     {
-        Init();
+        TestProgram.Start();
         string dir = Path.Combine(Path.GetTempPath(), "EffectsTests" + Guid.NewGuid().ToString("N")) + "/";
         Directory.CreateDirectory(dir);
         try { test(dir, new Failures()); }

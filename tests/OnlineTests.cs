@@ -96,23 +96,21 @@ public class OnlineTests : IDisposable
         return true;
     }
 
-    void CheckForUpdates(DialogResult reply, bool failed)
+    void CheckForUpdates(Action<UpdateChecker> check, DialogResult reply = DialogResult.OK)
     {
-        bool result = !failed;
-        WithDialogs(() => new UpdateChecker(null, "fingerprint").CheckForUpdates(true, true, out result), f => false, reply);
-        Assert.Equal(failed, result);
+        WithDialogs(() => check(new UpdateChecker(null, "fingerprint")), f => false, reply);
     }
 
     [Fact]
     public void UpdateCheckReadsNoUpdateAndFailsWithoutServer()
     {
         GlobalSettings.UpdateServer = Serve((a, d) => new UpdateServer(a, d)) + "latest/";
-        CheckForUpdates(DialogResult.OK, false);
-        Assert.Equal(new[] { GlobalSettings.GetDevelopmentLabel() }, boxes); // a trial copy: not "personalised"
+        CheckForUpdates(c => c.CheckForUpdatesManually());
+        Assert.Equal(new[] { GlobalSettings.GetDevelopmentLabel() }, boxes); // up to date; a trial copy is not "personalised"
 
         GlobalSettings.UpdateServer = FreeAddress() + "latest/";
-        CheckForUpdates(DialogResult.OK, true);
-        Assert.Equal(2, boxes.Count);
+        CheckForUpdates(c => c.CheckForUpdatesManually());
+        Assert.Equal(new[] { GlobalSettings.GetDevelopmentLabel(), "" }, boxes); // unable to connect
     }
 
     [Fact]
@@ -121,13 +119,25 @@ public class OnlineTests : IDisposable
         GlobalSettings.UpdateServer = Serve((a, d) => new UpdateServer(a, d)) + "newer/";
         string[] before = Directory.GetDirectories(Path.GetTempPath());
 
-        CheckForUpdates(DialogResult.Yes, false);
+        CheckForUpdates(c => c.CheckForUpdatesManually(), DialogResult.Yes);
 
         Assert.Equal(new[] { GlobalSettings.GetDevelopmentLabel() + " - Sybevo Online Update" }, boxes);
         Assert.Contains("breaks that signature", Log());
         string download = Directory.GetDirectories(Path.GetTempPath()).Except(before).Single(d => File.Exists(d + "/HotSpring.msi"));
         Assert.StartsWith("Stand-in update package", File.ReadAllText(download + "/HotSpring.msi"));
         Directory.Delete(download, true);
+    }
+
+    [Fact]
+    public void AutomaticUpdateCheckRunsOnlyWhenSwitchedOnAndDue()
+    {
+        GlobalSettings.UpdateServer = Serve((a, d) => new UpdateServer(a, d)) + "newer/";
+        CheckForUpdates(c => c.CheckForUpdatesAutomatically(), DialogResult.No);
+        GlobalSettings.CurrentUserSettings.AutoUpdate = true;
+        CheckForUpdates(c => c.CheckForUpdatesAutomatically(), DialogResult.No);
+        Assert.True(DateTime.Now - GlobalSettings.CurrentUserSettings.LastAutoUpdateTime < TimeSpan.FromMinutes(1));
+        CheckForUpdates(c => c.CheckForUpdatesAutomatically(), DialogResult.No);
+        Assert.Single(boxes);
     }
 
     [Fact]
@@ -301,12 +311,14 @@ public class OnlineTests : IDisposable
                 return false;
             var signIn = (HttpWebRequest)WebRequest.Create(server + "dialog/oauth/?redirect_uri=" + Uri.EscapeDataString(server + "dev/client_token.html"));
             signIn.AllowAutoRedirect = false;
-            string landing;
+            string[] landing;
             using (WebResponse answer = signIn.GetResponse())
-                landing = answer.Headers["Location"];
+                landing = answer.Headers["Location"].Split('#', '&');
+            string page = landing[0] + "#" + landing[2] + "&" + landing[1]; // the token first, as Facebook sends it
             WebBrowser browser = ((BrowserForm)f).webBrowser1;
-            typeof(WebBrowser).GetField("url", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(browser, landing);
-            typeof(WebBrowser).GetMethod("OnDocumentCompleted", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(browser, new object[] { new WebBrowserDocumentCompletedEventArgs(new Uri(landing)) });
+            typeof(WebBrowser).GetField("url", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(browser, page);
+            typeof(WebBrowser).GetMethod("OnDocumentCompleted", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(browser, new object[] { new WebBrowserDocumentCompletedEventArgs(new Uri(page)) });
+            f.Close(); // if the program did not
             return true;
         });
 

@@ -15,8 +15,9 @@ internal static class TestProgram
         started = true;
         L.IsInUnitTestMode = true;
         Program.InitializeLocalization();
-        GlobalSettings.InitializePaths();
+        if (GlobalSettings.ApplicationDirectory == null)
+            GlobalSettings.InitializePaths();
         if (GlobalSettings.GetInstance() == null)
-            new GlobalSettings();
+            System.GC.SuppressFinalize(new GlobalSettings());
     }
 }

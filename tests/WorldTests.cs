@@ -24,13 +24,10 @@ public class WorldTests
 
     public WorldTests()
     {
-        L.IsInUnitTestMode = true;
+        TestProgram.Start();
         if (models != null)
             return;
-        if (GlobalSettings.GetSkyboxesRoot() == null)
-            GlobalSettings.InitializePaths();
-        if (GlobalSettings.GetInstance() == null)
-            GC.SuppressFinalize(new GlobalSettings()); // its finalizer writes to $HOME
+        GC.SuppressFinalize(GlobalSettings.GetInstance()); // its finalizer writes settings to $HOME
         string errors = null;
         WorldRepository.Initialize(ref errors);
         Write("lib/crate.x", Mesh);

@@ -202,7 +202,7 @@ namespace ZalraLix.Videoexport
                 // The token arrives in the URL fragment of the redirect page.
                 if (url.Host.EndsWith(new Uri(GlobalSettings.ServerAddress(GlobalSettings.FacebookServer, string.Empty, "http://auth.example/")).Host) && url.LocalPath == "/dev/client_token.html")
                 {
-                    NameValueCollection qscoll = HttpUtility.ParseQueryString(url.Fragment);
+                    NameValueCollection qscoll = HttpUtility.ParseQueryString(url.Fragment.TrimStart('#'));
                     const string stComp = "access_token";
                     // A redirect without access_token is reported, and the form stays open.
                     if (!System.Linq.Enumerable.Contains(qscoll.AllKeys, stComp))
