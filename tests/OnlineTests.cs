@@ -21,17 +21,19 @@ using ZalraLixOnline.Transfer;
 // Against the server stand-ins on free ports of 127.0.0.1; the program's log goes to the test's folder.
 public class OnlineTests : IDisposable
 {
+    const BindingFlags Hidden = BindingFlags.NonPublic | BindingFlags.Instance;
     readonly string dir = Path.Combine(Path.GetTempPath(), "onlinetests-" + Guid.NewGuid().ToString("N"));
     readonly List<StandInServer> servers = new List<StandInServer>();
     readonly UserSettings settings = GlobalSettings.CurrentUserSettings;
     readonly string logFolder = GlobalSettings.ConfigSubfolder;
     readonly List<string> boxes = new List<string>();
+    readonly LazyThumbnailCache thumbnails = new LazyThumbnailCache(new Size(16, 16), ColorDepth.Depth24Bit);
 
     public OnlineTests()
     {
         L.IsInUnitTestMode = true;
         Directory.CreateDirectory(dir);
-        GlobalSettings.ConfigSubfolder = Path.Combine(dir, "log"); // rooted, so Dialogs' log lands here
+        GlobalSettings.ConfigSubfolder = In("log"); // rooted, so Dialogs' log lands here
         Dialogs.FlushLog();
         GlobalSettings.CurrentUserSettings = new UserSettings();
     }
@@ -43,12 +45,15 @@ public class OnlineTests : IDisposable
         GlobalSettings.CurrentUserSettings = settings;
         GlobalSettings.UpdateServer = GlobalSettings.ErrorReportServer = GlobalSettings.OnlineEffectsServer = GlobalSettings.YoutubeServer = GlobalSettings.FacebookServer = null;
         servers.ForEach(s => s.Dispose());
+        thumbnails.Dispose();
         Directory.Delete(dir, true);
     }
 
+    string In(params string[] parts) => Path.Combine(new[] { dir }.Concat(parts).ToArray());
+
     string Serve(Func<string, string, StandInServer> create)
     {
-        StandInServer server = create(FreeAddress(), Path.Combine(dir, "server"));
+        StandInServer server = create(FreeAddress(), In("server"));
         server.Start();
         servers.Add(server);
         return server.Address;
@@ -63,16 +68,20 @@ public class OnlineTests : IDisposable
         return address;
     }
 
-    string In(params string[] parts) => Path.Combine(new[] { dir }.Concat(parts).ToArray());
-
     string Log()
     {
         Dialogs.FlushLog();
         return File.ReadAllText(In("log", "ZalraLix.log"));
     }
 
+    string Video()
+    {
+        File.WriteAllText(In("show.avi"), "RIFF stand-in video of the show");
+        return In("show.avi");
+    }
+
     // Runs the action while a timer on this thread hands each dialog on screen to answer until it
-    // takes it; message boxes that answer leaves are answered with reply and their captions noted.
+    // takes it; message boxes it leaves get reply, their captions noted in boxes.
     void WithDialogs(Action action, Func<Form, bool> answer, DialogResult reply = DialogResult.OK)
     {
         var done = new HashSet<Form>();
@@ -96,10 +105,8 @@ public class OnlineTests : IDisposable
         return true;
     }
 
-    void CheckForUpdates(Action<UpdateChecker> check, DialogResult reply = DialogResult.OK)
-    {
+    void CheckForUpdates(Action<UpdateChecker> check, DialogResult reply = DialogResult.OK) =>
         WithDialogs(() => check(new UpdateChecker(null, "fingerprint")), f => false, reply);
-    }
 
     [Fact]
     public void UpdateCheckReadsNoUpdateAndFailsWithoutServer()
@@ -162,7 +169,10 @@ public class OnlineTests : IDisposable
             form.Show();
             form.Controls.Find("whatDidYouDoCommentBox", true).Single().Text = whatDidYouDo;
             ((Button)form.Controls.Find("okayButton", true).Single()).PerformClick();
-            return !form.IsDisposed && form.Visible;
+            bool open = !form.IsDisposed && form.Visible;
+            if (open)
+                form.Close(); // as the user would; until then the main window draws no frames
+            return open;
         }
     }
 
@@ -220,8 +230,6 @@ public class OnlineTests : IDisposable
         return new FireworkEffectLibrary(new List<LibraryLocation> { new LibraryLocation(folder, false) }, folder, new List<FireworkEffectLibrary.LoadFailure>());
     }
 
-    readonly LazyThumbnailCache thumbnails = new LazyThumbnailCache(new Size(16, 16), ColorDepth.Depth24Bit);
-
     // What the online effects window says after asking for the collection.
     string Download(FireworkEffectLibrary library, int number)
     {
@@ -239,9 +247,8 @@ public class OnlineTests : IDisposable
     [Fact]
     public void VideoIsUploadedToYoutube()
     {
-        string server = GlobalSettings.YoutubeServer = Serve((a, d) => new YoutubeServer(a, d));
-        string page = new WebClient().DownloadString(server + "auth"), url = null;
-        string code = page.Split(new[] { ResourceStrings.DecodeString(-412223041), ResourceStrings.DecodeString(-412231201) }, StringSplitOptions.None)[1];
+        string server = GlobalSettings.YoutubeServer = Serve((a, d) => new YoutubeServer(a, d)), url = null;
+        string code = new WebClient().DownloadString(server + "auth").Split(new[] { ResourceStrings.DecodeString(-412223041), ResourceStrings.DecodeString(-412231201) }, StringSplitOptions.None)[1];
 
         WithDialogs(() => YoutubeUploader.UploadVideo(Video()), f =>
         {
@@ -279,8 +286,7 @@ public class OnlineTests : IDisposable
         }
         else if (f is BrowserForm)
         {
-            var tick = (Delegate)typeof(Timer).GetField("Tick", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(((BrowserForm)f).timer1);
-            SetCaptured(tick.Target, "code", code);
+            SetCaptured(((Delegate)typeof(Timer).GetField("Tick", Hidden).GetValue(((BrowserForm)f).timer1)).Target, "code", code);
             f.Close();
         }
         return f is YoutubeForm || f is BrowserForm;
@@ -295,17 +301,16 @@ public class OnlineTests : IDisposable
                 SetCaptured(field.GetValue(closure), name, value);
     }
 
-    // From the title on (DoIt's options popup cannot open, see the report): the test signs in at the
-    // stand-in and shows the sign-in window the page it ends on, which Mono's WebBrowser cannot; the
-    // program reads the token from that page's address.
+    // From the title on (DoIt's options popup cannot open: its view is missing): the test signs in at
+    // the stand-in and shows the sign-in window the page it ends on, which Mono's WebBrowser cannot;
+    // the program reads the token from that page's address.
     [Fact]
     public void VideoIsUploadedToFacebookWithItsTitle()
     {
         string server = GlobalSettings.FacebookServer = Serve((a, d) => new FacebookServer(a, d));
-        MethodInfo upload = typeof(FBUploader).GetMethod("UploadVideo", BindingFlags.NonPublic | BindingFlags.Static);
         object uploaded = null;
 
-        WithDialogs(() => uploaded = upload.Invoke(null, new object[] { "Finale", "Fireworks", Video() }), f =>
+        WithDialogs(() => uploaded = typeof(FBUploader).GetMethod("UploadVideo", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { "Finale", "Fireworks", Video() }), f =>
         {
             if (!(f is BrowserForm))
                 return false;
@@ -316,8 +321,8 @@ public class OnlineTests : IDisposable
                 landing = answer.Headers["Location"].Split('#', '&');
             string page = landing[0] + "#" + landing[2] + "&" + landing[1]; // the token first, as Facebook sends it
             WebBrowser browser = ((BrowserForm)f).webBrowser1;
-            typeof(WebBrowser).GetField("url", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(browser, page);
-            typeof(WebBrowser).GetMethod("OnDocumentCompleted", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(browser, new object[] { new WebBrowserDocumentCompletedEventArgs(new Uri(page)) });
+            typeof(WebBrowser).GetField("url", Hidden).SetValue(browser, page);
+            typeof(WebBrowser).GetMethod("OnDocumentCompleted", Hidden).Invoke(browser, new object[] { new WebBrowserDocumentCompletedEventArgs(new Uri(page)) });
             f.Close(); // if the program did not
             return true;
         });
@@ -334,11 +339,5 @@ public class OnlineTests : IDisposable
         using (WebResponse file = WebRequest.Create(new Uri(Video())).GetResponse())
             WebErrorReporter.ShowWebError(new WebException("no http answer", null, WebExceptionStatus.ProtocolError, file));
         Assert.Contains("no http answer", Log());
-    }
-
-    string Video()
-    {
-        File.WriteAllText(In("show.avi"), "RIFF stand-in video of the show");
-        return In("show.avi");
     }
 }

@@ -955,6 +955,9 @@ namespace SlimDX.Direct3D9
 
         public EffectHandle GetParameterBySemantic(EffectHandle parameter, string semantic)
         {
+            // An effect whose source declares nothing readable answers every semantic, as it does every name.
+            if (Opaque && semantic != null)
+                return new EffectHandle(semantic, false);
             foreach (ParameterDescription p in parameters.Values)
             {
                 if (string.Equals(p.Semantic, semantic, StringComparison.OrdinalIgnoreCase))

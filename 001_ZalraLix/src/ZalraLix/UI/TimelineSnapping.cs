@@ -36,7 +36,7 @@ namespace ZalraLix.UI
 			// snapped start.
 			stepper.SetFireDuration(SnapToCueEvent(stepper.StartTime + stepper.GetFireDuration(), cue, out var cueEvent2) - stepper.StartTime);
 			PhraseInfo phraseInfo;
-			if (cueEvent.BelongsToMusicPhrase && cueEvent2.BelongsToMusicPhrase && Cue.TryFindNearest<PhraseInfo, BeatInfo>(cue.Beats, stepper.StartTime, float.MaxValue, TimeSearchDirection.Both, out phraseInfo, null))
+			if (cueEvent.BelongsToMusicPhrase && cueEvent2.BelongsToMusicPhrase && Cue.TryFindNearest<PhraseInfo, BeatInfo>(cue.Beats, stepper.StartTime - cue.StartTime, float.MaxValue, TimeSearchDirection.Both, out phraseInfo, null))
 			{
 				// Count includes both ends; 2 s at 0.5 s per beat gives 5.
 				stepper.Count = checked((int)Math.Round(stepper.GetFireDuration() / phraseInfo.DurationOfOneBeat) + 1);
