@@ -105,18 +105,23 @@ public class OnlineTests : IDisposable
         return true;
     }
 
-    void CheckForUpdates(Action<UpdateChecker> check, DialogResult reply = DialogResult.OK) =>
-        WithDialogs(() => check(new UpdateChecker(null, "fingerprint")), f => false, reply);
+    // As CheckForUpdatesManually does, without its wait dialog on a thread of its own: with the
+    // message boxes on this thread, Mono's X11 driver can crash.
+    void CheckForUpdates(DialogResult reply = DialogResult.OK)
+    {
+        bool failed;
+        WithDialogs(() => new UpdateChecker(null, "fingerprint").CheckForUpdates(true, true, out failed), f => false, reply);
+    }
 
     [Fact]
     public void UpdateCheckReadsNoUpdateAndFailsWithoutServer()
     {
         GlobalSettings.UpdateServer = Serve((a, d) => new UpdateServer(a, d)) + "latest/";
-        CheckForUpdates(c => c.CheckForUpdatesManually());
+        CheckForUpdates();
         Assert.Equal(new[] { GlobalSettings.GetDevelopmentLabel() }, boxes); // up to date; a trial copy is not "personalised"
 
         GlobalSettings.UpdateServer = FreeAddress() + "latest/";
-        CheckForUpdates(c => c.CheckForUpdatesManually());
+        CheckForUpdates();
         Assert.Equal(new[] { GlobalSettings.GetDevelopmentLabel(), "" }, boxes); // unable to connect
     }
 
@@ -126,7 +131,7 @@ public class OnlineTests : IDisposable
         GlobalSettings.UpdateServer = Serve((a, d) => new UpdateServer(a, d)) + "newer/";
         string[] before = Directory.GetDirectories(Path.GetTempPath());
 
-        CheckForUpdates(c => c.CheckForUpdatesManually(), DialogResult.Yes);
+        CheckForUpdates(DialogResult.Yes);
 
         Assert.Equal(new[] { GlobalSettings.GetDevelopmentLabel() + " - Sybevo Online Update" }, boxes);
         Assert.Contains("breaks that signature", Log());
@@ -138,13 +143,19 @@ public class OnlineTests : IDisposable
     [Fact]
     public void AutomaticUpdateCheckRunsOnlyWhenSwitchedOnAndDue()
     {
-        GlobalSettings.UpdateServer = Serve((a, d) => new UpdateServer(a, d)) + "newer/";
-        CheckForUpdates(c => c.CheckForUpdatesAutomatically(), DialogResult.No);
-        GlobalSettings.CurrentUserSettings.AutoUpdate = true;
-        CheckForUpdates(c => c.CheckForUpdatesAutomatically(), DialogResult.No);
-        Assert.True(DateTime.Now - GlobalSettings.CurrentUserSettings.LastAutoUpdateTime < TimeSpan.FromMinutes(1));
-        CheckForUpdates(c => c.CheckForUpdatesAutomatically(), DialogResult.No);
-        Assert.Single(boxes);
+        GlobalSettings.UpdateServer = Serve((a, d) => new UpdateServer(a, d)) + "latest/";
+        UserSettings user = GlobalSettings.CurrentUserSettings;
+        var checker = new UpdateChecker(null, "fingerprint");
+        checker.CheckForUpdatesAutomatically();
+        Assert.Equal(default(DateTime), user.LastAutoUpdateTime); // off
+
+        user.AutoUpdate = true;
+        checker.CheckForUpdatesAutomatically();
+        Assert.True(DateTime.Now - user.LastAutoUpdateTime < TimeSpan.FromMinutes(1));
+
+        DateTime last = user.LastAutoUpdateTime = DateTime.Now.AddDays(-4);
+        checker.CheckForUpdatesAutomatically();
+        Assert.Equal(last, user.LastAutoUpdateTime); // not due before five days
     }
 
     [Fact]

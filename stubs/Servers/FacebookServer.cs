@@ -1,8 +1,7 @@
 // Stand-in for Facebook's sign-in dialog and its Graph API v2.1, which FBUploader calls. It must sit
 // at the root of its address: the uploader checks the path of the page the sign-in ends on.
 //   GET dialog/oauth/?...&redirect_uri=<r> -> sends the browser on to <r> with a new access token in
-//     the fragment. The uploader reads the fragment as a query string, whose first key keeps the
-//     '#', so the token comes second: #expires_in=...&access_token=....
+//     the fragment: #expires_in=...&access_token=....
 //   GET dev/client_token.html -> the page the sign-in ends on.
 //   GET v2.1/<app>/videos?access_token=<t>&upload_phase=start -> {"video_id":..,"upload_session_id":..}
 //   POST v2.1/<app>/videos?upload_phase=transfer&upload_session_id=<s>&title=..&description=..
