@@ -82,6 +82,20 @@ public class EffectsTests
     });
 
     [Fact]
+    public void MineSunAndBengalEachPutParticlesIntoTheShow()
+    {
+        var mine = new Mine();
+        mine.AddChild(new Stars { Distribution = MineDistribution.Default });
+        foreach (var root in new RootEffectNode[] { mine, new Sun { BurnDuration = 2 }, new Bengal { Duration = 2 } })
+            WithShow((show, clock) =>
+            {
+                show.LoadEffect(new FireworkEffect(root), new Mortar());
+                clock.Run(0.5, () => show.UpdateEffects(false, ViewSettings.Empty, null, false, false));
+                Assert.True(show.GetRenderer().HasPendingEffects(), root.GetType().Name);
+            });
+    }
+
+    [Fact]
     public void StarsTakeTheirCountAndTheBurstEnergyInEachDistribution()
     {
         TestProgram.Start();

@@ -50,8 +50,8 @@ internal abstract class Effect2 : IDisposable
 
     /// <summary>
     /// Builds the simulation of the node and of its children. Nodes that add nothing visible
-    /// (tails, for which there is no simulation) give null; root nodes that cannot be played
-    /// throw NotImplementedException.
+    /// (tails of carriers that do not fly) give null; root nodes that cannot be played throw
+    /// NotImplementedException.
     /// </summary>
     internal static Effect2 Create(FireworkShow show, BaseEffectNode node, Effect2 parent, UpdateContext context, ZalraLix.Mortar mortar)
     {
@@ -81,7 +81,7 @@ internal abstract class Effect2 : IDisposable
         }
         else if (node is Stars)
         {
-            effect = new StarsEffectNode((Stars)node, parent as IDiameterSource);
+            effect = new StarsEffectNode((Stars)node, parent);
         }
         else if (node is SubShells)
         {
@@ -107,9 +107,32 @@ internal abstract class Effect2 : IDisposable
             effect = new CakeSequence(show, (Cake)node, context, mortar);
             addChildren = false;
         }
+        else if (node is Mine)
+        {
+            // A mine throws its stars (and what else hangs under it) out of the tube at once: a
+            // burst with no delay at the mortar.
+            effect = new BurstEffectNode(new BurstingCharge { Delay = 0 }, null, context);
+        }
+        else if (node is Sun)
+        {
+            effect = new SunEffect((Sun)node);
+        }
+        else if (node is Bengal)
+        {
+            // A Bengal fire is an eruption on the ground for its duration: Intensity stars a
+            // second in its colour, thrown faster when it throws sparks.
+            var bengal = (Bengal)node;
+            var eruption = new Eruption { Duration = bengal.Duration, Speed = bengal.Sparks ? 10f : 2f };
+            eruption.AddChild(new Stars { Count = Math.Max(1, (int)(bengal.Intensity * bengal.Duration)), Color = bengal.Color, Distribution = new EruptionDistribution() });
+            effect = new EruptionEffect(eruption, parent);
+            node = eruption;
+        }
         else if (node is Tail)
         {
-            return null;
+            // Only a flying node (a shell) leaves a tail behind; other carriers keep none.
+            if (!(parent is ParamSource))
+                return null;
+            effect = new ShellTailEffect((Tail)node, parent);
         }
         else
         {

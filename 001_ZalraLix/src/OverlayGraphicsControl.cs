@@ -176,10 +176,11 @@ sealed class StarsEffectNode : EffectBase, IStarEffect, IDiameterSource
 {
   private IDiameterSource diameterSource;
 
-  public StarsEffectNode(Stars fes, IDiameterSource f)
-    : base(fes, (Effect2)f)
+  public StarsEffectNode(Stars fes, Effect2 f)
+    : base(fes, f)
   {
-    diameterSource = f;
+    // An eruption casts stars too but has no diameter; the energy comes from either.
+    diameterSource = f as IDiameterSource;
     ParticleTypeEnum rt = fes.RenderType;
 
     { InitParticles(new ParticleData(rt, fes.ColorChanging, new TimedValue(fes.Mass))); }

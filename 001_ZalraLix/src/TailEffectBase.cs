@@ -35,7 +35,7 @@ internal abstract class TailEffectBase : Effect2
     /// Builds the tail's particle vertices with randomised size, lifetime, mass and direction, and
     /// blink timing when blinking is on.
     /// </summary>
-    protected static ZalraLix.NewTail CreateTail(int count, int color, float lifetime, float lifetimeDeviation, float minSize, float maxSize, float sizeScale, float spread, float brightness, float timeOffset, float mass, bool blink, float blinkFrequency, float blinkDeviation, float duration, float fadeOut)
+    internal static ZalraLix.NewTail CreateTail(int count, int color, float lifetime, float lifetimeDeviation, float minSize, float maxSize, float sizeScale, float spread, float brightness, float timeOffset, float mass, bool blink, float blinkFrequency, float blinkDeviation, float duration, float fadeOut)
     {
         ZalraLix.ParticleVertex[] vertices = new ZalraLix.ParticleVertex[count];
         int index;
@@ -94,5 +94,51 @@ internal abstract class TailEffectBase : Effect2
         {
             child.ApplyEffect(show, context);
         }
+    }
+}
+
+/// <summary>
+/// The tail a flying node (a shell) leaves behind: sparks along its flight from EmitStart to
+/// EmitEnd of the time to its first burst (to its landing when no burst hangs under it), handed
+/// to the show as a trail that follows the flight when the tail starts.
+/// </summary>
+internal sealed class ShellTailEffect : TailEffectBase
+{
+    public ShellTailEffect(ZalraLix.Effects.Tail tail, Effect2 carrier)
+        : base(tail, carrier)
+    {
+    }
+
+    private ParamSource Carrier
+    {
+        get { return (ParamSource)wrappedEffect; }
+    }
+
+    private float FlightTime()
+    {
+        float length = Carrier.GetTailLength();
+        return length < 0.001f ? FireworkShow.GetTailLengthFactor(Carrier) : length;
+    }
+
+    protected override float CrackleStart()
+    {
+        return tail.EmitStart * FlightTime();
+    }
+
+    protected override float CrackleEnd()
+    {
+        return tail.EmitEnd * FlightTime();
+    }
+
+    internal override void ApplyEffect(FireworkShow show, UpdateContext context)
+    {
+        bool wasStarted = HasStarted();
+        base.ApplyEffect(show, context);
+        if (wasStarted || !HasStarted())
+            return;
+        // The trail's time counts from the launch, as the flight it follows does.
+        ZalraLix.NewTail sparks = CreateTail(tail.GetParticleCount(FlightTime()), tail.Color.GetRenderingColor(), tail.Life, tail.LifeSigma, tail.MinimumSize, tail.MaximumSize, 1f, tail.Width, tail.Brightness, 0f, ZalraLix.Effects.Tail.ParticleMass, false, 0f, 0f, tail.EmitStart, tail.EmitEnd);
+        show.AddTrail(show.GetTimer().CreateChild(1.0, context.time), sparks, Carrier, Carrier.CreateHeightTracker(context.GetHeightDetermination()));
+        bcx(true);
     }
 }

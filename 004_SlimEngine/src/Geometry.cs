@@ -232,7 +232,9 @@ namespace SlimEngine
             // frames belong to the form's thread only.
             if (form.InvokeRequired)
                 return;
-            while (AppStillIdle)
+            // Mono goes on raising Idle while it closes the other open forms after the window is
+            // closed and disposed; a disposed window draws no frame.
+            while (!form.IsDisposed && AppStillIdle)
             {
                 application.Frame();
             }
