@@ -50,7 +50,7 @@ internal abstract class Effect2 : IDisposable
 
     /// <summary>
     /// Builds the simulation of the node and of its children. Nodes that add nothing visible
-    /// (tails of carriers that do not fly) give null; root nodes that cannot be played throw
+    /// (tails of carriers that do not fly) give null; a node of a kind it doesn't know throws
     /// NotImplementedException.
     /// </summary>
     internal static Effect2 Create(FireworkShow show, BaseEffectNode node, Effect2 parent, UpdateContext context, ZalraLix.Mortar mortar)

@@ -7,9 +7,8 @@
 // '.' as decimal point. Blank lines and lines starting with '#' are skipped. Names are one word.
 //   scenetext 1                 first statement, always
 //   material NAME               each block ends with a line "end"
-//     diffuse R G B A           colours, also ambient / specular / emissive
-//     shininess S               (defaults: diffuse 1 1 1 1, others 0 0 0 1, shininess 0,
-//     opacity O                  opacity 1)
+//     diffuse R G B A           colour (default 1 1 1 1)
+//     opacity O                 (default 1)
 //     texture FILE NAME         diffuse texture: the rest of the line, kept as written
 //   end
 //   mesh NAME
@@ -250,19 +249,6 @@ namespace Assimp
                     case "diffuse":
                         material.ColorDiffuse = Color();
                         break;
-                    case "ambient":
-                        material.ColorAmbient = Color();
-                        break;
-                    case "specular":
-                        material.ColorSpecular = Color();
-                        break;
-                    case "emissive":
-                        material.ColorEmissive = Color();
-                        break;
-                    case "shininess":
-                        Args(1);
-                        material.Shininess = Float(1);
-                        break;
                     case "opacity":
                         Args(1);
                         material.Opacity = Float(1);
@@ -376,7 +362,7 @@ namespace Assimp
             {
                 Fail("parent node '" + words[2] + "' is not defined before");
             }
-            Node node = new Node(name, parent);
+            Node node = new Node(name);
             nodes.Add(name, node);
             children.Add(node, new List<Node>());
             if (parent == null)
@@ -503,7 +489,7 @@ namespace Assimp
                 {
                     throw new AssimpException("Error importing file: " + file + ": no root node.");
                 }
-                root = new Node("root", null);
+                root = new Node("root");
                 children.Add(root, new List<Node>());
                 if (meshes.Count > 0)
                 {

@@ -16,15 +16,13 @@ namespace Assimp
 
     public sealed class Node
     {
-        internal Node(string name, Node parent)
+        internal Node(string name)
         {
             Name = name;
-            Parent = parent;
             Transform = Matrix4x4.Identity;
         }
 
         public string Name { get; private set; }
-        public Node Parent { get; private set; }
         public Node[] Children { get; internal set; }
         public int[] MeshIndices { get; internal set; }
 
@@ -72,7 +70,6 @@ namespace Assimp
         public Vector3D[] Normals { get; internal set; }
         public bool HasNormals { get { return Normals != null; } }
         public Face[] Faces { get; internal set; }
-        public int FaceCount { get { return Faces.Length; } }
 
         /// <summary>
         /// Only channel 0 exists; U, V (and W) are in X, Y (and Z).
@@ -99,18 +96,11 @@ namespace Assimp
         {
             Name = name;
             ColorDiffuse = new Color4D(1, 1, 1, 1);
-            ColorAmbient = new Color4D(0, 0, 0, 1);
-            ColorSpecular = new Color4D(0, 0, 0, 1);
-            ColorEmissive = new Color4D(0, 0, 0, 1);
             Opacity = 1;
         }
 
         public string Name { get; private set; }
         public Color4D ColorDiffuse { get; internal set; }
-        public Color4D ColorAmbient { get; internal set; }
-        public Color4D ColorSpecular { get; internal set; }
-        public Color4D ColorEmissive { get; internal set; }
-        public float Shininess { get; internal set; }
         public float Opacity { get; internal set; }
         public bool HasTextureDiffuse { get { return TextureDiffuse.FilePath != null; } }
 
