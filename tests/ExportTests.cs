@@ -171,13 +171,14 @@ public class ExportTests : IDisposable
     {
         Choreography show = VakShow();
         Cue(show, "Peony", 4, 100, 2, 19);
-        int errors = Dialogs.rnd(), logged = Log().Length;
+        Dialogs.FlushLog(); // the log's buffer starts empty, so the click's message stays in it
+        int errors = Dialogs.rnd();
 
         ClickVak(show);
 
         Assert.Null(VakPlugin.Exported);
         Assert.Equal(errors + 1, Dialogs.rnd());
-        Assert.Contains("(2,19): " + new MaxPinNr(18).Description, Log().Substring(logged));
+        Assert.Contains("(2,19): " + new MaxPinNr(18).Description, Log());
     }
 
     [Fact]
