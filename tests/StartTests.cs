@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.InteropServices;
 using System.Drawing;
 using System.Windows.Forms;
 using PyroSoundLib;
@@ -49,14 +50,64 @@ public class StartTests
         Assert.False(LicenseCheck.IsRegistered());
     }
 
+    [Fact]
+    public void TrialClockCountsDownAndTrialOverScreenComesAtZero()
+    {
+        TestProgram.Start();
+        long saved = MainForm.clockBinary;
+        MainForm.clockBinary = new DateTime(1, 1, 1, 0, 0, 2).ToBinary() ^ 2238879079L;
+        PyroSoundEngine.ThreadedLoading = true;
+        Dialogs.FlushLog();
+        var window = new RenderWindow(false, new Size(640, 480), GlobalSettings.GetInstance());
+        window.commandArgs = new string[0];
+        var app = new FrameCounter(window, 2000, () => !PyroSoundEngine.ThreadedLoading);
+        window.Show();
+        try
+        {
+            new Framework(window, app).Run();
+            Assert.True(app.SawCountdown);
+            Assert.False(PyroSoundEngine.ThreadedLoading);
+            Assert.Contains("TrialOverScreen_jp", typeof(Dialogs.LogFile).GetField("pending", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Dialogs.Log).ToString());
+        }
+        finally
+        {
+            MainForm.clockBinary = saved;
+            PyroSoundEngine.ThreadedLoading = true;
+        }
+    }
+
+    // The clock only runs while a window of the program is active; with no window manager under
+    // Xvfb, the test gives the window the input focus as a click would.
+    [DllImport("libX11")]
+    static extern IntPtr XOpenDisplay(IntPtr name);
+    [DllImport("libX11")]
+    static extern int XSetInputFocus(IntPtr display, IntPtr window, int revertTo, IntPtr time);
+    [DllImport("libX11")]
+    static extern int XSync(IntPtr display, bool discard);
+    static IntPtr display;
+
+    static void Activate(Form window)
+    {
+        if (display == IntPtr.Zero)
+            display = XOpenDisplay(IntPtr.Zero);
+        XSetInputFocus(display, window.Handle, 2, IntPtr.Zero);
+        XSync(display, false);
+    }
+
     private sealed class FrameCounter : IApplication
     {
         private readonly RenderWindow window;
+        private readonly int lastFrame;
+        private readonly Func<bool> done;
+        private readonly long start = MainForm.clockBinary;
         public int Frames;
+        public bool SawCountdown;
 
-        public FrameCounter(RenderWindow window)
+        public FrameCounter(RenderWindow window, int lastFrame = 5, Func<bool> done = null)
         {
             this.window = window;
+            this.lastFrame = lastFrame;
+            this.done = done;
         }
 
         public bool Init()
@@ -66,8 +117,11 @@ public class StartTests
 
         public void Frame()
         {
+            if (done != null && Form.ActiveForm == null)
+                Activate(window);
             window.Frame();
-            if (++Frames == 5)
+            SawCountdown |= MainForm.clockBinary != start && (DateTime.FromBinary(MainForm.clockBinary ^ 2238879079L).TimeOfDay > TimeSpan.Zero);
+            if (++Frames == lastFrame || (done != null && done()))
                 window.Close();
         }
 
