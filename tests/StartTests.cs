@@ -55,7 +55,7 @@ public class StartTests
     {
         TestProgram.Start();
         long saved = MainForm.clockBinary;
-        MainForm.clockBinary = new DateTime(1, 1, 1, 0, 0, 2).ToBinary() ^ 2238879079L;
+        MainForm.clockBinary = new DateTime(1, 1, 1, 0, 10, 0).ToBinary() ^ 2238879079L;
         PyroSoundEngine.ThreadedLoading = true;
         Dialogs.FlushLog();
         var window = new RenderWindow(false, new Size(640, 480), GlobalSettings.GetInstance());
@@ -120,7 +120,12 @@ public class StartTests
             if (done != null && Form.ActiveForm == null)
                 Activate(window);
             window.Frame();
-            SawCountdown |= MainForm.clockBinary != start && (DateTime.FromBinary(MainForm.clockBinary ^ 2238879079L).TimeOfDay > TimeSpan.Zero);
+            if (done != null && !SawCountdown && MainForm.clockBinary != start)
+            {
+                // Counted down from ten minutes; one second is left, so the clock soon runs out.
+                SawCountdown = true;
+                MainForm.clockBinary = new DateTime(1, 1, 1, 0, 0, 1).ToBinary() ^ 2238879079L;
+            }
             if (++Frames == lastFrame || (done != null && done()))
                 window.Close();
         }
