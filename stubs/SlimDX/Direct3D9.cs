@@ -220,18 +220,12 @@ namespace SlimDX.Direct3D9
     }
 
     /// <summary>
-    /// The device: keeps every state, transform, binding and the current render target; draws
+    /// The device: keeps the current render target; draws
     /// nothing. Clear fills the current render target, so read-backs see the clear colour.
     /// </summary>
     public class Device : ComObject
     {
-        readonly Dictionary<RenderState, int> renderStates = new Dictionary<RenderState, int>();
-        readonly Dictionary<long, int> samplerStates = new Dictionary<long, int>();
-        readonly Dictionary<long, int> textureStageStates = new Dictionary<long, int>();
-        readonly Dictionary<TransformState, Matrix> transforms = new Dictionary<TransformState, Matrix>();
-        readonly Dictionary<int, BaseTexture> textures = new Dictionary<int, BaseTexture>();
         readonly Dictionary<int, Surface> renderTargets = new Dictionary<int, Surface>();
-        readonly Dictionary<int, VertexBuffer> streams = new Dictionary<int, VertexBuffer>();
         readonly Capabilities capabilities = new Capabilities();
         readonly IntPtr windowHandle;
         Surface backBuffer;
@@ -325,7 +319,6 @@ namespace SlimDX.Direct3D9
 
         public Result SetRenderState(RenderState state, int value)
         {
-            renderStates[state] = value;
             return Result.Succeed();
         }
 
@@ -334,7 +327,7 @@ namespace SlimDX.Direct3D9
             return SetRenderState(state, value ? 1 : 0);
         }
 
-        /// <summary>Float states are kept as their bits, as Direct3D keeps them.</summary>
+        /// <summary>Float states are passed as their bits, as Direct3D takes them.</summary>
         public Result SetRenderState(RenderState state, float value)
         {
             return SetRenderState(state, BitConverter.ToInt32(BitConverter.GetBytes(value), 0));
@@ -345,16 +338,8 @@ namespace SlimDX.Direct3D9
             return SetRenderState(state, Convert.ToInt32(value));
         }
 
-        public int GetRenderState(RenderState state)
-        {
-            int value;
-            renderStates.TryGetValue(state, out value);
-            return value;
-        }
-
         public Result SetSamplerState(int sampler, SamplerState type, int value)
         {
-            samplerStates[((long)sampler << 32) | (uint)type] = value;
             return Result.Succeed();
         }
 
@@ -368,16 +353,8 @@ namespace SlimDX.Direct3D9
             return SetSamplerState(sampler, type, (int)value);
         }
 
-        public int GetSamplerState(int sampler, SamplerState type)
-        {
-            int value;
-            samplerStates.TryGetValue(((long)sampler << 32) | (uint)type, out value);
-            return value;
-        }
-
         Result SetTextureStageState(int stage, TextureStage type, int value)
         {
-            textureStageStates[((long)stage << 32) | (uint)type] = value;
             return Result.Succeed();
         }
 
@@ -393,32 +370,16 @@ namespace SlimDX.Direct3D9
 
         public Result SetTransform(TransformState state, Matrix value)
         {
-            transforms[state] = value;
             return Result.Succeed();
-        }
-
-        public Matrix GetTransform(TransformState state)
-        {
-            Matrix value;
-            return transforms.TryGetValue(state, out value) ? value : Matrix.Identity;
         }
 
         public Result SetTexture(int sampler, BaseTexture texture)
         {
-            textures[sampler] = texture;
             return Result.Succeed();
-        }
-
-        public BaseTexture GetTexture(int sampler)
-        {
-            BaseTexture texture;
-            textures.TryGetValue(sampler, out texture);
-            return texture;
         }
 
         public Result SetStreamSource(int stream, VertexBuffer streamData, int offsetInBytes, int stride)
         {
-            streams[stream] = streamData;
             return Result.Succeed();
         }
 
