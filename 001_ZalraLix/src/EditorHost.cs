@@ -546,6 +546,20 @@ internal sealed class EditorHost : UserControl
     }
 
     /// <summary>
+    /// Gives the firework cue the effect and override chosen in the effect dialog.
+    /// </summary>
+    internal void OnUserRequestChangeFW(ICueWithFirework cue)
+    {
+        rx choice = commandRouter == null ? null : commandRouter.RequestEffect();
+        if (choice != null && choice.Effect != null)
+        {
+            cue.Model = choice.Effect;
+            cue.Ovr = choice.Override;
+            RefreshTimeline();
+        }
+    }
+
+    /// <summary>
     /// Opens the beat editor for the music cue.
     /// </summary>
     internal void ApplyMusicCue(MusicCue cue)

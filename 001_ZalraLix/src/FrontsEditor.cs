@@ -44,6 +44,7 @@ internal sealed class FrontsEditor : UserControl
     public Front SelectedFront
     {
         get { return frontsList.SelectedItem; }
+        set { frontsList.SelectedItem = value; }
     }
 
     /// <summary>

@@ -877,6 +877,7 @@ namespace ZalraLix
             this.ChViewstate.changeNotifier.RemoveCue(cue);
 
             base.OnItemRemoved(cue, delayUpdateDuration);
+            cue.OnDeleted();
         }
 
         internal void SeekBy(float change)

@@ -38,6 +38,18 @@ namespace ZalraLix
         public float _temp_globalStarttime;
 
         private Action<Cue> cueChanged;
+
+        /// <summary>
+        /// Raised when the cue is taken out of its choreography.
+        /// </summary>
+        [field: NonSerialized]
+        public event Action Deleted;
+
+        internal void OnDeleted()
+        {
+            if (Deleted != null)
+                Deleted();
+        }
         /// <summary>
         /// Triggered when the cue changes (it is only fired when the Changed method is called!).
         /// </summary>

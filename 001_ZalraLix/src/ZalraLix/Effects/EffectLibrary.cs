@@ -42,10 +42,10 @@ namespace ZalraLix.Effects
         {
             // Duplicate cleanup runs only when the stored version is lower than the running one.
             // It runs before loading, so moved files are not loaded.
-            if (GlobalSettings.UserSettings.EffectLibInitWork.IsLowerThan(SerializeHelper.GetVersion(Assembly.GetExecutingAssembly())))
+            if (GlobalSettings.CurrentUserSettings.EffectLibInitWork.IsLowerThan(SerializeHelper.GetVersion(Assembly.GetExecutingAssembly())))
             {
                 RemoveDuplicates();
-                GlobalSettings.UserSettings.EffectLibInitWork = SerializeHelper.GetVersion(Assembly.GetExecutingAssembly());
+                GlobalSettings.CurrentUserSettings.EffectLibInitWork = SerializeHelper.GetVersion(Assembly.GetExecutingAssembly());
             }
 
             Locations = GlobalSettings.Instance.EffectLibraryLocations;
@@ -60,7 +60,7 @@ namespace ZalraLix.Effects
                     }
                     catch (Exception e)
                     {
-                        ErrorHandler.LogException(e);
+                        Dialogs.LogException(e);
                         // A folder that cannot be created is logged and skipped, and the other
                         // locations still load.
                         continue;
@@ -76,14 +76,14 @@ namespace ZalraLix.Effects
                     try
                     {
                         FireworkEffect fe = SerializeHelper.LoadFromFile<FireworkEffect>(file, null, true);
-                        SerializeHelper.HandleVersionMismatch(fe, "ZalraLix", "http://www.simulator.example", Assembly.GetExecutingAssembly());
+                        GlobalSettings.CheckVersionMismatch(fe);
 
                         if (fe != null)
                         {
                             // Effects from preset locations are marked read-only.
                             if (location.IsPreset)
                             {
-                                fe.IsReadonly = true;
+                                fe.ReadOnly = true;
                             }
 
                             effects.Add(fe);
@@ -92,7 +92,7 @@ namespace ZalraLix.Effects
                     catch (Exception e)
                     {
                         // One unreadable file shows an error and loading goes on with the next.
-                        ErrorHandler.ShowError("Cannot load Effect File. Maybe it was created with a new version of ZalraLix? " + file, e);
+                        Dialogs.ShowError("Cannot load Effect File. Maybe it was created with a new version of ZalraLix? " + file, e, null);
                     }
                 }
             }
@@ -151,7 +151,7 @@ namespace ZalraLix.Effects
                             {
                                 // A failure on one file is logged and the remaining files are
                                 // still checked.
-                                ZalraLix.UI.ErrorHandler.LogException(ex);
+                                Dialogs.LogException(ex);
                                 continue;
                             }
                         }
@@ -277,7 +277,7 @@ namespace ZalraLix.Effects
         internal void SaveDefault(FireworkEffect fireworkEffect)
         {
             fireworkEffect.Overrides.Clear();
-            fireworkEffect.FileName = GlobalSettings.Instance.UserEffectPath + fireworkEffect.GetAutoFilename();
+            fireworkEffect.FileName = GlobalSettings.Instance.UserEffectPath + Utility.MakeValidFileName(fireworkEffect.BaseID.Author) + "/" + Utility.MakeValidFileName(fireworkEffect.BaseID.Name + fireworkEffect.Extension);
             SerializeHelper.SaveToFile(fireworkEffect);
             AddOrOverwrite(fireworkEffect);
         }
@@ -299,7 +299,7 @@ namespace ZalraLix.Effects
             TagCollection result = new TagCollection();
             foreach (FireworkEffect effect in Items)
             {
-                result.AddRange(effect.Tags);
+                result.AddRange(effect.GetAutoTags());
             }
             return result;
         }

@@ -1,4 +1,5 @@
 using System.Windows.Forms;
+using ZalraLix.Choreography_Data_Model;
 
 namespace ZalraLix.UI
 {
@@ -87,7 +88,7 @@ namespace ZalraLix.UI
                      }
                      cue_Changed();
 
-                     autoSequenceEditor1.ChangeBindingTo((AutoSequence)value, currentChoreo.Fronts);
+                     autoSequenceEditor1.SetSequence((AutoSequence)value);
                      autoSequenceEditor1.Visible = true;
                   }
                   else if (this.cue is MusicCue)

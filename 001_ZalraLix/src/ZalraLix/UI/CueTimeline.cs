@@ -5,29 +5,30 @@ using System.ComponentModel;
 using ZalraLix.Choreography_Data_Model;
 using ZalraLix.Effects;
 using ZalraLix.Properties;
+using ZalraLixShared;
 
 namespace ZalraLix.UI
 {
-	public class CueTimeline : UserControl
+	internal class CueTimeline : UserControl
 	{
 		int defaultZoomLevelOnTrackbar = 60;
 		bool ScrollAlongWithPlayback = true;
 
 		// Fields
-		ChoreographyView choreographyControl;
+		EditorHost choreographyControl;
 		public event Action UserRequestStartStop;
-		private Player player;
+		private ICommand<float> player;
 		public TimelinePanel CuePanel;
 		
 
 		#region Basic Properties
 		public TimelineSnapping Snapping { get; set; }
 
-		public Player Player { get { return player; } set { player = value; } }
+		public ICommand<float> Player { get { return player; } set { player = value; } }
 
 		
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
-		public ChoreographyView ParentControl { set { choreographyControl = value; } }
+		public EditorHost ParentControl { set { choreographyControl = value; } }
 
 		public float PixelsPerSecond { get { return CuePanel.PixelsPerSecond; } }
 
@@ -181,7 +182,7 @@ namespace ZalraLix.UI
 		void RemoveAllCueVCs()
 		{
 			if(CuePanel != null)
-				CuePanel.RemoveAllCueVCs();
+				CuePanel.ClearCues();
 			SelectedCueView = null;
 		}
 
@@ -189,7 +190,7 @@ namespace ZalraLix.UI
 		{
 			// Seeks are ignored while no Player is set.
 			if (Player != null)
-				Player.SeekTo(eventArgs.Time);
+				Player.Execute(eventArgs.Time);
 		}
 
 		void choreography_CueRemoved(Cue cue)
@@ -199,17 +200,17 @@ namespace ZalraLix.UI
 			if (SelectedCue == cue)
 				SelectedCueView = null;
 
-			CuePanel.Remove(cue);
+			CuePanel.RemoveCue(cue);
 		}
 
 		void choreography_CueAdded(Cue cue)
 		{
 			CueVC cvc = new RealCueVC(this, cue);
 			// The cue's stored view state decides whether the new view starts out selected.
-			if (cue.ViewState.Selected)
+			if (cue.ViewState.SelectAfterAdding)
 				SelectedCueView = cvc;
 
-			CuePanel.Add(cvc);
+			CuePanel.AddCue(cvc);
 
 			if (!ContainsFocus)
 				Focus();
@@ -276,13 +277,13 @@ namespace ZalraLix.UI
 			else //Only create new firework when CLICKING on the timeline, not on items.
 			{
 				//Wow, people are really inconsistent here. CueVC.Location is in its parent's coordinate system, but CueVC.Width isn't.
-				float timeAt = CuePanel.ScreenLocationToTime(globalMouse.X);
+				float timeAt = CuePanel.PixelToTime(globalMouse.X);
 
 				//Remove selecitons:
 				if (SelectedCueView != null) SelectedCueView.IsSelected = false;
 				SelectedCueView = null;
 
-				choreographyControl.AddNewItem(timeAt, CuePanel.GetYLocationFromScreen(globalMouse.Y));
+				choreographyControl.OnTimelineClick(timeAt, CuePanel.ToContentY(globalMouse.Y));
 			}
 		}
 
@@ -390,11 +391,11 @@ namespace ZalraLix.UI
 				clipboardCue = SelectedCueView.Cue;
 		}
 
-		internal void Paste(EffectLibrary library)
+		internal void Paste(FireworkEffectLibrary library)
 		{
 			if (clipboardCue != null)
 			{
-				Cue copy = clipboardCue.Clone(library);
+				Cue copy = clipboardCue.CreateCopy(library);
 
 				Point cursor = CuePanel.ContentPanel.PointToClient(MousePosition);
 				if (CursorInsideCuePanel())
@@ -402,16 +403,16 @@ namespace ZalraLix.UI
 					// AutoScrollPosition.Y is zero or negative, so subtracting it adds the
 					// scrolled distance. For example, 50 - (-100) = 150 in content coordinates.
 					int screenYLocation = cursor.Y - CuePanel.ContentPanel.AutoScrollPosition.Y;
-					copy.StartTime = CuePanel.ScreenLocationToTime(cursor.X);
+					copy.StartTime = CuePanel.PixelToTime(cursor.X);
 
-					copy.ViewState = new CueViewstate(
-						screenYLocation,
-						choreography.ChViewstate.GetNearestTrack(screenYLocation),
-						copy.ViewState.Selected);
+					copy.ViewState = new CueViewstate {
+						YCoordinate = screenYLocation,
+						TrackNr = choreography.ChViewstate.GetTrackNr(screenYLocation),
+						SelectAfterAdding = copy.ViewState.SelectAfterAdding };
 					choreography.Add(copy);
 				}
 				else
-					ErrorHandler.ShowInformation("Please move the cursor over the timeline to paste.", "Copy / Paste");
+					Dialogs.ShowInformation("Please move the cursor over the timeline to paste.", "Copy / Paste");
 			}
 		}
 		internal bool CursorInsideCuePanel()
@@ -422,11 +423,11 @@ namespace ZalraLix.UI
 
 		internal void OnUserRequestEffectEditing(EffectIdentifier id)
 		{
-			choreographyControl.OnUserRequestEffectEditing(id);
+			choreographyControl.ApplyEffectIdentifier(id);
 		}
 		internal void OnUserRequestMusicConfiguration(MusicCue mc)
 		{
-			choreographyControl.OnUserRequestMusicConfig(mc);
+			choreographyControl.ApplyMusicCue(mc);
 		}
 		internal void OnUserRequestChangeFirework(ICueWithFirework cf)
 		{
@@ -467,9 +468,9 @@ namespace ZalraLix.UI
 		internal void OnIsplayingChanged(bool playing)
 		{
 			if (playing)
-				startStopButton.Image = ZalraLix_Resources.player_stop;
+				startStopButton.Image = ButtonImages.GetStopImage();
 			else
-				startStopButton.Image = ZalraLix_Resources.player_play;
+				startStopButton.Image = ButtonImages.GetPlayImage();
 		}
 
         private void startStopButton_MouseDown(object sender, MouseEventArgs e)

@@ -3,7 +3,7 @@ using ZalraLix.UI.Cam;
 using ZalraLix.Choreography_Data_Model;
 
 namespace ZalraLix.UI {
-    public partial class Sidebar : UserControl {
+    internal partial class Sidebar : UserControl {
         Choreography currentChoreo;
         public Sidebar() {
             InitializeComponent();

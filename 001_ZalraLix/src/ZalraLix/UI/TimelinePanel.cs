@@ -100,6 +100,7 @@ namespace ZalraLix.UI
         public float PixelsPerSecond
         {
             get { return pixelsPerSecond; }
+            set { SetScale(value); }
         }
 
         public float PlaybackPosition
@@ -133,6 +134,10 @@ namespace ZalraLix.UI
             foreach (PageCaching_Placeholder panel in GetCuePanels())
             {
                 panel.RefreshLayout();
+            }
+            foreach (CueVC view in contentPanel.Controls.OfType<CueVC>())
+            {
+                view.RefreshLayout();
             }
             contentPanel.ResumeLayout();
             UpdateScrollExtent();
@@ -210,7 +215,7 @@ namespace ZalraLix.UI
             }
         }
 
-        internal void AddCue(PageCaching_Placeholder panel)
+        internal void AddCue(Control panel)
         {
             contentPanel.Controls.Add(panel);
             UpdateScrollExtent();
@@ -218,7 +223,8 @@ namespace ZalraLix.UI
 
         public void RemoveCue(Cue cue)
         {
-            foreach (PageCaching_Placeholder panel in GetCuePanels().Where(p => p.GetCue() == cue).ToList())
+            foreach (Control panel in GetCuePanels().Where(p => p.GetCue() == cue).Cast<Control>()
+                .Concat(contentPanel.Controls.OfType<CueVC>().Where(v => v.Cue == cue)).ToList())
             {
                 contentPanel.Controls.Remove(panel);
                 panel.Dispose();
@@ -228,7 +234,7 @@ namespace ZalraLix.UI
 
         public void ClearCues()
         {
-            foreach (PageCaching_Placeholder panel in GetCuePanels().ToList())
+            foreach (Control panel in GetCuePanels().Cast<Control>().Concat(contentPanel.Controls.OfType<CueVC>()).ToList())
             {
                 contentPanel.Controls.Remove(panel);
                 panel.Dispose();

@@ -6,10 +6,11 @@ using System.Windows.Forms;
 using ZalraLix;
 using SlimEngine;
 using ZalraLix.Effects;
+using ZalraLix.Choreography_Data_Model;
 
 namespace ZalraLix.UI
 {
-	public class ToolBox : UserControl
+	internal class ToolBox : UserControl
 	{
 		#region events
 		private event Action cueTypeSelected;
@@ -21,7 +22,7 @@ namespace ZalraLix.UI
 		}
 		#endregion
 
-        public Manager Manager { get; set; }
+        public EditorHost Manager { get; set; }
 
         public bool NewItemSelected
         {
@@ -166,7 +167,7 @@ namespace ZalraLix.UI
         {
             if (selectedEffect != null)
             {
-                return new FireworkCue(selectedEffect, selectedOverride, this.Manager.Library, true);
+                return new FireworkCue(selectedEffect, selectedOverride, this.Manager.Library);
             }
             return null;
         }
@@ -332,7 +333,7 @@ namespace ZalraLix.UI
             // 
             // camMove
             // 
-            this.camMove.Image = ZalraLix.Properties.Resources.cam_lgpl_crystal_26;
+            this.camMove.Image = (Image)ImageResources.GetResourceManager().GetObject("cam_lgpl_crystal_26");
             this.camMove.ImageAlign = ContentAlignment.MiddleLeft;
             this.camMove.Location = new Point(83, 133);
             this.camMove.Name = "camMove";
@@ -345,7 +346,7 @@ namespace ZalraLix.UI
             // 
             // music
             // 
-            this.music.Image = ZalraLix.Properties.Resources.knotify_lgpl_crystal;
+            this.music.Image = (Image)ImageResources.GetResourceManager().GetObject("knotify_lgpl_crystal");
             this.music.ImageAlign = ContentAlignment.MiddleLeft;
             this.music.Location = new Point(6, 133);
             this.music.Name = "music";
@@ -358,7 +359,7 @@ namespace ZalraLix.UI
             // 
             // batt
             // 
-            this.batt.Image = ZalraLix.Properties.Resources.battery_22;
+            this.batt.Image = (Image)ImageResources.GetResourceManager().GetObject("battery_22");
             this.batt.ImageAlign = ContentAlignment.MiddleLeft;
             this.batt.Location = new Point(6, 57);
             this.batt.Name = "batt";
@@ -370,7 +371,7 @@ namespace ZalraLix.UI
             // 
             // stepper
             // 
-            this.stepper.Image = ZalraLix.Properties.Resources.stepper_22;
+            this.stepper.Image = (Image)ImageResources.GetResourceManager().GetObject("stepper_22");
             this.stepper.ImageAlign = ContentAlignment.MiddleLeft;
             this.stepper.Location = new Point(6, 95);
             this.stepper.Name = "stepper";
@@ -382,7 +383,7 @@ namespace ZalraLix.UI
             // 
             // single
             // 
-            this.single.Image = ZalraLix.Properties.Resources.peony_icon_22;
+            this.single.Image = (Image)ImageResources.GetResourceManager().GetObject("peony_icon_22");
             this.single.ImageAlign = ContentAlignment.MiddleLeft;
             this.single.Location = new Point(6, 19);
             this.single.Name = "single";
@@ -429,7 +430,7 @@ namespace ZalraLix.UI
         protected override void OnClick(EventArgs e)
         {
             base.OnClick(e);
-            ZalraLixUtility.OpenBuyNow();
+            SystemActions.OpenLink(ResourceStrings.DecodeString(-412232020));
         }
     }
 }

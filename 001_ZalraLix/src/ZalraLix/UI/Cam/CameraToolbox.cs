@@ -47,7 +47,7 @@ namespace ZalraLix.UI.Cam
 
         void choreography_ItemRemoved(Cue obj)
         {
-            if (obj is ICameraCue)
+            if (obj is CameraMoveBase)
             {
                 UpdateMovingCamera();
             }
@@ -55,7 +55,7 @@ namespace ZalraLix.UI.Cam
 
         void choreography_ItemAdded(Cue obj)
         {
-            if (obj is ICameraCue)
+            if (obj is CameraMoveBase)
             {
                 UpdateMovingCamera();
             }
@@ -63,8 +63,8 @@ namespace ZalraLix.UI.Cam
 
         private void UpdateMovingCamera()
         {
-            List<ICameraCue> cameraMoves = new List<ICameraCue>();
-            choreography.GetAllElements<ICameraCue>(cameraMoves);
+            List<CameraMoveBase> cameraMoves = new List<CameraMoveBase>();
+            choreography.GetAllElements<CameraMoveBase>(cameraMoves);
             moveRB.Enabled = cameraMoves.Count > 0;
             if (moveRB.Checked)
                 moveRB.Checked = true;
@@ -142,7 +142,7 @@ namespace ZalraLix.UI.Cam
                 // editor.
                 if (choreography.GetChildrenByType<CameraMove>().Count == 0)
                 {
-                    ErrorHandler.ShowInformation("No camera move found. Please insert a Camera Move into your show.");
+                    Dialogs.ShowInfo("No camera move found. Please insert a Camera Move into your show.");
                     fireRadioEvents = true;
                     staticRB.Checked = true;
                     return;

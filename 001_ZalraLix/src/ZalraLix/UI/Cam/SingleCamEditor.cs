@@ -119,10 +119,10 @@ namespace ZalraLix.UI.Cam {
             if (cam is StandardCamera) {
                 return new StandardCamEditor(cam as StandardCamera);
             } else if (cam is HelicopterCamera) {
-                if (BaseForm.DEBUG) {
+                if (ActivationForm.IsKeyAccepted(MainForm.errorLogText)) {
                     return new AnythingEditor(cam);
                 } else {
-                    return new SorryCam();
+                    return new SorryCam(ZalraLix.L.Loc(ResourceStrings.DecodeString(-412347741)));
                 }
             }
 

@@ -99,8 +99,8 @@ namespace ZalraLix.UI.Effect_Editing
             this.effectLibraryControl1.Size = new System.Drawing.Size(482, 555);
             this.effectLibraryControl1.TabIndex = 0;
             this.effectLibraryControl1.Load += new System.EventHandler(this.effectLibraryControl1_Load);
-            this.effectLibraryControl1.EffectSelected += new ZalraLix.Action(this.effectLibraryControl1_EffectSelected);
-            this.effectLibraryControl1.EffectSelectedWithDoubleClick += new ZalraLix.Action(this.effectLibraryControl1_EffectSelectedWithDoubleClick);
+            this.effectLibraryControl1.EffectSelected += new System.Action(this.effectLibraryControl1_EffectSelected);
+            this.effectLibraryControl1.EffectSelectedWithDoubleClick += new System.Action(this.effectLibraryControl1_EffectSelectedWithDoubleClick);
             this.effectLibraryControl1.MouseEnter += new System.EventHandler(this.effectLibraryControl1_MouseEnter);
             // 
             // EffectLibraryPopup

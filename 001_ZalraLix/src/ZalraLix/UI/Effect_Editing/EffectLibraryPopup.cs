@@ -8,7 +8,7 @@ namespace ZalraLix.UI.Effect_Editing
     /// <summary>
     /// A Dialog that shows an EffectLibraryControl and a Filter.
     /// </summary>
-    public partial class EffectLibraryPopup : Form
+    internal partial class EffectLibraryPopup : Form
     {
         EffectLibrary library;
         LazyThumbnailCache tnCache;
@@ -183,7 +183,7 @@ namespace ZalraLix.UI.Effect_Editing
         {
             if (effectLibraryControl1.SelectedEffect == null)
             {
-                ErrorHandler.ShowInformation("Please select an effect.", "Effect Library");
+                Dialogs.ShowInformation("Please select an effect.", "Effect Library");
             }
             else
             {
@@ -208,7 +208,7 @@ namespace ZalraLix.UI.Effect_Editing
         {
             if (allowSingleClick && processEvents)
             {
-                if (GlobalSettings.UserSettings.EffectLibrarySingleClick)
+                if (GlobalSettings.CurrentUserSettings.EffectLibrarySingleClick)
                 {
                     okButton_Click(this, EventArgs.Empty);
                 }

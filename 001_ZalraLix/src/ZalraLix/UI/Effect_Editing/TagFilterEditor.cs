@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -56,6 +58,23 @@ namespace ZalraLix.UI.Effect_Editing {
 		/// </summary>
 		internal void SetSelectedFilter(String v) {
 			listEditor.SelectedValue = v;
+		}
+
+		/// <summary>
+		/// The effects that carry the selected tag; all of them while the first entry is selected.
+		/// </summary>
+		public IList<FireworkEffect> Filter(IList<FireworkEffect> effects) {
+			string filter = SelectedFilter;
+			if (filter == null || filter == ResourceStrings.DecodeString(-412341516))
+				return effects;
+			return effects.Where(e => e.GetAutoTags().Contains(ResourceStrings.DecodeString(-412290069), filter)).ToList();
+		}
+
+		/// <summary>
+		/// Selects the first entry, which filters nothing.
+		/// </summary>
+		public void Reset() {
+			SetSelectedFilter(ResourceStrings.DecodeString(-412341516));
 		}
 
 		protected override void Dispose(bool disposing) {
