@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
 using SlimDX;
 using SlimEngine;
 using Xunit;
@@ -126,6 +128,45 @@ public class EffectsTests
 
     static FireworkEffectLibrary Load(Failures errors, string dir, params LibraryLocation[] presets) =>
         new FireworkEffectLibrary(presets.Append(new LibraryLocation(dir, false)).ToList(), dir, errors);
+
+    // The effect editor's new effect, as Tools > effect editor starts it: OK with an empty name is
+    // refused by the name popup, OK with a name saves a default shell as <author>/<name>.fwe.
+    [Fact]
+    public void NewEffectIsNamedInThePopupAndSaved() => InFolder((dir, errors) =>
+    {
+        var library = Load(errors, dir);
+        var show = new FireworkShow(library, GlobalSettings.GetInstance(), false, IntPtr.Zero, null, false);
+        bool refused = false;
+        int clicks = 0;
+        string log = null;
+        var timer = new System.Windows.Forms.Timer { Interval = 200 };
+        timer.Tick += (s, e) =>
+        {
+            var popup = Application.OpenForms.OfType<UserEffectNamePopup>().FirstOrDefault();
+            if (popup == null) return;
+            Func<string, Control> field = n => (Control)typeof(ZalraLix.UI.Effect_Editing.BaseIdentifierPopup).GetField(n, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(popup);
+            field("lbAuthor").Text = "Tester";
+            field("tbName").Text = clicks == 0 ? "" : "Comet";
+            Dialogs.FlushLog();
+            popup.ValidateChildren(); // as the focus leaving the boxes for OK does
+            ((Button)field("btnOK")).PerformClick();
+            if (clicks++ > 0)
+                return;
+            log = typeof(Dialogs.LogFile).GetField("pending", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Dialogs.Log).ToString();
+            refused = popup.Visible;
+        };
+        timer.Start();
+        using (var editor = new EffectEditorForm(show, null, false, System.Drawing.Size.Empty))
+        {
+            Assert.True(editor.PrepareNewEffect());
+            Assert.True(editor.Width >= 800 && editor.Height >= 600);
+        }
+        timer.Dispose();
+        Assert.True(refused);
+        Assert.Contains("Name and Author fields must not be empty.", log);
+        Assert.True(File.Exists(dir + "Tester/Comet.fwe"));
+        Assert.NotNull(Load(new Failures(), dir).Find(new EffectIdentifier("Comet", "Tester")).GetDescendantsByType<Shell>().FirstOrDefault());
+    });
 
     [Fact]
     public void LibraryAddsRenamesSavesAndReloadsAnEffect() => InFolder((dir, errors) =>

@@ -290,7 +290,7 @@ namespace ZalraLix.UI
                 else
                 {
                     IntTextbox intTextbox = new IntTextbox();
-                    intTextbox.ChangeBindingTo(data, this.intBoxDataMember);
+                    intTextbox.ChangeBindingTo(data, this.columns[j].dataMember);
                     control = intTextbox;
                 }
                 // Index j + 1 skips the row-number column at index 0 of lefts and widths.

@@ -41,8 +41,8 @@ namespace ZalraLix.UI.Effect_Editing
 			// The dimension editor edits cake.Shape directly and fills the whole group box.
 			groupBoxDimension.Controls.Add(new AnythingEditor(cake.Shape, string.Empty, false, null) { Dock = DockStyle.Fill });
 
-			trackbarTubes.ChangeBindingTo(cake, "Tubes");
-			trackbarSpread.ChangeBindingTo(cake, "Spread");
+			trackbarTubes.ChangeBindingTo(cake, "PerShotVariance");
+			trackbarSpread.ChangeBindingTo(cake, "IntervalVariance");
 
 			// Populate dropdown of fireworks
 			updateDropdown();
@@ -130,10 +130,10 @@ namespace ZalraLix.UI.Effect_Editing
 
 			cakeListEditor.ClearColumns();
 			cakeListEditor.AddUnboundCheckboxColumn(7f);
-			cakeListEditor.AddIntBoxColumn("...", 14f, L.Loc("Add to sequence..."));
+			cakeListEditor.AddIntBoxColumn("Repetitions", 14f, L.Loc("Add to sequence..."));
 			cakeListEditor.AddLabelColumn("No.", 6f);
-			cakeListEditor.AddComboboxColumn("Firework", AttachedFirework, 63f);
-			cakeListEditor.AddTextboxColumn("Delay", L.Loc("Delay before doing the next break (in milliseconds).\nDelay before stopping, if this is the last break."), 20f);
+			cakeListEditor.AddComboboxColumn("Node", AttachedFirework, 63f);
+			cakeListEditor.AddTextboxColumn("IntervalOverrideString", L.Loc("Delay before doing the next break (in milliseconds).\nDelay before stopping, if this is the last break."), 20f);
 			cakeListEditor.ChangeBindingTo(cake.Sequence);
 		}
 

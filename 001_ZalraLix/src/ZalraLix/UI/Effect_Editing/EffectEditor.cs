@@ -115,16 +115,19 @@ namespace ZalraLix.UI
         {
             tree.BeginUpdate();
             tree.Nodes.Clear();
+            TreeNode selected = null;
             if (effect != null)
             {
                 TreeNode root = CreateTreeNode(effect);
                 root.Text = effect.Name;
                 tree.Nodes.Add(root);
                 tree.ExpandAll();
-                TreeNode selected = Find(root, select);
-                tree.SelectedNode = selected ?? root;
+                selected = Find(root, select) ?? root;
             }
             tree.EndUpdate();
+            // Selected after the update, so that a node editor that fails to open leaves the tree
+            // drawn.
+            tree.SelectedNode = selected;
             ShowNodeEditor(SelectedNode);
         }
 

@@ -6,10 +6,10 @@ using ZalraLix.Effects;
 namespace ZalraLix.UI
 {
     /// <summary>
-    /// The effect editor window: edits a copy of a library effect (or a new one) in an
-    /// EffectEditor, previews it in a loop while Play is on, and saves it back to the library.
-    /// Effects of the preset library, or all effects when the editor is read-only, are saved as
-    /// new user effects.
+    /// The effect editor window: edits the working copy of a library effect (or a new one) that an
+    /// ItemEditor keeps, in an EffectEditor, and previews it in a loop while Play is on. Save goes
+    /// through the ItemEditor: a new effect, or one that would overwrite a read-only effect of the
+    /// library, is named in the effect name popup first.
     /// </summary>
     public class EffectEditorForm : Form
     {
@@ -17,12 +17,11 @@ namespace ZalraLix.UI
         private readonly EffectSelector effectSelector;
         private readonly bool readOnly;
         private readonly EffectEditor editor;
-        private readonly TextBox nameBox;
-        private readonly TextBox authorBox;
         private readonly CheckBox playBox;
         private readonly Button saveButton;
+        private readonly UserEffectNamePopup namePopup;
+        private readonly ItemEditor<FireworkEffect> itemEditor;
 
-        private FireworkEffect original;
         private EffectIdentifier lastOpenedEffect;
 
         internal EffectEditorForm(FireworkShow show, EffectSelector effectSelector, bool readOnly, Size size)
@@ -32,13 +31,17 @@ namespace ZalraLix.UI
             this.readOnly = readOnly;
 
             Text = L.Loc("Effect editor");
-            Size = size;
+            // No size is saved before the window was first resized; it then opens large enough for
+            // the tree, the preview and the node editor.
+            Size = size.IsEmpty ? new Size(1000, 700) : size;
             ShowInTaskbar = false;
 
             editor = new EffectEditor { Dock = DockStyle.Fill };
+            namePopup = new UserEffectNamePopup(show.GetEffectLibrary());
+            itemEditor = new ItemEditor<FireworkEffect>(show.GetEffectLibrary(), L.Loc(ResourceStrings.DecodeString(-412343509)), namePopup, true);
+            // Each new working copy (after opening and after saving) is the one the editor shows.
+            itemEditor.SubscribeSaved(Edit);
 
-            nameBox = new TextBox { Width = 200 };
-            authorBox = new TextBox { Width = 150 };
             playBox = new CheckBox { Text = L.Loc("Play"), Checked = true, AutoSize = true };
             saveButton = new Button { Text = L.Loc("Save"), AutoSize = true };
             saveButton.Click += (sender, e) => Save();
@@ -46,10 +49,6 @@ namespace ZalraLix.UI
             closeButton.Click += (sender, e) => Hide();
 
             var bar = new FlowLayoutPanel { Dock = DockStyle.Bottom, AutoSize = true };
-            bar.Controls.Add(new Label { Text = L.Loc("Name"), AutoSize = true });
-            bar.Controls.Add(nameBox);
-            bar.Controls.Add(new Label { Text = L.Loc("Author"), AutoSize = true });
-            bar.Controls.Add(authorBox);
             bar.Controls.Add(playBox);
             bar.Controls.Add(saveButton);
             bar.Controls.Add(closeButton);
@@ -93,22 +92,18 @@ namespace ZalraLix.UI
         }
 
         /// <summary>
-        /// Asks for the name of a new effect and starts it as a default shell. False when the user
-        /// cancels.
+        /// Starts a new effect, a default shell, and saves it under the author and name the popup
+        /// asks for. False when the user cancels.
         /// </summary>
         public bool PrepareNewEffect()
         {
-            FireworkEffectLibrary library = show.GetEffectLibrary();
-            using (var popup = new UserEffectNamePopup(library))
-            {
-                if (popup.ShowDialog(L.Loc("New effect"), string.Empty, false) != DialogResult.OK || popup.ID == null)
-                    return false;
-                FireworkEffect effect = FireworkEffect.NewDefaultShell();
-                effect.Identifier = new EffectIdentifier(popup.ID.Name, popup.ID.Author);
-                original = null;
-                Edit(effect);
-                return true;
-            }
+            itemEditor.SetItem(FireworkEffect.NewDefaultShell());
+            namePopup.DialogResult = DialogResult.None;
+            itemEditor.SaveItem(false);
+            if (namePopup.DialogResult != DialogResult.OK)
+                return false;
+            lastOpenedEffect = itemEditor.GetWorkingItem().Identifier;
+            return true;
         }
 
         /// <summary>
@@ -119,19 +114,13 @@ namespace ZalraLix.UI
             FireworkEffect effect = show.GetEffectLibrary().Find(id);
             if (effect == null)
                 return false;
-            original = effect;
-            FireworkEffect copy = SerializeHelper.CloneWithFilename(effect);
-            copy.ReadOnly = effect.ReadOnly;
             lastOpenedEffect = effect.Identifier;
-            Edit(copy);
+            itemEditor.SetItem(effect);
             return true;
         }
 
         private void Edit(FireworkEffect effect)
         {
-            nameBox.Text = effect.Name;
-            authorBox.Text = effect.Author;
-            nameBox.ReadOnly = authorBox.ReadOnly = readOnly;
             saveButton.Enabled = !readOnly;
             editor.SetEffect(effect, readOnly, effectSelector, show.GetEffectLibrary());
         }
@@ -153,27 +142,31 @@ namespace ZalraLix.UI
         }
 
         /// <summary>
-        /// Saves the edited effect. An effect under a new name, a new effect or a copy of a
-        /// read-only one gets a new file in the user library; otherwise its file is overwritten.
+        /// Saves the edited effect to the library. One that would overwrite a read-only effect is
+        /// saved as a new user effect, under a name the popup asks for.
         /// </summary>
         private void Save()
         {
-            FireworkEffect effect = editor.Effect;
+            FireworkEffect effect = itemEditor.GetWorkingItem();
             if (effect == null || readOnly)
                 return;
-            FireworkEffectLibrary library = show.GetEffectLibrary();
-            var id = new EffectIdentifier(nameBox.Text.Trim(), authorBox.Text.Trim());
-            if (id.Name.Length == 0)
-                return;
-
-            bool renamed = original == null || !original.Identifier.Equals(id);
-            bool newFile = renamed || effect.ReadOnly;
-            effect.Identifier = id;
-            effect.ReadOnly = false;
+            FireworkEffect stored = show.GetEffectLibrary().Find(effect.Identifier);
+            if (stored != null && stored.ReadOnly)
+            {
+                effect.FileName = string.Empty;
+                effect.BaseID.Name = string.Empty;
+            }
             effect.UpdateParameters();
-            library.SaveDefault(SerializeHelper.CloneWithFilename(effect), newFile);
-            original = library.Find(id);
-            lastOpenedEffect = id;
+            itemEditor.SaveItem(false);
+            if (itemEditor.GetWorkingItem().BaseID.IsValid)
+                lastOpenedEffect = itemEditor.GetWorkingItem().Identifier;
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+                itemEditor.Dispose();
+            base.Dispose(disposing);
         }
     }
 }
