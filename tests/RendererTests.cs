@@ -36,10 +36,35 @@ public class RendererTests : IDisposable
 
     public void Dispose()
     {
-        renderer.Dispose();
+        show.GetRenderer().Dispose();
         form.Dispose();
         Directory.Delete(dir, true);
     }
+
+    // Preferences OK with another quality preset: MainForm's handler reinitializes the show, whose
+    // new renderer has that preset's settings.
+    [Fact]
+    public void ReinitializeBuildsTheRendererWithTheNewQualityPreset()
+    {
+        UserSettings user = GlobalSettings.CurrentUserSettings;
+        GraphicsQuality.Preset saved = user.Quality;
+        try
+        {
+            user.Quality = GraphicsQuality.Preset.Low;
+            show.Reinitialize(true, ViewSettings.Empty, null, true, true);
+            SceneRenderer2 low = show.GetRenderer();
+            Assert.NotSame(renderer, low);
+            Assert.False(low.GetGraphicsQuality().Bloom);
+            user.Quality = GraphicsQuality.Preset.VeryHigh;
+            show.Reinitialize(true, ViewSettings.Empty, null, true, true);
+            Assert.True(show.GetRenderer().GetGraphicsQuality().MotionBlur && show.GetRenderer().GetGraphicsQuality().Bloom);
+        }
+        finally
+        {
+            user.Quality = saved;
+        }
+    }
+
 
     private static ParticleData Stars(int count, float life)
     {

@@ -714,6 +714,16 @@ internal sealed class FireworkShow
     }
 
 
+    /// <summary>
+    /// Builds the renderer anew from the current settings (the quality preset among them), with
+    /// the flags it had, and draws the choreography's current frame with it.
+    /// </summary>
+    internal void Reinitialize(bool render, ViewSettings viewSettings, Choreography currentChoreography, bool renderToDisplay, bool enableMarkingEffects)
+    {
+        RecreateRenderer();
+        UpdateEffects(render, viewSettings, currentChoreography, renderToDisplay, enableMarkingEffects);
+    }
+
     internal void RecreateRenderer()
     {
         RecreateRenderer(GetRenderer().renderOptions);

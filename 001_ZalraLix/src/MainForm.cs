@@ -1950,7 +1950,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 				if (preferences.GraphicsPreferencesChanged)
 				{
 					renderer.Pause();
-					renderer.UpdateEffects(true, ViewSettings.Empty, GetChoreography(), false, true);
+					renderer.Reinitialize(true, ViewSettings.Empty, GetChoreography(), false, true);
 					renderer.Resume();
 				}
 				if (preferences.TimelinePreferencesChanged)
