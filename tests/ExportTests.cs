@@ -104,6 +104,45 @@ public class ExportTests : IDisposable
 
     static string Log() => typeof(Dialogs.LogFile).GetField("pending", Hidden).GetValue(Dialogs.Log).ToString();
 
+    // Answers the next save dialog as the user would: the file typed in and Save, or Cancel.
+    static void AnswerSaveDialog(string file)
+    {
+        var timer = new Timer { Interval = 100 };
+        timer.Tick += (s, e) =>
+        {
+            Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "DialogForm");
+            if (dialog == null) return;
+            timer.Dispose();
+            var controls = dialog.Controls.Cast<Control>().ToList();
+            if (file != null)
+            {
+                Control name = controls.Single(c => c.Text == "File name:");
+                controls.OfType<ComboBox>().Single(c => c.Top == name.Top).Text = file;
+            }
+            controls.OfType<Button>().Single(b => b.Text == (file == null ? "Cancel" : "Save")).PerformClick();
+        };
+        timer.Start();
+    }
+
+    // CSV Export chosen in the Export menu as a click does: the save dialog asks for its file,
+    // which gets a row per cue; cancelled, nothing is written and no trial notice is shown.
+    [Fact]
+    public void CsvExportFromTheMenuAsksForItsFile()
+    {
+        string path = Path.Combine(dir, "menu.csv");
+        ToolStripItem csv = Menu(VakShow()).DropDownItems.Cast<ToolStripItem>().Single(i => i.Tag is CsvExportPlugin);
+        Dialogs.FlushLog();
+        AnswerSaveDialog(null);
+        csv.PerformClick();
+        Assert.False(File.Exists(path));
+        Assert.DoesNotContain("trial", Log());
+        AnswerSaveDialog(path);
+        csv.PerformClick();
+        Assert.Equal(4, File.ReadAllLines(path).Count(l => l.EndsWith(";Peony")));
+        Assert.Contains("trial", Log());
+    }
+
+
     [Fact]
     public void MenuHasAnItemPerPluginAndShowsThoseForTheShowsFiringSystem()
     {

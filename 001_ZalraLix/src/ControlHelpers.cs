@@ -11,19 +11,29 @@ using ZalraLix;
 static class ControlHelpers
 {
 	/// <summary>
-	/// A setting kept under the key in the user's registry key of the program, or the default when
-	/// there is none.
+	/// Whether the user cancelled the last request for a target file.
+	/// </summary>
+	internal static bool TargetCancelled;
+
+	/// <summary>
+	/// Asks for the target file that the setting under the key names: the save dialog starts from
+	/// the file kept there (in the user's registry key of the program), and the file chosen is kept
+	/// there. The default when the user cancels.
 	/// </summary>
 	internal static string GetSetting(string key, string defaultValue)
 	{
-		using (RegistryKey settings = Registry.CurrentUser.OpenSubKey(@"Software\" + GlobalSettings.DefaultConfigName))
+		using (RegistryKey settings = Registry.CurrentUser.CreateSubKey(@"Software\" + GlobalSettings.DefaultConfigName))
+		using (SaveFileDialog dialog = new SaveFileDialog())
 		{
-			if (settings == null)
+			object value = settings.GetValue(key);
+			dialog.FileName = value == null ? defaultValue : value.ToString();
+			TargetCancelled = dialog.ShowDialog() != DialogResult.OK;
+			if (TargetCancelled)
 			{
 				return defaultValue;
 			}
-			object value = settings.GetValue(key);
-			return value == null ? defaultValue : value.ToString();
+			settings.SetValue(key, dialog.FileName);
+			return dialog.FileName;
 		}
 	}
 

@@ -119,6 +119,15 @@ namespace ZalraLix.Plugins
                         item.Visible = plugin.AlwaysVisible || plugin.IndependentOfFiringSystem || plugin.GetAvailableConstraints().Contains(firingSystem);
                 }
             };
+            // The program hides the menu while it sets up; with the exports in it, it shows once the
+            // program runs.
+            var showMenu = new Timer { Interval = 1 };
+            showMenu.Tick += delegate
+            {
+                showMenu.Dispose();
+                menu.Visible = menu.DropDownItems.Count > 0;
+            };
+            showMenu.Start();
         }
 
         /// <summary>
@@ -134,6 +143,7 @@ namespace ZalraLix.Plugins
                 return;
 
             bool cancel = false;
+            ControlHelpers.TargetCancelled = false;
             plugin.BeforePopupSettings(ref cancel);
             if (cancel)
                 return;
@@ -211,7 +221,8 @@ namespace ZalraLix.Plugins
                 return;
             }
 
-            if (!plugin.DoesDisplayTrialLimitationItself && !ActivationForm.IsKeyAccepted(MainForm.errorLogText))
+            // No notice for an export that wrote nothing, its target not chosen.
+            if (!ControlHelpers.TargetCancelled && !plugin.DoesDisplayTrialLimitationItself && !ActivationForm.IsKeyAccepted(MainForm.errorLogText))
                 Dialogs.ExportWarning(L.Loc("This export was made with the trial version."), plugin.ExporterName);
         }
     }
