@@ -15,7 +15,11 @@ public class VideoTests : IDisposable
         if (Directory.Exists(Dir)) Directory.Delete(Dir, true);
     }
 
-    // A 3 s show: a 1 s music cue, and the 2 s a show adds at its end.
+    // A tone as 16-bit samples, not silent at its start.
+    static short Tone(int i) => (short)(i * 37 % 20000 - 9000);
+
+    // A 4 s show: a 1 s music cue (44.1 kHz mono, the tone) at 1 s, and the 2 s a show adds at its
+    // end.
     static string Show()
     {
         L.IsInUnitTestMode = true;
@@ -26,11 +30,11 @@ public class VideoTests : IDisposable
         if (File.Exists(show)) return show;
         Directory.CreateDirectory(Dir);
         var wave = new WaveFile();
-        wave.CreateWaveFile(song, true, 8000, 16);
-        for (int i = 0; i < 8000; i++) wave.WriteSample(new byte[2]);
+        wave.CreateWaveFile(song, true, 44100, 16);
+        for (int i = 0; i < 44100; i++) wave.WriteSample(BitConverter.GetBytes(Tone(i)));
         wave.Close();
         var choreography = new Choreography { FileName = show };
-        choreography.Add(new MusicCue(song));
+        choreography.Add(new MusicCue(song) { StartTime = 1 });
         choreography.SaveToFile();
         return show;
     }
@@ -72,6 +76,36 @@ public class VideoTests : IDisposable
         return i + 4;
     }
 
+    // The sound is silent until the music cue starts at 1 s, then holds the music at the cue's
+    // volume (0.5), then is silent again.
+    static void AssertMusicFromOneSecond(short[] sound)
+    {
+        Assert.All(sound.Take(44100), s => Assert.Equal(0, s));
+        for (int i = 0; i < 44100; i++)
+            Assert.InRange(sound[44100 + i], Math.Round(Tone(i) * 0.5) - 1, Math.Round(Tone(i) * 0.5) + 1);
+        Assert.All(sound.Skip(2 * 44100), s => Assert.Equal(0, s));
+    }
+
+    static short[] Samples(byte[] data, int start, int count)
+    {
+        var samples = new short[count / 2];
+        Buffer.BlockCopy(data, start, samples, 0, count - count % 2);
+        return samples;
+    }
+
+    // The audio of an AVI file: the data of its '01wb' chunks in the movi list.
+    static short[] AviSound(string file)
+    {
+        byte[] avi = File.ReadAllBytes(file);
+        var pcm = new MemoryStream();
+        for (int i = Find(avi, "movi"), size; System.Text.Encoding.ASCII.GetString(avi, i, 4) != "idx1"; i += 8 + size + (size & 1))
+        {
+            size = BitConverter.ToInt32(avi, i + 4);
+            if (System.Text.Encoding.ASCII.GetString(avi, i, 4) == "01wb") pcm.Write(avi, i + 8, size);
+        }
+        return Samples(pcm.ToArray(), 0, (int)pcm.Length);
+    }
+
     [Fact]
     public void RenderJobRecordsTheShowIntoAnAviOfTheAskedSizeAndRate()
     {
@@ -81,12 +115,13 @@ public class VideoTests : IDisposable
         using (var avi = File.OpenRead(Path.Combine(outDir, "-412350206.avi"))) avi.Read(h, 0, h.Length);
         int avih = Find(h, "avih") + 4, vids = Find(h, "vids"), auds = Find(h, "auds");
         int frames = BitConverter.ToInt32(h, avih + 16);
-        Assert.InRange(frames, 30, 31);
+        Assert.InRange(frames, 40, 41);
         Assert.Equal(854, BitConverter.ToInt32(h, avih + 32));
         Assert.Equal(480, BitConverter.ToInt32(h, avih + 36));
         Assert.Equal(10, BitConverter.ToInt32(h, vids + 20) / BitConverter.ToInt32(h, vids + 16));
         // The sound lasts as long as the frames, after 1/6 s of silence (44.1 kHz mono).
         Assert.Equal(Math.Round(frames / 10.0 * 44100) + 7350, BitConverter.ToInt32(h, auds + 28));
+        AssertMusicFromOneSecond(AviSound(Path.Combine(outDir, "-412350206.avi")).Skip(7350).ToArray());
     }
 
     [Fact]
@@ -102,7 +137,9 @@ public class VideoTests : IDisposable
         Assert.InRange(pngs.Length, 30, 300);
         Assert.Equal((pngs.Length - 1).ToString("D7") + ".png", Path.GetFileName(pngs.Last()));
         using (var last = Image.FromFile(pngs.Last())) Assert.Equal(new Size(640, 360), last.Size);
-        Assert.Equal(44 + 2 * (long)Math.Round(pngs.Length / 10.0 * 44100), new FileInfo(Path.Combine(outDir, "sound.wav")).Length);
+        byte[] wav = File.ReadAllBytes(Path.Combine(outDir, "sound.wav"));
+        Assert.Equal(44 + 2 * (long)Math.Round(pngs.Length / 10.0 * 44100), wav.Length);
+        AssertMusicFromOneSecond(Samples(wav, 44, wav.Length - 44));
     }
 
     [Fact]

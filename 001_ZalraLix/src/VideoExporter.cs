@@ -12,8 +12,9 @@ using ZalraLix;
 /// Records a show frame by frame. While it records, the show runs on the exporter's clock
 /// (CreateTimer), which moves one video frame on with each frame taken, so the video does not
 /// depend on how fast frames are drawn. Each frame goes through Progress (a writer thread when
-/// UseMultithreadedExport is set, else in place) to SaveFrameImage. Close writes the sound of the
-/// recording as a .wav file and hands it to CopyAudioFile.
+/// UseMultithreadedExport is set, else in place) to SaveFrameImage. The sound of each frame, the
+/// music the sound engine plays at its time, goes into a .wav file, which Close hands to
+/// CopyAudioFile.
 /// </summary>
 internal abstract class VideoExporter : IWrappedItem, IVideoRenderer, IDisposable
 {
@@ -31,6 +32,9 @@ internal abstract class VideoExporter : IWrappedItem, IVideoRenderer, IDisposabl
     protected string outputFile;
 
     private readonly Queue<byte[]> audioBuffers;
+    private readonly PyroSoundEngine soundEngine;
+    private WaveFile sound;
+    private string soundFile;
     private int frameNumber;
     private bool outputMoved;
     private bool closed;
@@ -42,6 +46,7 @@ internal abstract class VideoExporter : IWrappedItem, IVideoRenderer, IDisposabl
     {
         this.settings = settings;
         this.audioBuffers = audioBuffers;
+        this.soundEngine = soundEngine;
         if (settings.UseMultithreadedExport)
         {
             this.Progress = new AviCaptureWriter(this);
@@ -120,14 +125,16 @@ internal abstract class VideoExporter : IWrappedItem, IVideoRenderer, IDisposabl
             return false;
         }
         img.FrameNr = this.frameNumber;
+        int samples = (int)(this.SampleAt(this.frameNumber + 1) - this.SampleAt(this.frameNumber));
+        byte[] pcm = this.soundEngine == null ? new byte[samples * 4] : this.soundEngine.MixMusic(this.frameNumber / this.settings.FrameRate, samples);
         if (this.audioBuffers != null)
         {
-            // The sound card is a stand-in that plays nothing, so the sound of a frame is silence.
             lock (this.audioBuffers)
             {
-                this.audioBuffers.Enqueue(new byte[(int)(SoundSampleRate / this.settings.FrameRate) * 4]);
+                this.audioBuffers.Enqueue(pcm);
             }
         }
+        this.WriteSound(pcm);
         this.frameNumber++;
         bool written = this.Progress.ProcessFrame(img, owner);
         if (written)
@@ -164,20 +171,23 @@ internal abstract class VideoExporter : IWrappedItem, IVideoRenderer, IDisposabl
         }
         this.closed = true;
         this.Progress.Close(soundEngine, finishVideo);
-        if (finishVideo && this.frameNumber > 0)
+        if (this.sound == null)
         {
-            string soundFile = Path.Combine(Path.GetTempPath(), "ZalraLix_sound_" + Guid.NewGuid().ToString("N") + ".wav");
-            try
+            return;
+        }
+        try
+        {
+            this.sound.Close();
+            if (finishVideo)
             {
-                this.WriteSound(soundFile);
-                this.CopyAudioFile(soundFile);
+                this.CopyAudioFile(this.soundFile);
             }
-            finally
+        }
+        finally
+        {
+            if (File.Exists(this.soundFile))
             {
-                if (File.Exists(soundFile))
-                {
-                    File.Delete(soundFile);
-                }
+                File.Delete(this.soundFile);
             }
         }
     }
@@ -250,25 +260,29 @@ internal abstract class VideoExporter : IWrappedItem, IVideoRenderer, IDisposabl
     }
 
     /// <summary>
-    /// Writes the sound the show played while it was recorded, as long as the frames taken. The
-    /// sound card is a stand-in that plays nothing, so the sound is silence.
+    /// The first sound sample of a frame, so that the sound is as long as the frames taken.
     /// </summary>
-    private void WriteSound(string fileName)
+    private long SampleAt(int frame)
     {
-        long samples = (long)Math.Round(this.frameNumber / this.settings.FrameRate * SoundSampleRate);
-        WaveFile wave = new WaveFile();
-        wave.CreateWaveFile(fileName, true, SoundSampleRate, 16);
-        try
+        return (long)Math.Round(frame / this.settings.FrameRate * SoundSampleRate);
+    }
+
+    /// <summary>
+    /// Appends the sound of a frame (16-bit stereo) to the sound file, as the mono mean of its two
+    /// sides.
+    /// </summary>
+    private void WriteSound(byte[] pcm)
+    {
+        if (this.sound == null)
         {
-            byte[] silence = new byte[2];
-            for (long i = 0; i < samples; i++)
-            {
-                wave.WriteSample(silence);
-            }
+            this.soundFile = Path.Combine(Path.GetTempPath(), "ZalraLix_sound_" + Guid.NewGuid().ToString("N") + ".wav");
+            this.sound = new WaveFile();
+            this.sound.CreateWaveFile(this.soundFile, true, SoundSampleRate, 16);
         }
-        finally
+        for (int i = 0; i + 3 < pcm.Length; i += 4)
         {
-            wave.Close();
+            int mono = ((short)(pcm[i] | (pcm[i + 1] << 8)) + (short)(pcm[i + 2] | (pcm[i + 3] << 8))) / 2;
+            this.sound.WriteSample(new[] { (byte)mono, (byte)(mono >> 8) });
         }
     }
 

@@ -232,6 +232,13 @@ namespace SlimEngine
             // frames belong to the form's thread only.
             if (form.InvokeRequired)
                 return;
+            // Windows shows the common file dialogs in a native message loop that raises no Idle,
+            // so no frame is drawn while one is open; Mono shows them as forms of its own.
+            foreach (Form open in Application.OpenForms)
+            {
+                if (open.GetType().DeclaringType == typeof(CommonDialog))
+                    return;
+            }
             // Mono goes on raising Idle while it closes the other open forms after the window is
             // closed and disposed; a disposed window draws no frame.
             while (!form.IsDisposed && AppStillIdle)

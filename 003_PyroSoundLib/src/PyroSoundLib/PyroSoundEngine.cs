@@ -97,15 +97,42 @@ namespace PyroSoundLib {
         }
 
         /// <summary>
-        /// Called each frame with the show's time and the camera, which is the listener. Music
-        /// that has played to its end stops.
+        /// Called each frame with the show's time and the camera, which is the listener. Music that
+        /// started playing is heard from this time on, and music that stopped until this time;
+        /// music that has played to its end, in show time, stops.
         /// </summary>
         public void Frame ( double time, Vector3 listenerPosition, Vector3 listenerDirection, Vector3 listenerUp ) {
             lock ( sources ) {
                 foreach ( SoundSource source in sources ) {
-                    if ( source.IsPlaying && source.GetRealPlaybackPosition() >= source.Duration ) source.StopPlaying();
+                    if ( source.IsPlaying ) {
+                        if ( double.IsNaN(source.HeardFrom) ) source.HeardFrom = time;
+                        if ( source.StartPosition + time - source.HeardFrom >= source.Duration ) source.StopPlaying();
+                    }
+                    if ( !source.IsPlaying && !double.IsNaN(source.HeardFrom) && double.IsNaN(source.HeardUntil) ) source.HeardUntil = time;
                 }
             }
+        }
+
+        /// <summary>
+        /// The music that a recorded frame hears: sampleCount samples of 16-bit stereo PCM at 44.1
+        /// kHz from the show time on, the mix of all music heard playing then (up to its end), each
+        /// from its playback position at that time; silence where none plays.
+        /// </summary>
+        /// <exception cref="SoundException">A music file can no longer be decoded.</exception>
+        public byte[] MixMusic ( double time, int sampleCount ) {
+            float[] mix = new float[sampleCount * 2];
+            lock ( sources ) {
+                foreach ( SoundSource source in sources ) {
+                    if ( !double.IsNaN(source.HeardFrom) && !( source.HeardUntil <= time ) ) source.MixInto(mix, 44100, source.StartPosition + time - source.HeardFrom);
+                }
+            }
+            byte[] pcm = new byte[mix.Length * 2];
+            for ( int i = 0; i < mix.Length; i++ ) {
+                short sample = (short)Math.Max(short.MinValue, Math.Min(short.MaxValue, Math.Round(mix[i] * 32768)));
+                pcm[2 * i] = (byte)sample;
+                pcm[2 * i + 1] = (byte)( sample >> 8 );
+            }
+            return pcm;
         }
 
         /// <summary>
