@@ -1,4 +1,6 @@
 using System;
+using System.Linq;
+using ZalraLix.Effects;
 using System.Runtime.InteropServices;
 using System.Drawing;
 using System.Windows.Forms;
@@ -75,6 +77,66 @@ public class StartTests
             PyroSoundEngine.ThreadedLoading = true;
         }
     }
+
+    // Benchmark mode (its switch): the shipped benchmark show plays, and the results box reports
+    // the deviation and maximum of the timed frames.
+    [Fact]
+    public void BenchmarkReportsStatisticsOfItsTimedFrames()
+    {
+        TestProgram.Start();
+        string folder = Environment.CurrentDirectory;
+        Environment.CurrentDirectory = System.IO.Path.GetDirectoryName(typeof(MainForm).Assembly.Location); // the benchmark shows' folder
+        Dialogs.FlushLog();
+        var window = new RenderWindow(false, new Size(640, 480), GlobalSettings.GetInstance());
+        window.commandArgs = new string[0];
+        window.benchmarkMode = true;
+        window.keepRecoverFile = false; // the played show is then not offered for saving at the end
+        window.Show();
+        Func<string> log = () => typeof(Dialogs.LogFile).GetField("pending", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Dialogs.Log).ToString();
+        try
+        {
+            new Framework(window, new FrameCounter(window, 2000, () => log().Contains("-412298326:"))).Run(); // the box's caption
+        }
+        finally
+        {
+            Environment.CurrentDirectory = folder;
+        }
+        string[] box = log().Split('\n');
+        Func<string, double> value = key => double.Parse(box.Single(l => l.StartsWith(key)).Substring(key.Length).Trim(), System.Globalization.CultureInfo.InvariantCulture);
+        Assert.True(value("-412298261") > 0); // standard deviation
+        Assert.True(value("-412298364") > 0); // maximum
+        Assert.True(value("-412298295") > 10); // frames
+    }
+
+    // An effect file as the only argument: once the window is set up, the effect is open in the
+    // effect editor.
+    [Fact]
+    public void EffectFileOpensInTheEffectEditor()
+    {
+        TestProgram.Start();
+        string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N") + "-412287607");
+        FireworkEffect effect = FireworkEffect.NewDefaultShell();
+        effect.Identifier = new EffectIdentifier("Nova", "Starter");
+        effect.FileName = file;
+        SerializeHelper.SaveToFile(effect);
+        var window = new RenderWindow(false, new Size(640, 480), GlobalSettings.GetInstance());
+        window.commandArgs = new string[0];
+        window.pendingFileName = file;
+        window.Show();
+        new Framework(window, new FrameCounter(window, 3)).Run();
+        var layout = (MainLayoutManager)typeof(MainForm).GetField("sessionHost", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(window);
+        try
+        {
+            Assert.Equal(effect.Identifier, layout.effectEditor.PreviewControl.Effect.Identifier);
+            Assert.NotNull(layout.effectEditor.PreviewControl.Effect.GetDescendantsByType<Stars>().FirstOrDefault());
+        }
+        finally
+        {
+            layout.effectEditor.Dispose();
+            System.IO.File.Delete(file);
+        }
+    }
+
 
     // The clock only runs while a window of the program is active; with no window manager under
     // Xvfb, the test gives the window the input focus as a click would.

@@ -48,11 +48,11 @@ internal sealed class Choreographer : UserControl
     }
 
     /// <summary>
-    /// True while the fronts tab is the one shown.
+    /// True while the fronts tab is the one shown; false once the window is closed.
     /// </summary>
     public bool IsActive()
     {
-        return Visible && frontsTab.Enabled && tabs.SelectedTab == frontsTab;
+        return !IsDisposed && Visible && frontsTab.Enabled && tabs.SelectedTab == frontsTab;
     }
 
     /// <summary>

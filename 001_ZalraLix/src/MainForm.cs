@@ -253,6 +253,31 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 		aboutItem.Visible = registered;
 	}
 
+	/// <summary>
+	/// The effect of the effect file given on the command line, read as the library reads its
+	/// files, and put into the library; null when there is none, or when it cannot be read, which
+	/// is then listed with the library's load failures.
+	/// </summary>
+	private FireworkEffect LoadPendingEffect(List<FireworkEffectLibrary.LoadFailure> failures)
+	{
+		if (string.IsNullOrEmpty(pendingFileName))
+		{
+			return null;
+		}
+		try
+		{
+			FireworkEffect effect = FireworkEffect.LoadFromFile(pendingFileName);
+			GlobalSettings.CheckVersionMismatch(effect);
+			effectLibrary.AddOrOverwrite(effect);
+			return effect;
+		}
+		catch (Exception exc)
+		{
+			failures.Add(new FireworkEffectLibrary.LoadFailure(pendingFileName, exc));
+			return null;
+		}
+	}
+
 	public bool IsStartMaximized()
 	{
 		return startMaximized;
@@ -466,10 +491,12 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 			}
 
 			string errors = string.Empty;
+			FireworkEffect pendingEffect = null;
 			try
 			{
 				List<FireworkEffectLibrary.LoadFailure> failedToLoadEffects = new List<FireworkEffectLibrary.LoadFailure>();
 				effectLibrary = new FireworkEffectLibrary(GlobalSettings.GetInstance().EffectLibraryLocations, GlobalSettings.GetInstance().UserEffectPath, failedToLoadEffects);
+				pendingEffect = LoadPendingEffect(failedToLoadEffects);
 				// Effects that fail to load do not stop startup. Their paths are gathered into
 				// errors, shown at the end of Init, and written in full to the log file.
 				if (failedToLoadEffects.Count > 0)
@@ -687,6 +714,10 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 			}
 			// Set last. Key input is ignored until the whole of Init has succeeded.
 			initialized = true;
+			if (pendingEffect != null)
+			{
+				sessionHost.OpenEffectEditor(renderer, pendingEffect.Identifier, IsStartMaximized(), GetSavedSize());
+			}
 		}
 		catch (SlimCapsNotSupportedException e)
 		{
@@ -1216,9 +1247,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 	{
 		if (benchmarkMode)
 		{
-			List<double> timings = new List<double>();
-			timings.Add(0d);
-			// The statistics come from one zero entry, not from frameTimings.
+			List<double> timings = frameTimings;
 			double deviation = MyMath.StandardDeviation(timings);
 			double max = MyMath.Max(timings);
 			string vsync = ResourceStrings.DecodeString(-412299096) + renderer.GetRenderer().VSync;
