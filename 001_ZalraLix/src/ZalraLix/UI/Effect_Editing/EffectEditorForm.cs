@@ -46,7 +46,7 @@ namespace ZalraLix.UI
             saveButton = new Button { Text = L.Loc("Save"), AutoSize = true };
             saveButton.Click += (sender, e) => Save();
             var closeButton = new Button { Text = L.Loc("Close"), AutoSize = true };
-            closeButton.Click += (sender, e) => Hide();
+            closeButton.Click += (sender, e) => Close();
 
             var bar = new FlowLayoutPanel { Dock = DockStyle.Bottom, AutoSize = true };
             bar.Controls.Add(playBox);
@@ -58,8 +58,9 @@ namespace ZalraLix.UI
 
             FormClosing += (sender, e) =>
             {
-                // Closing only hides the editor, so that it can be opened again.
-                if (e.CloseReason == CloseReason.UserClosing)
+                // Closing only hides the editor, so that it can be opened again; a modal one (a new
+                // effect) ends its dialog, which leaves it undisposed and gives the main window back.
+                if (e.CloseReason == CloseReason.UserClosing && !Modal)
                 {
                     e.Cancel = true;
                     Hide();
