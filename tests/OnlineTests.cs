@@ -215,6 +215,75 @@ public class OnlineTests : IDisposable
         Assert.Equal(L.Loc("This collection is already in your library."), Download(Library(lib), 5)); // read again from its files
     }
 
+    // Two effects of the user's library chosen in the effect selector go up as a collection; the
+    // number the stand-in answers brings them down again into a fresh library.
+    [Fact]
+    public void OwnEffectsAreUploadedAndDownloadedByTheirNumber()
+    {
+        TestProgram.Start();
+        string user = GlobalSettings.GetInstance().UserEffectPath;
+        foreach (string name in new[] { "Peony", "Willow" })
+        {
+            FireworkEffect shell = FireworkEffect.NewDefaultShell();
+            shell.Identifier = new EffectIdentifier(name, "Ann");
+            shell.FileName = user + "Ann/" + name + ".fwe";
+            SerializeHelper.SaveToFile(shell);
+        }
+        GlobalSettings.OnlineEffectsServer = Serve((a, d) => new OnlineEffectsServer(a, d));
+        try
+        {
+            FireworkEffectLibrary library = Library(user);
+            var selector = new EffectSelector(library, thumbnails, () => new OpenEffectEditorReturns());
+            Choose(selector, true);
+            Assert.Equal(string.Format(L.Loc("Uploaded as collection {0}."), 1), Upload(library, selector, "Finale", "Ann"));
+            FireworkEffectLibrary fresh = Library(In("fresh") + "/");
+            Assert.StartsWith(string.Format(L.Loc("{0} new effects imported from '{1}' by {2}."), 2, "Finale", "Ann"), Download(fresh, 1));
+            Assert.Single(fresh.Find("Ann", "Willow").GetDescendantsByType<Stars>());
+
+            Assert.Equal(L.Loc("Please give the collection a name and an uploader."), Upload(library, selector, "", "Ann"));
+            Choose(selector, false);
+            Assert.Equal(L.Loc("Please choose the effects to upload."), Upload(library, selector, "Finale", "Ann"));
+            GlobalSettings.OnlineEffectsServer = "http://127.0.0.1:1/"; // refuses
+            Choose(selector, true);
+            Assert.Equal(L.Loc("Unable to connect to server right now, please try again later."), Upload(library, selector, "Finale", "Ann"));
+        }
+        finally
+        {
+            Directory.Delete(user + "Ann", true);
+        }
+    }
+
+    // Answers the effect selector when it next shows: every effect clicked and OK, or Cancel.
+    static void Choose(EffectSelector selector, bool pick)
+    {
+        var timer = new Timer { Interval = 200 };
+        timer.Tick += (t, e) =>
+        {
+            if (!selector.Visible) return;
+            timer.Dispose();
+            Func<Control, IEnumerable<Control>> all = null;
+            all = c => c.Controls.Cast<Control>().SelectMany(k => new[] { k }.Concat(all(k)));
+            if (pick)
+                foreach (ListViewItem item in all(selector).OfType<ListView>().Single().Items)
+                    item.Selected = true; // as a click on each
+            ((Button)selector.Controls.Find(pick ? "okButton" : "cancelButton", true).Single()).PerformClick();
+        };
+        timer.Start();
+    }
+
+    string Upload(FireworkEffectLibrary library, EffectSelector selector, string name, string uploader)
+    {
+        using (var form = new OnlineSystem(selector, library, thumbnails, false))
+        {
+            form.Show();
+            TextBox[] boxes = form.Controls.OfType<TextBox>().ToArray();
+            boxes[0].Text = name;
+            boxes[1].Text = uploader;
+            form.Controls.OfType<Button>().Last().PerformClick();
+            return form.Controls.OfType<Label>().Last().Text;
+        }
+    }
+
     [Fact]
     public void AMissingOrUnreadableCollectionImportsNothing()
     {
@@ -248,7 +317,7 @@ public class OnlineTests : IDisposable
         {
             form.Show();
             form.Controls.OfType<NumericUpDown>().Single().Value = number;
-            form.Controls.OfType<Button>().Single().PerformClick();
+            form.Controls.OfType<Button>().First().PerformClick();
             return form.Controls.OfType<Label>().Last().Text;
         }
     }
