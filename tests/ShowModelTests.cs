@@ -76,6 +76,23 @@ public class ShowModelTests : IDisposable
         Assert.False(back.HasChangesSinceFile(show.FileName, lib)); // so closing it asks nothing
     }
 
+    // The show the program starts with is one of this version, whose timeline keeps cues in
+    // their rows: saved and reopened, each cue is back in its row.
+    [Fact]
+    public void CuesOfTheStartShowComeBackInTheirRows()
+    {
+        host.LoadFromFile(lib, Path.Combine(Path.GetDirectoryName(typeof(MainForm).Assembly.Location), "2-foride-1Rok_OprF.ptrn"), false);
+        Choreography show = Show(Shot(1f), Shot(2f));
+        show.Items[1].ViewState.TrackNr = 2;
+        show.FileName = dir + "/rows";
+
+        Assert.True(host.Save(this, EventArgs.Empty, false));
+        host.LoadFromFile(lib, show.FileName, false);
+
+        ChoreographyViewstate rows = host.GetChoreography().ChViewstate;
+        Assert.Equal(new[] { rows.GetTrackY(0), rows.GetTrackY(2) }, host.GetChoreography().Items.Select(rows.GetCueY));
+    }
+
     [Fact]
     public void BrokenShowFilesAreRefusedWithTheCodesMessage()
     {

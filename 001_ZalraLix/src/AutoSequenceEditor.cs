@@ -38,8 +38,8 @@ internal sealed class AutoSequenceEditor:UserControl
         _model=a;
         if (_model!=null) {
             _model.Changed+=new BaseModel.ChangedDelegate(OnSequenceChanged);
-            advStart.ChangeBindingTo(_model,"Minimum");
-            advEnd.ChangeBindingTo(_model,"Maximum");
+            advStart.ChangeBindingTo(_model,"Count");
+            advEnd.ChangeBindingTo(_model,"FireDuration");
             cueTimeStart.BindAngle(a.Start);
             cueTimeEnd.BindAngle(a.End);
             cboTime.ChangeBindingTo(_model,"Timing",_model.Timing.GetType());

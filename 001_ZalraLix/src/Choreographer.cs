@@ -3,11 +3,17 @@ using ZalraLix;
 using ZalraLix.Choreography_Data_Model;
 using ZalraLix.Effects;
 using ZalraLix.UI;
+using ZalraLix.UI.GenericUI;
+using ZalraLixShared.GenericUI;
 
 /// <summary>
-/// The pane beside the 3D view: the properties of the selected cue on one tab, the fronts of
-/// the show on the other. While the fronts tab is shown, new cues go to the selected front and
-/// the 3D view highlights the fronts.
+/// The pane beside the 3D view, placed as the older Sidebar placed its editors: the selected
+/// cue on one tab (CueEditor for the kinds it edits, the generic editor for the others, and
+/// under either the cue's firing addresses), the fronts of the show with the firing modules and
+/// the selected cue's front on the other. While the fronts tab is shown, new cues go to the
+/// selected front and the 3D view highlights the fronts. A camera move is edited with CueEditor's
+/// camera editor: CameraMoveEditor2 binds its cameras by names this build hides (see README), and
+/// its handlers on the show would then fail while camera moves are added or removed.
 /// </summary>
 internal sealed class Choreographer : UserControl
 {
@@ -21,7 +27,18 @@ internal sealed class Choreographer : UserControl
 
     private readonly TabPage frontsTab;
 
+    // Kept at the size its designer gives it, which its editors are anchored in; the tab scrolls.
+    private readonly CueEditor kindEditor = new CueEditor { AutoSize = false };
+
+    private readonly FiringSystemModuleListEditor modulesEditor = new FiringSystemModuleListEditor { Dock = DockStyle.Bottom, Height = 150 };
+
+    private readonly FrontSelector frontSelector = new FrontSelector { Dock = DockStyle.Bottom };
+
     private AnythingEditor cueEditor;
+
+    private AnythingEditor addressEditor;
+
+    private Choreography choreography;
 
     private Cue shownCue;
 
@@ -36,9 +53,12 @@ internal sealed class Choreographer : UserControl
         FrontsEditor.MouseEnter += delegate { mouseOverFronts = true; };
         FrontsEditor.MouseLeave += delegate { mouseOverFronts = false; };
 
-        cueTab = new TabPage(L.Loc("Cue"));
+        cueTab = new TabPage(L.Loc("Cue")) { AutoScroll = true };
+        cueTab.Controls.Add(kindEditor);
         frontsTab = new TabPage(L.Loc("Fronts"));
         frontsTab.Controls.Add(FrontsEditor);
+        frontsTab.Controls.Add(frontSelector);
+        frontsTab.Controls.Add(modulesEditor);
 
         tabs = new TabControl();
         tabs.Dock = DockStyle.Fill;
@@ -70,8 +90,11 @@ internal sealed class Choreographer : UserControl
 
     public void OnChoreographyLoaded(Choreography choreography)
     {
+        this.choreography = choreography;
         Reset();
         FrontsEditor.OnChoreographyChanged(choreography);
+        // A module's editor offers the show's fronts to connect it to.
+        modulesEditor.ChangeBindingTo(choreography, "Modules", new MyPropertyBag { { "AllFronts", choreography.Fronts } });
         // Shows whose specification forbids editing fronts keep the tab, disabled.
         frontsTab.Enabled = choreography.Spec.AllowFrontEditor;
         if (!frontsTab.Enabled && tabs.SelectedTab == frontsTab)
@@ -81,17 +104,24 @@ internal sealed class Choreographer : UserControl
     }
 
     /// <summary>
-    /// Empties the cue tab.
+    /// Empties the cue tab (CueEditor asks for a cue) and the front choice.
     /// </summary>
     public void Reset()
     {
         shownCue = null;
-        if (cueEditor != null)
+        foreach (AnythingEditor editor in new[] { cueEditor, addressEditor })
         {
-            cueTab.Controls.Remove(cueEditor);
-            cueEditor.Dispose();
-            cueEditor = null;
+            if (editor != null)
+            {
+                cueTab.Controls.Remove(editor);
+                editor.Dispose();
+            }
         }
+        cueEditor = addressEditor = null;
+        kindEditor.ChangeBindingTo(null, choreography);
+        kindEditor.Visible = true;
+        frontSelector.Bind(null, choreography == null ? null : choreography.Fronts);
+        frontSelector.Enabled = false;
     }
 
     /// <summary>
@@ -109,10 +139,32 @@ internal sealed class Choreographer : UserControl
             return;
         }
         shownCue = cue;
-        cueEditor = new AnythingEditor();
-        cueEditor.Dock = DockStyle.Fill;
-        cueEditor.ChangeBindingTo(cue, "cue_editor");
-        cueTab.Controls.Add(cueEditor);
+        if (kindEditor.CanEdit(cue))
+        {
+            kindEditor.ChangeBindingTo(cue, choreography);
+        }
+        else
+        {
+            kindEditor.Visible = false;
+            cueEditor = new AnythingEditor();
+            cueEditor.Size = kindEditor.Size;
+            cueEditor.ChangeBindingTo(cue, "cue_editor");
+            cueTab.Controls.Add(cueEditor);
+        }
+        // The addresses: the channel of a cue, those of a sequence's shots; the editors find the
+        // show's firing modules under the cue key of the bag, and the way its firing system writes
+        // an address under the converter key.
+        var bag = new MyPropertyBag();
+        bag[GenericEditor.propertyBagKeyData_Cue] = choreography;
+        bag[GenericEditor.propertyBagKeyConverter] = ModuleBase.CreateByName(choreography.ExportSettings.ConstraintsPreset).CreateChannelConverter();
+        addressEditor = new AnythingEditor(cue, cue is AutoSequence ? "export_as" : "export", true, bag);
+        addressEditor.Location = new System.Drawing.Point(0, kindEditor.Bottom);
+        addressEditor.Width = kindEditor.Width;
+        cueTab.Controls.Add(addressEditor);
+
+        var frontElement = cue as IFrontElement;
+        frontSelector.Bind(frontElement, choreography.Fronts);
+        frontSelector.Enabled = frontElement != null;
     }
 
     /// <summary>

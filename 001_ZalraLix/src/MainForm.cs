@@ -39,6 +39,8 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 	private ChoreographyHub choreographyHub;
 	private BeatEditorForm beatEditorForm;
 	protected MainLayoutManager sessionHost;
+
+	private readonly CameraPlayer cameraPlayer = new CameraPlayer();
 	public RenderJob scriptHost;
 
 	/// <summary>
@@ -963,6 +965,16 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 
 		AdapterHost adapterHost = choreography;
 		adapterHost.GetAdapter().SyncModules(choreography.Modules);
+
+		// The 3D view shows the show's camera: its camera moves at the playhead while it follows
+		// them, else its static camera. The effect editor and the world editor have their own.
+		if (!editorVisible && !previewVisible)
+		{
+			if (choreography.ActiveCam == Choreography.ActiveCamEnum.Moving)
+				cameraPlayer.Apply(choreography, renderer.GetRenderer());
+			else
+				choreography.StaticCamera.Activate(renderer.GetRenderer().cameraBinding);
+		}
 
 		Choreographer frontsPane = sessionHost.session.FrontsPane;
 		bool recording = renderer.sequencer.IsRecording();

@@ -7,7 +7,7 @@ namespace ZalraLix.UI
     using System.Windows.Forms;
 
     /// <summary>
-    /// Edits a music cue: the trackbar is bound to its TimeInMinutes and three buttons set its
+    /// Edits a music cue: the trackbar is bound to its Volume and three buttons set its
     /// display height.
     /// </summary>
     public class MusicCueEditor : UserControl
@@ -38,7 +38,7 @@ namespace ZalraLix.UI
                 // Setting null keeps the trackbar bound to the previous cue.
                 if (value != null)
                 {
-                    this.advancedTrackbar1.ChangeBindingTo(value, "TimeInMinutes");
+                    this.advancedTrackbar1.ChangeBindingTo(value, "Volume");
                 }
             }
         }

@@ -27,7 +27,7 @@ namespace ZalraLix.UI {
                 toControl.Changed -= MyDirection_Changed;
             }
             this.toControl = myCue;
-            atbDirection.ChangeBindingTo(myCue, "AngleRadians");
+            atbDirection.ChangeBindingTo(myCue, "Angle");
             if (myCue != null) {
                 myCue.Changed += MyDirection_Changed;
             }

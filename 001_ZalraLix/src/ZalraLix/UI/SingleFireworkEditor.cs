@@ -4,7 +4,8 @@ using ZalraLix.Choreography_Data_Model;
 namespace ZalraLix.UI
 {
     /// <summary>
-    /// The properties of one firework cue, in the generic property editor.
+    /// The properties of one firework cue that the cue pane edits (context "cue_editor"), in the
+    /// generic property editor.
     /// </summary>
     internal class SingleFireworkEditor : UserControl
     {
@@ -17,7 +18,7 @@ namespace ZalraLix.UI
 
         public void ChangeBindingTo(FireworkCue cue)
         {
-            editor.ChangeBindingTo(cue);
+            editor.ChangeBindingTo(cue, "cue_editor");
         }
     }
 }

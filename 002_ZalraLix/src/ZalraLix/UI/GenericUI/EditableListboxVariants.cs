@@ -20,6 +20,7 @@ namespace ZalraLix.UI.GenericUI
 	{
 		protected readonly TEditor listEditor;
 		private readonly AnythingEditor objectEditor;
+		private ZalraLixShared.GenericUI.MyPropertyBag propertyBag;
 
 		public EditableListboxWithObjectEditor()
 		{
@@ -34,11 +35,21 @@ namespace ZalraLix.UI.GenericUI
 			listEditor.SelectedItemChanged += OnSelectedItemChanged;
 		}
 
+		/// <summary>
+		/// Lists the items of the object's list property, as the list editor does; the item editor
+		/// gets the bag (the values its editors look up, such as "AllFronts").
+		/// </summary>
+		public void ChangeBindingTo(object obj, string listProperty, ZalraLixShared.GenericUI.MyPropertyBag propertyBag)
+		{
+			this.propertyBag = propertyBag;
+			listEditor.ChangeBindingTo(obj, listProperty);
+		}
+
 		private void OnSelectedItemChanged(T item)
 		{
 			if (item != null)
 			{
-				objectEditor.ChangeBindingTo(item);
+				objectEditor.ChangeBindingTo(item, string.Empty, propertyBag);
 			}
 			objectEditor.Visible = item != null;
 		}
