@@ -15,7 +15,7 @@ using ZalraLix.UI;
 using ZalraLix.UI.Cam;
 using ZalraLix.UI.GenericUI;
 
-// The pane beside the 3D view and the view's camera, in the running program.
+// The pane beside the 3D view, the view's camera and the beat editor, in the running program.
 public class CuePaneTests
 {
     readonly EffectIdentifier shell = new EffectIdentifier("Shell", "Pane");
@@ -27,6 +27,7 @@ public class CuePaneTests
         readonly Action<Program> checks;
         readonly string saved = System.IO.Path.GetTempFileName();
         int frames;
+        bool finish;
         Exception failure;
 
         public Program(Action<Program> checks)
@@ -37,8 +38,29 @@ public class CuePaneTests
             var closer = new System.Windows.Forms.Timer { Interval = 200 };
             closer.Tick += (s, e) =>
             {
+                if (finish && Application.OpenForms.Count == 1)
+                {
+                    finish = false;
+                    Finish();
+                }
                 foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f != window).ToArray())
                 {
+                    if (form is BeatEditorForm editor && Dialog != null)
+                    {
+                        try
+                        {
+                            if (!Dialog(editor))
+                                continue;
+                        }
+                        catch (Exception x)
+                        {
+                            failure = x;
+                            editor.Close();
+                        }
+                        Dialog = null;
+                        finish = true;
+                        continue;
+                    }
                     others.Add(form.GetType().Name + " " + form.Text); // an error report or a question
                     form.Close();
                 }
@@ -52,6 +74,10 @@ public class CuePaneTests
                 throw new Xunit.Sdk.XunitException(failure.ToString());
             Assert.Empty(others);
         }
+
+        // Drives the beat editor a step on each tick while it is open; true once it is done.
+        public Func<BeatEditorForm, bool> Dialog;
+        public int Frames => frames;
 
         public MainForm Window => window;
         public Choreography Show => (Choreography)typeof(MainForm).GetMethod("GetChoreography", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(window, null);
@@ -79,6 +105,12 @@ public class CuePaneTests
             {
                 failure = e;
             }
+            if (Dialog == null)
+                Finish();
+        }
+
+        void Finish()
+        {
             // Saved, the changed show is not offered for saving when the window closes.
             Show.FileName = saved;
             Show.SaveToFile();
@@ -198,5 +230,56 @@ public class CuePaneTests
             p.Window.Frame();
             Assert.Equal(new Vector3(0, 1.7f, -350), p.ViewPosition);
         });
+    }
+
+    static T Part<T>(object o, string name) => (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
+
+    // A music cue's context entry opens the beat editor; it plays while the program's frames run,
+    // and the beats and phrases marked at its cursor go to the cue on OK.
+    [Fact]
+    public void TheBeatEditorPlaysAMusicCueAndGivesItsMarkedBeatsToTheCue()
+    {
+        TestProgram.Start();
+        string wav = System.IO.Path.GetTempFileName() + ".wav";
+        using (var w = new System.IO.BinaryWriter(System.IO.File.Create(wav)))
+        {
+            w.Write("RIFF".ToCharArray()); w.Write(36 + 32000); w.Write("WAVEfmt ".ToCharArray());
+            w.Write(16); w.Write((short)1); w.Write((short)1); w.Write(8000); w.Write(16000); w.Write((short)2); w.Write((short)16);
+            w.Write("data".ToCharArray()); w.Write(32000);
+            for (int i = 0; i < 16000; i++) w.Write((short)(i % 80 * 400));
+        }
+        MusicCue music = null;
+        int step = 0;
+        new Program(p =>
+        {
+            music = new MusicCue(wav) { StartTime = 1 };
+            p.Show.Add(music);
+            var panel = All(p.Window).OfType<PageCaching_Placeholder>().Single(c => c.GetCue() == music);
+            p.Dialog = editor =>
+            {
+                var wave = Part<WaveformDisplay>(editor, "waveform");
+                Action<string, float> at = (button, time) => { wave.SetPlaybackPosition(time); Part<Button>(editor, button).PerformClick(); };
+                if (step++ == 0)
+                {
+                    Part<Button>(editor, "btnPlay").PerformClick();
+                    return false;
+                }
+                Assert.InRange(wave.PlaybackPosition, 0.05f, 2f);
+                Part<Button>(editor, "btnPlay").PerformClick();
+                at("btnAddPhrase", 0.5f);
+                at("btnEndPhrase", 1.5f);
+                at("btnAddBeat", 1f);
+                at("btnAddBeat", 1.7f);
+                at("btnRemoveBeat", 1.69f);
+                Part<Button>(editor, "btnOk").PerformClick();
+                return true;
+            };
+            p.Window.BeginInvoke((Action)Part<ContextMenuStrip>(panel, "contextMenu").Items[0].PerformClick);
+        });
+        System.IO.File.Delete(wav);
+        Assert.Equal(2, step);
+        var phrase = Assert.IsType<PhraseInfo>(music.Beats.Single(b => b is PhraseInfo));
+        Assert.Equal(new[] { 0.5f, 1.5f }, new[] { phrase.StartTime, phrase.EndTime });
+        Assert.Equal(1f, Assert.IsType<SingleBeatInfo>(music.Beats.Single(b => !(b is PhraseInfo))).StartTime);
     }
 }

@@ -38,14 +38,24 @@ typedef struct {
 	int32_t x, y;
 } MSG;
 
-/* Reports the queue empty (0) and busy (1) on alternate calls, so that Framework's idle loop
- * draws one frame each time Application.Idle is raised. The message handed out is all zeros. */
+/* The message queue as Framework's idle loop, and any loop nested in one of its frames, see it.
+ * Each time the message loop raises Application.Idle the queue is empty; as soon as a loop has
+ * found it empty a message arrives (input, timers and paints come all the time), and it stays until
+ * control is back in the message loop. That is recognised by the next poll coming from the same
+ * place (stack depth) as the one that last found the queue busy: the idle loop, run again by the
+ * next Idle. So every polling loop ends after one more round, and a frame is drawn each time Idle
+ * is raised. The message handed out is all zeros. */
 BOOL PeekMessage(MSG *lpMsg, void *hWnd, uint32_t wMsgFilterMin, uint32_t wMsgFilterMax, uint32_t wRemoveMsg)
 {
-	static int busy;
+	static int polled, busy;
+	static uintptr_t busyAt;
+	uintptr_t here = (uintptr_t)&here;
+	int empty = !polled || (busy && here == busyAt);
 	memset(lpMsg, 0, sizeof *lpMsg);
-	busy = !busy;
-	return busy ? 0 : 1;
+	polled = 1;
+	busy = !empty;
+	busyAt = here;
+	return busy;
 }
 
 /* No key is ever down. */
