@@ -77,7 +77,6 @@ public class CuePaneTests
 
         // Drives the beat editor a step on each tick while it is open; true once it is done.
         public Func<BeatEditorForm, bool> Dialog;
-        public int Frames => frames;
 
         public MainForm Window => window;
         public Choreography Show => (Choreography)typeof(MainForm).GetMethod("GetChoreography", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(window, null);
