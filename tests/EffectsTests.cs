@@ -129,43 +129,87 @@ public class EffectsTests
     static FireworkEffectLibrary Load(Failures errors, string dir, params LibraryLocation[] presets) =>
         new FireworkEffectLibrary(presets.Append(new LibraryLocation(dir, false)).ToList(), dir, errors);
 
-    // The effect editor's new effect, as Tools > effect editor starts it: OK with an empty name is
-    // refused by the name popup, OK with a name saves a default shell as <author>/<name>.fwe.
+    // The effect editor as MainLayoutManager runs it, one window throughout: a library effect is
+    // edited in the preview (Show) and closed with No; then two new effects (the name popup, then
+    // ShowDialog), the first popup OK with an empty name refused, the first effect closed unchanged
+    // without a question, the second edited and closed with Yes. Each modal editor takes input, and
+    // each effect keeps its own name, file and saved edits.
     [Fact]
-    public void NewEffectIsNamedInThePopupAndSaved() => InFolder((dir, errors) =>
+    public void NewEffectsAreNamedSavedAndCloseAsksToSaveEdits() => InFolder((dir, errors) =>
     {
         var library = Load(errors, dir);
+        FireworkEffect nova = FireworkEffect.NewDefaultShell();
+        nova.Identifier = new EffectIdentifier("Nova", "Tester");
+        library.SaveDefault(nova, false);
         var show = new FireworkShow(library, GlobalSettings.GetInstance(), false, IntPtr.Zero, null, false);
-        bool refused = false;
-        int clicks = 0;
+        var names = new System.Collections.Generic.Queue<string>(new[] { "", "Comet", "Dart" });
+        var replies = new System.Collections.Generic.Queue<DialogResult>(new[] { DialogResult.No, DialogResult.Yes });
+        var editor = new EffectEditorForm(show, null, false, System.Drawing.Size.Empty);
+        Button close = editor.Controls.OfType<FlowLayoutPanel>().Single().Controls.OfType<Button>().Single(b => b.Text == "Close");
+        Action edit = () => editor.PreviewControl.Effect.GetDescendantsByType<Stars>()[0].Count = 33;
+        bool refused = false, enabled = true, busy = false;
+        int modal = 0;
         string log = null;
+        // Each click runs outside the timer's tick, so that later ticks answer the boxes it opens.
+        Action<Form, Action> later = (form, act) => { busy = true; form.BeginInvoke(new Action(() => { act(); busy = false; })); };
         var timer = new System.Windows.Forms.Timer { Interval = 200 };
         timer.Tick += (s, e) =>
         {
-            var popup = Application.OpenForms.OfType<UserEffectNamePopup>().FirstOrDefault();
-            if (popup == null) return;
-            Func<string, Control> field = n => (Control)typeof(ZalraLix.UI.Effect_Editing.BaseIdentifierPopup).GetField(n, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(popup);
-            field("lbAuthor").Text = "Tester";
-            field("tbName").Text = clicks == 0 ? "" : "Comet";
-            Dialogs.FlushLog();
-            popup.ValidateChildren(); // as the focus leaving the boxes for OK does
-            ((Button)field("btnOK")).PerformClick();
-            if (clicks++ > 0)
+            Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().DeclaringType == typeof(MessageBox));
+            var popup = Application.OpenForms.OfType<UserEffectNamePopup>().FirstOrDefault(f => f.Visible);
+            if (box != null)
+                box.DialogResult = replies.Count > 0 ? replies.Dequeue() : DialogResult.Cancel;
+            else if (busy)
                 return;
-            log = typeof(Dialogs.LogFile).GetField("pending", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Dialogs.Log).ToString();
-            refused = popup.Visible;
+            else if (popup != null && names.Count == 0)
+                popup.DialogResult = DialogResult.Cancel;
+            else if (popup != null)
+                later(popup, () =>
+                {
+                    Func<string, Control> field = n => (Control)typeof(ZalraLix.UI.Effect_Editing.BaseIdentifierPopup).GetField(n, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(popup);
+                    field("lbAuthor").Text = "Tester";
+                    field("tbName").Text = names.Dequeue();
+                    Dialogs.FlushLog();
+                    popup.ValidateChildren(); // as the focus leaving the boxes for OK does
+                    ((Button)field("btnOK")).PerformClick();
+                    if (log != null)
+                        return;
+                    log = typeof(Dialogs.LogFile).GetField("pending", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Dialogs.Log).ToString();
+                    refused = popup.Visible;
+                });
+            else if (editor.Modal && editor.Visible && !(enabled &= close.CanFocus))
+                editor.DialogResult = DialogResult.Cancel; // an editor that takes no input: its dialog ends
+            else if (editor.Modal && editor.Visible)
+            {
+                if (modal++ > 0)
+                    edit();
+                later(editor, editor.Close); // as the Close button does
+            }
         };
         timer.Start();
-        using (var editor = new EffectEditorForm(show, null, false, System.Drawing.Size.Empty))
+        try
         {
-            Assert.True(editor.PrepareNewEffect());
+            Assert.True(editor.LoadEffect(nova.Identifier));
+            editor.Show();
+            edit();
+            close.PerformClick();
+            Assert.False(editor.Visible);
+            for (int i = 0; i < 2; i++)
+            {
+                Assert.True(editor.PrepareNewEffect());
+                editor.ShowDialog();
+            }
             Assert.True(editor.Width >= 800 && editor.Height >= 600);
         }
-        timer.Dispose();
+        finally { timer.Dispose(); editor.Dispose(); }
         Assert.True(refused);
         Assert.Contains("Name and Author fields must not be empty.", log);
-        Assert.True(File.Exists(dir + "Tester/Comet.fwe"));
-        Assert.NotNull(Load(new Failures(), dir).Find(new EffectIdentifier("Comet", "Tester")).GetDescendantsByType<Shell>().FirstOrDefault());
+        Assert.True(enabled);
+        Assert.Empty(replies);
+        Func<string, int> stars = name => Load(errors, dir).Find(new EffectIdentifier(name, "Tester")).GetDescendantsByType<Stars>()[0].Count;
+        Assert.Equal(new[] { 80, 80, 33 }, new[] { "Nova", "Comet", "Dart" }.Select(stars));
+        Assert.Equal(new[] { "Comet", "Dart", "Nova" }, library.Items.Select(x => x.Identifier.Name).OrderBy(x => x));
+        Assert.Equal(3, Directory.GetFiles(dir + "Tester").Length);
     });
 
     [Fact]

@@ -109,9 +109,10 @@ class ItemEditor<T> : IDisposable
 		// An item without a valid identifier must get one from the popup first; cancelling the
 		// popup abandons the save with nothing written.
 		if (!currentItem.BaseID.IsValid) {
-			idPopup.ID = currentItem.BaseID;
-			// Pre-fills the author with the name last used, as the default for the dialog.
+			// Pre-fills the author with the name last used, as the default for the dialog; set
+			// before the popup binds the identifier, whose boxes show the values it has then.
 			currentItem.BaseID.Author = GlobalSettings.CurrentUserSettings.LastUsedAuthorName;
+			idPopup.ID = currentItem.BaseID;
 			string format = L.Loc(ResourceStrings.DecodeString(-412333754));
 			if (idPopup.ShowDialog(GUIExtensionMethods.MyFormat(format, new object[] { itemTypeDescription }), string.Empty, allowOverwrite) == DialogResult.OK) {
 				RaiseChanged();

@@ -177,9 +177,13 @@ internal sealed class MainLayoutManager {
 	/// <summary>
 	/// The first visible form in the order editor, preview, video takes the render target. When
 	/// none is visible, the main view gets the target back, with a reset environment and
-	/// click-through enabled.
+	/// click-through enabled. Nothing is left to give the target to once the main window is
+	/// disposed, as when the program exits with the editor open.
 	/// </summary>
 	void UpdateRenderTarget() {
+		if (mainForm.IsDisposed) {
+			return;
+		}
 		activeContext.Pause();
 		if (effectEditor != null && effectEditor.Visible) {
 			activeContext.Initialize(effectEditor.GetRenderView(), new EffectEditorCameraTarget(effectEditor));

@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Linq;
 using System.Windows.Forms;
 
 using ZalraLix;
@@ -33,8 +34,11 @@ namespace ZalraLix.UI.Effect_Editing
 			set
 			{
 				// Bindings are cleared before new ones are added, so a replaced or null ID leaves
-				// no stale binding to the previous item.
+				// no stale binding to the previous item. A cleared binding can stay subscribed to
+				// its box (Mono), so each is first kept from writing into the previous item.
 				id = value;
+				foreach (Binding binding in lbAuthor.DataBindings.Cast<Binding>().Concat(tbName.DataBindings.Cast<Binding>()))
+					binding.DataSourceUpdateMode = DataSourceUpdateMode.Never;
 				lbAuthor.DataBindings.Clear();
 				tbName.DataBindings.Clear();
 				if (id != null)

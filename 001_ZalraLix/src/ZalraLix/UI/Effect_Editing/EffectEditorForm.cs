@@ -58,6 +58,9 @@ namespace ZalraLix.UI
 
             FormClosing += (sender, e) =>
             {
+                // Unsaved edits are offered for saving (ItemEditor asks) whenever the user closes it.
+                if (e.CloseReason == CloseReason.UserClosing && !readOnly)
+                    itemEditor.PromptSaveChanges();
                 // Closing only hides the editor, so that it can be opened again; a modal one (a new
                 // effect) ends its dialog, which leaves it undisposed and gives the main window back.
                 if (e.CloseReason == CloseReason.UserClosing && !Modal)
@@ -65,6 +68,13 @@ namespace ZalraLix.UI
                     e.Cancel = true;
                     Hide();
                 }
+            };
+            // Mono's ShowDialog disables every open form, this one too once an earlier Show() has
+            // left it open, so a modal editor is enabled again as it is shown.
+            VisibleChanged += (sender, e) =>
+            {
+                if (Visible && Modal)
+                    Enabled = true;
             };
         }
 
