@@ -124,11 +124,14 @@ public class ExportTests : IDisposable
         timer.Start();
     }
 
-    // CSV Export chosen in the Export menu as a click does: the save dialog asks for its file,
-    // which gets a row per cue; cancelled, nothing is written and no trial notice is shown.
+    // CSV Export chosen in the Export menu as a click does, with the settings a first start
+    // creates: the save dialog asks for its file, which gets a row of values per cue; cancelled,
+    // nothing is written and no trial notice is shown.
     [Fact]
     public void CsvExportFromTheMenuAsksForItsFile()
     {
+        GlobalSettings.CurrentUserSettings = new UserSettings { CSVSeparator = ";" };
+        GlobalSettings.CurrentUserSettings.OnCreated(); // as GlobalSettings does without a settings file
         string path = Path.Combine(dir, "menu.csv");
         ToolStripItem csv = Menu(VakShow()).DropDownItems.Cast<ToolStripItem>().Single(i => i.Tag is CsvExportPlugin);
         Dialogs.FlushLog();
@@ -138,7 +141,7 @@ public class ExportTests : IDisposable
         Assert.DoesNotContain("trial", Log());
         AnswerSaveDialog(path);
         csv.PerformClick();
-        Assert.Equal(4, File.ReadAllLines(path).Count(l => l.EndsWith(";Peony")));
+        Assert.Equal(4, File.ReadAllLines(path).Count(l => l.Contains(";Peony;")));
         Assert.Contains("trial", Log());
     }
 

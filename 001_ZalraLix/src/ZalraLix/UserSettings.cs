@@ -98,11 +98,14 @@ namespace ZalraLix
 
         /// <summary>
         /// Called once on settings that were just created rather than loaded, i.e. on the first
-        /// run for this user: the first-run date starts counting now.
+        /// run for this user: the first-run date starts counting now, and the CSV export and the
+        /// HTML report show every available column.
         /// </summary>
         public void OnCreated()
         {
             FirstRunB = DateTime.Now;
+            ColumnsForCSV.AddRange(ExportDataDescription.GetAllAvailable());
+            ColumnsForHTML.AddRange(ExportDataDescription.GetAllAvailable());
         }
 
         /// <summary>
