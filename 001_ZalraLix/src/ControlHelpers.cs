@@ -11,7 +11,8 @@ using ZalraLix;
 static class ControlHelpers
 {
 	/// <summary>
-	/// Whether the user cancelled the last request for a target file.
+	/// Whether the last export wrote nothing: the user cancelled the request for its target file,
+	/// or the exporter stopped before writing.
 	/// </summary>
 	internal static bool TargetCancelled;
 

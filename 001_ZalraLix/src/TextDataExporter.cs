@@ -61,6 +61,7 @@ internal sealed class TextDataExporter : DataExportPlugin {
             foreach (var entry in moduleGroup.ToSmartEnumerable()) {
                 if ((entry.Value.ChannelAsg.Pin.IntRepresentation) != (entry.Index + 1)) {
                     Dialogs.ShowError(Locale.GetLocaleString(3609847281) + entry.Value.FullAddress + Locale.GetLocaleString(3609847078), null);
+                    ControlHelpers.TargetCancelled = true;
                     return;
                 }
             }
@@ -81,6 +82,7 @@ internal sealed class TextDataExporter : DataExportPlugin {
         // If the user declines to overwrite the main script, the channel files are not written
         // either. Declining a channel file stops the files for the later modules.
         if (!this.writeToFile(fullPathToFile, output)) {
+            ControlHelpers.TargetCancelled = true;
             return;
         }
 

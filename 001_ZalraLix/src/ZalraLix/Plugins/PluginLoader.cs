@@ -221,7 +221,7 @@ namespace ZalraLix.Plugins
                 return;
             }
 
-            // No notice for an export that wrote nothing, its target not chosen.
+            // No notice for an export that wrote nothing.
             if (!ControlHelpers.TargetCancelled && !plugin.DoesDisplayTrialLimitationItself && !ActivationForm.IsKeyAccepted(MainForm.errorLogText))
                 Dialogs.ExportWarning(L.Loc("This export was made with the trial version."), plugin.ExporterName);
         }
