@@ -253,8 +253,47 @@ public class OnlineTests : IDisposable
         }
     }
 
-    // Answers the effect selector when it next shows: every effect clicked and OK, or Cancel.
-    static void Choose(EffectSelector selector, bool pick)
+    // Three uploads in one session, another effect clicked each time: each collection holds just
+    // that effect, none left chosen from the time before.
+    [Fact]
+    public void EachUploadSendsTheEffectsChosenThatTime()
+    {
+        TestProgram.Start();
+        string user = GlobalSettings.GetInstance().UserEffectPath;
+        string[] names = { "Peony", "Willow", "Comet" };
+        foreach (string name in names)
+        {
+            FireworkEffect shell = FireworkEffect.NewDefaultShell();
+            shell.Identifier = new EffectIdentifier(name, "Ann");
+            shell.FileName = user + "Ann/" + name + ".fwe";
+            SerializeHelper.SaveToFile(shell);
+        }
+        GlobalSettings.OnlineEffectsServer = Serve((a, d) => new OnlineEffectsServer(a, d));
+        try
+        {
+            FireworkEffectLibrary library = Library(user);
+            var selector = new EffectSelector(library, thumbnails, () => new OpenEffectEditorReturns());
+            foreach (string name in names)
+            {
+                Choose(selector, true, name);
+                Upload(library, selector, name, "Ann");
+            }
+            for (int i = 0; i < names.Length; i++)
+            {
+                FireworkEffectLibrary fresh = Library(In("fresh" + i) + "/");
+                Download(fresh, i + 1);
+                Assert.Equal(new[] { names[i] }, fresh.Items.Select(e => e.Name));
+            }
+        }
+        finally
+        {
+            Directory.Delete(user + "Ann", true);
+        }
+    }
+
+    // Answers the effect selector when it next shows: every effect (or the one named) clicked and
+    // OK, or Cancel.
+    static void Choose(EffectSelector selector, bool pick, string only = null)
     {
         var timer = new Timer { Interval = 200 };
         timer.Tick += (t, e) =>
@@ -264,7 +303,7 @@ public class OnlineTests : IDisposable
             Func<Control, IEnumerable<Control>> all = null;
             all = c => c.Controls.Cast<Control>().SelectMany(k => new[] { k }.Concat(all(k)));
             if (pick)
-                foreach (ListViewItem item in all(selector).OfType<ListView>().Single().Items)
+                foreach (ListViewItem item in all(selector).OfType<ListView>().Single().Items.Cast<ListViewItem>().Where(i => only == null || i.Text == only))
                     item.Selected = true; // as a click on each
             ((Button)selector.Controls.Find(pick ? "okButton" : "cancelButton", true).Single()).PerformClick();
         };

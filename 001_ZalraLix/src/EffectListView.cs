@@ -270,6 +270,13 @@ internal sealed class EffectListView : UserControl, EffectsPanel
     {
         multiSelect = enabled;
         listView.CheckBoxes = enabled;
+        // A multi-select choice starts with no item selected: Mono's ListView raises
+        // SelectedIndexChanged again for one left selected when its handle is created.
+        if (enabled)
+        {
+            current = null;
+            listView.SelectedItems.Clear();
+        }
     }
 
     private void OnListSelectionChanged(object sender, EventArgs e)
