@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Windows.Forms;
 using ZalraLix;
 using ZalraLix.Choreography_Data_Model;
@@ -27,7 +28,6 @@ internal sealed class Choreographer : UserControl
 
     private readonly TabPage frontsTab;
 
-    // Kept at the size its designer gives it, which its editors are anchored in; the tab scrolls.
     private readonly CueEditor kindEditor = new CueEditor { AutoSize = false };
 
     private readonly FiringSystemModuleListEditor modulesEditor = new FiringSystemModuleListEditor { Dock = DockStyle.Bottom, Height = 150 };
@@ -53,6 +53,14 @@ internal sealed class Choreographer : UserControl
         FrontsEditor.MouseEnter += delegate { mouseOverFronts = true; };
         FrontsEditor.MouseLeave += delegate { mouseOverFronts = false; };
 
+        // The cue editor takes the tab's width less its scroll bar, so that its editors, anchored to
+        // both sides, fit the pane, and the height the stepper's view needs below the front choice
+        // (the designer's 260 gave it 211 of 342). Under Mono a hidden control keeps its size when
+        // its parent is resized, so the hidden editors are shown while it is sized.
+        var hidden = kindEditor.Controls.Cast<Control>().Where(c => !c.Visible).ToList();
+        hidden.ForEach(c => c.Visible = true);
+        kindEditor.Size = new System.Drawing.Size(256, 391);
+        hidden.ForEach(c => c.Visible = false);
         cueTab = new TabPage(L.Loc("Cue")) { AutoScroll = true };
         cueTab.Controls.Add(kindEditor);
         frontsTab = new TabPage(L.Loc("Fronts"));
