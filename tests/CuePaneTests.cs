@@ -204,6 +204,9 @@ public class CuePaneTests
             var front = Shown<FrontSelector>(p.Pane);
             front.SelectedItem = second;
             Assert.Same(second, cue.Front);
+            // Back on the cue tab, its front box shows the front set here.
+            Select(p.Pane, 0);
+            Assert.Same(second, Shown<FrontSelectionBox>(p.Pane).SelectedItem);
             p.Click(null);
             Assert.False(front.Enabled);
         });

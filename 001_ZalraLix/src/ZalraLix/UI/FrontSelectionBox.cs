@@ -11,6 +11,8 @@ namespace ZalraLix.UI
     public class FrontSelectionBox : ComboBox
     {
         MyDataBinding<Object> dataBinding;
+        IFrontElement element;
+        IList<Front> possibleFronts;
 
         public FrontSelectionBox()
             : base()
@@ -30,6 +32,13 @@ namespace ZalraLix.UI
 
         public void ChangeBindingTo(IFrontElement element, IList<Front> possibleFronts)
         {
+            // The box follows the element's front when it is set elsewhere (the fronts tab), filled
+            // again, as that tab may have added the front.
+            if (this.element != null)
+                this.element.FrontChanged -= LoadFront;
+            this.element = element;
+            this.possibleFronts = possibleFronts;
+            element.FrontChanged += LoadFront;
             Items.Clear();
 
             foreach (Front f in possibleFronts)
@@ -42,6 +51,11 @@ namespace ZalraLix.UI
             // Setting SelectedItem can raise SelectedIndexChanged, which writes the same value
             // back through the new binding.
             SelectedItem = dataBinding.GetValue();
+        }
+
+        void LoadFront()
+        {
+            ChangeBindingTo(element, possibleFronts);
         }
 
     }
