@@ -79,7 +79,7 @@ using System.Windows.Forms;
         private void InitializeComponent() {
             SuspendLayout();
             
-            this.cancelButton.Location = new System.Drawing.Point(217, 318);
+            this.cancelButton.Location = new System.Drawing.Point(197, 318);
             this.ContentPanel.Size = new System.Drawing.Size(360, 292);
             this.okButton.Location = new System.Drawing.Point(298, 318);
             this.ClientSize = new System.Drawing.Size(382, 353);
