@@ -413,10 +413,9 @@ namespace ZalraLix.UI
                     // Percentages apply to the available width, so 50% of 137 gives 68 after
                     // truncation.
                     this.columnWidths.Add((int) ((availableWidth * this.columns[i].widthInPercent) / 100f));
-                    // Each left is the sum of earlier widths plus the number column and the gaps,
-                    // which counts rowNumberWidth twice: the first column starts at 20 + 4 + 20 =
-                    // 44.
-                    this.columnLefts.Add((this.rowNumberWidth + (4 * (i + 1))) + offset);
+                    // Each left is the sum of earlier widths, the number column's among them, plus
+                    // the gaps: the first column starts at 20 + 4 = 24.
+                    this.columnLefts.Add((4 * (i + 1)) + offset);
                     offset += this.columnWidths[i + 1];
                 }
                 this.columnLefts.Add(this.columnLefts[this.columnLefts.Count - 1] + this.columnWidths[this.columnWidths.Count - 1]);

@@ -131,8 +131,8 @@ namespace ZalraLix.UI.Effect_Editing
 			cakeListEditor.ClearColumns();
 			cakeListEditor.AddUnboundCheckboxColumn(7f);
 			cakeListEditor.AddIntBoxColumn("Repetitions", 14f, L.Loc("Add to sequence..."));
-			cakeListEditor.AddLabelColumn("No.", 6f);
-			cakeListEditor.AddComboboxColumn("Node", AttachedFirework, 63f);
+			cakeListEditor.AddLabelColumn("No.", 13f);
+			cakeListEditor.AddComboboxColumn("Node", AttachedFirework, 46f);
 			cakeListEditor.AddTextboxColumn("IntervalOverrideString", L.Loc("Delay before doing the next break (in milliseconds).\nDelay before stopping, if this is the last break."), 20f);
 			cakeListEditor.ChangeBindingTo(cake.Sequence);
 		}
