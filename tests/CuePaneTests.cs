@@ -138,6 +138,14 @@ public class CuePaneTests
 
     static void Select(Choreographer pane, int tab) => All(pane).OfType<TabControl>().First().SelectedIndex = tab;
 
+    // Whole on the cue tab: inside each parent, and within the tab's width less its scroll bar.
+    static void Whole(Control c)
+    {
+        for (; !(c.Parent is TabPage); c = c.Parent)
+            Assert.True(c.Parent.ClientRectangle.Contains(c.Bounds), c.Name + " " + c.Bounds + " in " + c.Parent.ClientRectangle);
+        Assert.InRange(c.Right, 0, c.Parent.ClientSize.Width - SystemInformation.VerticalScrollBarWidth);
+    }
+
     [Fact]
     public void EachCueKindOpensItsOwnEditorOnTheCuePane()
     {
@@ -159,6 +167,7 @@ public class CuePaneTests
             counter.FloatValue = 4f;
             Assert.Equal(4, stepper.Count);
             Assert.Equal(4, stepper.Items.Count);
+            Whole(All(p.Pane).OfType<PositionedCueController>().Last());
 
             // A music cue: its volume.
             p.Click(music);
@@ -167,7 +176,10 @@ public class CuePaneTests
             // A camera move: its camera; an unlicensed user's helicopter camera is not edited.
             p.Click(move);
             var camera = Shown<SingleCamEditor>(p.Pane);
-            Assert.Single(All(camera).OfType<StandardCamEditor>());
+            var angle = All(camera).OfType<AdvancedTrackbar>().Single(t => t.Name == "-412344925");
+            Whole(angle);
+            angle.FloatValue = 200f;
+            Assert.Equal(200f, ((StandardCamera)move.End).VerticalAngle);
             All(camera).OfType<SubclassSelectionBox>().Single().SelectedItem = typeof(HelicopterCamera);
             Assert.IsType<HelicopterCamera>(move.End);
             Assert.Single(All(camera).OfType<SorryCam>());
