@@ -24,13 +24,15 @@ public class OnlineTests : IDisposable
     const BindingFlags Hidden = BindingFlags.NonPublic | BindingFlags.Instance;
     readonly string dir = Path.Combine(Path.GetTempPath(), "onlinetests-" + Guid.NewGuid().ToString("N"));
     readonly List<StandInServer> servers = new List<StandInServer>();
-    readonly UserSettings settings = GlobalSettings.CurrentUserSettings;
+    readonly UserSettings settings;
     readonly string logFolder = GlobalSettings.ConfigSubfolder;
     readonly List<string> boxes = new List<string>();
     readonly LazyThumbnailCache thumbnails = new LazyThumbnailCache(new Size(16, 16), ColorDepth.Depth24Bit);
 
     public OnlineTests()
     {
+        TestProgram.Start(); // first, so that the settings kept for after the test are the program's
+        settings = GlobalSettings.CurrentUserSettings;
         L.IsInUnitTestMode = true;
         Directory.CreateDirectory(dir);
         GlobalSettings.ConfigSubfolder = In("log"); // rooted, so Dialogs' log lands here
