@@ -222,15 +222,7 @@ public class OnlineTests : IDisposable
     [Fact]
     public void OwnEffectsAreUploadedAndDownloadedByTheirNumber()
     {
-        TestProgram.Start();
-        string user = GlobalSettings.GetInstance().UserEffectPath;
-        foreach (string name in new[] { "Peony", "Willow" })
-        {
-            FireworkEffect shell = FireworkEffect.NewDefaultShell();
-            shell.Identifier = new EffectIdentifier(name, "Ann");
-            shell.FileName = user + "Ann/" + name + ".fwe";
-            SerializeHelper.SaveToFile(shell);
-        }
+        string user = SaveUserEffects("Peony", "Willow");
         GlobalSettings.OnlineEffectsServer = Serve((a, d) => new OnlineEffectsServer(a, d));
         try
         {
@@ -260,16 +252,8 @@ public class OnlineTests : IDisposable
     [Fact]
     public void EachUploadSendsTheEffectsChosenThatTime()
     {
-        TestProgram.Start();
-        string user = GlobalSettings.GetInstance().UserEffectPath;
         string[] names = { "Peony", "Willow", "Comet" };
-        foreach (string name in names)
-        {
-            FireworkEffect shell = FireworkEffect.NewDefaultShell();
-            shell.Identifier = new EffectIdentifier(name, "Ann");
-            shell.FileName = user + "Ann/" + name + ".fwe";
-            SerializeHelper.SaveToFile(shell);
-        }
+        string user = SaveUserEffects(names);
         GlobalSettings.OnlineEffectsServer = Serve((a, d) => new OnlineEffectsServer(a, d));
         try
         {
@@ -291,6 +275,20 @@ public class OnlineTests : IDisposable
         {
             Directory.Delete(user + "Ann", true);
         }
+    }
+
+    // Saves a default shell by Ann under each name in the user's effect folder, which it returns.
+    static string SaveUserEffects(params string[] names)
+    {
+        string user = GlobalSettings.GetInstance().UserEffectPath;
+        foreach (string name in names)
+        {
+            FireworkEffect shell = FireworkEffect.NewDefaultShell();
+            shell.Identifier = new EffectIdentifier(name, "Ann");
+            shell.FileName = user + "Ann/" + name + ".fwe";
+            SerializeHelper.SaveToFile(shell);
+        }
+        return user;
     }
 
     // Answers the effect selector when it next shows: every effect (or the one named) clicked and
