@@ -165,7 +165,7 @@ public class ExportTests : IDisposable
     [Theory]
     [InlineData("CsvExportPlugin", "exportPath", "\n1,1;Peony\n1,2;\n1,3;\n")]
     [InlineData("CsvDescriptionExporter", "OutputPath", "\n-412315318,|\n,,,,,,,,,,\"\",,,,,,\n")]
-    [InlineData("CobraExporter", "OutputPath", "\n0:250 s:fff,1,1,Peony\n0:250 s:fff,1,2,Gold Willow\n|EOF")]
+    [InlineData("CobraExporter", "OutputPath", "\n0:250,1,1,Peony\n0:250,1,2,Gold Willow\n|EOF")]
     [InlineData("CueTextExporter", "OutputPath", "\n1-412314276|Peony|\n1-412314276|\n2-412314276")]
     [InlineData("CueTextExporter2", "OutputPath", "\nMode2Effect\n|\n0:00,1,2,Gold, Willow\n0:02,1,3,Grün Öl\n\"")]
     [InlineData("CueListExporter", "OutputPath", "\n1,00:00:00.25,1,1,ATashShTtpDfrAT,79,\"Peony\"\n|\n0,Time,")]

@@ -74,7 +74,7 @@ sealed class CobraExporter : ExporterBase
     {
       // Row order is Time, Module, Pin, Name, matching the column header line above.
       TS(DataStr, new String[] {
-        TimeToString(exportCue.GlobalStartTime) + " s:fff",
+        TimeToString(exportCue.GlobalStartTime),
         exportCue.ChannelAsg.Module.ToString(),
         exportCue.ChannelAsg.Pin.ToString(),
         exportCue.Description
