@@ -225,8 +225,9 @@ internal sealed class EffectsPanelPresenter
     private void MultiSelectSelected(bool b, EffectIdentifier eff) {
         if (eff == null)
             return;
-        if (b && !GetSelectedEffects().Contains(eff)) {
-            GetSelectedEffects().Add(eff);
+        if (b) {
+            if (!GetSelectedEffects().Contains(eff))
+                GetSelectedEffects().Add(eff);
             return;
         }
         GetSelectedEffects().Remove(eff);
