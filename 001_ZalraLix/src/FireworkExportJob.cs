@@ -140,7 +140,10 @@ internal sealed class FireworkExportJob : IDisposable
         this.show.RemoveRecordingFinished(new FireworkShow.FinishedHandler(this.OnRenderFinished));
         this.results.Add(result);
         this.enumerator.MoveNext();
-        this.RenderNext();
+        if (!this.RenderNext())
+        {
+            this.waitDialog.Dispose();
+        }
     }
 
     /// <summary>
