@@ -61,20 +61,24 @@ sealed class FireworkScheduler : IDisposable {
 			ClearAll();
 		}
 		// New cues are only collected once the queue has drained.
-		if (playing && pendingLaunches.Count == 0) {
-			List<Cue> upcoming = choreography.GetNextSubItemsSorted(choreography.PlaybackPosition, lookAhead);
-			lock (pendingLaunches) {
-				foreach (Cue cue in upcoming) {
-					BaseFireworkCue fireworkCue = cue as BaseFireworkCue;
-					// Cues that already have a prepared node are not queued again.
-					if (fireworkCue != null && !preparedNodes.ContainsKey(fireworkCue)) {
-						pendingLaunches.Enqueue(fireworkCue.CreatePendingLaunch());
+		if (playing) {
+			lock (preparedNodes) {
+				lock (pendingLaunches) {
+					if (pendingLaunches.Count == 0) {
+						List<Cue> upcoming = choreography.GetNextSubItemsSorted(choreography.PlaybackPosition, lookAhead);
+						foreach (Cue cue in upcoming) {
+							BaseFireworkCue fireworkCue = cue as BaseFireworkCue;
+							// Cues that already have a prepared node are not queued again.
+							if (fireworkCue != null && !preparedNodes.ContainsKey(fireworkCue)) {
+								pendingLaunches.Enqueue(fireworkCue.CreatePendingLaunch());
+							}
+						}
+						if (pendingLaunches.Count > 0) {
+							workAvailable.Set();
+						} else {
+							workAvailable.Reset();
+						}
 					}
-				}
-				if (pendingLaunches.Count > 0) {
-					workAvailable.Set();
-				} else {
-					workAvailable.Reset();
 				}
 			}
 		}
