@@ -46,7 +46,7 @@ internal sealed partial class GlareRenderer
         float h00 = 2f * t3 - 3f * t2 + 1f;
         float h01 = -2f * t3 + 3f * t2;
         float h10 = t3 - 2f * t2 + t;
-        float h11 = t3 - t;
+        float h11 = t3 - t2;
         return h00 * start + h01 * end + h10 * startTangent + h11 * endTangent;
     }
     /// <summary>
