@@ -53,6 +53,11 @@ internal sealed class HtmlExportPlugin : DataExportPlugin
         range = range.EnsureMinMax(new Range<float>(-10, 55)); // -10 = ganz Vorne weil        0 = An der Bühne sonst ungünstig. 55 = wegen Platz für "Bühne"-Beschriftung
         rangeZ = rangeZ.EnsureMinMax(new Range<float>(-50, 50)); // man schaut von oben also Y nicht wichtig.
 
+        if (svgComponentScale <= 0)
+        {
+            svgComponentScale = (float)Math.Max(range.Length, rangeZ.Length)/90;
+        }
+
         using (var penLines = new Pen(Color.FromArgb(40, 40, 40), 0.5f*svgComponentScale))
         using (var penReference = new Pen(Color.FromArgb(80, 80, 80), 0.2f*svgComponentScale))
         using (var fontTimeBlock = new Font(Utility.GetSuitableFontFor3DDisplay(), 2.5f*svgComponentScale, GraphicsUnit.Pixel))
