@@ -219,7 +219,7 @@ internal sealed class MainLayoutManager {
 		Screen currentScreen = Screen.FromControl(mainForm);
 		Screen targetScreen;
 		if (Screen.AllScreens.Length > 1) {
-			targetScreen = Screen.AllScreens.FirstOrDefault(s => s != currentScreen);
+			targetScreen = Screen.AllScreens.FirstOrDefault(s => !s.Equals(currentScreen));
 		} else {
 			targetScreen = currentScreen;
 		}
