@@ -146,12 +146,11 @@ internal abstract class ModuleBase
             List<Cue> cuelist = new List<Cue>();
             choreo_in.GetAllElements(cuelist);
             List<ZalraLix.MusicCue> musiclist = System.Linq.Enumerable.ToList(System.Linq.Enumerable.OfType<ZalraLix.MusicCue>(cuelist));
-            // Only music cues starting after time zero count.
-            has_music = musiclist.Any(cue => cue.StartTime > 0);
+            has_music = musiclist.Count > 0;
 
-            // The warning appears when such music is present; Cancel aborts validation, OK
+            // The warning appears when no music is present; Cancel aborts validation, OK
             // continues.
-            if (has_music)
+            if (!has_music)
             {
                 const string msg = "No music selected.. Not strictly required for simulation or data export, but hey...";
                 if (MessageBox.Show( msg, "Music Notice", MessageBoxButtons.OKCancel, MessageBoxIcon.Warning) == DialogResult.Cancel)
