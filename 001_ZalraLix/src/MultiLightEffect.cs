@@ -62,9 +62,8 @@ internal sealed class MultiLightEffect:EffectFromMemoryShader
                     BeginPass(1);
                 }
                 LightInfoStruct[] lis=new LightInfoStruct[maxLights];
-                // Fills at most maxLights-1 entries, so the last array slot stays default in every
-                // batch.
-                for (int i=0;i<maxLights-1;i++) {
+                // Fills at most maxLights entries; slots past the last light stay default.
+                for (int i=0;i<maxLights;i++) {
                     if (multLightStart+i >= lightSources.Count) {
                         break;
                     }
