@@ -658,6 +658,10 @@ internal class PageCaching_Placeholder : UserControl
 	{
 		// eventPen is disposed only when components exists, which InitializeComponent always
 		// creates.
+		if (a && cue != null)
+		{
+			cue.Changed -= OnCueChanged;
+		}
 		if (a && components != null)
 		{
 			components.Dispose();
