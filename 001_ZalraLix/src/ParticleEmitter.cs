@@ -291,7 +291,7 @@ internal sealed partial class ParticleEmitter : ILitObject, IDisposable
 
     public void GetNearestPointGuess(Vector3 point, out Vector3 nearestPoint, out bool isInside)
     {
-        Matrix world = GetWorldMatrix();
+        Matrix world = Matrix.Identity;
         MyMath.GetClosestPoint(GetBoundingSphere(), ref world, point, out nearestPoint, out isInside);
     }
 
