@@ -91,12 +91,12 @@ sealed class HeatmapRenderer : SpriteBase
         Vector2 p = new Vector2();
         for (int x = minX; x <= maxX; x++)
         {
-            p.X = x - 3;
+            p.X = x;
             float xDist = p.X - pixelCenter.X;
             float xDistSquared = xDist * xDist;
             for (int y = minY; y <= maxY; y++)
             {
-                p.Y = y - 3;
+                p.Y = y;
                 float yDist = p.Y - pixelCenter.Y;
                 float dist2 = (float)Math.Sqrt(xDistSquared + yDist * yDist);
 
