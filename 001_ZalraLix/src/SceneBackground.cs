@@ -264,7 +264,7 @@ internal sealed class SceneBackground : IHeightDetermination, IDisposable
             Matrix transformation = instance.GetTransformation() * Matrix.Translation(0f, 0f, 0f);
             if (shadowPass)
             {
-                Vector3 toLight = lightPosition - instance.Position;
+                Vector3 toLight = lightPosition;
                 // Matrix.Shadow with w = 1 treats the light as a point light at toLight and
                 // squashes the model onto shadowMapper.GroundPlane.
                 Matrix shadow = Matrix.Shadow(new Vector4(toLight.X, toLight.Y, toLight.Z, 1f), shadowMapper.GroundPlane);
