@@ -13,7 +13,7 @@ internal sealed class ShellProjectile : ParamSource
 
     private SlimDX.Vector3 restPosition;
 
-    private SlimDX.Matrix restOrientation;
+    private SlimDX.Matrix restOrientation = SlimDX.Matrix.Identity;
 
     private SlimDX.Matrix burstRotation = SlimDX.Matrix.Identity;
 
