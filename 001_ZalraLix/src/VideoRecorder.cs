@@ -55,11 +55,15 @@ sealed class VideoRecorder : RecorderBase
     }
 
     /// <summary>
-    /// Code Contracts assumption that hr is S_OK; nothing in this method branches on or throws for
-    /// the value.
+    /// Throws a COMException carrying hr when hr is a failure code; otherwise a Code Contracts
+    /// assumption that hr is S_OK.
     /// </summary>
     private void CheckHR(HResult hr)
     {
+        if (!Succeeded(hr))
+        {
+            throw new COMException("Media Foundation call failed.", (int)hr);
+        }
         System.Diagnostics.Contracts.Contract.Assume(hr == HResult.S_OK);
     }
 
@@ -172,11 +176,18 @@ sealed class VideoRecorder : RecorderBase
             // PCM bytes per video frame. At 30 fps: (int)(44100 / 30) = 1470 sample frames × 4
             // bytes = 5880 bytes.
             audioFrameByteSize = (int)(44100 / FramesPerSeconds) * 2 * 2;
-            hr = MFExtern.MFStartup(0x0270, MFStartup.Full);
+            hr = MFExtern.MFStartup(0x00020070, MFStartup.Full);
 
             if (Succeeded(hr))
             {
-                hr = InitializeSinkWriter(fileName, imageWidth, imageHeight);                    
+                try
+                {
+                    hr = InitializeSinkWriter(fileName, imageWidth, imageHeight);
+                }
+                catch (COMException e)
+                {
+                    hr = (HResult)e.ErrorCode;
+                }
             }
 
             if (!Succeeded(hr))
