@@ -159,6 +159,15 @@ sealed class YoutubeUploader
         return stream;
     }
 
+    /// <summary>
+    /// The text as it stands inside a JSON string; the body's template holds the quotes.
+    /// </summary>
+    private static string EscapeJson(string text)
+    {
+        string quoted = SimpleJSON.JSONEncoder.Encode(text ?? string.Empty);
+        return quoted.Substring(1, quoted.Length - 2);
+    }
+
     private static bool Authorize(out string accessToken)
     {
         string authUrl = GlobalSettings.ServerAddress(GlobalSettings.YoutubeServer, "auth", ResourceStrings.DecodeString(-412222602).MyFormat(ResourceStrings.DecodeString(-412222564)) + ResourceStrings.DecodeString(-412222868));
@@ -219,7 +228,7 @@ sealed class YoutubeUploader
             string[] tags = ResourceStrings.DecodeString(-412252700).Split(new string[] { ResourceStrings.DecodeString(-412288749) }, StringSplitOptions.RemoveEmptyEntries);
             string tagList = tags.Select(tag => "\"" + tag + "\"").ToStringList(ResourceStrings.DecodeString(-412288749));
             string body = ResourceStrings.DecodeString(-412253092) + tagList + ResourceStrings.DecodeString(-412252974);
-            body = body.MyFormat(title, description);
+            body = body.MyFormat(EscapeJson(title), EscapeJson(description));
 
             using (FileStream video = File.OpenRead(filePath))
             {
