@@ -380,18 +380,18 @@ namespace ZalraLix
                         {
                             // The square root compresses later shots together, for example 0.25
                             // becomes 0.5, which is the speed-up curve.
-                            item.StartTime = (float)Math.Sqrt(timePositionPercent) * this.FireDuration;
+                            item.StartTime = (float)Math.Sqrt(timePositionPercent) * maxTime;
                         }
                         else if (Timing == TimingEnum.Slow_Down)
                         {
                             // Squaring spreads later shots apart, for example 0.5 becomes 0.25,
                             // which is the slow-down curve.
-                            item.StartTime = (timePositionPercent * timePositionPercent) * this.FireDuration;
+                            item.StartTime = (timePositionPercent * timePositionPercent) * maxTime;
                         }
                     }
                     // For the Normal case this maps 0..maxTime onto 0..FireDuration. For the
-                    // curved cases StartTime is already scaled by FireDuration, so it is
-                    // multiplied by FireDuration / maxTime again.
+                    // curved cases StartTime is kept within 0..maxTime, so the same mapping
+                    // applies.
                     item.StartTime *= (maxTimeRatio);
                 }
             }
