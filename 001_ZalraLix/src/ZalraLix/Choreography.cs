@@ -567,6 +567,8 @@ namespace ZalraLix
                 return true;
 
             Choreography ch2 = Choreography.LoadChoreography(effectLib, file, false);
+            if (ch2 == null)
+                return true;
             byte[] lhs;
             using (MemoryStream ms = new MemoryStream(10000))
             {
@@ -1001,7 +1003,7 @@ namespace ZalraLix
                 if (cue3.Type == Cue3DType.Mortar && cue3.MortarDiameter > 0)
                     ret.Add(cue3);
             }
-            return dummy2;
+            return ret;
         }
 
         internal void RaiseBeforeSaving()
