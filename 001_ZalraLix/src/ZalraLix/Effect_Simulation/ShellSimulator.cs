@@ -15,7 +15,7 @@ namespace ZalraLix.Effect_Simulation {
 
         private bool isInitialized;
         private Vector3 position;
-        private Matrix rotationMatrix;
+        private Matrix rotationMatrix = Matrix.Identity;
         private FlightSimulator simulator;
         private Billboard shellBillboard;
         private Matrix scalingMatrix;
