@@ -378,7 +378,7 @@ namespace ZalraLix.Effects
                 {
                     // The delay of the chosen charge is the base time. The brightest time of what
                     // it ejects is added to it below.
-                    var lastExplosion = explosions.OrderByDescending(x => x.Delay).Last();
+                    var lastExplosion = explosions.OrderBy(x => x.Delay).Last();
                     lastExplosionTime = lastExplosion.Delay;
 
                     var primExplosions = lastExplosion.GetChildrenByType<INodeWithParticles>().FirstOrDefault();
