@@ -20,7 +20,12 @@ namespace ZalraLix.Export.Requirements
             if (usedModulesList.Count == 0) return false;
             int minUsed = usedModulesList.Min(a => a.IntRepresentation);
             // Including the lowest defined module makes defined modules below the lowest used one
-            // count as gaps; Min throws when no modules are defined.
+            // count as gaps; with no modules defined the used ones cannot be in pyrodata.
+            if (!args.Data.DefinedModules.Any())
+            {
+                args.out_OptionalInfoText += L.Loc("Undefined modules used in choreography must be added to pyrodata.") + Environment.NewLine;
+                return false;
+            }
             int minDefined=Math.Min(minUsed, args.Data.DefinedModules.Min(a => a.Nr));
             int maxUsed = usedModulesList.Max(a => a.IntRepresentation);
             List<int> missing=new List<int>();
