@@ -57,8 +57,8 @@ namespace ZalraLix.Export
             string nameStr;
             if (this.fireEntireStepper)
             {
-                // Interval is multiplied by 1000 for milliseconds here, but
-                // StepperDescriptionOrEmpty formats it unscaled with an ms suffix.
+                // Interval is multiplied by 1000 for milliseconds here, as in
+                // StepperDescriptionOrEmpty.
                 nameStr = L.Loc("Stepper") + " \"" + this.EffectNameWithoutAuthor + "\"" + " [" + this.NrFireworks + " " + L.Loc("effects")
                     + " / " + (stepper.Interval * 1000).ToString("0.00") + " ms]";
             }
@@ -126,7 +126,7 @@ namespace ZalraLix.Export
                 // A count of exactly 1 describes a single part; any other count, including 0,
                 // takes the interval text.
                 if (this.NrFireworks == 1) return "this firework is part " + (this.fireworkCount+1) + " of stepper ";
-                return "Stepper with Interval "+this.stepper.Interval.ToString("0.0 ms") +" / "+this.NrFireworks+" Fireworks";
+                return "Stepper with Interval "+(this.stepper.Interval * 1000).ToString("0.0 ms") +" / "+this.NrFireworks+" Fireworks";
             }
         }
 
