@@ -739,7 +739,10 @@ namespace ZalraLix
             // The target is read as PNG before switching back to the back buffer.
             using (SlimDX.DataStream data = Surface.ToStream(currentRenderTarget.Surface, ImageFileFormat.Png))
             {
-                image = Image.FromStream(data) as Bitmap;
+                using (Image streamImage = Image.FromStream(data))
+                {
+                    image = new Bitmap(streamImage);
+                }
             }
             this.RevertRendertarget();
 
