@@ -57,7 +57,7 @@ namespace ZalraLix.Graphics {
                 }
                 // A new array for each batch, so unused slots keep brightness 0 and add nothing.
                 var arr = new LightInfo[kernelSize];
-                for (int i = 0; i < kernelSize-1; i++) {
+                for (int i = 0; i < kernelSize; i++) {
                     if (start + i >= lights.Count) break;
                     arr[i] = lights[start + i];
                 }
