@@ -37,7 +37,7 @@ namespace ZalraLix
 
             vertexPool = new GeometryPool<ParticleVertex>(resourcePool, useSharedParticleVertexBuffers);
 
-            if (device.Capabilities.VertexShaderVersion < new Version(2, 0))
+            if (device.Capabilities.VertexShaderVersion < new Version(3, 0))
             {
                 useSM3 = false;
             }
@@ -160,11 +160,13 @@ namespace ZalraLix
             for (int n = 0; n != num; ++n)
             {
                 ParticleVertex[] vertices = MyRandom.GetElement(particles);
-                // An empty array picked at random ends sampling early, yet the sums are still
-                // divided by the full 100. This happens when particles mixes empty and non-empty
-                // arrays.
+                // An empty array picked at random is skipped and the draw repeated, so the sums
+                // always hold the full 100 samples. UsedCount above guarantees a non-empty array.
                 if (vertices.Length == 0)
-                    break;
+                {
+                    --n;
+                    continue;
+                }
                 ParticleVertex V = MyRandom.GetElement(vertices);
 
                 Color4 Col = new Color4(V.Color);

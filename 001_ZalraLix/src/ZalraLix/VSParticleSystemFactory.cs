@@ -114,8 +114,10 @@ namespace ZalraLix {
 			// particle.
 			for (int sample = 0; sample < lightingSampleCount; sample++) {
 				ParticleVertex[] particleBatch = MyRandom.GetElement(vertices);
-				if (particleBatch.Length == 0)
-					break;
+				if (particleBatch.Length == 0) {
+					sample--;
+					continue;
+				}
 				ParticleVertex particle = MyRandom.GetElement((IList<ParticleVertex>)particleBatch);
 				Color4 color = new Color4(particle.Color);
 
