@@ -66,8 +66,8 @@ namespace ZalraLix.UI.Cam
             List<CameraMoveBase> cameraMoves = new List<CameraMoveBase>();
             choreography.GetAllElements<CameraMoveBase>(cameraMoves);
             moveRB.Enabled = cameraMoves.Count > 0;
-            if (moveRB.Checked)
-                moveRB.Checked = true;
+            if (moveRB.Checked && cameraMoves.Count == 0)
+                staticRB.Checked = true;
         }
 
         void UpdateControls()
