@@ -39,7 +39,7 @@ namespace ZalraLix.UI.CueCommandGroup
 		}
 
 		MetadataOverridePerCue metadataOverride;
-		public MetadataOverridePerCue MetadataOvr { get { return metadataOverride; } set { metadataOverride=value;} }
+		public MetadataOverridePerCue MetadataOvr { get { return cues.SameOrDefault(c => c.MetadataOvr, null); } set { metadataOverride=value; foreach (var cue in cues) cue.MetadataOvr = value; } }
 		
 		public void Update() { }
 
