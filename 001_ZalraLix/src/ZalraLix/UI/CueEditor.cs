@@ -49,6 +49,7 @@ namespace ZalraLix.UI
             frontSelectionBox1.Visible = frontLabel.Visible = this.cue is Choreography_Data_Model.IFrontElement;
             singleFireworkEditor1.Visible = this.cue is FireworkCue;
             singleCamEditor1.Visible = this.cue is CameraMove;
+            musicCueEditor1.Visible = this.cue is MusicCue;
             if (value == null)
             {
                this.label1.Visible = true;
