@@ -29,6 +29,7 @@ namespace ZalraLix.UI
 			Controls.Add(new Button { Dock = DockStyle.Fill });
 			// The menu is added after the fill button so docking places it on top and the button
 			// fills the rest.
+			menu.Dock = DockStyle.Top;
 			Controls.Add(menu);
 			MainMenuStrip = menu;
 		}
