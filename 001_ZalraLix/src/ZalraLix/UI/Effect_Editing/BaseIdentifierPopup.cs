@@ -55,7 +55,7 @@ namespace ZalraLix.UI.Effect_Editing
 		private void updateText()
 		{
 			lbAffix.Text = L.Loc("Enter the author name and specific name for this %\r\n" +
-				"%s be saved in \"%\".").Replace("%", label).Replace("\"%\"", defaultLoc);
+				"%s be saved in \"%\".").Replace("\"%\"", defaultLoc).Replace("%", label);
 			// additionalText starts empty and is set only by the three-argument ShowDialog, so the
 			// plain ShowDialog shows the base text alone.
 			if (additionalText != string.Empty)
