@@ -141,13 +141,16 @@ namespace ZalraLix.UI.Effect_Editing
 
 		FireworkEffectLibrary lib;
 
+		private bool intervalBound;
+
 		protected override void OnSizeChanged(EventArgs e)
 		{
 			base.OnSizeChanged(e);
-			if (Visible)
+			if (Visible && !intervalBound)
 			{
-				// This runs on every resize while visible, so each call adds another ValueChanged
-				// handler.
+				intervalBound = true;
+				// This runs on the first resize while visible, so the ValueChanged handler is
+				// added only once.
 				trackbarInterval.ChangeBindingTo(cake, "Interval");
 
 				trackbarInterval.ValueChanged += delegate
