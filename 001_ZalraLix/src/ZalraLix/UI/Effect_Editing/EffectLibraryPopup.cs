@@ -227,7 +227,7 @@ namespace ZalraLix.UI.Effect_Editing
 
         void effectLibraryControl1_EffectSelectedWithDoubleClick()
         {
-            this.DialogResult = DialogResult.OK;
+            okButton_Click(this, EventArgs.Empty);
         }
     }
 
