@@ -136,13 +136,13 @@ namespace ZalraLix.UI.Export
         #region Handlers
 
         /// <summary>
-        /// Outside the designer, list changes only mark the grid dirty; OnPaint rebuilds it once,
-        /// so a burst of changes costs one rebuild.
+        /// Outside the designer, list changes mark the grid dirty and request a repaint; OnPaint
+        /// rebuilds it once, so a burst of changes costs one rebuild.
         /// </summary>
         private void list_ListChanged(object sender, ListChangedEventArgs e)
         {
             if (global::ControlHelpers.IsInDesignMode(this)) ApplyBinding();
-            else dirty = true;
+            else { dirty = true; this.Invalidate(); }
         }
 
         bool dirty = false;
