@@ -21,8 +21,12 @@ namespace ZalraLix.UI
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Reliability", "CA2000:Dispose objects before losing scope")]
         public void ChangeBindingTo(ZalraLix.Cue cue, ZalraLixShared.GenericUI.MyPropertyBag propertyBag)
         {
-            // The previous inner editor is removed from the panel but not disposed.
+            // The previous inner editor is removed from the panel and disposed.
             edits.Controls.Clear();
+            if (innerEdit != null)
+            {
+                innerEdit.Dispose();
+            }
             if (cue is AutoSequence)
             {
                 innerEdit = new AnythingEditor(cue, "EXPORT OPTIONS", true, propertyBag);
