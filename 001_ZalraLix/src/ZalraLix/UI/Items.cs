@@ -38,6 +38,8 @@ namespace ZalraLix.UI {
             // Cleared first, so selection changes raised while the items are rebuilt are not
             // written back to the previously bound object.
             Binding = null;
+            if (PossibleValues != null)
+                PossibleValues.ListChanged -= new System.ComponentModel.ListChangedEventHandler(PossibleValues_ListChanged);
             PossibleValues = possibleValues;
             if (PossibleValues != null)
                 PossibleValues.ListChanged += new System.ComponentModel.ListChangedEventHandler(PossibleValues_ListChanged);
@@ -50,7 +52,11 @@ namespace ZalraLix.UI {
         }
 
         private void PossibleValues_ListChanged(object sender, ListChangedEventArgs e) {
+            var binding = Binding;
+            Binding = null;
             Rebuild();
+            Binding = binding;
+            if (Binding != null) SelectedItem = Binding.GetValue<T>();
         }
 
         private void Rebuild() {
