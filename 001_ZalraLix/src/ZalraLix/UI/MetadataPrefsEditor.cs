@@ -59,11 +59,11 @@ namespace ZalraLix.UI
             // Every existing value is discarded: each line comes back with a new empty
             // StringMetadataValue, so only key names survive an edit.
             this.preferences.Pieces.Clear();
-            // Duplicate lines make Add throw, since a dictionary key can appear only once; an
+            // A repeated line becomes a single key, since a dictionary key can appear only once; an
             // empty line is still added as a key.
             foreach (string line in this.textBox1.Lines)
             {
-                this.preferences.Pieces.Add(line, new StringMetadataValue());
+                this.preferences.Pieces[line] = new StringMetadataValue();
             }
         }
 
