@@ -24,9 +24,9 @@ namespace ZalraLix.Utilities
          //generate a vector with a fixed length between diameter/2 -1 and diameter/2 +1
          do
          {
-            result.X = halfDiameter * MyRandom.GetFloat(-1, 1) - 1;
-            result.Y = halfDiameter * MyRandom.GetFloat(-1, 1) - 1;
-            result.Z = halfDiameter * MyRandom.GetFloat(-1, 1) - 1;
+            result.X = halfDiameter * MyRandom.GetFloat(-1, 1);
+            result.Y = halfDiameter * MyRandom.GetFloat(-1, 1);
+            result.Z = halfDiameter * MyRandom.GetFloat(-1, 1);
          } while (result.LengthSquared() > diameter);
 
          //normalize and rescale
