@@ -58,7 +58,7 @@ namespace ZalraLix.World
 
         /// <summary>
         /// Returns the first folder under installPath named modelName, or modelName_2, modelName_3
-        /// and so on, that is missing or holds no files directly. installPath is joined by plain
+        /// and so on, that is missing or holds no files or folders. installPath is joined by plain
         /// concatenation, so it must end with a separator.
         /// </summary>
         private string AdjustForDuplicateFolders(string installPath, string modelName, int duplicateCounter)
@@ -75,9 +75,9 @@ namespace ZalraLix.World
 
             string proposedPath = installPath + modelName + appendix;
 
-            // A folder that holds only subfolders counts as empty and is reused.
+            // Only a folder with no files and no subfolders counts as empty and is reused.
             if (!Directory.Exists(proposedPath)// Path is okay if it does not exist
-                || Directory.GetFiles(proposedPath).Length == 0)   // or if it does not contain anything anyway
+                || Directory.GetFileSystemEntries(proposedPath).Length == 0)   // or if it does not contain anything anyway
             {
                 return proposedPath;
             }
