@@ -170,12 +170,12 @@ namespace ZalraLix.World
             Vector3 mdlspc_queryPoint;
             Vector3.TransformCoordinate(ref worldSpaceQueryPoint, ref T_1, out mdlspc_queryPoint);
 
-            // The nearest point written here is overwritten below by mapping the query point
-            // itself back, so the output equals the input world point.
-            Object.Model.GetNearestPoint(ref mdlspc_queryPoint, out mdlspace_nearestPointWorldSpace);
+            // The nearest point is found in model space and mapped back to world space with T.
+            Vector3 mdlspc_nearestPoint;
+            Object.Model.GetNearestPoint(ref mdlspc_queryPoint, out mdlspc_nearestPoint);
 
             // and transform back to world space:
-            Vector3.TransformCoordinate(ref mdlspc_queryPoint, ref T, out mdlspace_nearestPointWorldSpace);
+            Vector3.TransformCoordinate(ref mdlspc_nearestPoint, ref T, out mdlspace_nearestPointWorldSpace);
         }
 
         /// <summary>
