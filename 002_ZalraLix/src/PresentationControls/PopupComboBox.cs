@@ -124,6 +124,7 @@ namespace PresentationControls
 			{
 
 				// Ignore drop down if it is opened by unintentional click.
+				if (dropDown == null) return;
 				TimeSpan time = DateTime.Now.Subtract(dropDown.LastClosedTimeStamp);
 
 				// A drop-down request within 500 ms of the popup closing is dropped. Otherwise the
