@@ -41,8 +41,7 @@ namespace ZalraLix
             if (resman == null)
                 return identifier; // happens when you use zalralix without defining L.Init first, which is the case for example in the tests in ZalraLixShared, so use this as fallback that also works then.
 
-            // May return null for an unknown key; Loc falls back to the input through
-            // IfEmptyOrNull.
+            // May return null for an unknown key; Loc then falls back to the input.
             string result = resman.GetString(identifier);
             return result;
         }
@@ -78,7 +77,10 @@ namespace ZalraLix
             }
 
             string identifierWithoutSpaces = replaced.Trim().Replace(' ', '_');
-            return (leadingSpaces + Get(identifierWithoutSpaces, input) + trailingSpaces).IfEmptyOrNull(input);
+            string localized = Get(identifierWithoutSpaces, input);
+            if (string.IsNullOrEmpty(localized))
+                return input;
+            return (leadingSpaces + localized + trailingSpaces).IfEmptyOrNull(input);
         }
 
         /// <summary>
