@@ -309,7 +309,20 @@ namespace ZalraLix
             }
 
             {
-                var text2 = ObjectToString(obj);
+                string text2;
+                if (convertToNewFormat) {
+                    text2 = ObjectToString(obj);
+                }
+                else {
+                    PrepareSerialization(obj);
+                    using (var ms = new MemoryStream()) {
+                        Serialize(obj, ms, obj.GetType());
+                        ms.Position = 0;
+                        using (var reader = new StreamReader(ms)) {
+                            text2 = reader.ReadToEnd();
+                        }
+                    }
+                }
                 return str == text2;
             }
         }
