@@ -83,6 +83,8 @@ namespace ZalraLix.UI
 		private Dictionary<string, IList<IValidatingAddon>> validatingAddons =
 			new Dictionary<string, IList<IValidatingAddon>>();
 
+		private Dictionary<string, object> validatingObjects = new Dictionary<string, object>();
+
 		private object activeObject;
 		private MyPropertyBag propertyBag;
 		public Control controlToAutofocus;
@@ -141,6 +143,7 @@ namespace ZalraLix.UI
 			// rebuilds do not leak controls or validate stale properties.
 			Controls.ClearAndDispose();
 			validatingAddons.Clear();
+			validatingObjects.Clear();
 
 			controlToAutofocus = null;
 			int yPosition = 0;
@@ -335,6 +338,7 @@ namespace ZalraLix.UI
 				// Registered even for properties without a field; keyed by name only, so a nested
 				// property with the same name replaces an outer one.
 				validatingAddons[prop.Name] = validatingAttributes;
+				validatingObjects[prop.Name] = obj;
 
 
 				// Recursion follows the same context filter as the property's own field.
@@ -343,7 +347,7 @@ namespace ZalraLix.UI
 					Type type;
 					var curpropvalue = prop.GetValue(obj, null);
 					// The runtime type is preferred so a subclass value shows its own properties;
-					// a null value falls back to the declared type.
+					// a null value has no properties to show.
 					if (curpropvalue == null)
 					{
 						type = prop.PropertyType;
@@ -389,7 +393,7 @@ namespace ZalraLix.UI
 						anyPropertyFound = true;
 						AddControl(ref yPosition, new ZalraLix.UI.GenericUI.ImmutableAnythingEditor(obj, prop.Name, contexts), newParent);
 					}
-					else
+					else if (curpropvalue != null)
 					{
 						anyPropertyFound |= TraverseProperties(type.GetProperties(), new object[] {}, prop.GetValue(obj, null), ref yPosition,
 							namePrefix, newParent, attrGetter);
@@ -544,7 +548,8 @@ namespace ZalraLix.UI
 				foreach (var validatingAttribute in validatingAddon.Value)
 				{
 					// Stops at the first failing addon, so later addons add no messages.
-					if (!validatingAttribute.IsValid(propname, activeObject.GetType().GetProperty(propname).GetValue(activeObject, null), errorMessages))
+					object owner = validatingObjects[propname];
+					if (!validatingAttribute.IsValid(propname, owner.GetType().GetProperty(propname).GetValue(owner, null), errorMessages))
 					{
 						return false;
 					}
