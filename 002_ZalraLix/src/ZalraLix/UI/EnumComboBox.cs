@@ -156,10 +156,9 @@ namespace ZalraLix.UI
                 fireEvents = false;
                 for (int i = 0; i < elements.Count; i++)
                 {
-                    // Compares values as int, so an enum with another underlying type throws an
-                    // InvalidCastException here. A value that matches no element leaves the
-                    // selection as it was.
-                    if ((int)value == (int)elements[i].EnumValue)
+                    // Compares values numerically, so any underlying type of the enum is accepted.
+                    // A value that matches no element leaves the selection as it was.
+                    if (Convert.ToDecimal(value) == Convert.ToDecimal(elements[i].EnumValue))
                     {
                         // Guards against elements being filled before Items has caught up.
                         if (this.Items.Count > i)
