@@ -32,8 +32,9 @@ namespace ZalraLixShared.UI
 
         public MultiSlider()
         {
-            // Only the first handle is given a start value; the second stays at 0.
+            // Both handles start at the same value, so the order stays ascending.
             values[0] = 0.5f;
+            values[1] = values[0];
             Minimum = 0.0f;
             Maximum = 1.0f;
             this.Height = 30;
