@@ -84,6 +84,8 @@ namespace SlimEngine
             // but leaves Size as it was.
             set
             {
+                if (this.Surface != null)
+                    this.Surface.Dispose();
                 this.dxtex = value;
                 if (this.dxtex != null)
                 {
@@ -361,7 +363,7 @@ namespace SlimEngine
             if (vertexBuffer == null)
                 throw new Exception("internal vertexBuffer object null");
 
-            usedVertices = vertices.Length;
+            usedVertices = count == 0 ? vertices.Length - offsetInSource : count;
 
             var stream = vertexBuffer.Lock(offset, size, flags);
 
