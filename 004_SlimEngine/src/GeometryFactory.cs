@@ -370,7 +370,7 @@ namespace SlimEngine
             // A plain triangle list, matching the 30 independent vertices.
             var mesh = Pool.CreateGeometry<PositionTextured>(nrVertices, Usage.None, PrimitiveType.TriangleList);
 
-            var vertices = CreateSkyboxVertices(scaling, yOffset, -0.5f);
+            var vertices = CreateSkyboxVertices(scaling, yOffset, -lowerAmount);
             mesh.SetData(vertices, 0, 0);
 
             return mesh;
