@@ -250,10 +250,10 @@ namespace SlimEngine
 				paramsWithoutDepth.PresentationInterval = PresentInterval.Default;
 			else
 				paramsWithoutDepth.PresentationInterval = PresentInterval.Immediate;
-			paramsWithoutDepth.BackBufferFormat = Format.Unknown;
+			paramsWithoutDepth.BackBufferFormat = adapterFormat;
 
-			// Multisampling is probed against the adapter display format, because the back buffer
-			// format here is still Unknown.
+			// Multisampling is probed against the adapter display format, because windowed mode
+			// leaves the back buffer format Unknown.
 			if (multiSampling)
 				paramsWithoutDepth.Multisample = MyDevice.GetMaximumMultisampleLevel(0, deviceType, adapterFormat, paramsWithoutDepth.Windowed);
 			if (windowed)
@@ -418,9 +418,8 @@ namespace SlimEngine
 		/// <param name="version">For example, 14 means Pixel shader 1.4</param>
 		public bool SupportsPixelShader(int version)
 		{
-			// Only Major is compared, so with the example value of 14 from the doc comment this
-			// returns false on any device below version 14.
-			return Capabilities.PixelShaderVersion.Major >= version;
+			// Major and Minor are combined so that 1.4 becomes 14, matching the doc comment.
+			return Capabilities.PixelShaderVersion.Major * 10 + Capabilities.PixelShaderVersion.Minor >= version;
 		}
 
 		public bool IsLost()
