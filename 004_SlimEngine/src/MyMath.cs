@@ -348,6 +348,7 @@ namespace SlimEngine
             Matrix result;
             Vector3 directionInPlane = (position - cameraPosition);
             Vector3 right = Vector3.Cross(fixedAxis, directionInPlane);
+            directionInPlane = Vector3.Cross(right, fixedAxis);
 
             directionInPlane.Normalize();
             fixedAxis.Normalize();
@@ -487,7 +488,7 @@ namespace SlimEngine
                     }
                     else
                     {
-                        s = MyMath.Clamp(-e / c, 0.0f, 1.0f);
+                        s = MyMath.Clamp(-d / a, 0.0f, 1.0f);
                         t = 0.0f;
                     }
                 }
