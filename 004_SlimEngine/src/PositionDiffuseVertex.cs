@@ -18,34 +18,33 @@ namespace SlimEngine
 		}
 
 		/// <summary>
-		/// The color is held as a Color4 of four floats, 16 bytes, matching the Float4 element.
+		/// The color is held as a packed 32-bit ARGB value, 4 bytes, matching the D3DColor element.
 		/// </summary>
-		Color4 diffuse;
-		public Color4 Diffuse { get { return diffuse; } set { this.diffuse = value; } }
+		int diffuse;
+		public Color4 Diffuse { get { return new Color4(diffuse); } set { this.diffuse = value.ToArgb(); } }
 
 		public PositionDiffuseVertex(float x, float y, float z, Color4 color)
 		{
 			this.position = new Vector3(x, y, z);
-			this.diffuse = color;
+			this.diffuse = color.ToArgb();
 		}
 
 		public static readonly int size = Marshal.SizeOf(typeof(PositionDiffuseVertex));
 		public int Size { get { return PositionDiffuseVertex.size; } }
 		
 		/// <summary>
-		/// Offsets: the 12-byte position at 0, then the 16-byte float color at 12, for a 28-byte
+		/// Offsets: the 12-byte position at 0, then the 4-byte packed color at 12, for a 16-byte
 		/// stride.
 		/// </summary>
 		public static VertexElement[] elements = new VertexElement[]
 		{
 			new VertexElement(0, 0, DeclarationType.Float3, DeclarationMethod.Default, DeclarationUsage.Position, 0),
-			new VertexElement(0, 12, DeclarationType.Float4, DeclarationMethod.Default, DeclarationUsage.Color, 0),
+			new VertexElement(0, 12, DeclarationType.Color, DeclarationMethod.Default, DeclarationUsage.Color, 0),
 			VertexElement.VertexDeclarationEnd
 		};
 
 		/// <summary>
-		/// The fixed format's Diffuse is a packed 32-bit color, while this struct stores four
-		/// floats.
+		/// The fixed format's Diffuse is a packed 32-bit color, as this struct stores it.
 		/// </summary>
 		public static readonly VertexFormat format = VertexFormat.Position | VertexFormat.Diffuse;
 		public VertexFormat Format { get { return PositionDiffuseVertex.format; } }
