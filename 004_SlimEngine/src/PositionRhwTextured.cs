@@ -7,9 +7,10 @@ namespace SlimEngine
 	public struct PositionRhwTextured : IVertexType, IPositionVertex, ITexturedVertex
 	{
 		/// <summary>
-		/// Only three floats are stored, so no separate RHW value is present.
+		/// Three position floats are stored, followed by a separate RHW value.
 		/// </summary>
 		Vector3 position;
+		float rhw;
 		
 		/// <summary>
 		/// Overrides the most general <see cref="IVertexType.Position"/>.
@@ -27,6 +28,7 @@ namespace SlimEngine
 		public PositionRhwTextured(float x, float y, float z, float tu, float tv)
 		{
 			position = new Vector3(x, y, z);
+			this.rhw = 1.0f;
 			this.tu = tu;
 			this.tv = tv;
 		}
@@ -40,16 +42,16 @@ namespace SlimEngine
 		/// </summary>
 		public static VertexElement[] elements = new VertexElement[]
 		{
-			new VertexElement(0, 0, DeclarationType.Float3, DeclarationMethod.Default, DeclarationUsage.PositionTransformed, 0),
-			new VertexElement(0, 12, DeclarationType.Float2, DeclarationMethod.Default, DeclarationUsage.TextureCoordinate, 0),
+			new VertexElement(0, 0, DeclarationType.Float4, DeclarationMethod.Default, DeclarationUsage.PositionTransformed, 0),
+			new VertexElement(0, 16, DeclarationType.Float2, DeclarationMethod.Default, DeclarationUsage.TextureCoordinate, 0),
 			VertexElement.VertexDeclarationEnd
 		};
 
 		/// <summary>
-		/// Uses Position rather than the transformed-position flag, so this format does not
-		/// describe the same vertices as elements.
+		/// Uses the transformed-position flag, so this format describes the same vertices
+		/// as elements.
 		/// </summary>
-		public static readonly VertexFormat format = VertexFormat.Position | VertexFormat.Texture1;
+		public static readonly VertexFormat format = VertexFormat.PositionRhw | VertexFormat.Texture1;
 		public VertexFormat Format { get { return PositionRhwTextured.format; } }
 		public VertexElement[] Elements{get { return PositionRhwTextured.elements; } }
 	}

@@ -82,6 +82,7 @@ namespace SlimDX.Direct3D9
     {
         None = 0,
         Position = 0x2,
+        PositionRhw = 0x4,
         Normal = 0x10,
         Diffuse = 0x40,
         Texture1 = 0x100
