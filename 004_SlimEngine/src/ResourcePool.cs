@@ -71,9 +71,9 @@ namespace SlimEngine
         public Geometry<VertexType> CreateGeometry<VertexType>(int numVertices, Usage usage, PrimitiveType primitiveType) where VertexType : struct,IVertexType
         {
             Pool pool = Pool.Managed;
-            // True only when usage has no flags other than Dynamic, including Usage.None, so plain
-            // geometry also goes to the default pool and is lost on device reset.
-            if ((usage | Usage.Dynamic) == Usage.Dynamic)
+            // True whenever usage includes Dynamic, which requires the default pool; all other
+            // geometry stays in the managed pool.
+            if ((usage & Usage.Dynamic) == Usage.Dynamic)
             {
                 pool = Pool.Default;
             }
