@@ -167,11 +167,16 @@ public class CuePaneTests
             counter.FloatValue = 4f;
             Assert.Equal(4, stepper.Count);
             Assert.Equal(4, stepper.Items.Count);
+            stepper.Type = Stepper.TypeEnum.ToCenter;
+            stepper.Timing = AutoSequence.TimingEnum.Speed_Up;
+            Assert.Equal(stepper.FireDuration, stepper.Items.Max(c => c.StartTime), 3);
             Whole(All(p.Pane).OfType<PositionedCueController>().Last());
 
             // A music cue: its volume.
             p.Click(music);
             Assert.Equal(0.5f, All(Shown<MusicCueEditor>(p.Pane)).OfType<AdvancedTrackbar>().Single().FloatValue);
+            p.Click(null);
+            Assert.False(All(p.Pane).OfType<MusicCueEditor>().Single().Visible);
 
             // A camera move: its camera; an unlicensed user's helicopter camera is not edited.
             p.Click(move);

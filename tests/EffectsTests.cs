@@ -81,6 +81,14 @@ public class EffectsTests
         Assert.False(late.IsTriggered() || node.AreAllNodesEnabled());
         clock.Run(1.5, frame);
         Assert.True(late.IsTriggered() && node.AreAllNodesEnabled());
+
+        // An eruption right under the moving shell takes the shell's orientation.
+        var moving = new Shell { Diameter = 0, LiftingCharge = 0, StartVelocity = new Vector3(0, 30, 0) };
+        moving.AddChild(new Eruption { Duration = 1, Speed = 2 }).AddChild(new Stars { Count = 4, Distribution = new EruptionDistribution() });
+        node = FireworkEffectNode.Create(show, new FireworkEffect(moving), clock, new Mortar(), new HeightAdapter(null));
+        clock.Run(0.1, () => node.Update(show));
+        var spark = ((IParticleSource)node.Children[0].Children[0].Children[0]).GetParticles().Vertices[0];
+        Assert.False(float.IsNaN(spark.Velocity.X) || float.IsNaN(spark.Position.Y));
     });
 
     [Fact]
@@ -149,7 +157,7 @@ public class EffectsTests
         Action edit = () => editor.PreviewControl.Effect.GetDescendantsByType<Stars>()[0].Count = 33;
         bool refused = false, enabled = true, busy = false;
         int modal = 0;
-        string log = null;
+        string log = null, affix = null;
         // Each click runs outside the timer's tick, so that later ticks answer the boxes it opens.
         Action<Form, Action> later = (form, act) => { busy = true; form.BeginInvoke(new Action(() => { act(); busy = false; })); };
         var timer = new System.Windows.Forms.Timer { Interval = 200 };
@@ -167,6 +175,7 @@ public class EffectsTests
                 later(popup, () =>
                 {
                     Func<string, Control> field = n => (Control)typeof(ZalraLix.UI.Effect_Editing.BaseIdentifierPopup).GetField(n, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(popup);
+                    affix = field("lbAffix").Text;
                     field("lbAuthor").Text = "Tester";
                     field("tbName").Text = names.Dequeue();
                     Dialogs.FlushLog();
@@ -203,6 +212,7 @@ public class EffectsTests
         }
         finally { timer.Dispose(); editor.Dispose(); }
         Assert.True(refused);
+        Assert.Contains(GlobalSettings.GetInstance().UserEffectPath, affix);
         Assert.Contains("Name and Author fields must not be empty.", log);
         Assert.True(enabled);
         Assert.Empty(replies);

@@ -209,7 +209,7 @@ public class OnlineTests : IDisposable
         string status = Download(library, 5);
 
         Assert.StartsWith(string.Format(L.Loc("{0} new effects imported from '{1}' by {2}."), 1, "Finale", "Ann"), status);
-        Assert.EndsWith(L.Loc("Already in your library: ") + library.Find("Ann", "Peony").Identifier, status);
+        Assert.EndsWith("Already in your library: " + library.Find("Ann", "Peony").Identifier, status);
         FireworkEffect willow = library.Find("Ann", "Willow");
         Assert.Equal(5, willow.EffectSource.Collection.ID);
         Assert.True(File.Exists(willow.FileName));

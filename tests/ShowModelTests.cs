@@ -74,6 +74,8 @@ public class ShowModelTests : IDisposable
         Assert.Same(back.Fronts.Single(), ((FireworkCue)back.Items[0]).Front);
         Assert.Equal(3f, ((PhraseInfo)((MusicCue)back.Items[2]).Beats.Single()).EndTime);
         Assert.False(back.HasChangesSinceFile(show.FileName, lib)); // so closing it asks nothing
+        File.WriteAllText(dir + "/old", "<Choreography />"); // replaced by a show of the older format
+        Assert.True(back.HasChangesSinceFile(dir + "/old", lib));
     }
 
     // The show the program starts with is one of this version, whose timeline keeps cues in

@@ -100,6 +100,8 @@ public class WorldTests
             string folder = (string)installPath();
             Assert.True(ZipWrapper.Extract(zip, folder));
             Assert.Equal(new[] { library + "rocket", library + "rocket_2" }, new[] { folder, installPath() });
+            File.Delete(Path.Combine(folder, "readme.txt")); // the models only in a subfolder
+            Assert.Equal(library + "rocket_2", installPath());
         }
         string model = AssimpLoader.Instance.FindModels(library).Single();
         Assert.NotNull(AssimpLoader.Instance.Load(model));
