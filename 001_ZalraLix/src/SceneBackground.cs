@@ -264,10 +264,9 @@ internal sealed class SceneBackground : IHeightDetermination, IDisposable
             Matrix transformation = instance.GetTransformation() * Matrix.Translation(0f, 0f, 0f);
             if (shadowPass)
             {
-                Vector3 toLight = lightPosition;
-                // Matrix.Shadow with w = 1 treats the light as a point light at toLight and
+                // Matrix.Shadow with w = 1 treats the light as a point light at lightPosition and
                 // squashes the model onto shadowMapper.GroundPlane.
-                Matrix shadow = Matrix.Shadow(new Vector4(toLight.X, toLight.Y, toLight.Z, 1f), shadowMapper.GroundPlane);
+                Matrix shadow = Matrix.Shadow(new Vector4(lightPosition.X, lightPosition.Y, lightPosition.Z, 1f), shadowMapper.GroundPlane);
                 model.overrideHLSLTexturesViaRenderer = false;
                 instance.DoShadowRender(lightEffect, model, transformation * shadow, renderer);
             }
