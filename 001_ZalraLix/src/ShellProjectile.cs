@@ -100,7 +100,7 @@ internal sealed class ShellProjectile : ParamSource
         {
             // The lift velocity is scaled by a Gaussian factor with mean 1 and spread 0.08, so
             // repeated shells fly slightly differently.
-            shellGfxData.launchVelocity = s.vne(k.worldTransform) * SlimEngine.MyRandom.GetGaussianFloat(1f, 0.08f);
+            shellGfxData.launchVelocity = s.GetLaunchVelocity(k.worldTransform) * SlimEngine.MyRandom.GetGaussianFloat(1f, 0.08f);
             shellGfxData.trajectory = shellGfxData.CreateHeightTracker(k.GetHeightDetermination());
             shellGfxData.tvh(false);
         }

@@ -189,7 +189,7 @@ namespace ZalraLix.Effects
         /// The velocity the lifting charge gives the shell, along the mortar's axis (Y turned by the
         /// mortar's rotation): speed = √(2·LaunchEnergy/Mass).
         /// </summary>
-        internal Vector3 vne(Matrix mortarRotation)
+        internal Vector3 GetLaunchVelocity(Matrix mortarRotation)
         {
             float mass = Mass;
             float speed = mass > 0 ? (float)Math.Sqrt(2 * LaunchEnergy / mass) : 0;
@@ -201,7 +201,7 @@ namespace ZalraLix.Effects
         /// </summary>
         private Vector3 GetStartVelocity()
         {
-            return HasLiftCharge ? vne(Matrix.Identity) : startVelocity;
+            return HasLiftCharge ? GetLaunchVelocity(Matrix.Identity) : startVelocity;
         }
 
         /// <summary>
