@@ -112,7 +112,7 @@ namespace ZalraLix.Effects
         /// longest lifetime, or for nodes without particles the time a particle thrown upwards with
         /// that speed rises (speed/g).
         /// </summary>
-        internal static float vhr(IEnumerable<BaseEffectNode> children, float speed)
+        internal static float GetParticleFlightTime(IEnumerable<BaseEffectNode> children, float speed)
         {
             float lifetime = 0;
             foreach (BaseEffectNode child in children)

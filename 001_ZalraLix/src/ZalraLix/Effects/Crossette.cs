@@ -246,7 +246,7 @@ namespace ZalraLix.Effects
 
         internal float GetBurstCharge()
         {
-            return BurstingCharge.vhr(Children, Speed);
+            return BurstingCharge.GetParticleFlightTime(Children, Speed);
         }
     }
     public class EruptionDistribution : VerticalUpwardsDistribution
