@@ -95,7 +95,7 @@ internal sealed class FireworkEffectNode : Effect2
 
     private static void ThrowCannotBeSimulated(System.NotImplementedException exception, ZalraLix.Effects.FireworkEffect fireworkEffect)
     {
-        throw new ZalraLix.Effect_Simulation.EffectCannotBeSimulatedException(exception.Message + " " + fireworkEffect.vhb(),
+        throw new ZalraLix.Effect_Simulation.EffectCannotBeSimulatedException(exception.Message + " " + fireworkEffect.ToStringWithFileName(),
                                                                        exception,
                                                                        fireworkEffect);
     }

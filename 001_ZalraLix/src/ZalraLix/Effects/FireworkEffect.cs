@@ -335,7 +335,7 @@ namespace ZalraLix.Effects
         /// <summary>
         /// The effect and its file, for messages.
         /// </summary>
-        internal string vhb()
+        internal string ToStringWithFileName()
         {
             return Identifier + " (" + FileName + ")";
         }
