@@ -153,7 +153,7 @@ internal abstract class Effect2 : IDisposable
     /// <summary>
     /// The same as Create.
     /// </summary>
-    internal static Effect2 bcy(FireworkShow show, BaseEffectNode node, Effect2 parent, UpdateContext context, ZalraLix.Mortar mortar)
+    internal static Effect2 CreateNode(FireworkShow show, BaseEffectNode node, Effect2 parent, UpdateContext context, ZalraLix.Mortar mortar)
     {
         return Create(show, node, parent, context, mortar);
     }
