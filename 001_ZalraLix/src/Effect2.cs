@@ -258,12 +258,12 @@ internal abstract class Effect2 : IDisposable
     /// Whether the node has done its part: its particles were handed to the show, it was
     /// interrupted, or it has nothing of its own to do. The effect is finished when every node is.
     /// </summary>
-    internal bool bcw()
+    internal bool IsDone()
     {
         return done;
     }
 
-    internal void bcx(bool value)
+    internal void SetDone(bool value)
     {
         done = value;
     }
@@ -344,7 +344,7 @@ internal abstract class Effect2 : IDisposable
                 }
             }
             if (shots.Count == 0)
-                bcx(true);
+                SetDone(true);
         }
 
         internal override void OnFrameStart(FireworkShow show, UpdateContext context)
@@ -369,7 +369,7 @@ internal abstract class Effect2 : IDisposable
                 nextShot++;
             }
             if (nextShot >= shots.Count)
-                bcx(true);
+                SetDone(true);
 
             for (int i = 0; i < Children.Count; i++)
                 Children[i].Update(show, Shift(context, i));

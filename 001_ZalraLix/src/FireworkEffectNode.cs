@@ -114,7 +114,7 @@ internal sealed class FireworkEffectNode : Effect2
         bool result = initial;
         foreach (Effect2 node in nodes)
         {
-            result &= AreNodesEnabled(node.Children, node.bcw());
+            result &= AreNodesEnabled(node.Children, node.IsDone());
         }
 
         return result;

@@ -145,9 +145,9 @@ internal abstract class ParamSource : Effect2
         BurstEffectNode[] bursts = Children.OfType<BurstEffectNode>().ToArray();
         if (bursts.Length > 0 ? bursts.All(burst => burst.IsTriggered()) : trajectory == null || trajectory.WillNeverLeaveTheGroundAgain)
         {
-            bcx(true);
+            SetDone(true);
         }
-        if (bcw() || bursts.Any(burst => burst.IsTriggered()))
+        if (IsDone() || bursts.Any(burst => burst.IsTriggered()))
         {
             return;
         }

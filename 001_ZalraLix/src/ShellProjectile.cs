@@ -172,7 +172,7 @@ internal sealed class ShellProjectile : ParamSource
         // The launch position follows the context every update. CreateHeightTracker reads it when
         // it builds a trajectory.
         this.launchPosition = k.position;
-        if (!this.bcw())
+        if (!this.IsDone())
         {
             if (!this.launched)
             {

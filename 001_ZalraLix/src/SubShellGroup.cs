@@ -12,7 +12,7 @@ sealed class SubShellGroup : Effect2 {
               UIText);
         }
 
-        bcx(true);
+        SetDone(true);
     }
 
     /// <summary>

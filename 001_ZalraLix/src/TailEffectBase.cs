@@ -139,6 +139,6 @@ internal sealed class ShellTailEffect : TailEffectBase
         // The trail's time counts from the launch, as the flight it follows does.
         ZalraLix.NewTail sparks = CreateTail(tail.GetParticleCount(FlightTime()), tail.Color.GetRenderingColor(), tail.Life, tail.LifeSigma, tail.MinimumSize, tail.MaximumSize, 1f, tail.Width, tail.Brightness, 0f, ZalraLix.Effects.Tail.ParticleMass, false, 0f, 0f, tail.EmitStart, tail.EmitEnd);
         show.AddTrail(show.GetTimer().CreateChild(1.0, context.time), sparks, Carrier, Carrier.CreateHeightTracker(context.GetHeightDetermination()));
-        bcx(true);
+        SetDone(true);
     }
 }
