@@ -172,7 +172,7 @@ internal abstract class Effect2 : IDisposable
     /// <summary>
     /// Readies the whole tree before its first frame: Prepare, then CreateEffects.
     /// </summary>
-    internal void __n2aaccc6c4720b7c50c7a4164(FireworkShow show)
+    internal void PrepareAndCreateEffects(FireworkShow show)
     {
         Prepare(show);
         CreateEffects(show);
@@ -362,7 +362,7 @@ internal abstract class Effect2 : IDisposable
                 Effect2 shot = Create(show, shots[nextShot].Value, this, shotContext, mortar);
                 if (shot != null)
                 {
-                    shot.__n2aaccc6c4720b7c50c7a4164(show);
+                    shot.PrepareAndCreateEffects(show);
                     AddChild(shot);
                     startTimes.Add(shots[nextShot].Key);
                 }

@@ -51,7 +51,7 @@ internal sealed class FireworkEffectNode : Effect2
         try
         {
             FireworkEffectNode node = new FireworkEffectNode(show, fireworkEffect, parentTimer, mortar, parameters);
-            node.__n2aaccc6c4720b7c50c7a4164(show);
+            node.PrepareAndCreateEffects(show);
             return node;
         }
         catch (System.NotImplementedException exception)
