@@ -41,7 +41,7 @@ internal abstract class ParamSource : Effect2
     /// <summary>
     /// Sets whether the node rests where it was launched instead of flying.
     /// </summary>
-    internal void tvh(bool value)
+    internal void SetResting(bool value)
     {
         resting = value;
     }
@@ -49,7 +49,7 @@ internal abstract class ParamSource : Effect2
     /// <summary>
     /// Whether the node rests where it was launched.
     /// </summary>
-    internal bool tvg()
+    internal bool IsResting()
     {
         return resting;
     }

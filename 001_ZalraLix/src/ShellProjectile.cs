@@ -102,7 +102,7 @@ internal sealed class ShellProjectile : ParamSource
             // repeated shells fly slightly differently.
             shellGfxData.launchVelocity = s.GetLaunchVelocity(k.worldTransform) * SlimEngine.MyRandom.GetGaussianFloat(1f, 0.08f);
             shellGfxData.trajectory = shellGfxData.CreateHeightTracker(k.GetHeightDetermination());
-            shellGfxData.tvh(false);
+            shellGfxData.SetResting(false);
         }
         else if (s.StartVelocity != SlimDX.Vector3.Zero)
         {
@@ -111,20 +111,20 @@ internal sealed class ShellProjectile : ParamSource
             shellGfxData.trajectory =
                 shellGfxData.CreateHeightTracker(
                     k.GetHeightDetermination());
-            shellGfxData.tvh(false);
+            shellGfxData.SetResting(false);
         }
         else
         {
             // A shell with neither lift nor start velocity stays at rest at the launch point.
-            shellGfxData.tvh(true);
+            shellGfxData.SetResting(true);
             shellGfxData.trajectory = null;
             shellGfxData.restPosition = k.position;
             shellGfxData.restOrientation = k.worldTransform;
         }
 
-        if (!shellGfxData.tvg())
+        if (!shellGfxData.IsResting())
         {
-            // When tvg returns false, the burst rotation is added on top of the rest orientation.
+            // When IsResting returns false, the burst rotation is added on top of the rest orientation.
             shellGfxData.restOrientation *= shellGfxData.burstRotation;
         }
 
