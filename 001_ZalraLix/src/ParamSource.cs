@@ -139,7 +139,7 @@ internal abstract class ParamSource : Effect2
     /// without bursts, once it rests on the ground; once a burst has gone off, the node is gone
     /// and nothing is drawn.
     /// </summary>
-    protected void tvm(FireworkShow show, UpdateContext context, SlimEngine.Billboard billboard, Vector3 position, Matrix rotation, BallisticSimulator trajectory, float maxDistance)
+    protected void UpdateAndDrawBillboard(FireworkShow show, UpdateContext context, SlimEngine.Billboard billboard, Vector3 position, Matrix rotation, BallisticSimulator trajectory, float maxDistance)
     {
         base.Update(show, context);
         BurstEffectNode[] bursts = Children.OfType<BurstEffectNode>().ToArray();

@@ -225,7 +225,7 @@ internal sealed class ShellProjectile : ParamSource
         }
 
         this.billboard.Scaling = this.scaling;
-        this.tvm(show, k, this.billboard, position, rotation, this.trajectory, 40f);
+        this.UpdateAndDrawBillboard(show, k, this.billboard, position, rotation, this.trajectory, 40f);
     }
 
     internal override SlimDX.Matrix GetTransform(float ell)
