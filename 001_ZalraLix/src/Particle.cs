@@ -64,7 +64,7 @@ internal sealed class Particle : IComparable<Particle>, RenderItem, SlimEngine.I
     /// </summary>
     private ZalraLix.ParticleTypeEnum particleType;
 
-    private readonly TailEffect.py effectSetup = TailEffect.tyy();
+    private readonly TailEffect.py effectSetup = TailEffect.CreateSetup();
 
     #endregion
 
@@ -217,7 +217,7 @@ internal sealed class Particle : IComparable<Particle>, RenderItem, SlimEngine.I
         // Assumes the previous frame was one 33 fps frame ago. Example: at 2.0 s this gives about
         // 1.9697 s. This overwrites the value Advance stored.
         this.previousFrameTime = (float)this.timer.FrameTimestamp - 1.0F / 33.0F; // 33 Fps
-        effect.tyz(this.effectSetup, this.GetParticleType(), (float)this.timer.FrameTimestamp, this.previousFrameTime, this.translucentDuration, this.hasCCBubbleFiringBeenDone, this.timing.GetDuration(), activeAgeOffset);
+        effect.UpdateSetup(this.effectSetup, this.GetParticleType(), (float)this.timer.FrameTimestamp, this.previousFrameTime, this.translucentDuration, this.hasCCBubbleFiringBeenDone, this.timing.GetDuration(), activeAgeOffset);
     }
 
     internal void Advance()

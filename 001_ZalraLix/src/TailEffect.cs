@@ -247,7 +247,7 @@ technique SparkParticles
     /// <summary>
     /// A new, empty setup for one particle group.
     /// </summary>
-    public static py tyy()
+    public static py CreateSetup()
     {
         return new py();
     }
@@ -258,7 +258,7 @@ technique SparkParticles
     /// the part of the life over which it fades out, whether its sprites turn randomly, and the
     /// value of its timing (the mass of its particles), which scales the air drag.
     /// </summary>
-    public void tyz(py setup, ZalraLix.ParticleTypeEnum type, float frameTime, float previousFrameTime, float fadeOut, bool randomTextureRotation, float timingValue, int activeAgeOffset)
+    public void UpdateSetup(py setup, ZalraLix.ParticleTypeEnum type, float frameTime, float previousFrameTime, float fadeOut, bool randomTextureRotation, float timingValue, int activeAgeOffset)
     {
         float ageOffset = activeAgeOffset / 1000f;
         setup.Owner = this;
