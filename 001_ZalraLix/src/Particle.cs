@@ -64,7 +64,7 @@ internal sealed class Particle : IComparable<Particle>, RenderItem, SlimEngine.I
     /// </summary>
     private ZalraLix.ParticleTypeEnum particleType;
 
-    private readonly TailEffect.py effectSetup = TailEffect.CreateSetup();
+    private readonly TailEffect.ParticleGroupSetup effectSetup = TailEffect.CreateSetup();
 
     #endregion
 

@@ -8,7 +8,7 @@ using SlimEngine;
 /// moves each particle from its start position and velocity to the current time, the movement
 /// code coming from ParticleMovementDescription so that it matches the CPU; the particle fades in,
 /// fades out over the last part of its life, blinks and changes colour as its vertex says. Each
-/// drawn particle group carries its own setup (py) with its time values.
+/// drawn particle group carries its own setup (ParticleGroupSetup) with its time values.
 /// </summary>
 internal sealed class TailEffect : IEffectShader
 {
@@ -247,9 +247,9 @@ technique SparkParticles
     /// <summary>
     /// A new, empty setup for one particle group.
     /// </summary>
-    public static py CreateSetup()
+    public static ParticleGroupSetup CreateSetup()
     {
-        return new py();
+        return new ParticleGroupSetup();
     }
 
     /// <summary>
@@ -258,7 +258,7 @@ technique SparkParticles
     /// the part of the life over which it fades out, whether its sprites turn randomly, and the
     /// value of its timing (the mass of its particles), which scales the air drag.
     /// </summary>
-    public void UpdateSetup(py setup, ZalraLix.ParticleTypeEnum type, float frameTime, float previousFrameTime, float fadeOut, bool randomTextureRotation, float timingValue, int activeAgeOffset)
+    public void UpdateSetup(ParticleGroupSetup setup, ZalraLix.ParticleTypeEnum type, float frameTime, float previousFrameTime, float fadeOut, bool randomTextureRotation, float timingValue, int activeAgeOffset)
     {
         float ageOffset = activeAgeOffset / 1000f;
         setup.Owner = this;
@@ -288,7 +288,7 @@ technique SparkParticles
     /// <summary>
     /// The values one particle group draws with.
     /// </summary>
-    internal sealed class py : IShaderSetup
+    internal sealed class ParticleGroupSetup : IShaderSetup
     {
         internal TailEffect Owner;
         internal string Technique = "MainParticles";
