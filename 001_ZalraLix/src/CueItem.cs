@@ -41,9 +41,9 @@ internal class CueItem : LightSource
 
     /// <summary>
     /// Cubic Hermite curve through value1 at x = 0 and value2 at x = 1, with slopes tangent1 and
-    /// tangent2 there; x is clamped to 0..1. uno(0.5f, 1, 0, 0, 0) is 0.5.
+    /// tangent2 there; x is clamped to 0..1. Hermite(0.5f, 1, 0, 0, 0) is 0.5.
     /// </summary>
-    public static float uno(float x, float value1, float value2, float tangent1, float tangent2)
+    public static float Hermite(float x, float value1, float value2, float tangent1, float tangent2)
     {
         float t = Math.Max(0f, Math.Min(1f, x));
         float t2 = t * t;
@@ -103,14 +103,14 @@ internal class CueItem : LightSource
         }
         if (t < fadeIn)
         {
-            return peak * uno(t / fadeIn, 0f, 1f, 0f, 0f);
+            return peak * Hermite(t / fadeIn, 0f, 1f, 0f, 0f);
         }
         float flashEnd = Math.Max(fadeIn, Math.Min(flash, lightEnd));
         if (t <= flashEnd)
         {
             return peak;
         }
-        return peak * uno((t - flashEnd) / Math.Max(1e-6f, lightEnd - flashEnd), 1f, 0f, 0f, 0f);
+        return peak * Hermite((t - flashEnd) / Math.Max(1e-6f, lightEnd - flashEnd), 1f, 0f, 0f, 0f);
     }
 
     public bool IsEmpty()

@@ -290,7 +290,7 @@ namespace ZalraLix.Effects
         public override float GetValue(float x)
         {
             // The fade value at x depends on all four coefficients together.
-            return CueItem.uno(x, Coefficient1, Coefficient2, Coefficient3, Coefficient4);
+            return CueItem.Hermite(x, Coefficient1, Coefficient2, Coefficient3, Coefficient4);
         }
     }
     [VisibleForCountDown(-3)]
