@@ -18,47 +18,47 @@ namespace ZalraLix.Effects
     [Ld("Cake")]
     public class Cake : RootEffectNode, IEffectNode, IEffectRoot
     {
-        private CakeSequenceList vht;
+        private CakeSequenceList sequence;
         [SuppressMessage("Microsoft.Usage", "CA2227:CollectionPropertiesShouldBeReadOnly")]
         public CakeSequenceList Sequence
         {
-            get { return this.vht; }
-            set { this.vht = value; }
+            get { return this.sequence; }
+            set { this.sequence = value; }
         }
 
-        private FanShapeDescription vhu;
+        private FanShapeDescription shape;
         public FanShapeDescription Shape
         {
-            get { return this.vhu; }
-            set { this.vhu = value; }
+            get { return this.shape; }
+            set { this.shape = value; }
         }
 
-        private float vhv;
+        private float interval;
         public float Interval
         {
-            get { return this.vhv; }
-            set { this.vhv = value; }
+            get { return this.interval; }
+            set { this.interval = value; }
         }
 
-        private int vhw;
+        private int autoAssignedIndex;
         public int AutoAssignedIndex
         {
-            get { return this.vhw; }
-            set { this.vhw = value; }
+            get { return this.autoAssignedIndex; }
+            set { this.autoAssignedIndex = value; }
         }	
 
-        private float vhx;
+        private float perShotVariance;
         public float PerShotVariance
         {
-            get { return this.vhx; }
-            set { this.vhx = value; }
+            get { return this.perShotVariance; }
+            set { this.perShotVariance = value; }
         }
 
-        private float vhy;
+        private float intervalVariance;
         public float IntervalVariance
         {
-            get { return this.vhy; }
-            set { this.vhy = value; }
+            get { return this.intervalVariance; }
+            set { this.intervalVariance = value; }
         }
 
 
