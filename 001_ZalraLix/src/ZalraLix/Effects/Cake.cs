@@ -274,18 +274,18 @@ namespace ZalraLix.Effects
         }
         public class CakeSequenceEntry:IMyListeditorItem
         {
-            private int vih;
+            private int nodeID;
             public int NodeID
             {
-                get { return this.vih; }
-                set { this.vih = value; }
+                get { return this.nodeID; }
+                set { this.nodeID = value; }
             }
 
-            private int vii;
+            private int repetitions;
             public int Repetitions
             {
-                get { return this.vii; }
-                set { this.vii = value; }
+                get { return this.repetitions; }
+                set { this.repetitions = value; }
             }
 
 
@@ -300,19 +300,19 @@ namespace ZalraLix.Effects
                 // unchanged.
                 set { if (value.Length == 0) IntervalOverride = -1; else { if (value.EndsWith(" ms")) value = value.Substring(0, value.Length - 2); float d; if (float.TryParse(value, out d)) IntervalOverride = d / 1000; } }
             }
-            private float vij;
+            private float intervalOverride;
             public float IntervalOverride
             {
-                get { return this.vij; }
-                set { this.vij = value; }
+                get { return this.intervalOverride; }
+                set { this.intervalOverride = value; }
             }
             
-            private RootEffectNode vik;
+            private RootEffectNode node;
             [XmlIgnore]
             public RootEffectNode Node
             {
-                get { return this.vik; }
-                set { this.vik = value; }
+                get { return this.node; }
+                set { this.node = value; }
             }
 
 
