@@ -45,12 +45,12 @@ namespace ZalraLix.Effects
             EnergyInfo.ResetEnergyType();
         }
 
-        private EnergyDependentOnParentInfo vio;
+        private EnergyDependentOnParentInfo energyInfo;
         [Recurse]
         public EnergyDependentOnParentInfo EnergyInfo
         {
-            get { return this.vio; }
-            set { this.vio = value; }
+            get { return this.energyInfo; }
+            set { this.energyInfo = value; }
         }
 
         protected override void UpdateUIText()
