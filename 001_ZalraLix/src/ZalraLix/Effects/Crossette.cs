@@ -150,16 +150,16 @@ namespace ZalraLix.Effects
         [EnableOnValueMatch("EnergyType", EnergyTypeEnum.Manual_Speed)]
         public float ManualEnergy { get; set; }
 
-        private EnergyTypeEnum vix;
+        private EnergyTypeEnum energyType;
         [EnumEditor]
         [LocDisplayName("")]
         public EnergyTypeEnum EnergyType
         {
-            get { return this.vix; }
+            get { return this.energyType; }
             // The change event is raised only on a real change, so setting the same value does
             // nothing.
-            set { if (vix != value) {
-                vix = value; UiHelpers.RaisePropertyChanged(PropertyChanged, "EnergyType");
+            set { if (energyType != value) {
+                energyType = value; UiHelpers.RaisePropertyChanged(PropertyChanged, "EnergyType");
             }}
         }
 
