@@ -188,24 +188,24 @@ namespace ZalraLix.Effects
         }
 
         private static readonly string displayName = L.Loc("Eruption");
-        private float vjc;
+        private float duration;
         public float Duration
         {
-            get { return this.vjc; }
+            get { return this.duration; }
             // Changing Duration or StartupTime refreshes the UI text at once.
-            set { this.vjc = value; UpdateUIText(); }
+            set { this.duration = value; UpdateUIText(); }
         }
-        private float vjd;
+        private float startupTime;
         public float StartupTime
         {
-            get { return this.vjd; }
-            set { this.vjd = value; UpdateUIText(); }
+            get { return this.startupTime; }
+            set { this.startupTime = value; UpdateUIText(); }
         }
-        private float vje;
+        private float speed;
         public float Speed
         {
-            get { return this.vje; }
-            set { this.vje = value; }
+            get { return this.speed; }
+            set { this.speed = value; }
         }
 
         protected override void UpdateUIText()
