@@ -263,29 +263,29 @@ namespace ZalraLix.Effects
     }
     public class FadeInfo : IFadeInfo
     {
-        private float vjh;
+        private float coefficient1;
         public float Coefficient1
         {
-            get { return this.vjh; }
-            set { this.vjh = value; }
+            get { return this.coefficient1; }
+            set { this.coefficient1 = value; }
         }
-        private float vji;
+        private float coefficient2;
         public float Coefficient2
         {
-            get { return this.vji; }
-            set { this.vji = value; }
+            get { return this.coefficient2; }
+            set { this.coefficient2 = value; }
         }
-        private float vjj;
+        private float coefficient3;
         public float Coefficient3
         {
-            get { return this.vjj; }
-            set { this.vjj = value; }
+            get { return this.coefficient3; }
+            set { this.coefficient3 = value; }
         }
-        private float vjk;
+        private float coefficient4;
         public float Coefficient4
         {
-            get { return this.vjk; }
-            set { this.vjk = value; }
+            get { return this.coefficient4; }
+            set { this.coefficient4 = value; }
         }
         public override float GetValue(float x)
         {
