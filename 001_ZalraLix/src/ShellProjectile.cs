@@ -150,7 +150,7 @@ internal sealed class ShellProjectile : ParamSource
 
     public override float GetHeight()
     {
-        // A shell with a burst child keeps the base height. Otherwise rbo decides.
+        // A shell with a burst child keeps the base height. Otherwise GetTailLengthFactor decides.
         var num = base.GetHeight();
         var f = this.Children;
         if (
