@@ -91,7 +91,7 @@ internal abstract class ModuleBase
 
             case "Christmas Concerto":
             case "Wireless":
-                return new hc();
+                return new ChristmasConcertoExportModule();
 
             case "LuisiXPlatform":
                 return new he();

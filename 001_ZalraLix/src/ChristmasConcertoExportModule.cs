@@ -3,9 +3,9 @@
 /// ModuleBase.CreateByName). It is locked: at export every cue without a fixed channel gets the
 /// nearest firing module, then a pin on it.
 /// </summary>
-sealed class hc : ModuleBase
+sealed class ChristmasConcertoExportModule : ModuleBase
 {
-	public hc()
+	public ChristmasConcertoExportModule()
 	{
 		this.SetLocked(true);
 	}
