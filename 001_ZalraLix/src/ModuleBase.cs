@@ -94,7 +94,7 @@ internal abstract class ModuleBase
                 return new ChristmasConcertoExportModule();
 
             case "LuisiXPlatform":
-                return new he();
+                return new LuisiXPlatformExportModule();
 
             case "NLDV3":
                 return new CapacityProvider();

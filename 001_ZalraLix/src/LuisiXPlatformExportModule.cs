@@ -2,9 +2,9 @@
 /// Export module of the "LuisiXPlatform" firing system (see ModuleBase.CreateByName). It is locked: at
 /// export every cue without a fixed channel gets the nearest firing module, then a pin on it.
 /// </summary>
-sealed class he : ModuleBase
+sealed class LuisiXPlatformExportModule : ModuleBase
 {
-	public he()
+	public LuisiXPlatformExportModule()
 	{
 		this.SetLocked(true);
 	}
