@@ -80,7 +80,7 @@ internal abstract class ModuleBase
                 return new nr();
 
             case "SEFI":
-                return new nh();
+                return new SefiExportModule();
 
             case "DICOM 3.2":
                 return new PinSlatSettings();

@@ -2,9 +2,9 @@
 /// Export module of the "SEFI" firing system (see ModuleBase.CreateByName). It is locked: at
 /// export every cue without a fixed channel gets the nearest firing module, then a pin on it.
 /// </summary>
-sealed class nh : ModuleBase
+sealed class SefiExportModule : ModuleBase
 {
-	public nh()
+	public SefiExportModule()
 	{
 		this.SetLocked(true);
 	}
