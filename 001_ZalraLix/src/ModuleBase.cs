@@ -77,7 +77,7 @@ internal abstract class ModuleBase
                 return new SettingsModule();
 
             case "GoOne 3D":
-                return new nr();
+                return new GoOne3DExportModule();
 
             case "SEFI":
                 return new SefiExportModule();

@@ -2,9 +2,9 @@
 /// Export module of the "GoOne 3D" firing system (see ModuleBase.CreateByName). It is locked: at
 /// export every cue without a fixed channel gets the nearest firing module, then a pin on it.
 /// </summary>
-sealed class nr : ModuleBase
+sealed class GoOne3DExportModule : ModuleBase
 {
-	public nr()
+	public GoOne3DExportModule()
 	{
 		this.SetLocked(true);
 	}
