@@ -115,7 +115,7 @@ internal abstract class ModuleBase
                 return new MinimumCueSpacingConstraint();
                 
             case "Litaliano":
-                return new ow();
+                return new LitalianoExportModule();
 
             case "Wav Playback":
                 return new FixedSizeEffectGroup();

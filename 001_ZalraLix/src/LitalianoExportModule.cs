@@ -2,9 +2,9 @@
 /// Export module of the "Litaliano" firing system (see ModuleBase.CreateByName). It is locked: at
 /// export every cue without a fixed channel gets the nearest firing module, then a pin on it.
 /// </summary>
-sealed class ow : ModuleBase
+sealed class LitalianoExportModule : ModuleBase
 {
-	public ow()
+	public LitalianoExportModule()
 	{
 		this.SetLocked(true);
 	}
