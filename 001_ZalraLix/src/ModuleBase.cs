@@ -181,19 +181,19 @@ internal abstract class ModuleBase
         var list = new List<List<ExportCue>>();
         list.Add(new List<ExportCue>());
 
-        ExportCue ecc = Enumerable.FirstOrDefault(cues);
+        ExportCue groupStart = Enumerable.FirstOrDefault(cues);
 
         foreach (var entry in cues.ToSmartEnumerable())
         {
             // The first cue always opens the first group, which is already in the list.
-            if (entry.IsFirst || this.IsSameGroup(entry.Value, ecc))
+            if (entry.IsFirst || this.IsSameGroup(entry.Value, groupStart))
             {
                 list.Last().Add(entry.Value);
             }
             else
             {
                 list.Add(new List<ExportCue> { entry.Value });
-                ecc = entry.Value;
+                groupStart = entry.Value;
             }
         }
 
