@@ -330,7 +330,7 @@ internal static class Dialogs
 	/// <summary>
 	/// A warning about a failed action (update download, missing modules).
 	/// </summary>
-	public static void rmw(string text, DiagnosticsInfo info)
+	public static void ShowFailureWarning(string text, DiagnosticsInfo info)
 	{
 		ShowWarning(text, info);
 	}

@@ -179,11 +179,11 @@ internal sealed class UpdateChecker {
 			bool flag2 = tracker.CompletedArgs.Error != null;
 			if (flag2) {
 				Dialogs.rnm(tracker.CompletedArgs.Error);
-				Dialogs.rmw(L.Loc("Downloading the update failed."), null);
+				Dialogs.ShowFailureWarning(L.Loc("Downloading the update failed."), null);
 			} else {
 				bool flag3 = ZalraLix.ExtensionMethodsShared.IsNullOrEmpty(signature);
 				if (flag3) {
-					Dialogs.rmw("The downloaded update could not be verified. The update is not signed.", null);
+					Dialogs.ShowFailureWarning("The downloaded update could not be verified. The update is not signed.", null);
 					return;
 				}
 				using (RSACryptoServiceProvider rSACryptoServiceProvider = new RSACryptoServiceProvider()) {
@@ -195,14 +195,14 @@ internal sealed class UpdateChecker {
 						flag4 = true;
 					}
 					if (flag4) {
-						Dialogs.rmw("The downloaded update could not be verified. The update is signed, but the downloaded file breaks that signature.", null);
+						Dialogs.ShowFailureWarning("The downloaded update could not be verified. The update is signed, but the downloaded file breaks that signature.", null);
 						return;
 					}
 				}
 				string text2 = GlobalSettings.vzi + "HotSpring.msi";
 				bool flag6 = !File.Exists(text2);
 				if (flag6) {
-					Dialogs.rmw("Embedded update file '" + text2 + "' does not exist!", null);
+					Dialogs.ShowFailureWarning("Embedded update file '" + text2 + "' does not exist!", null);
 				} else {
 					string text3 = Path.Combine(fullName, "msiexec.exe");
 					File.Copy(text2, text3);
