@@ -473,7 +473,7 @@ internal static class Dialogs
 	/// <summary>
 	/// Logs an exception whose message the caller shows itself.
 	/// </summary>
-	public static void rnm(Exception exception)
+	public static void LogHandledException(Exception exception)
 	{
 		WriteException("Exception", exception);
 	}

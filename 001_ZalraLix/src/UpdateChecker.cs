@@ -178,7 +178,7 @@ internal sealed class UpdateChecker {
 		if (!flag) {
 			bool flag2 = tracker.CompletedArgs.Error != null;
 			if (flag2) {
-				Dialogs.rnm(tracker.CompletedArgs.Error);
+				Dialogs.LogHandledException(tracker.CompletedArgs.Error);
 				Dialogs.ShowFailureWarning(L.Loc("Downloading the update failed."), null);
 			} else {
 				bool flag3 = ZalraLix.ExtensionMethodsShared.IsNullOrEmpty(signature);
