@@ -214,12 +214,12 @@ public class ExportTests : IDisposable
         Choreography show = VakShow();
         Cue(show, "Peony", 4, 100, 2, 19);
         Dialogs.FlushLog(); // the log's buffer starts empty, so the click's message stays in it
-        int errors = Dialogs.rnd();
+        int errors = Dialogs.GetErrorCount();
 
         ClickVak(show);
 
         Assert.Null(VakPlugin.Exported);
-        Assert.Equal(errors + 1, Dialogs.rnd());
+        Assert.Equal(errors + 1, Dialogs.GetErrorCount());
         Assert.Contains("(2,19): " + new MaxPinNr(18).Description, Log());
     }
 

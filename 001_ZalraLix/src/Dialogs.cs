@@ -428,7 +428,7 @@ internal static class Dialogs
 	/// <summary>
 	/// The number of errors shown or reported so far.
 	/// </summary>
-	public static int rnd()
+	public static int GetErrorCount()
 	{
 		return errorCount;
 	}

@@ -136,7 +136,7 @@ public static float GetDisplayDpi() { return displayDpi; }static void SetDisplay
  /// Scale relative to 96 DPI, so 144 DPI gives 1.5. Before InitializePaths sets the DPI, this
  /// returns 0.
  /// </summary>
- internal static Version GetAssemblyVersion() => typeof(SlimDX.Configuration).Assembly.GetName().Version; internal static string BuildVersionInfo() {return ProductPrefix + "ShitScrambler_AntiCrowd_" + ProductName + "_(" + GetAssemblyVersion() + ")f" + Dialogs.rnd();
+ internal static Version GetAssemblyVersion() => typeof(SlimDX.Configuration).Assembly.GetName().Version; internal static string BuildVersionInfo() {return ProductPrefix + "ShitScrambler_AntiCrowd_" + ProductName + "_(" + GetAssemblyVersion() + ")f" + Dialogs.GetErrorCount();
  } internal static void CheckVersionMismatch(IFileSerializable a) { if (SerializeHelper.IsVersionMismatch(a, System.Reflection.Assembly.GetExecutingAssembly())) { if (MessageBox.Show(L.Loc(@"Tooltip_Bg2DPositioningMode_Fill"), a.FileName, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes) { new UpdateChecker(null, MainForm.GetMachineFingerprint()).CheckForUpdatesManually(); } } } internal static string BuildDataPath(string a) { return System.Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments) + @"ZalraLix\" + a + @"\"; }public static float GetDisplayScale() => GetDisplayDpi() / 96f;
  public static GlobalSettings Instance => GetInstance(); public static string ResourceDirectory => ResourceRoot + @"\"; public static string ActiveSfxPath => ResourceDirectory; internal static string vzi => ApplicationDirectory; public float FadeInRatio = 0F; public float FadeOutRatio = 0.37F; public float ParticleSizeDecline = 0F;
  /// <summary>
