@@ -41,7 +41,7 @@ static class ControlHelpers
 	/// <summary>
 	/// The name the exporters use for GetSetting.
 	/// </summary>
-	internal static string uay(string key, string defaultValue)
+	internal static string AskForExportTarget(string key, string defaultValue)
 	{
 		return GetSetting(key, defaultValue);
 	}
