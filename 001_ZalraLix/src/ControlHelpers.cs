@@ -60,7 +60,7 @@ static class ControlHelpers
 	/// <summary>
 	/// Asks for a folder; null when the user cancels.
 	/// </summary>
-	internal static string ubc()
+	internal static string ShowFolderDialog()
 	{
 		using (FolderBrowserDialog dialog = new FolderBrowserDialog())
 		{

@@ -151,7 +151,7 @@ internal sealed class FireworkExportJob : IDisposable
     /// </summary>
     internal static void Run(IList<ZalraLix.Effects.FireworkEffect> effects, FireworkShow show)
     {
-        var selectedPath = ControlHelpers.ubc();
+        var selectedPath = ControlHelpers.ShowFolderDialog();
         // A null or empty path means no folder was chosen, and nothing is exported.
         if (ZalraLix.ExtensionMethodsShared.IsNullOrEmpty(selectedPath))
         {
