@@ -251,7 +251,7 @@ internal sealed class UpdateChecker {
 					waitDialog.ShowInSeparateThread();
 					bool flag2;
 					this.CheckForUpdates(false, false, out flag2);
-					UserSettings.ydx();
+					UserSettings.RecordAutoUpdateCheck();
 				}
 			}
 		}

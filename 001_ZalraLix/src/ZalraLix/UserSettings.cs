@@ -136,7 +136,7 @@ namespace ZalraLix
         /// <summary>
         /// Records that the automatic update check has just run, so it waits its interval again.
         /// </summary>
-        public static void ydx()
+        public static void RecordAutoUpdateCheck()
         {
             if (GlobalSettings.CurrentUserSettings != null)
                 GlobalSettings.CurrentUserSettings.LastAutoUpdateTime = DateTime.Now;
