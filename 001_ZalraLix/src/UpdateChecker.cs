@@ -101,7 +101,7 @@ internal sealed class UpdateChecker {
 				string signature;
 				bool flag = this.FetchUpdateInfo(current, out version, out downloadUrl, out popupText, out fingerprint, out signature);
 				if (flag && !(popupText.Contains("google") && timeSpan.TotalDays < 4.0)) {
-					bool flag3 = popupText != string.Empty && fingerprint != string.Empty && GlobalSettings.CurrentUserSettings.ydy(popupText, fingerprint);
+					bool flag3 = popupText != string.Empty && fingerprint != string.Empty && GlobalSettings.CurrentUserSettings.IsUpdatePopupNew(popupText, fingerprint);
 					if (flag3) {
 						UpdatePromptMode mode = (UpdatePromptMode)(fingerprint.Length - fingerprint.TrimEnd(new char[0]).Length);
 						bool flag4 = ZalraLix.ExtensionMethodsShared.Has(mode, UpdatePromptMode.Auto_Popup) || MessageBox.Show(fingerprint.TrimEnd(new char[0]), "Popup message", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes;

@@ -145,7 +145,7 @@ namespace ZalraLix
         /// <summary>
         /// Whether the update server's message (link and text) has not been shown yet.
         /// </summary>
-        public bool ydy(string popupText, string fingerprint)
+        public bool IsUpdatePopupNew(string popupText, string fingerprint)
         {
             return !ShownUpdatePopups.Contains(GetPopupKey(popupText, fingerprint));
         }
@@ -178,7 +178,7 @@ namespace ZalraLix
         public DateTime LastAutoUpdateTime { get; set; }
 
         /// <summary>
-        /// Update server messages already shown (see ydy and ydz).
+        /// Update server messages already shown (see IsUpdatePopupNew and ydz).
         /// </summary>
         public List<string> ShownUpdatePopups { get; set; }
 
