@@ -116,7 +116,7 @@ internal sealed class UpdateChecker {
 						}
 						bool flag6 = ZalraLix.ExtensionMethodsShared.Has(mode, UpdatePromptMode.Always_Show);
 						if (!flag6) {
-							GlobalSettings.CurrentUserSettings.ydz(popupText, fingerprint);
+							GlobalSettings.CurrentUserSettings.MarkUpdatePopupShown(popupText, fingerprint);
 						}
 					} else {
 						bool flag7 = MessageBox.Show(string.Concat(new string[] {

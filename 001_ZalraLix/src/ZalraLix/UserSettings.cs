@@ -153,7 +153,7 @@ namespace ZalraLix
         /// <summary>
         /// Remembers that the update server's message has been shown.
         /// </summary>
-        public void ydz(string popupText, string fingerprint)
+        public void MarkUpdatePopupShown(string popupText, string fingerprint)
         {
             string key = GetPopupKey(popupText, fingerprint);
             if (!ShownUpdatePopups.Contains(key))
@@ -178,7 +178,7 @@ namespace ZalraLix
         public DateTime LastAutoUpdateTime { get; set; }
 
         /// <summary>
-        /// Update server messages already shown (see IsUpdatePopupNew and ydz).
+        /// Update server messages already shown (see IsUpdatePopupNew and MarkUpdatePopupShown).
         /// </summary>
         public List<string> ShownUpdatePopups { get; set; }
 
