@@ -199,7 +199,7 @@ internal sealed class UpdateChecker {
 						return;
 					}
 				}
-				string text2 = GlobalSettings.vzi + "HotSpring.msi";
+				string text2 = GlobalSettings.ProgramDirectory + "HotSpring.msi";
 				bool flag6 = !File.Exists(text2);
 				if (flag6) {
 					Dialogs.ShowFailureWarning("Embedded update file '" + text2 + "' does not exist!", null);
@@ -207,7 +207,7 @@ internal sealed class UpdateChecker {
 					string text3 = Path.Combine(fullName, "msiexec.exe");
 					File.Copy(text2, text3);
 					string text4 = GlobalSettings.GetStandardContentRoot();
-					string text5 = GlobalSettings.vzi + Path.GetFileName(Assembly.GetExecutingAssembly().Location);
+					string text5 = GlobalSettings.ProgramDirectory + Path.GetFileName(Assembly.GetExecutingAssembly().Location);
 					string arguments = string.Concat(new object[] {
 						'"',
 						GlobalSettings.ProductPrefix,
