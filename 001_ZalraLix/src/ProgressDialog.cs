@@ -69,7 +69,7 @@ internal sealed class ProgressDialog : ZalraLix.UI.GenericUI.LoadingBAr
 	/// <summary>
 	/// The same as RunModal.
 	/// </summary>
-	public void xf()
+	public void WaitForTransfer()
 	{
 		RunModal();
 	}
