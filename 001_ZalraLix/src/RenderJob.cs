@@ -14,7 +14,7 @@ internal abstract class RenderJob
     /// Adds a handler that runs with the base Action, once the job has set up the show and its
     /// renderer.
     /// </summary>
-    public void ups(System.Action<FrameContext> handler)
+    public void AddEngineReadyHandler(System.Action<FrameContext> handler)
     {
         this.engineReady += handler;
     }
@@ -58,7 +58,7 @@ internal abstract class RenderJob
     }
 
     /// <summary>
-    /// The step of the first frame. The base runs the handlers added through ups.
+    /// The step of the first frame. The base runs the handlers added through AddEngineReadyHandler.
     /// </summary>
     public virtual void Action(FrameContext context)
     {

@@ -9,7 +9,7 @@ internal sealed class ScreenshotCapture {
 	private VideoRenderJob job;
 	public ScreenshotCapture(VideoRenderJob job) {
 		this.job = job;
-		job.ups(new Action<FrameContext>(this.OnEngineCreated));
+		job.AddEngineReadyHandler(new Action<FrameContext>(this.OnEngineCreated));
 	}
 	public void OnEngineCreated(FrameContext context) {
 		this.renderer = context.Host.GetRenderer();
