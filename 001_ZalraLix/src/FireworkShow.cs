@@ -1193,7 +1193,7 @@ internal sealed class FireworkShow
     }
 
     /// <summary>Moves the playback of the current show to the given time (seek).</summary>
-    internal void rbx(float position)
+    internal void SetPlaybackPosition(float position)
     {
         if (sequencer.Choreography != null) sequencer.Choreography.PlaybackPosition = position;
     }

@@ -6,6 +6,6 @@ internal sealed class FloatCommandAdapter : ICommand<float> {
 		this.show = show;
 	}
 	public void Execute(float value) {
-		this.show.rbx(value);
+		this.show.SetPlaybackPosition(value);
 	}
 }
