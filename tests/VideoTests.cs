@@ -55,7 +55,7 @@ public class VideoTests : IDisposable
         string show = Show();
         // As OnRenderImagesClick sets it up for images, without its dialogs.
         var settings = new VideoExportSettings(false, VideoRenderingOutput.PNG, new DefaultSceneState());
-        settings.SetAborted(true);
+        settings.SetCopyAudioFile(true);
         settings.ValidateOutput = settings.ShowProgress = false;
         settings.UseMultithreadedExport = true;
         settings.FrameRate = 10;

@@ -17,8 +17,9 @@ internal sealed class ImageSequenceWriter : VideoExporter
 
     protected override void CopyAudioFile(string vout)
     {
-        // The audio file is copied only when the settings report the export as aborted.
-        if (this.settings.IsAborted())
+        // The audio file is copied into the image folder only when the settings ask for it, as they
+        // do for the PNG image-sequence output.
+        if (this.settings.ShouldCopyAudioFile())
         {
             try
             {

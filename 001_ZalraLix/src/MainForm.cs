@@ -1189,7 +1189,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 		settings.TempFolder = Path.GetFileNameWithoutExtension(GetChoreography().FileName);
 		if (GlobalSettings.CurrentUserSettings.RenderPNGs)
 		{
-			settings.SetAborted(true);
+			settings.SetCopyAudioFile(true);
 			using (FolderBrowserDialog dialog = new FolderBrowserDialog())
 			{
 				if (dialog.ShowDialog() != DialogResult.OK)

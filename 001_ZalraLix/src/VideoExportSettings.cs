@@ -36,14 +36,14 @@ internal sealed class VideoExportSettings
         return this.outputFormat;
     }
 
-    public bool IsAborted()
+    public bool ShouldCopyAudioFile()
     {
-        return this.aborted;
+        return this.copyAudioFile;
     }
 
-    public void SetAborted(bool value)
+    public void SetCopyAudioFile(bool value)
     {
-        this.aborted = value;
+        this.copyAudioFile = value;
     }
 
     public bool ShowProgress = true;
@@ -74,7 +74,7 @@ internal sealed class VideoExportSettings
 
     private readonly VideoRenderingOutput outputFormat;
 
-    private bool aborted;
+    private bool copyAudioFile;
 
     public float Scale;
 
