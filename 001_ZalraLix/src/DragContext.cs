@@ -59,7 +59,7 @@ internal sealed class DragContext
         /// <summary>
         /// A front segment under the mouse becomes the anchor for aligning fronts.
         /// </summary>
-        public void rso(FrontSegment segment)
+        public void SetAnchor(FrontSegment segment)
         {
             selection.SetAnchor(segment);
         }
@@ -67,7 +67,7 @@ internal sealed class DragContext
         /// <summary>
         /// A dragged handle is the hovered one.
         /// </summary>
-        public void rsn(BillboardHandle handle)
+        public void SetHovered(BillboardHandle handle)
         {
             selection.SetHovered(handle);
         }
@@ -103,7 +103,7 @@ internal sealed class DragContext
     /// </summary>
     public readonly Plane PlaneNoBillboardMovement;
 
-    public readonly SelectionTarget tkn;
+    public readonly SelectionTarget Selection;
     public readonly ViewOptions tko;
 
     public DragContext(Renderer renderer, Point mousePosition, MouseButtons mouseButtons, bool mouseInputEnabled, DragController controller,
@@ -118,7 +118,7 @@ internal sealed class DragContext
         this.Labels = labels;
         this.Font = font;
         this.PlaneNoBillboardMovement = tkv(0f);
-        this.tkn = new SelectionTarget(selection);
+        this.Selection = new SelectionTarget(selection);
         this.tko = new ViewOptions(showLabels);
     }
 

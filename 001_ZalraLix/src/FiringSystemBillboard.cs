@@ -34,7 +34,7 @@ internal sealed class FiringSystemBillboard : BillboardHandle {
 			position.Y = 0f;
 			this.FiringModule.AbsolutePosition = position;
 		}
-		context.tkn.rsn(this);
+		context.Selection.SetHovered(this);
 		base.OnDragMove(context, point);
 	}
 	[System.Runtime.CompilerServices.SpecialName]

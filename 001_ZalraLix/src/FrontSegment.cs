@@ -142,7 +142,7 @@ internal sealed class FrontSegment : FrontVisual
 
     protected override void OnActiveInput(DragContext context)
     {
-        context.tkn.rso(this);
+        context.Selection.SetAnchor(this);
         base.OnActiveInput(context);
     }
 
