@@ -81,11 +81,11 @@ internal sealed class DragContext
         /// <summary>
         /// Whether names are shown next to the handles.
         /// </summary>
-        public readonly bool rhq;
+        public readonly bool ShowLabels;
 
         public ViewOptions(bool showLabels)
         {
-            rhq = showLabels;
+            ShowLabels = showLabels;
         }
     }
 
@@ -104,7 +104,7 @@ internal sealed class DragContext
     public readonly Plane PlaneNoBillboardMovement;
 
     public readonly SelectionTarget Selection;
-    public readonly ViewOptions tko;
+    public readonly ViewOptions Options;
 
     public DragContext(Renderer renderer, Point mousePosition, MouseButtons mouseButtons, bool mouseInputEnabled, DragController controller,
         Size screenSize, LabelQueue labels, System.Drawing.Font font, SelectionManager selection, bool showLabels)
@@ -119,7 +119,7 @@ internal sealed class DragContext
         this.Font = font;
         this.PlaneNoBillboardMovement = tkv(0f);
         this.Selection = new SelectionTarget(selection);
-        this.tko = new ViewOptions(showLabels);
+        this.Options = new ViewOptions(showLabels);
     }
 
     public Renderer tkq

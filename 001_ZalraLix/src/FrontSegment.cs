@@ -86,7 +86,7 @@ internal sealed class FrontSegment : FrontVisual
         this.cameraDistance = (context.tkq.CurrentCamera.Position - this.GetCenter()).Length();
         this.viewProjection = context.tkq.View * context.tkq.Projection;
         this.view = context.tkq.View;
-        this.showLabel = context.tko.rhq;
+        this.showLabel = context.Options.ShowLabels;
 
         var fronts = this.alignableFronts;
         // The label takes the colour of the first hovered alignable front, or light gray when none
