@@ -117,7 +117,7 @@ internal sealed class DragContext
         this.ScreenSize = screenSize;
         this.Labels = labels;
         this.Font = font;
-        this.PlaneNoBillboardMovement = tkv(0f);
+        this.PlaneNoBillboardMovement = GetLevelPlane(0f);
         this.Selection = new SelectionTarget(selection);
         this.Options = new ViewOptions(showLabels);
     }
@@ -172,7 +172,7 @@ internal sealed class DragContext
     /// <summary>
     /// The level plane at the given height.
     /// </summary>
-    public Plane tkv(float height)
+    public Plane GetLevelPlane(float height)
     {
         return new Plane(new Vector3(0f, height, 0f), new Vector3(0f, 1f, 0f));
     }

@@ -20,7 +20,7 @@ internal sealed class PointNode : FrontVisual
     protected override void OnDragMove(DragContext context, System.Drawing.PointF point)
     {
         Vector3 position;
-        if (context.GetMouseWorldPosition(point, context.tkv(this.Front.StartPosition.Y), out position))
+        if (context.GetMouseWorldPosition(point, context.GetLevelPlane(this.Front.StartPosition.Y), out position))
         {
             this.Front.StartPosition = position;
             this.Front.EndPosition = position;
