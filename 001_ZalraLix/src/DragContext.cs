@@ -122,26 +122,6 @@ internal sealed class DragContext
         this.Options = new ViewOptions(showLabels);
     }
 
-    public Renderer tkq
-    {
-        get { return Renderer; }
-    }
-
-    public Plane tkt
-    {
-        get { return PlaneNoBillboardMovement; }
-    }
-
-    public PointF tkg
-    {
-        get { return MousePosition; }
-    }
-
-    public Size tkh
-    {
-        get { return ScreenSize; }
-    }
-
     /// <summary>
     /// Where the ray from the camera through a screen point meets the plane. Returns false
     /// when it does not.

@@ -81,11 +81,11 @@ internal sealed class FrontSegment : FrontVisual
     {
         // Captures the camera state from the drag context. GetScale reads it later, so it has to
         // be refreshed before the base call.
-        this.dragPlane = context.tkt;
+        this.dragPlane = context.PlaneNoBillboardMovement;
 
-        this.cameraDistance = (context.tkq.CurrentCamera.Position - this.GetCenter()).Length();
-        this.viewProjection = context.tkq.View * context.tkq.Projection;
-        this.view = context.tkq.View;
+        this.cameraDistance = (context.Renderer.CurrentCamera.Position - this.GetCenter()).Length();
+        this.viewProjection = context.Renderer.View * context.Renderer.Projection;
+        this.view = context.Renderer.View;
         this.showLabel = context.Options.ShowLabels;
 
         var fronts = this.alignableFronts;
@@ -125,7 +125,7 @@ internal sealed class FrontSegment : FrontVisual
             w.tkx(ptf, this.Front.Plane, out planePoint);
 
             distance = (planePoint - center).Length();
-            if (ZalraLix.ExtensionMethodsShared.DistanceTo(screenPosition, w.tkg) < 10.0F)
+            if (ZalraLix.ExtensionMethodsShared.DistanceTo(screenPosition, w.MousePosition) < 10.0F)
             {
                 return true;
             }
