@@ -6,7 +6,6 @@ using SlimEngine;
 /// <summary>
 /// What the 3D handles (fronts, firing modules) need for one frame of mouse handling: the
 /// renderer and its camera, the mouse, the screen, where labels go, and who holds the drag.
-/// The short tk* members are the same values under the names some handles use.
 /// </summary>
 internal sealed class DragContext
 {
@@ -132,21 +131,11 @@ internal sealed class DragContext
             Renderer.View * Renderer.Projection, out position);
     }
 
-    public bool tkx(PointF mousePosition, Plane plane, out Vector3 position)
-    {
-        return GetMouseWorldPosition(mousePosition, plane, out position);
-    }
-
     public PointF WorldToScreen(Vector3 position)
     {
         Vector3 screen = Gui3DUtility.GetScreenCoordinatesForWorldPosition(position, Matrix.Identity, Renderer.Device.Viewport,
             Renderer.View * Renderer.Projection);
         return new PointF(screen.X, screen.Y);
-    }
-
-    public PointF tky(Vector3 position)
-    {
-        return WorldToScreen(position);
     }
 
     /// <summary>

@@ -29,7 +29,7 @@ internal sealed class FiringSystemBillboard : BillboardHandle {
 	protected override void OnDragMove(DragContext context, System.Drawing.PointF point) {
 		Vector3 position;
 		Plane plane = context.GetLevelPlane(0f);
-		bool flag = context.tkx(point.Clamp<System.Drawing.PointF>(context.ScreenSize, this.GetClampSize()), plane, out position);
+		bool flag = context.GetMouseWorldPosition(point.Clamp<System.Drawing.PointF>(context.ScreenSize, this.GetClampSize()), plane, out position);
 		if (flag) {
 			position.Y = 0f;
 			this.FiringModule.AbsolutePosition = position;

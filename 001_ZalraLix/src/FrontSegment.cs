@@ -120,9 +120,9 @@ internal sealed class FrontSegment : FrontVisual
         {
             var center = (this.Front.StartPosition + this.Front.EndPosition) / 2.0F;
 
-            var screenPosition = w.tky(center);
+            var screenPosition = w.WorldToScreen(center);
             SlimDX.Vector3 planePoint;
-            w.tkx(ptf, this.Front.Plane, out planePoint);
+            w.GetMouseWorldPosition(ptf, this.Front.Plane, out planePoint);
 
             distance = (planePoint - center).Length();
             if (ZalraLix.ExtensionMethodsShared.DistanceTo(screenPosition, w.MousePosition) < 10.0F)
