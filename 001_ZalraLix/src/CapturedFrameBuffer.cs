@@ -92,7 +92,7 @@ internal sealed class CapturedFrameBuffer : CapturedFrame
     /// <summary>
     /// Forgets the frame read back, before the buffer takes the next one.
     /// </summary>
-    public void suw()
+    public void Reset()
     {
         this.ready = false;
     }
@@ -100,7 +100,7 @@ internal sealed class CapturedFrameBuffer : CapturedFrame
     /// <summary>
     /// Whether the buffer holds a frame read back and not yet forgotten.
     /// </summary>
-    public bool suy()
+    public bool IsReady()
     {
         return this.ready;
     }

@@ -36,7 +36,7 @@ internal sealed class SurfacePool : IDisposable {
 			foreach (CapturedFrameBuffer current in this.buffers) {
 				bool flag = !current.InUse;
 				if (flag) {
-					current.suw();
+					current.Reset();
 				}
 			}
 		} finally {
@@ -44,7 +44,7 @@ internal sealed class SurfacePool : IDisposable {
 		}
 	}
 	public CapturedFrameBuffer Acquire() {
-		Contract.Ensures(!Contract.Result<CapturedFrameBuffer>().suy(), "Invalid position");
+		Contract.Ensures(!Contract.Result<CapturedFrameBuffer>().IsReady(), "Invalid position");
 		object obj;
 		Monitor.Enter(obj = this.syncRoot);
 		CapturedFrameBuffer buffer;
@@ -57,7 +57,7 @@ internal sealed class SurfacePool : IDisposable {
 				buffer = this.Acquire();
 				return buffer;
 			}
-			free.suw();
+			free.Reset();
 			free.InUse = true;
 			buffer = free;
 		} finally {
