@@ -16,7 +16,7 @@ sealed class DepthSortedList : List<DrawEntry> {
     public void SortByDistance(Vector3 viewPosition) {
         for (var i = 0; i < Count; ++i) {
             var entry = this[i];
-            entry.sud = (viewPosition - this[i].sue)
+            entry.DistanceSquared = (viewPosition - this[i].Position)
               .LengthSquared();
             this[i] = entry;
         }
@@ -27,7 +27,7 @@ sealed class DepthSortedList : List<DrawEntry> {
     internal void RenderSorted(Renderer renderer) {
         SortByDistance(renderer.CurrentCamera.Position);
         foreach (var entry in this) {
-            entry.suf.Render(renderer);
+            entry.Renderable.Render(renderer);
         }
     }
 
@@ -40,11 +40,11 @@ sealed class DepthSortedList : List<DrawEntry> {
 
         // Do not use CompareTo because this is backwards
         public int Compare(DrawEntry left, DrawEntry right) {
-            if (left.sud < right.sud) {
+            if (left.DistanceSquared < right.DistanceSquared) {
                 return 1;
             }
 
-            if (left.sud > right.sud) {
+            if (left.DistanceSquared > right.DistanceSquared) {
                 return -1;
             }
 

@@ -2,14 +2,14 @@ using SlimDX;
 using SlimEngine;
 
 /// <summary>
-/// Something queued in a DepthSortedList: what to draw (suf), where it is (sue) and its squared
-/// distance from the viewer (sud), which SortByDistance fills in.
+/// Something queued in a DepthSortedList: what to draw (Renderable), where it is (Position) and
+/// its squared distance from the viewer (DistanceSquared), which SortByDistance fills in.
 /// </summary>
 internal struct DrawEntry
 {
-    public float sud;
-    public Vector3 sue;
-    public IRenderable suf;
+    public float DistanceSquared;
+    public Vector3 Position;
+    public IRenderable Renderable;
 
     /// <summary>
     /// A scene object sorts by the translation of its transformation.
@@ -21,13 +21,8 @@ internal struct DrawEntry
 
     public DrawEntry(IRenderable renderable, Vector3 position)
     {
-        suf = renderable;
-        sue = position;
-        sud = 0f;
-    }
-
-    public IRenderable Renderable
-    {
-        get { return suf; }
+        Renderable = renderable;
+        Position = position;
+        DistanceSquared = 0f;
     }
 }
