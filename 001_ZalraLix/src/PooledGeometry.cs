@@ -45,7 +45,7 @@ internal sealed class PooledGeometry<T0> : ZalraLix.Graphics.CachedGeometryHandl
         }
 
         Contract.Assert(this.pool != null);
-        this.pool.tul(this);
+        this.pool.Release(this);
         this.pool = null;
         this.geometry = null;
     }
@@ -88,7 +88,7 @@ internal sealed class GeometryPool<T> : ZalraLix.Graphics.VertexBufferCache<T> w
     /// <summary>
     /// Takes a geometry back from PooledGeometry.Dispose.
     /// </summary>
-    internal void tul(PooledGeometry<T> geometry)
+    internal void Release(PooledGeometry<T> geometry)
     {
         bytesLentOut -= geometry.SizeInByte;
         Push(geometry);
