@@ -32,7 +32,7 @@ internal abstract class MeshBuffer<T, TInstance> : SceneObject where T : struct,
     /// <summary>
     /// Sets the instances to draw, replacing the previous ones.
     /// </summary>
-    public void stc(IList<TInstance> instances)
+    public void SetInstances(IList<TInstance> instances)
     {
         int count = instances.Count;
         if (count == 0)

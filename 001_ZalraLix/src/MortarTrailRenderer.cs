@@ -50,7 +50,7 @@ sealed class MortarTrailRenderer : IDisposable {
 
         // With no cues the instance data is left unchanged and only the flag stops drawing.
         if (transforms.Count > 0) {
-            mesh.stc(transforms);
+            mesh.SetInstances(transforms);
             hasInstances = true;
         } else {
             hasInstances = false;

@@ -47,7 +47,7 @@ internal sealed class ParticleBuffer : MeshBuffer<PositionDiffuseTextured, Color
             center /= transforms.Count;
         }
         SetTransformation(Matrix.Translation(center));
-        stc(transforms);
+        SetInstances(transforms);
     }
 
     protected override void FillVertexBuffer(IList<ColorTransform> vb, PositionDiffuseTextured[] vertices)
