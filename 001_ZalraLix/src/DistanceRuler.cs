@@ -189,7 +189,7 @@ internal sealed class DistanceRuler : IDisposable
 
             var queue = labels.drawQueue;
 
-            queue.uns(target, text);
+            queue.SetText(target, text);
             return;
         }
     }

@@ -100,7 +100,7 @@ internal abstract class LabelQueue
     /// Puts the text into the labels queued for the tag, e.g. the blank label a dragged handle
     /// queues for itself.
     /// </summary>
-    public void uns(object tag, string text)
+    public void SetText(object tag, string text)
     {
         for (int i = 0; i < labels.Count; i++)
         {
