@@ -126,7 +126,7 @@ internal sealed class ParticleBatch : TrackedObjectList<Particle>
             particle.Advance();
         }
 
-        // tpk runs only after every particle has been advanced.
-        this.tpk();
+        // RemoveDead runs only after every particle has been advanced.
+        this.RemoveDead();
     }
 }

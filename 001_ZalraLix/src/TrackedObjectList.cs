@@ -32,14 +32,6 @@ internal class TrackedObjectList<T> : MortalObjectCollection<T> where T : IMorta
     }
 
     /// <summary>
-    /// Drops the dead objects.
-    /// </summary>
-    internal void tpk()
-    {
-        RemoveDead();
-    }
-
-    /// <summary>
     /// Disposes every object and empties the list.
     /// </summary>
     public void ClearAll()
