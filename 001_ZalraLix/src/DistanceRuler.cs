@@ -102,7 +102,7 @@ internal sealed class DistanceRuler : IDisposable
 
     private static string FormatDistance(float value)
     {
-        return value.ToString(SlimEngine.MyMath.rt) + " m";
+        return value.ToString(SlimEngine.MyMath.DistanceFormat) + " m";
     }
 
     private void DrawLine(Vector3[] points, bool dashed)
@@ -171,18 +171,18 @@ internal sealed class DistanceRuler : IDisposable
                 DrawLine(heightLine, true);
             }
 
-            var text = "x=" + center.X.ToString(SlimEngine.MyMath.rt);
+            var text = "x=" + center.X.ToString(SlimEngine.MyMath.DistanceFormat);
             // z= is added only beyond 1 m, so targets on the base line show x alone.
             if (Math.Abs(center.Z) > 1)
             {
-                text += ", z=" + center.Z.ToString(SlimEngine.MyMath.rt);
+                text += ", z=" + center.Z.ToString(SlimEngine.MyMath.DistanceFormat);
             }
 
             text += " m";
 
             if (Math.Abs(center.Y) > 1)
             {
-                text = text + ", h=" + center.Y.ToString(SlimEngine.MyMath.rt) + " m";
+                text = text + ", h=" + center.Y.ToString(SlimEngine.MyMath.DistanceFormat) + " m";
             }
 
             text += " from launch point projected to the ground";

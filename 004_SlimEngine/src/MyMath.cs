@@ -18,7 +18,7 @@ namespace SlimEngine
         /// Number format for distances shown in metres: at most one decimal, e.g. 12.46 gives
         /// "12.5" and 12 gives "12".
         /// </summary>
-        public const string rt = "0.#";
+        public const string DistanceFormat = "0.#";
 
         /// <summary>
         /// Both fields sit at offset 0, so writing one and reading the other reinterprets the
