@@ -23,7 +23,7 @@ internal sealed class ChoreographyHub
 
     public readonly SnapStepperToMusicCommand selectionModel = new SnapStepperToMusicCommand();
 
-    public readonly fu cameraState = new fu();
+    public readonly SelectAllCommand cameraState = new SelectAllCommand();
 
     public readonly qi undoStack = new qi();
 

@@ -3,9 +3,9 @@ using ZalraLix;
 /// <summary>
 /// Selects all cues of the choreography.
 /// </summary>
-internal sealed class fu : ChoreographyCommand
+internal sealed class SelectAllCommand : ChoreographyCommand
 {
-    public fu()
+    public SelectAllCommand()
     {
     }
 
