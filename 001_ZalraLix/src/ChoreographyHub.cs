@@ -25,7 +25,7 @@ internal sealed class ChoreographyHub
 
     public readonly SelectAllCommand cameraState = new SelectAllCommand();
 
-    public readonly qi undoStack = new qi();
+    public readonly ReverseSequenceAction undoStack = new ReverseSequenceAction();
 
     public readonly ResetMortarRotationCommand clipboardState = new ResetMortarRotationCommand();
 

@@ -4,9 +4,9 @@ using ZalraLix;
 /// Reverses the selected auto sequences: start and end change places, so the shots fire the
 /// other way round and the timing curve turns around too.
 /// </summary>
-internal sealed class qi : AutoSequenceAction
+internal sealed class ReverseSequenceAction : AutoSequenceAction
 {
-    public qi()
+    public ReverseSequenceAction()
     {
     }
 
