@@ -11,7 +11,7 @@ internal sealed class ChoreographyHub
 
     public readonly MenuBinder overlay;
 
-    public readonly ru grid;
+    public readonly DeleteSelectedCuesCommand grid;
 
     public readonly ChoreographyExecuteHandler export;
 
@@ -37,7 +37,7 @@ internal sealed class ChoreographyHub
         this.navigation = new ViewContext(sequencer, show);
         this.snapping = new FloatCommandAdapter(show);
         this.overlay = new MenuBinder(editorHost.bad);
-        this.grid = new ru(editorHost);
+        this.grid = new DeleteSelectedCuesCommand(editorHost);
         this.export = new ChoreographyExecuteHandler(editorHost, show.GetEffectLibrary());
     }
 

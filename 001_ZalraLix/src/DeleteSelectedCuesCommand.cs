@@ -3,11 +3,11 @@ using ZalraLix;
 /// <summary>
 /// Removes the selected cues from the choreography.
 /// </summary>
-internal sealed class ru : ChoreographyCommand
+internal sealed class DeleteSelectedCuesCommand : ChoreographyCommand
 {
     private readonly EditorHost editorHost;
 
-    public ru(EditorHost editorHost)
+    public DeleteSelectedCuesCommand(EditorHost editorHost)
     {
         this.editorHost = editorHost;
     }
