@@ -5,7 +5,7 @@ using SlimEngine;
 /// </summary>
 internal sealed class ChoreographyHub
 {
-    private readonly si timeline;
+    private readonly ChangeEffectCommand timeline;
 
     private readonly ChoreographyEditCommand editCommand;
 
@@ -31,7 +31,7 @@ internal sealed class ChoreographyHub
 
     public ChoreographyHub(Sequencer sequencer, EditorHost editorHost, EffectSelector effectSelector, FireworkShow show, Choreographer choreographer, FrontsEditorHost frontsEditorHost)
     {
-        this.timeline = new si(editorHost, effectSelector);
+        this.timeline = new ChangeEffectCommand(editorHost, effectSelector);
         this.editCommand = new ChoreographyEditCommand(effectSelector);
         this.cueCommand = new CueExecuteCommand(choreographer, show.GetEffectLibrary(), show.thumbnailCache, this, frontsEditorHost);
         this.navigation = new ViewContext(sequencer, show);
@@ -41,7 +41,7 @@ internal sealed class ChoreographyHub
         this.export = new ChoreographyExecuteHandler(editorHost, show.GetEffectLibrary());
     }
 
-    public si GetTimeline()
+    public ChangeEffectCommand GetTimeline()
     {
         return this.timeline;
     }

@@ -6,7 +6,7 @@ using ZalraLix.Choreography_Data_Model;
 /// Changes the effect of the selected firework cues through the effect dialog. With several
 /// cues selected, all of them get the chosen effect.
 /// </summary>
-internal sealed class si : ChoreographyCommand
+internal sealed class ChangeEffectCommand : ChoreographyCommand
 {
     private readonly EditorHost editorHost;
 
@@ -16,7 +16,7 @@ internal sealed class si : ChoreographyCommand
 
     private PopupMode layout;
 
-    public si(EditorHost editorHost, EffectSelector effectSelector)
+    public ChangeEffectCommand(EditorHost editorHost, EffectSelector effectSelector)
     {
         this.editorHost = editorHost;
         this.effectSelector = effectSelector;
