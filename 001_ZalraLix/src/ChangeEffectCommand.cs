@@ -26,7 +26,7 @@ internal sealed class ChangeEffectCommand : ChoreographyCommand
     /// The effect editor can be opened from the dialog only while the editor panels live in the
     /// main window.
     /// </summary>
-    internal void uqo(MainLayoutManager.LayoutChangedArgs args)
+    internal void OnLayoutChanged(MainLayoutManager.LayoutChangedArgs args)
     {
         this.layout = args.Layout;
     }
@@ -34,7 +34,7 @@ internal sealed class ChangeEffectCommand : ChoreographyCommand
     /// <summary>
     /// Takes the firework cues of the new selection as the ones to change.
     /// </summary>
-    internal void uqq(CueList cues)
+    internal void SetTargetCues(CueList cues)
     {
         this.target = cues.GetFireworkCues();
     }

@@ -55,7 +55,7 @@ internal sealed class ChoreographyHub
     {
         // The edit command sees the layout change before the timeline does.
         this.editCommand.OnCommandResult(args);
-        this.timeline.uqo(args);
+        this.timeline.OnLayoutChanged(args);
     }
 
     public void SetChoreography(ZalraLix.Choreography choreography)
@@ -64,7 +64,7 @@ internal sealed class ChoreographyHub
     }
 
     /// <summary>
-    /// Pushes the same cue list to every part. The timeline receives it twice, first through uqq
+    /// Pushes the same cue list to every part. The timeline receives it twice, first through SetTargetCues
     /// and then through SetCues.
     /// </summary>
     public void Refresh(CueList cues)
@@ -74,7 +74,7 @@ internal sealed class ChoreographyHub
         this.undoStack.SetCues(cues);
         this.clipboardState.SetCues(cues);
         this.overlay.SetCues(cues);
-        this.timeline.uqq(cues);
+        this.timeline.SetTargetCues(cues);
         this.timeline.SetCues(cues);
         this.grid.SetCues(cues);
         this.export.SetCues(cues);
