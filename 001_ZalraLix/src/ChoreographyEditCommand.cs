@@ -3,7 +3,7 @@ using System.Windows.Forms;
 using ZalraLix;
 using ZalraLixShared;
 
-internal sealed class ChoreographyEditCommand : ICommandWithResult<rx> {
+internal sealed class ChoreographyEditCommand : ICommandWithResult<EffectChoice> {
     private EffectSelector effectSelector;
     private Choreography choreography;
 
@@ -23,13 +23,13 @@ internal sealed class ChoreographyEditCommand : ICommandWithResult<rx> {
     /// Opens the effect dialog and returns the chosen effect with its override. It returns null
     /// when the dialog is not confirmed with OK.
     /// </summary>
-    public rx Execute() {
+    public EffectChoice Execute() {
         // A choreography must be set with SetChoreography before Execute is called.
         if (GetChoreography() == null) {
             throw new InvalidOperationException("No choreography has been set.");
         }
         if (effectSelector.ShowEffectDialog(L.Loc("Select effect"), GetChoreography().Spec.AllowOverride, true, GetChoreography().Spec, GetChoreography(), true, false, null) == DialogResult.OK) {
-            return new rx(effectSelector.GetSelectedEffect(), effectSelector.GetOverride());
+            return new EffectChoice(effectSelector.GetSelectedEffect(), effectSelector.GetOverride());
         }
         return null;
     }

@@ -46,7 +46,7 @@ internal sealed class ChoreographyHub
         return this.timeline;
     }
 
-    public ZalraLixShared.ICommandWithResult<rx> GetCueCommandSource()
+    public ZalraLixShared.ICommandWithResult<EffectChoice> GetCueCommandSource()
     {
         return this.editCommand;
     }

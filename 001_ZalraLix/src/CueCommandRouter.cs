@@ -8,13 +8,13 @@ internal sealed class CueCommandRouter
 {
     private RendererCommandBridge target;
 
-    private ICommandWithResult<rx> source;
+    private ICommandWithResult<EffectChoice> source;
 
     public CueCommandRouter()
     {
     }
 
-    public void Connect(RendererCommandBridge target, ICommandWithResult<rx> source)
+    public void Connect(RendererCommandBridge target, ICommandWithResult<EffectChoice> source)
     {
         this.target = target;
         this.source = source;
@@ -23,13 +23,13 @@ internal sealed class CueCommandRouter
     /// <summary>
     /// Asks for an effect; null when the dialog is cancelled or nothing is connected.
     /// </summary>
-    public rx RequestEffect()
+    public EffectChoice RequestEffect()
     {
         if (source == null)
         {
             return null;
         }
-        rx choice = source.Execute();
+        EffectChoice choice = source.Execute();
         if (choice != null && target != null)
         {
             target.Preview(choice);

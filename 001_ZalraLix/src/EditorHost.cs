@@ -520,7 +520,7 @@ internal sealed class EditorHost : UserControl
         {
             return false;
         }
-        rx choice = commandRouter.RequestEffect();
+        EffectChoice choice = commandRouter.RequestEffect();
         if (choice == null || choice.Effect == null)
         {
             return false;
@@ -550,7 +550,7 @@ internal sealed class EditorHost : UserControl
     /// </summary>
     internal void OnUserRequestChangeFW(ICueWithFirework cue)
     {
-        rx choice = commandRouter == null ? null : commandRouter.RequestEffect();
+        EffectChoice choice = commandRouter == null ? null : commandRouter.RequestEffect();
         if (choice != null && choice.Effect != null)
         {
             cue.Model = choice.Effect;

@@ -31,7 +31,7 @@ internal sealed class RendererCommandBridge : ICueHandler
     /// <summary>
     /// Fires the chosen effect once from the origin, so the choice can be seen.
     /// </summary>
-    public void Preview(rx choice)
+    public void Preview(EffectChoice choice)
     {
         if (choice == null || choice.Effect == null)
         {

@@ -5,13 +5,13 @@ using ZalraLix.Effects;
 /// The effect and override chosen in the effect dialog, handed from the edit command to the
 /// code that places or previews it.
 /// </summary>
-internal sealed class rx
+internal sealed class EffectChoice
 {
     public readonly EffectIdentifier Effect;
 
     public readonly Override Override;
 
-    public rx(EffectIdentifier effect, Override ovr)
+    public EffectChoice(EffectIdentifier effect, Override ovr)
     {
         this.Effect = effect;
         this.Override = ovr;
