@@ -72,11 +72,11 @@ internal abstract class EffectCollection
 
     internal static EffectCollection Create(SlimEngine.ILitObject objectSelection)
     {
-        // A null selection yields a cb. Any other selection yields a SnapToNearestPoint over that
+        // A null selection yields a NearbyLightGrouper. Any other selection yields a SnapToNearestPoint over that
         // selection.
         if (objectSelection == null)
         {
-            return new cb();
+            return new NearbyLightGrouper();
         }
         else
         {

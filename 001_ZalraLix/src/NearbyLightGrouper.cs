@@ -4,7 +4,7 @@ using SlimDX;
 /// Groups lights that have no object to light: a light joins the nearest group within
 /// GroupRadius of its own position, or starts a new group there.
 /// </summary>
-internal sealed class cb : CueGrouperBase
+internal sealed class NearbyLightGrouper : CueGrouperBase
 {
     private const float GroupRadius = 40f;
 
