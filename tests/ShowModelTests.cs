@@ -129,7 +129,7 @@ public class ShowModelTests : IDisposable
             timeline.SetEditorHost(host);
             Cue[] copied = { Shot(2f), Steps(3f, 1f) };
             Choreography show = Show(copied[0], copied[1], Shot(8f));
-            timeline.BindChoreography(show, new ViewContext(new SlimEngine.Sequencer(), null), null, new MenuBinder(host.bad));
+            timeline.BindChoreography(show, new ViewContext(new SlimEngine.Sequencer(), null), null, new MenuBinder(host.PasteCues));
             show.ChViewstate.Selection.SetCues(copied);
 
             timeline.SaveCueSnapshot();

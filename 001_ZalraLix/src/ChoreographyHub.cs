@@ -36,7 +36,7 @@ internal sealed class ChoreographyHub
         this.cueCommand = new CueExecuteCommand(choreographer, show.GetEffectLibrary(), show.thumbnailCache, this, frontsEditorHost);
         this.navigation = new ViewContext(sequencer, show);
         this.snapping = new FloatCommandAdapter(show);
-        this.overlay = new MenuBinder(editorHost.bad);
+        this.overlay = new MenuBinder(editorHost.PasteCues);
         this.grid = new DeleteSelectedCuesCommand(editorHost);
         this.export = new ChoreographyExecuteHandler(editorHost, show.GetEffectLibrary());
     }

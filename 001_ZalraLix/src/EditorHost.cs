@@ -360,7 +360,7 @@ internal sealed class EditorHost : UserControl
     /// <summary>
     /// Pastes copies of the remembered cues, at the place of the context menu or at the mouse.
     /// </summary>
-    internal void bad(bool atContextMenuPosition)
+    internal void PasteCues(bool atContextMenuPosition)
     {
         timeline.PasteCues(atContextMenuPosition);
     }
