@@ -11,7 +11,7 @@ internal sealed class ChoreographyExecuteHandler : ChoreographyCommand {
     }
 
     public override void Execute(Choreography target) {
-        editorHost.bcr(library);
+        editorHost.EditSelectedFirework(library);
     }
 
     /// <summary>

@@ -373,7 +373,7 @@ internal sealed class EditorHost : UserControl
     /// <summary>
     /// Edits the firework and the metadata of the one selected firework cue.
     /// </summary>
-    internal void bcr(FireworkEffectLibrary effectLibrary)
+    internal void EditSelectedFirework(FireworkEffectLibrary effectLibrary)
     {
         timeline.EditSelectedFirework(effectLibrary);
     }
