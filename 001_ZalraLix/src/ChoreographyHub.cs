@@ -5,7 +5,7 @@ using SlimEngine;
 /// </summary>
 internal sealed class ChoreographyHub
 {
-    private readonly ChangeEffectCommand timeline;
+    private readonly ChangeEffectCommand changeEffectCommand;
 
     private readonly ChoreographyEditCommand editCommand;
 
@@ -31,7 +31,7 @@ internal sealed class ChoreographyHub
 
     public ChoreographyHub(Sequencer sequencer, EditorHost editorHost, EffectSelector effectSelector, FireworkShow show, Choreographer choreographer, FrontsEditorHost frontsEditorHost)
     {
-        this.timeline = new ChangeEffectCommand(editorHost, effectSelector);
+        this.changeEffectCommand = new ChangeEffectCommand(editorHost, effectSelector);
         this.editCommand = new ChoreographyEditCommand(effectSelector);
         this.cueCommand = new CueExecuteCommand(choreographer, show.GetEffectLibrary(), show.thumbnailCache, this, frontsEditorHost);
         this.navigation = new ViewContext(sequencer, show);
@@ -41,9 +41,9 @@ internal sealed class ChoreographyHub
         this.export = new ChoreographyExecuteHandler(editorHost, show.GetEffectLibrary());
     }
 
-    public ChangeEffectCommand GetTimeline()
+    public ChangeEffectCommand GetChangeEffectCommand()
     {
-        return this.timeline;
+        return this.changeEffectCommand;
     }
 
     public ZalraLixShared.ICommandWithResult<EffectChoice> GetCueCommandSource()
@@ -53,9 +53,9 @@ internal sealed class ChoreographyHub
 
     internal void ApplyCommand(MainLayoutManager.LayoutChangedArgs args)
     {
-        // The edit command sees the layout change before the timeline does.
+        // The edit command sees the layout change before the change-effect command does.
         this.editCommand.OnCommandResult(args);
-        this.timeline.OnLayoutChanged(args);
+        this.changeEffectCommand.OnLayoutChanged(args);
     }
 
     public void SetChoreography(ZalraLix.Choreography choreography)
@@ -64,8 +64,8 @@ internal sealed class ChoreographyHub
     }
 
     /// <summary>
-    /// Pushes the same cue list to every part. The timeline receives it twice, first through SetTargetCues
-    /// and then through SetCues.
+    /// Pushes the same cue list to every part. The change-effect command receives it twice, first
+    /// through SetTargetCues and then through SetCues.
     /// </summary>
     public void Refresh(CueList cues)
     {
@@ -74,8 +74,8 @@ internal sealed class ChoreographyHub
         this.undoStack.SetCues(cues);
         this.clipboardState.SetCues(cues);
         this.overlay.SetCues(cues);
-        this.timeline.SetTargetCues(cues);
-        this.timeline.SetCues(cues);
+        this.changeEffectCommand.SetTargetCues(cues);
+        this.changeEffectCommand.SetCues(cues);
         this.grid.SetCues(cues);
         this.export.SetCues(cues);
     }

@@ -615,7 +615,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 			choreographyHub.cameraState.Bind(previewItem, sessionHost.session.ShortcutDispatcher);
 			choreographyHub.clipboardState.Bind(cueListItem, sessionHost.session.ShortcutDispatcher);
 			choreographyHub.undoStack.Bind(timelineItem, sessionHost.session.ShortcutDispatcher);
-			choreographyHub.GetTimeline().Bind(timelineViewItem, sessionHost.session.ShortcutDispatcher);
+			choreographyHub.GetChangeEffectCommand().Bind(timelineViewItem, sessionHost.session.ShortcutDispatcher);
 			choreographyHub.grid.Bind(gridItem, sessionHost.session.ShortcutDispatcher);
 			choreographyHub.export.Bind(exportViewItem, sessionHost.session.ShortcutDispatcher);
 			choreographyHub.overlay.Bind(pasteItem, sessionHost.session.ShortcutDispatcher);
