@@ -21,7 +21,7 @@ internal sealed class ChoreographyHub
 
     public readonly FloatCommandAdapter snapping;
 
-    public readonly SnapStepperToMusicCommand selectionModel = new SnapStepperToMusicCommand();
+    public readonly SnapStepperToMusicCommand snapStepperToMusicCommand = new SnapStepperToMusicCommand();
 
     public readonly SelectAllCommand cameraState = new SelectAllCommand();
 
@@ -69,7 +69,7 @@ internal sealed class ChoreographyHub
     /// </summary>
     public void Refresh(CueList cues)
     {
-        this.selectionModel.SetCues(cues);
+        this.snapStepperToMusicCommand.SetCues(cues);
         this.cameraState.SetCues(cues);
         this.undoStack.SetCues(cues);
         this.clipboardState.SetCues(cues);

@@ -611,7 +611,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 				sessionHost.OpenEffectEditor(renderer, effect, IsStartMaximized(), GetSavedSize());
 			});
 			sessionHost.session.ShortcutDispatcher.AddEditBeatsHandler(OnEditBeats);
-			choreographyHub.selectionModel.Bind(tableViewItem, sessionHost.session.ShortcutDispatcher);
+			choreographyHub.snapStepperToMusicCommand.Bind(tableViewItem, sessionHost.session.ShortcutDispatcher);
 			choreographyHub.cameraState.Bind(previewItem, sessionHost.session.ShortcutDispatcher);
 			choreographyHub.clipboardState.Bind(cueListItem, sessionHost.session.ShortcutDispatcher);
 			choreographyHub.undoStack.Bind(timelineItem, sessionHost.session.ShortcutDispatcher);
