@@ -23,7 +23,7 @@ internal sealed class ChoreographyHub
 
     public readonly SnapStepperToMusicCommand snapStepperToMusicCommand = new SnapStepperToMusicCommand();
 
-    public readonly SelectAllCommand cameraState = new SelectAllCommand();
+    public readonly SelectAllCommand selectAllCommand = new SelectAllCommand();
 
     public readonly ReverseSequenceAction undoStack = new ReverseSequenceAction();
 
@@ -70,7 +70,7 @@ internal sealed class ChoreographyHub
     public void Refresh(CueList cues)
     {
         this.snapStepperToMusicCommand.SetCues(cues);
-        this.cameraState.SetCues(cues);
+        this.selectAllCommand.SetCues(cues);
         this.undoStack.SetCues(cues);
         this.clipboardState.SetCues(cues);
         this.overlay.SetCues(cues);

@@ -612,7 +612,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 			});
 			sessionHost.session.ShortcutDispatcher.AddEditBeatsHandler(OnEditBeats);
 			choreographyHub.snapStepperToMusicCommand.Bind(tableViewItem, sessionHost.session.ShortcutDispatcher);
-			choreographyHub.cameraState.Bind(previewItem, sessionHost.session.ShortcutDispatcher);
+			choreographyHub.selectAllCommand.Bind(previewItem, sessionHost.session.ShortcutDispatcher);
 			choreographyHub.clipboardState.Bind(cueListItem, sessionHost.session.ShortcutDispatcher);
 			choreographyHub.undoStack.Bind(timelineItem, sessionHost.session.ShortcutDispatcher);
 			choreographyHub.GetChangeEffectCommand().Bind(timelineViewItem, sessionHost.session.ShortcutDispatcher);
