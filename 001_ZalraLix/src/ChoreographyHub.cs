@@ -25,7 +25,7 @@ internal sealed class ChoreographyHub
 
     public readonly SelectAllCommand selectAllCommand = new SelectAllCommand();
 
-    public readonly ReverseSequenceAction undoStack = new ReverseSequenceAction();
+    public readonly ReverseSequenceAction reverseSequenceAction = new ReverseSequenceAction();
 
     public readonly ResetMortarRotationCommand clipboardState = new ResetMortarRotationCommand();
 
@@ -71,7 +71,7 @@ internal sealed class ChoreographyHub
     {
         this.snapStepperToMusicCommand.SetCues(cues);
         this.selectAllCommand.SetCues(cues);
-        this.undoStack.SetCues(cues);
+        this.reverseSequenceAction.SetCues(cues);
         this.clipboardState.SetCues(cues);
         this.overlay.SetCues(cues);
         this.changeEffectCommand.SetTargetCues(cues);
