@@ -27,7 +27,7 @@ internal sealed class ChoreographyHub
 
     public readonly ReverseSequenceAction reverseSequenceAction = new ReverseSequenceAction();
 
-    public readonly ResetMortarRotationCommand clipboardState = new ResetMortarRotationCommand();
+    public readonly ResetMortarRotationCommand resetMortarRotationCommand = new ResetMortarRotationCommand();
 
     public ChoreographyHub(Sequencer sequencer, EditorHost editorHost, EffectSelector effectSelector, FireworkShow show, Choreographer choreographer, FrontsEditorHost frontsEditorHost)
     {
@@ -72,7 +72,7 @@ internal sealed class ChoreographyHub
         this.snapStepperToMusicCommand.SetCues(cues);
         this.selectAllCommand.SetCues(cues);
         this.reverseSequenceAction.SetCues(cues);
-        this.clipboardState.SetCues(cues);
+        this.resetMortarRotationCommand.SetCues(cues);
         this.overlay.SetCues(cues);
         this.changeEffectCommand.SetTargetCues(cues);
         this.changeEffectCommand.SetCues(cues);

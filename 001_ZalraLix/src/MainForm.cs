@@ -613,7 +613,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 			sessionHost.session.ShortcutDispatcher.AddEditBeatsHandler(OnEditBeats);
 			choreographyHub.snapStepperToMusicCommand.Bind(tableViewItem, sessionHost.session.ShortcutDispatcher);
 			choreographyHub.selectAllCommand.Bind(previewItem, sessionHost.session.ShortcutDispatcher);
-			choreographyHub.clipboardState.Bind(cueListItem, sessionHost.session.ShortcutDispatcher);
+			choreographyHub.resetMortarRotationCommand.Bind(cueListItem, sessionHost.session.ShortcutDispatcher);
 			choreographyHub.reverseSequenceAction.Bind(timelineItem, sessionHost.session.ShortcutDispatcher);
 			choreographyHub.GetChangeEffectCommand().Bind(timelineViewItem, sessionHost.session.ShortcutDispatcher);
 			choreographyHub.grid.Bind(gridItem, sessionHost.session.ShortcutDispatcher);
