@@ -11,7 +11,7 @@ internal sealed class ChoreographyHub
 
     public readonly MenuBinder overlay;
 
-    public readonly DeleteSelectedCuesCommand grid;
+    public readonly DeleteSelectedCuesCommand deleteCommand;
 
     public readonly ChoreographyExecuteHandler export;
 
@@ -37,7 +37,7 @@ internal sealed class ChoreographyHub
         this.navigation = new ViewContext(sequencer, show);
         this.snapping = new FloatCommandAdapter(show);
         this.overlay = new MenuBinder(editorHost.PasteCues);
-        this.grid = new DeleteSelectedCuesCommand(editorHost);
+        this.deleteCommand = new DeleteSelectedCuesCommand(editorHost);
         this.export = new ChoreographyExecuteHandler(editorHost, show.GetEffectLibrary());
     }
 
@@ -76,7 +76,7 @@ internal sealed class ChoreographyHub
         this.overlay.SetCues(cues);
         this.changeEffectCommand.SetTargetCues(cues);
         this.changeEffectCommand.SetCues(cues);
-        this.grid.SetCues(cues);
+        this.deleteCommand.SetCues(cues);
         this.export.SetCues(cues);
     }
 }

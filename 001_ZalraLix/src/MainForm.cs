@@ -616,7 +616,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 			choreographyHub.resetMortarRotationCommand.Bind(cueListItem, sessionHost.session.ShortcutDispatcher);
 			choreographyHub.reverseSequenceAction.Bind(timelineItem, sessionHost.session.ShortcutDispatcher);
 			choreographyHub.GetChangeEffectCommand().Bind(timelineViewItem, sessionHost.session.ShortcutDispatcher);
-			choreographyHub.grid.Bind(gridItem, sessionHost.session.ShortcutDispatcher);
+			choreographyHub.deleteCommand.Bind(gridItem, sessionHost.session.ShortcutDispatcher);
 			choreographyHub.export.Bind(exportViewItem, sessionHost.session.ShortcutDispatcher);
 			choreographyHub.overlay.Bind(pasteItem, sessionHost.session.ShortcutDispatcher);
 			sessionHost.session.ShortcutDispatcher.Initialize(commandRouter, effectLibrary, this, rendererBridge, choreographyHub);
