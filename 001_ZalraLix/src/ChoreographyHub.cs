@@ -13,7 +13,7 @@ internal sealed class ChoreographyHub
 
     public readonly DeleteSelectedCuesCommand deleteCommand;
 
-    public readonly ChoreographyExecuteHandler export;
+    public readonly ChoreographyExecuteHandler editFireworkCommand;
 
     public readonly ZalraLixShared.ICommand<ZalraLix.Cue> cueCommand;
 
@@ -38,7 +38,7 @@ internal sealed class ChoreographyHub
         this.snapping = new FloatCommandAdapter(show);
         this.overlay = new MenuBinder(editorHost.PasteCues);
         this.deleteCommand = new DeleteSelectedCuesCommand(editorHost);
-        this.export = new ChoreographyExecuteHandler(editorHost, show.GetEffectLibrary());
+        this.editFireworkCommand = new ChoreographyExecuteHandler(editorHost, show.GetEffectLibrary());
     }
 
     public ChangeEffectCommand GetChangeEffectCommand()
@@ -77,6 +77,6 @@ internal sealed class ChoreographyHub
         this.changeEffectCommand.SetTargetCues(cues);
         this.changeEffectCommand.SetCues(cues);
         this.deleteCommand.SetCues(cues);
-        this.export.SetCues(cues);
+        this.editFireworkCommand.SetCues(cues);
     }
 }
