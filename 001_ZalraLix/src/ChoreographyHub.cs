@@ -9,7 +9,7 @@ internal sealed class ChoreographyHub
 
     private readonly ChoreographyEditCommand editCommand;
 
-    public readonly MenuBinder overlay;
+    public readonly MenuBinder pasteBinder;
 
     public readonly DeleteSelectedCuesCommand deleteCommand;
 
@@ -36,7 +36,7 @@ internal sealed class ChoreographyHub
         this.cueCommand = new CueExecuteCommand(choreographer, show.GetEffectLibrary(), show.thumbnailCache, this, frontsEditorHost);
         this.navigation = new ViewContext(sequencer, show);
         this.snapping = new FloatCommandAdapter(show);
-        this.overlay = new MenuBinder(editorHost.PasteCues);
+        this.pasteBinder = new MenuBinder(editorHost.PasteCues);
         this.deleteCommand = new DeleteSelectedCuesCommand(editorHost);
         this.editFireworkCommand = new ChoreographyExecuteHandler(editorHost, show.GetEffectLibrary());
     }
@@ -73,7 +73,7 @@ internal sealed class ChoreographyHub
         this.selectAllCommand.SetCues(cues);
         this.reverseSequenceAction.SetCues(cues);
         this.resetMortarRotationCommand.SetCues(cues);
-        this.overlay.SetCues(cues);
+        this.pasteBinder.SetCues(cues);
         this.changeEffectCommand.SetTargetCues(cues);
         this.changeEffectCommand.SetCues(cues);
         this.deleteCommand.SetCues(cues);

@@ -139,7 +139,7 @@ internal sealed class EditorHost : UserControl
         }
         if (hub != null)
         {
-            timeline.BindChoreography(value, hub.navigation, hub.snapping, hub.overlay);
+            timeline.BindChoreography(value, hub.navigation, hub.snapping, hub.pasteBinder);
         }
         if (choreographyLoaded != null)
         {

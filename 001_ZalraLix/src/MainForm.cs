@@ -618,7 +618,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 			choreographyHub.GetChangeEffectCommand().Bind(timelineViewItem, sessionHost.session.ShortcutDispatcher);
 			choreographyHub.deleteCommand.Bind(gridItem, sessionHost.session.ShortcutDispatcher);
 			choreographyHub.editFireworkCommand.Bind(exportViewItem, sessionHost.session.ShortcutDispatcher);
-			choreographyHub.overlay.Bind(pasteItem, sessionHost.session.ShortcutDispatcher);
+			choreographyHub.pasteBinder.Bind(pasteItem, sessionHost.session.ShortcutDispatcher);
 			sessionHost.session.ShortcutDispatcher.Initialize(commandRouter, effectLibrary, this, rendererBridge, choreographyHub);
 			sessionHost.SelectDefaultLayout();
 			sessionHost.BuildLayoutMenu(layoutMenu);
