@@ -19,7 +19,7 @@ internal sealed class ChoreographyHub
 
     public readonly ViewContext navigation;
 
-    public readonly FloatCommandAdapter snapping;
+    public readonly FloatCommandAdapter seekCommand;
 
     public readonly SnapStepperToMusicCommand snapStepperToMusicCommand = new SnapStepperToMusicCommand();
 
@@ -35,7 +35,7 @@ internal sealed class ChoreographyHub
         this.editCommand = new ChoreographyEditCommand(effectSelector);
         this.cueCommand = new CueExecuteCommand(choreographer, show.GetEffectLibrary(), show.thumbnailCache, this, frontsEditorHost);
         this.navigation = new ViewContext(sequencer, show);
-        this.snapping = new FloatCommandAdapter(show);
+        this.seekCommand = new FloatCommandAdapter(show);
         this.pasteBinder = new MenuBinder(editorHost.PasteCues);
         this.deleteCommand = new DeleteSelectedCuesCommand(editorHost);
         this.editFireworkCommand = new ChoreographyExecuteHandler(editorHost, show.GetEffectLibrary());

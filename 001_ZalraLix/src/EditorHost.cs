@@ -139,7 +139,7 @@ internal sealed class EditorHost : UserControl
         }
         if (hub != null)
         {
-            timeline.BindChoreography(value, hub.navigation, hub.snapping, hub.pasteBinder);
+            timeline.BindChoreography(value, hub.navigation, hub.seekCommand, hub.pasteBinder);
         }
         if (choreographyLoaded != null)
         {
@@ -430,7 +430,7 @@ internal sealed class EditorHost : UserControl
         float target = Math.Max(0f, Math.Min(choreography.EndTime, choreography.PlaybackPosition + delta));
         if (hub != null)
         {
-            hub.snapping.Execute(target);
+            hub.seekCommand.Execute(target);
         }
         else
         {
