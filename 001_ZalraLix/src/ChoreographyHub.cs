@@ -17,7 +17,7 @@ internal sealed class ChoreographyHub
 
     public readonly ZalraLixShared.ICommand<ZalraLix.Cue> cueCommand;
 
-    public readonly ViewContext navigation;
+    public readonly ViewContext viewContext;
 
     public readonly FloatCommandAdapter seekCommand;
 
@@ -34,7 +34,7 @@ internal sealed class ChoreographyHub
         this.changeEffectCommand = new ChangeEffectCommand(editorHost, effectSelector);
         this.editCommand = new ChoreographyEditCommand(effectSelector);
         this.cueCommand = new CueExecuteCommand(choreographer, show.GetEffectLibrary(), show.thumbnailCache, this, frontsEditorHost);
-        this.navigation = new ViewContext(sequencer, show);
+        this.viewContext = new ViewContext(sequencer, show);
         this.seekCommand = new FloatCommandAdapter(show);
         this.pasteBinder = new MenuBinder(editorHost.PasteCues);
         this.deleteCommand = new DeleteSelectedCuesCommand(editorHost);

@@ -139,7 +139,7 @@ internal sealed class EditorHost : UserControl
         }
         if (hub != null)
         {
-            timeline.BindChoreography(value, hub.navigation, hub.seekCommand, hub.pasteBinder);
+            timeline.BindChoreography(value, hub.viewContext, hub.seekCommand, hub.pasteBinder);
         }
         if (choreographyLoaded != null)
         {
@@ -454,7 +454,7 @@ internal sealed class EditorHost : UserControl
             case Keys.F9:
                 if (hub != null)
                 {
-                    hub.navigation.Execute(new ViewContext.LiveRunCommand());
+                    hub.viewContext.Execute(new ViewContext.LiveRunCommand());
                     e.Handled = true;
                 }
                 break;
@@ -485,9 +485,9 @@ internal sealed class EditorHost : UserControl
 
     public void StopPlayback()
     {
-        if (hub != null && hub.navigation.IsPlaying())
+        if (hub != null && hub.viewContext.IsPlaying())
         {
-            hub.navigation.Execute(new ViewContext.LiveRunCommand());
+            hub.viewContext.Execute(new ViewContext.LiveRunCommand());
         }
     }
 

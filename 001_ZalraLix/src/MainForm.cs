@@ -942,7 +942,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 			benchmarkStarted = true;
 			if (benchmarkMode)
 			{
-				choreographyHub.navigation.Execute(new ViewContext.CameraCommand());
+				choreographyHub.viewContext.Execute(new ViewContext.CameraCommand());
 				renderer.sequencer.Play(OnBenchmarkFinished);
 			}
 		}
@@ -1148,7 +1148,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 	{
 		ViewContext.CameraCommand command = new ViewContext.CameraCommand();
 		command.FollowCamera = false;
-		choreographyHub.navigation.Execute(command);
+		choreographyHub.viewContext.Execute(command);
 	}
 
 	private void OnOpenScreenshotFolderClick(object sender, EventArgs e)
@@ -1169,7 +1169,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 			sessionHost.ShowVideoRendering();
 			ViewContext.CameraCommand command = new ViewContext.CameraCommand();
 			command.FollowCamera = false;
-			choreographyHub.navigation.Execute(command);
+			choreographyHub.viewContext.Execute(command);
 			// Closing the progress form stops the export early, without the success handling.
 			sessionHost.videoForm.FormClosing += (object sender, FormClosingEventArgs e) =>
 			{
@@ -1842,7 +1842,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 		{
 			ViewContext.CameraCommand command = new ViewContext.CameraCommand();
 			command.FollowCamera = true;
-			choreographyHub.navigation.Execute(command);
+			choreographyHub.viewContext.Execute(command);
 		};
 		// 
 		// viewSeparator1
