@@ -51,7 +51,7 @@ internal sealed class ChoreographyHub
         return this.editCommand;
     }
 
-    internal void ApplyCommand(MainLayoutManager.LayoutChangedArgs args)
+    internal void OnLayoutChanged(MainLayoutManager.LayoutChangedArgs args)
     {
         // The edit command sees the layout change before the change-effect command does.
         this.editCommand.OnCommandResult(args);

@@ -624,7 +624,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 			sessionHost.BuildLayoutMenu(layoutMenu);
 			sessionHost.AddLayoutChangedHandler((MainLayoutManager.LayoutChangedArgs args) =>
 			{
-				choreographyHub.ApplyCommand(args);
+				choreographyHub.OnLayoutChanged(args);
 			});
 			renderer.AddRecordingFinished(new FireworkShow.FinishedHandler(OnExportFinished));
 			sessionHost.session.GetFrontsEditor().AfterMovingAnyFrontViaSlider += OnFrontMovedViaSlider;
