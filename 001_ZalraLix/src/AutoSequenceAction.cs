@@ -15,13 +15,13 @@ internal abstract class AutoSequenceAction : ChoreographyCommand
 
     public override bool CanExecute()
     {
-        return this.choreography != null && this.choreography.OfType<AutoSequence>().Any();
+        return this.selection != null && this.selection.OfType<AutoSequence>().Any();
     }
 
     public override void Execute(Choreography chor)
     {
         // A copy, because applying an action may change the selection.
-        foreach (AutoSequence sequence in this.choreography.OfType<AutoSequence>().ToList())
+        foreach (AutoSequence sequence in this.selection.OfType<AutoSequence>().ToList())
         {
             Apply(sequence);
         }

@@ -21,7 +21,7 @@ internal abstract class ChoreographyCommand : ICommand<Choreography>
     /// </summary>
     public void SetCues(CueList cues)
     {
-        this.choreography = cues;
+        this.selection = cues;
         foreach (MenuItemBinding binding in this.menuBindings)
         {
             binding.Refresh(cues);
@@ -45,7 +45,7 @@ internal abstract class ChoreographyCommand : ICommand<Choreography>
         AddMenuItem(item, new CommandMenuOptions(editorHost));
     }
 
-    protected CueList choreography;
+    protected CueList selection;
 
     private readonly List<MenuItemBinding> menuBindings = new List<MenuItemBinding>();
 }

@@ -18,6 +18,6 @@ internal sealed class ChoreographyExecuteHandler : ChoreographyCommand {
     /// The command is enabled only when the current selection is a cue that carries a firework.
     /// </summary>
     public override bool CanExecute() {
-        return choreography.Single() is ICueWithFirework;
+        return selection.Single() is ICueWithFirework;
     }
 }

@@ -14,7 +14,7 @@ internal sealed class DeleteSelectedCuesCommand : ChoreographyCommand
 
     public override bool CanExecute()
     {
-        return this.choreography != null && this.choreography.Cues.Count > 0;
+        return this.selection != null && this.selection.Cues.Count > 0;
     }
 
     public override void Execute(Choreography chor)

@@ -12,12 +12,12 @@ internal sealed class ResetMortarRotationCommand : ChoreographyCommand
     public override bool CanExecute()
     {
         // Enabled when the selection holds a firework cue or an AutoSequence.
-        return this.choreography.OfType<AutoSequence>().Any<AutoSequence>() || this.choreography.OfType<BaseFireworkCue>().Any<BaseFireworkCue>();
+        return this.selection.OfType<AutoSequence>().Any<AutoSequence>() || this.selection.OfType<BaseFireworkCue>().Any<BaseFireworkCue>();
     }
 
     public override void Execute(Choreography chor)
     {
-        foreach (Cue cue in this.choreography)
+        foreach (Cue cue in this.selection)
         {
             if (cue is BaseFireworkCue)
             {

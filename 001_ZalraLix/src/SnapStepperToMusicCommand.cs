@@ -19,14 +19,14 @@ internal sealed class SnapStepperToMusicCommand : ChoreographyCommand
     {
         // The command is only offered when the cue list is non-empty and holds at least one
         // AutoSequence.
-        return this.choreography.Cues.Count > 0 && this.choreography.Cues.OfType<AutoSequence>().Any();
+        return this.selection.Cues.Count > 0 && this.selection.Cues.OfType<AutoSequence>().Any();
     }
 
     public override void Execute(Choreography chor)
     {
         // Snapping needs exactly one cue, so a multi-cue selection is refused with a message
         // instead of being partly applied.
-        if (this.choreography.Cues.Count > 1)
+        if (this.selection.Cues.Count > 1)
         {
             Dialogs.ShowMessage(L.Loc("Select a stepper in a single cue."));
             return;
