@@ -404,7 +404,7 @@ namespace ZalraLix
         internal override void ResetPlaybackHandlers()
         {
             base.ResetPlaybackHandlers();
-            this.ChViewstate.RaiseChanged();
+            this.ChViewstate.ClearChangeNotifierHandlers();
             this.otherPropertyChanged = null;
         }
 

@@ -176,7 +176,7 @@ namespace ZalraLix.Choreography_Data_Model
             return GetCueY(cue);
         }
 
-        internal void RaiseChanged()
+        internal void ClearChangeNotifierHandlers()
         {
             changeNotifier.ClearChangedHandlers();
         }
