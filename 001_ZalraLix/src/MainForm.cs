@@ -107,7 +107,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 	public ToolStripMenuItem followCameraToggle;
 	public ToolStripMenuItem followCameraOnItem;
 	public ToolStripMenuItem timelineItem;
-	public ToolStripMenuItem tableViewItem;
+	public ToolStripMenuItem snapStepperToMusicItem;
 	private ToolStripSeparator editSeparator2;
 	private ToolStripMenuItem timelineViewItem;
 	public ToolStripMenuItem previewItem;
@@ -233,7 +233,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 		saveItem.ShortcutKeys = Keys.Control | Keys.S;
 		pasteItem.ShortcutKeys = Keys.Control | Keys.V;
 		timelineItem.ShortcutKeys = Keys.Control | Keys.R;
-		tableViewItem.ShortcutKeys = Keys.Control | Keys.G;
+		snapStepperToMusicItem.ShortcutKeys = Keys.Control | Keys.G;
 		effectEditorItem.ShortcutKeys = Keys.Control | Keys.E;
 		copyItem.ShortcutKeys = Keys.Control | Keys.C;
 		viewMenu.ShortcutKeys = Keys.Control | Keys.Shift | Keys.F;
@@ -611,7 +611,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 				sessionHost.OpenEffectEditor(renderer, effect, IsStartMaximized(), GetSavedSize());
 			});
 			sessionHost.session.ShortcutDispatcher.AddEditBeatsHandler(OnEditBeats);
-			choreographyHub.snapStepperToMusicCommand.Bind(tableViewItem, sessionHost.session.ShortcutDispatcher);
+			choreographyHub.snapStepperToMusicCommand.Bind(snapStepperToMusicItem, sessionHost.session.ShortcutDispatcher);
 			choreographyHub.selectAllCommand.Bind(previewItem, sessionHost.session.ShortcutDispatcher);
 			choreographyHub.resetMortarRotationCommand.Bind(cueListItem, sessionHost.session.ShortcutDispatcher);
 			choreographyHub.reverseSequenceAction.Bind(timelineItem, sessionHost.session.ShortcutDispatcher);
@@ -1477,7 +1477,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 		this.timelineItem = new ToolStripMenuItem();
 		this.previewItem = new ToolStripMenuItem();
 		this.cueListItem = new ToolStripMenuItem();
-		this.tableViewItem = new ToolStripMenuItem();
+		this.snapStepperToMusicItem = new ToolStripMenuItem();
 		this.editSeparator2 = new ToolStripSeparator();
 		this.timelineViewItem = new ToolStripMenuItem();
 		this.gridItem = new ToolStripMenuItem();
@@ -1748,7 +1748,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 			this.timelineItem,
 			this.previewItem,
 			this.cueListItem,
-			this.tableViewItem,
+			this.snapStepperToMusicItem,
 			this.editSeparator2,
 			this.timelineViewItem,
 			this.gridItem,
@@ -1786,10 +1786,10 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 		resources.ApplyResources(this.cueListItem, ResourceStrings.DecodeString(-412297004));
 		this.cueListItem.Name = ResourceStrings.DecodeString(-412297004);
 		// 
-		// tableViewItem
+		// snapStepperToMusicItem
 		// 
-		resources.ApplyResources(this.tableViewItem, ResourceStrings.DecodeString(-412297074));
-		this.tableViewItem.Name = ResourceStrings.DecodeString(-412297074);
+		resources.ApplyResources(this.snapStepperToMusicItem, ResourceStrings.DecodeString(-412297074));
+		this.snapStepperToMusicItem.Name = ResourceStrings.DecodeString(-412297074);
 		// 
 		// editSeparator2
 		// 
