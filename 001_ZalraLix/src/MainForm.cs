@@ -110,7 +110,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 	public ToolStripMenuItem snapStepperToMusicItem;
 	private ToolStripSeparator editSeparator2;
 	private ToolStripMenuItem timelineViewItem;
-	public ToolStripMenuItem previewItem;
+	public ToolStripMenuItem selectAllItem;
 	private ToolStripMenuItem debugMenu;
 	private ToolStripMenuItem debugItem1;
 	private ToolStripMenuItem clearThumbnailsItem;
@@ -612,7 +612,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 			});
 			sessionHost.session.ShortcutDispatcher.AddEditBeatsHandler(OnEditBeats);
 			choreographyHub.snapStepperToMusicCommand.Bind(snapStepperToMusicItem, sessionHost.session.ShortcutDispatcher);
-			choreographyHub.selectAllCommand.Bind(previewItem, sessionHost.session.ShortcutDispatcher);
+			choreographyHub.selectAllCommand.Bind(selectAllItem, sessionHost.session.ShortcutDispatcher);
 			choreographyHub.resetMortarRotationCommand.Bind(cueListItem, sessionHost.session.ShortcutDispatcher);
 			choreographyHub.reverseSequenceAction.Bind(timelineItem, sessionHost.session.ShortcutDispatcher);
 			choreographyHub.GetChangeEffectCommand().Bind(timelineViewItem, sessionHost.session.ShortcutDispatcher);
@@ -1475,7 +1475,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 		this.pasteItem = new ToolStripMenuItem();
 		this.editSeparator1 = new ToolStripSeparator();
 		this.timelineItem = new ToolStripMenuItem();
-		this.previewItem = new ToolStripMenuItem();
+		this.selectAllItem = new ToolStripMenuItem();
 		this.cueListItem = new ToolStripMenuItem();
 		this.snapStepperToMusicItem = new ToolStripMenuItem();
 		this.editSeparator2 = new ToolStripSeparator();
@@ -1746,7 +1746,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 			this.pasteItem,
 			this.editSeparator1,
 			this.timelineItem,
-			this.previewItem,
+			this.selectAllItem,
 			this.cueListItem,
 			this.snapStepperToMusicItem,
 			this.editSeparator2,
@@ -1776,10 +1776,10 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 		resources.ApplyResources(this.timelineItem, ResourceStrings.DecodeString(-412297216));
 		this.timelineItem.Name = ResourceStrings.DecodeString(-412297216);
 		// 
-		// previewItem
+		// selectAllItem
 		// 
-		resources.ApplyResources(this.previewItem, ResourceStrings.DecodeString(-412297157));
-		this.previewItem.Name = ResourceStrings.DecodeString(-412297157);
+		resources.ApplyResources(this.selectAllItem, ResourceStrings.DecodeString(-412297157));
+		this.selectAllItem.Name = ResourceStrings.DecodeString(-412297157);
 		// 
 		// cueListItem
 		// 
