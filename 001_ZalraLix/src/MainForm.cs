@@ -103,7 +103,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 	private ToolStripSeparator toolsSeparator2;
 	private ToolStripMenuItem preferencesItem;
 	private ToolStripSeparator editSeparator1;
-	public ToolStripMenuItem cueListItem;
+	public ToolStripMenuItem resetMortarRotationItem;
 	public ToolStripMenuItem followCameraToggle;
 	public ToolStripMenuItem followCameraOnItem;
 	public ToolStripMenuItem timelineItem;
@@ -613,7 +613,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 			sessionHost.session.ShortcutDispatcher.AddEditBeatsHandler(OnEditBeats);
 			choreographyHub.snapStepperToMusicCommand.Bind(snapStepperToMusicItem, sessionHost.session.ShortcutDispatcher);
 			choreographyHub.selectAllCommand.Bind(selectAllItem, sessionHost.session.ShortcutDispatcher);
-			choreographyHub.resetMortarRotationCommand.Bind(cueListItem, sessionHost.session.ShortcutDispatcher);
+			choreographyHub.resetMortarRotationCommand.Bind(resetMortarRotationItem, sessionHost.session.ShortcutDispatcher);
 			choreographyHub.reverseSequenceAction.Bind(timelineItem, sessionHost.session.ShortcutDispatcher);
 			choreographyHub.GetChangeEffectCommand().Bind(timelineViewItem, sessionHost.session.ShortcutDispatcher);
 			choreographyHub.deleteCommand.Bind(gridItem, sessionHost.session.ShortcutDispatcher);
@@ -1476,7 +1476,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 		this.editSeparator1 = new ToolStripSeparator();
 		this.timelineItem = new ToolStripMenuItem();
 		this.selectAllItem = new ToolStripMenuItem();
-		this.cueListItem = new ToolStripMenuItem();
+		this.resetMortarRotationItem = new ToolStripMenuItem();
 		this.snapStepperToMusicItem = new ToolStripMenuItem();
 		this.editSeparator2 = new ToolStripSeparator();
 		this.timelineViewItem = new ToolStripMenuItem();
@@ -1747,7 +1747,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 			this.editSeparator1,
 			this.timelineItem,
 			this.selectAllItem,
-			this.cueListItem,
+			this.resetMortarRotationItem,
 			this.snapStepperToMusicItem,
 			this.editSeparator2,
 			this.timelineViewItem,
@@ -1781,10 +1781,10 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 		resources.ApplyResources(this.selectAllItem, ResourceStrings.DecodeString(-412297157));
 		this.selectAllItem.Name = ResourceStrings.DecodeString(-412297157);
 		// 
-		// cueListItem
+		// resetMortarRotationItem
 		// 
-		resources.ApplyResources(this.cueListItem, ResourceStrings.DecodeString(-412297004));
-		this.cueListItem.Name = ResourceStrings.DecodeString(-412297004);
+		resources.ApplyResources(this.resetMortarRotationItem, ResourceStrings.DecodeString(-412297004));
+		this.resetMortarRotationItem.Name = ResourceStrings.DecodeString(-412297004);
 		// 
 		// snapStepperToMusicItem
 		// 
