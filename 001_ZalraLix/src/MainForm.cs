@@ -106,7 +106,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 	public ToolStripMenuItem resetMortarRotationItem;
 	public ToolStripMenuItem followCameraToggle;
 	public ToolStripMenuItem followCameraOnItem;
-	public ToolStripMenuItem timelineItem;
+	public ToolStripMenuItem reverseSequenceItem;
 	public ToolStripMenuItem snapStepperToMusicItem;
 	private ToolStripSeparator editSeparator2;
 	private ToolStripMenuItem timelineViewItem;
@@ -232,7 +232,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 		saveAsItem.ShortcutKeys = Keys.Control | Keys.Shift | Keys.S;
 		saveItem.ShortcutKeys = Keys.Control | Keys.S;
 		pasteItem.ShortcutKeys = Keys.Control | Keys.V;
-		timelineItem.ShortcutKeys = Keys.Control | Keys.R;
+		reverseSequenceItem.ShortcutKeys = Keys.Control | Keys.R;
 		snapStepperToMusicItem.ShortcutKeys = Keys.Control | Keys.G;
 		effectEditorItem.ShortcutKeys = Keys.Control | Keys.E;
 		copyItem.ShortcutKeys = Keys.Control | Keys.C;
@@ -614,7 +614,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 			choreographyHub.snapStepperToMusicCommand.Bind(snapStepperToMusicItem, sessionHost.session.ShortcutDispatcher);
 			choreographyHub.selectAllCommand.Bind(selectAllItem, sessionHost.session.ShortcutDispatcher);
 			choreographyHub.resetMortarRotationCommand.Bind(resetMortarRotationItem, sessionHost.session.ShortcutDispatcher);
-			choreographyHub.reverseSequenceAction.Bind(timelineItem, sessionHost.session.ShortcutDispatcher);
+			choreographyHub.reverseSequenceAction.Bind(reverseSequenceItem, sessionHost.session.ShortcutDispatcher);
 			choreographyHub.GetChangeEffectCommand().Bind(timelineViewItem, sessionHost.session.ShortcutDispatcher);
 			choreographyHub.deleteCommand.Bind(gridItem, sessionHost.session.ShortcutDispatcher);
 			choreographyHub.editFireworkCommand.Bind(exportViewItem, sessionHost.session.ShortcutDispatcher);
@@ -1474,7 +1474,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 		this.copyItem = new ToolStripMenuItem();
 		this.pasteItem = new ToolStripMenuItem();
 		this.editSeparator1 = new ToolStripSeparator();
-		this.timelineItem = new ToolStripMenuItem();
+		this.reverseSequenceItem = new ToolStripMenuItem();
 		this.selectAllItem = new ToolStripMenuItem();
 		this.resetMortarRotationItem = new ToolStripMenuItem();
 		this.snapStepperToMusicItem = new ToolStripMenuItem();
@@ -1745,7 +1745,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 			this.copyItem,
 			this.pasteItem,
 			this.editSeparator1,
-			this.timelineItem,
+			this.reverseSequenceItem,
 			this.selectAllItem,
 			this.resetMortarRotationItem,
 			this.snapStepperToMusicItem,
@@ -1771,10 +1771,10 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 		resources.ApplyResources(this.editSeparator1, ResourceStrings.DecodeString(-412297094));
 		this.editSeparator1.Name = ResourceStrings.DecodeString(-412297094);
 		// 
-		// timelineItem
+		// reverseSequenceItem
 		// 
-		resources.ApplyResources(this.timelineItem, ResourceStrings.DecodeString(-412297216));
-		this.timelineItem.Name = ResourceStrings.DecodeString(-412297216);
+		resources.ApplyResources(this.reverseSequenceItem, ResourceStrings.DecodeString(-412297216));
+		this.reverseSequenceItem.Name = ResourceStrings.DecodeString(-412297216);
 		// 
 		// selectAllItem
 		// 
