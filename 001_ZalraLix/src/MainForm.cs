@@ -109,7 +109,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 	public ToolStripMenuItem reverseSequenceItem;
 	public ToolStripMenuItem snapStepperToMusicItem;
 	private ToolStripSeparator editSeparator2;
-	private ToolStripMenuItem timelineViewItem;
+	private ToolStripMenuItem changeEffectItem;
 	public ToolStripMenuItem selectAllItem;
 	private ToolStripMenuItem debugMenu;
 	private ToolStripMenuItem debugItem1;
@@ -615,7 +615,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 			choreographyHub.selectAllCommand.Bind(selectAllItem, sessionHost.session.ShortcutDispatcher);
 			choreographyHub.resetMortarRotationCommand.Bind(resetMortarRotationItem, sessionHost.session.ShortcutDispatcher);
 			choreographyHub.reverseSequenceAction.Bind(reverseSequenceItem, sessionHost.session.ShortcutDispatcher);
-			choreographyHub.GetChangeEffectCommand().Bind(timelineViewItem, sessionHost.session.ShortcutDispatcher);
+			choreographyHub.GetChangeEffectCommand().Bind(changeEffectItem, sessionHost.session.ShortcutDispatcher);
 			choreographyHub.deleteCommand.Bind(gridItem, sessionHost.session.ShortcutDispatcher);
 			choreographyHub.editFireworkCommand.Bind(exportViewItem, sessionHost.session.ShortcutDispatcher);
 			choreographyHub.pasteBinder.Bind(pasteItem, sessionHost.session.ShortcutDispatcher);
@@ -1479,7 +1479,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 		this.resetMortarRotationItem = new ToolStripMenuItem();
 		this.snapStepperToMusicItem = new ToolStripMenuItem();
 		this.editSeparator2 = new ToolStripSeparator();
-		this.timelineViewItem = new ToolStripMenuItem();
+		this.changeEffectItem = new ToolStripMenuItem();
 		this.gridItem = new ToolStripMenuItem();
 		this.exportViewItem = new ToolStripMenuItem();
 		this.viewMenu = new ToolStripMenuItem();
@@ -1750,7 +1750,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 			this.resetMortarRotationItem,
 			this.snapStepperToMusicItem,
 			this.editSeparator2,
-			this.timelineViewItem,
+			this.changeEffectItem,
 			this.gridItem,
 			this.exportViewItem});
 		this.editMenu.Name = ResourceStrings.DecodeString(-412296815);
@@ -1796,10 +1796,10 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 		resources.ApplyResources(this.editSeparator2, ResourceStrings.DecodeString(-412297051));
 		this.editSeparator2.Name = ResourceStrings.DecodeString(-412297051);
 		// 
-		// timelineViewItem
+		// changeEffectItem
 		// 
-		resources.ApplyResources(this.timelineViewItem, ResourceStrings.DecodeString(-412296373));
-		this.timelineViewItem.Name = ResourceStrings.DecodeString(-412296373);
+		resources.ApplyResources(this.changeEffectItem, ResourceStrings.DecodeString(-412296373));
+		this.changeEffectItem.Name = ResourceStrings.DecodeString(-412296373);
 		// 
 		// gridItem
 		// 
