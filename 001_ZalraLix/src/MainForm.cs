@@ -171,7 +171,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 	private ToolStripContainer innerContainer;
 	private ToolStripMenuItem aboutItem;
 	private ToolStripMenuItem testErrorReportItem;
-	private ToolStripMenuItem gridItem;
+	private ToolStripMenuItem deleteCuesItem;
 	private ToolStripMenuItem exportViewItem;
 	private ToolStripMenuItem collectGarbageItem;
 	private ToolStripMenuItem shareVideoItem;
@@ -616,7 +616,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 			choreographyHub.resetMortarRotationCommand.Bind(resetMortarRotationItem, sessionHost.session.ShortcutDispatcher);
 			choreographyHub.reverseSequenceAction.Bind(reverseSequenceItem, sessionHost.session.ShortcutDispatcher);
 			choreographyHub.GetChangeEffectCommand().Bind(changeEffectItem, sessionHost.session.ShortcutDispatcher);
-			choreographyHub.deleteCommand.Bind(gridItem, sessionHost.session.ShortcutDispatcher);
+			choreographyHub.deleteCommand.Bind(deleteCuesItem, sessionHost.session.ShortcutDispatcher);
 			choreographyHub.editFireworkCommand.Bind(exportViewItem, sessionHost.session.ShortcutDispatcher);
 			choreographyHub.pasteBinder.Bind(pasteItem, sessionHost.session.ShortcutDispatcher);
 			sessionHost.session.ShortcutDispatcher.Initialize(commandRouter, effectLibrary, this, rendererBridge, choreographyHub);
@@ -1480,7 +1480,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 		this.snapStepperToMusicItem = new ToolStripMenuItem();
 		this.editSeparator2 = new ToolStripSeparator();
 		this.changeEffectItem = new ToolStripMenuItem();
-		this.gridItem = new ToolStripMenuItem();
+		this.deleteCuesItem = new ToolStripMenuItem();
 		this.exportViewItem = new ToolStripMenuItem();
 		this.viewMenu = new ToolStripMenuItem();
 		this.followCameraOnItem = new ToolStripMenuItem();
@@ -1751,7 +1751,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 			this.snapStepperToMusicItem,
 			this.editSeparator2,
 			this.changeEffectItem,
-			this.gridItem,
+			this.deleteCuesItem,
 			this.exportViewItem});
 		this.editMenu.Name = ResourceStrings.DecodeString(-412296815);
 		// 
@@ -1801,10 +1801,10 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 		resources.ApplyResources(this.changeEffectItem, ResourceStrings.DecodeString(-412296373));
 		this.changeEffectItem.Name = ResourceStrings.DecodeString(-412296373);
 		// 
-		// gridItem
+		// deleteCuesItem
 		// 
-		resources.ApplyResources(this.gridItem, ResourceStrings.DecodeString(-412296347));
-		this.gridItem.Name = ResourceStrings.DecodeString(-412296347);
+		resources.ApplyResources(this.deleteCuesItem, ResourceStrings.DecodeString(-412296347));
+		this.deleteCuesItem.Name = ResourceStrings.DecodeString(-412296347);
 		// 
 		// exportViewItem
 		// 
