@@ -172,7 +172,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 	private ToolStripMenuItem aboutItem;
 	private ToolStripMenuItem testErrorReportItem;
 	private ToolStripMenuItem deleteCuesItem;
-	private ToolStripMenuItem exportViewItem;
+	private ToolStripMenuItem editFireworkItem;
 	private ToolStripMenuItem collectGarbageItem;
 	private ToolStripMenuItem shareVideoItem;
 	private ToolStripMenuItem isolatedStorageItem;
@@ -237,8 +237,8 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 		effectEditorItem.ShortcutKeys = Keys.Control | Keys.E;
 		copyItem.ShortcutKeys = Keys.Control | Keys.C;
 		viewMenu.ShortcutKeys = Keys.Control | Keys.Shift | Keys.F;
-		hiddenToolsItem.Visible = toolsSeparator0.Visible = exportViewItem.Visible = false;
-		exportViewItem.ShortcutKeys = Keys.Control | Keys.F2;
+		hiddenToolsItem.Visible = toolsSeparator0.Visible = editFireworkItem.Visible = false;
+		editFireworkItem.ShortcutKeys = Keys.Control | Keys.F2;
 		importCameraMoveItem.Visible = false;
 		// When a maximized start is requested, the window is first put in normal state at the
 		// saved size, so restoring it later gives that size.
@@ -617,7 +617,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 			choreographyHub.reverseSequenceAction.Bind(reverseSequenceItem, sessionHost.session.ShortcutDispatcher);
 			choreographyHub.GetChangeEffectCommand().Bind(changeEffectItem, sessionHost.session.ShortcutDispatcher);
 			choreographyHub.deleteCommand.Bind(deleteCuesItem, sessionHost.session.ShortcutDispatcher);
-			choreographyHub.editFireworkCommand.Bind(exportViewItem, sessionHost.session.ShortcutDispatcher);
+			choreographyHub.editFireworkCommand.Bind(editFireworkItem, sessionHost.session.ShortcutDispatcher);
 			choreographyHub.pasteBinder.Bind(pasteItem, sessionHost.session.ShortcutDispatcher);
 			sessionHost.session.ShortcutDispatcher.Initialize(commandRouter, effectLibrary, this, rendererBridge, choreographyHub);
 			sessionHost.SelectDefaultLayout();
@@ -1481,7 +1481,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 		this.editSeparator2 = new ToolStripSeparator();
 		this.changeEffectItem = new ToolStripMenuItem();
 		this.deleteCuesItem = new ToolStripMenuItem();
-		this.exportViewItem = new ToolStripMenuItem();
+		this.editFireworkItem = new ToolStripMenuItem();
 		this.viewMenu = new ToolStripMenuItem();
 		this.followCameraOnItem = new ToolStripMenuItem();
 		this.followCameraToggle = new ToolStripMenuItem();
@@ -1752,7 +1752,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 			this.editSeparator2,
 			this.changeEffectItem,
 			this.deleteCuesItem,
-			this.exportViewItem});
+			this.editFireworkItem});
 		this.editMenu.Name = ResourceStrings.DecodeString(-412296815);
 		// 
 		// copyItem
@@ -1806,10 +1806,10 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 		resources.ApplyResources(this.deleteCuesItem, ResourceStrings.DecodeString(-412296347));
 		this.deleteCuesItem.Name = ResourceStrings.DecodeString(-412296347);
 		// 
-		// exportViewItem
+		// editFireworkItem
 		// 
-		resources.ApplyResources(this.exportViewItem, ResourceStrings.DecodeString(-412296419));
-		this.exportViewItem.Name = ResourceStrings.DecodeString(-412296419);
+		resources.ApplyResources(this.editFireworkItem, ResourceStrings.DecodeString(-412296419));
+		this.editFireworkItem.Name = ResourceStrings.DecodeString(-412296419);
 		// 
 		// viewMenu
 		// 
