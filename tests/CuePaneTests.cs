@@ -241,11 +241,11 @@ public class CuePaneTests
             p.Show.Add(new CameraMove { StartTime = 5, MoveDuration = 1, End = new StandardCamera { Distance = 50 } });
             p.Show.PlaybackPosition = 3;
 
-            p.Window.followCameraToggle.PerformClick();
+            p.Window.followCameraItem.PerformClick();
             p.Window.Frame();
             Assert.Equal(new Vector3(0, 1.7f, -100), p.ViewPosition);
 
-            p.Window.followCameraOnItem.PerformClick();
+            p.Window.staticCameraItem.PerformClick();
             p.Window.Frame();
             Assert.Equal(new Vector3(0, 1.7f, -350), p.ViewPosition);
         });

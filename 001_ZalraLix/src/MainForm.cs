@@ -104,8 +104,8 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 	private ToolStripMenuItem preferencesItem;
 	private ToolStripSeparator editSeparator1;
 	public ToolStripMenuItem resetMortarRotationItem;
-	public ToolStripMenuItem followCameraToggle;
-	public ToolStripMenuItem followCameraOnItem;
+	public ToolStripMenuItem followCameraItem;
+	public ToolStripMenuItem staticCameraItem;
 	public ToolStripMenuItem reverseSequenceItem;
 	public ToolStripMenuItem snapStepperToMusicItem;
 	private ToolStripSeparator editSeparator2;
@@ -1483,8 +1483,8 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 		this.deleteCuesItem = new ToolStripMenuItem();
 		this.editFireworkItem = new ToolStripMenuItem();
 		this.viewMenu = new ToolStripMenuItem();
-		this.followCameraOnItem = new ToolStripMenuItem();
-		this.followCameraToggle = new ToolStripMenuItem();
+		this.staticCameraItem = new ToolStripMenuItem();
+		this.followCameraItem = new ToolStripMenuItem();
 		this.viewSeparator1 = new ToolStripSeparator();
 		this.insertTimeItem = new ToolStripMenuItem();
 		this.removeTimeItem = new ToolStripMenuItem();
@@ -1818,8 +1818,8 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 		this.viewMenu.CheckOnClick = true;
 		this.viewMenu.CheckState = CheckState.Checked;
 		this.viewMenu.DropDownItems.AddRange(new ToolStripItem[] {
-			this.followCameraOnItem,
-			this.followCameraToggle,
+			this.staticCameraItem,
+			this.followCameraItem,
 			this.viewSeparator1,
 			this.insertTimeItem,
 			this.removeTimeItem,
@@ -1828,17 +1828,17 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 			this.importCameraMoveItem});
 		this.viewMenu.Name = ResourceStrings.DecodeString(-412296245);
 		// 
-		// followCameraOnItem
+		// staticCameraItem
 		// 
-		resources.ApplyResources(this.followCameraOnItem, ResourceStrings.DecodeString(-412296211));
-		this.followCameraOnItem.Name = ResourceStrings.DecodeString(-412296211);
-		this.followCameraOnItem.Click += new EventHandler(this.ExecuteCameraCommand);
+		resources.ApplyResources(this.staticCameraItem, ResourceStrings.DecodeString(-412296211));
+		this.staticCameraItem.Name = ResourceStrings.DecodeString(-412296211);
+		this.staticCameraItem.Click += new EventHandler(this.ExecuteCameraCommand);
 		// 
-		// followCameraToggle
+		// followCameraItem
 		// 
-		resources.ApplyResources(this.followCameraToggle, ResourceStrings.DecodeString(-412296207));
-		this.followCameraToggle.Name = ResourceStrings.DecodeString(-412296207);
-		this.followCameraToggle.Click += (object sender, EventArgs e) =>
+		resources.ApplyResources(this.followCameraItem, ResourceStrings.DecodeString(-412296207));
+		this.followCameraItem.Name = ResourceStrings.DecodeString(-412296207);
+		this.followCameraItem.Click += (object sender, EventArgs e) =>
 		{
 			ViewContext.CameraCommand command = new ViewContext.CameraCommand();
 			command.FollowCamera = true;
