@@ -34,6 +34,6 @@ internal sealed class ChoreographyEditCommand : ICommandWithResult<EffectChoice>
         return null;
     }
 
-    internal void OnCommandResult(MainLayoutManager.LayoutChangedArgs args) {
+    internal void OnLayoutChanged(MainLayoutManager.LayoutChangedArgs args) {
     }
 }

@@ -54,7 +54,7 @@ internal sealed class ChoreographyHub
     internal void OnLayoutChanged(MainLayoutManager.LayoutChangedArgs args)
     {
         // The edit command sees the layout change before the change-effect command does.
-        this.editCommand.OnCommandResult(args);
+        this.editCommand.OnLayoutChanged(args);
         this.changeEffectCommand.OnLayoutChanged(args);
     }
 
