@@ -327,14 +327,6 @@ internal static class Dialogs
 		trialRunning = false;
 	}
 
-	/// <summary>
-	/// A warning about a failed action (update download, missing modules).
-	/// </summary>
-	public static void ShowFailureWarning(string text, DiagnosticsInfo info)
-	{
-		ShowWarning(text, info);
-	}
-
 	#endregion
 
 	#region error reports
@@ -468,14 +460,6 @@ internal static class Dialogs
 	{
 		System.Diagnostics.Debug.WriteLine(exception);
 		WriteException("Debug", exception);
-	}
-
-	/// <summary>
-	/// Logs an exception whose message the caller shows itself.
-	/// </summary>
-	public static void LogHandledException(Exception exception)
-	{
-		WriteException("Exception", exception);
 	}
 
 	/// <summary>

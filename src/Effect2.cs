@@ -151,14 +151,6 @@ internal abstract class Effect2 : IDisposable
     }
 
     /// <summary>
-    /// The same as Create.
-    /// </summary>
-    internal static Effect2 CreateNode(FireworkShow show, BaseEffectNode node, Effect2 parent, UpdateContext context, ZalraLix.Mortar mortar)
-    {
-        return Create(show, node, parent, context, mortar);
-    }
-
-    /// <summary>
     /// Adds a built child; null is ignored.
     /// </summary>
     internal void AddChild(Effect2 child)

@@ -33,7 +33,7 @@ internal sealed class FireworkEffectNode : Effect2
         {
             if (fireworkEffect.GetFirstChild() is ZalraLix.Effects.Cake) node.UpdateParameters();
 
-            Effect2 child = Effect2.CreateNode(show, node, null, context, mortar);
+            Effect2 child = Effect2.Create(show, node, null, context, mortar);
             // Children whose factory returns null are skipped.
             if (child != null) this.Children.Add(child);
         }

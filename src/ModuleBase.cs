@@ -129,7 +129,7 @@ internal abstract class ModuleBase
     {
         if (choreo.Modules.Count == 0)
         {
-            Dialogs.ShowFailureWarning(L.Loc("AddModules!"), null);
+            Dialogs.ShowWarning(L.Loc("AddModules!"), null);
             return false;
         }
         return true;

@@ -178,12 +178,12 @@ internal sealed class UpdateChecker {
 		if (!flag) {
 			bool flag2 = tracker.CompletedArgs.Error != null;
 			if (flag2) {
-				Dialogs.LogHandledException(tracker.CompletedArgs.Error);
-				Dialogs.ShowFailureWarning(L.Loc("Downloading the update failed."), null);
+				Dialogs.LogException(tracker.CompletedArgs.Error);
+				Dialogs.ShowWarning(L.Loc("Downloading the update failed."), null);
 			} else {
 				bool flag3 = ZalraLix.ExtensionMethodsShared.IsNullOrEmpty(signature);
 				if (flag3) {
-					Dialogs.ShowFailureWarning("The downloaded update could not be verified. The update is not signed.", null);
+					Dialogs.ShowWarning("The downloaded update could not be verified. The update is not signed.", null);
 					return;
 				}
 				using (RSACryptoServiceProvider rSACryptoServiceProvider = new RSACryptoServiceProvider()) {
@@ -195,19 +195,19 @@ internal sealed class UpdateChecker {
 						flag4 = true;
 					}
 					if (flag4) {
-						Dialogs.ShowFailureWarning("The downloaded update could not be verified. The update is signed, but the downloaded file breaks that signature.", null);
+						Dialogs.ShowWarning("The downloaded update could not be verified. The update is signed, but the downloaded file breaks that signature.", null);
 						return;
 					}
 				}
-				string text2 = GlobalSettings.ProgramDirectory + "HotSpring.msi";
+				string text2 = GlobalSettings.ApplicationDirectory + "HotSpring.msi";
 				bool flag6 = !File.Exists(text2);
 				if (flag6) {
-					Dialogs.ShowFailureWarning("Embedded update file '" + text2 + "' does not exist!", null);
+					Dialogs.ShowWarning("Embedded update file '" + text2 + "' does not exist!", null);
 				} else {
 					string text3 = Path.Combine(fullName, "msiexec.exe");
 					File.Copy(text2, text3);
 					string text4 = GlobalSettings.GetStandardContentRoot();
-					string text5 = GlobalSettings.ProgramDirectory + Path.GetFileName(Assembly.GetExecutingAssembly().Location);
+					string text5 = GlobalSettings.ApplicationDirectory + Path.GetFileName(Assembly.GetExecutingAssembly().Location);
 					string arguments = string.Concat(new object[] {
 						'"',
 						GlobalSettings.ProductPrefix,
