@@ -259,11 +259,6 @@ internal sealed partial class ParticleEmitter : ILitObject, IDisposable
         return particles.Average(p => p.size) / 2f;
     }
 
-    private Matrix GetWorldMatrix()
-    {
-        return Matrix.Translation(Position);
-    }
-
     public BoundingBox GetBoundingBox()
     {
         BoundingBox box = BoundingBox.FromPoints(GetPoints());

@@ -38,8 +38,7 @@ namespace ZalraLix.UI.CueCommandGroup
 			}
 		}
 
-		MetadataOverridePerCue metadataOverride;
-		public MetadataOverridePerCue MetadataOvr { get { return cues.SameOrDefault(c => c.MetadataOvr, null); } set { metadataOverride=value; foreach (var cue in cues) cue.MetadataOvr = value; } }
+		public MetadataOverridePerCue MetadataOvr { get { return cues.SameOrDefault(c => c.MetadataOvr, null); } set { foreach (var cue in cues) cue.MetadataOvr = value; } }
 		
 		public void Update() { }
 
