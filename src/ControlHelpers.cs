@@ -39,14 +39,6 @@ static class ControlHelpers
 	}
 
 	/// <summary>
-	/// The name the exporters use for GetSetting.
-	/// </summary>
-	internal static string AskForExportTarget(string key, string defaultValue)
-	{
-		return GetSetting(key, defaultValue);
-	}
-
-	/// <summary>
 	/// The rectangle spanned from the origin by a size that may be negative (a frame dragged up or
 	/// to the left).
 	/// </summary>

@@ -72,7 +72,7 @@ internal sealed class CsvExportPlugin : ZalraLix.Plugins.DataExportPlugin
     public override void BeforePopupSettings(ref bool cancel)
     {
         // The path comes from the "CSVExportpath" setting, empty if unset.
-        this.exportPath = ControlHelpers.AskForExportTarget(this.settingsKey + "path", string.Empty);
+        this.exportPath = ControlHelpers.GetSetting(this.settingsKey + "path", string.Empty);
         base.BeforePopupSettings(ref cancel);
     }
 

@@ -140,7 +140,7 @@ internal sealed class CueTextExportPlugin : DataExportPlugin {
     public override void BeforePopupSettings(ref bool confirmed) {
         // The target file name is read back from the saved setting before the settings popup
         // opens, and defaults to empty.
-        this.saveFilename = ControlHelpers.AskForExportTarget("linear choreo_export_filename", string.Empty);
+        this.saveFilename = ControlHelpers.GetSetting("linear choreo_export_filename", string.Empty);
         base.BeforePopupSettings(ref confirmed);
         
     }

@@ -67,14 +67,6 @@ internal sealed class ProgressDialog : ZalraLix.UI.GenericUI.LoadingBAr
 	}
 
 	/// <summary>
-	/// The same as RunModal.
-	/// </summary>
-	public void WaitForTransfer()
-	{
-		RunModal();
-	}
-
-	/// <summary>
 	/// A dialog not yet on screen is left to the timer: closing it now would dispose it.
 	/// </summary>
 	private void OnTransferCompleted()

@@ -171,7 +171,7 @@ internal sealed class UpdateChecker {
 			transfer.DownloadFileCompleted += tracker.OnDownloadCompleted;
 			using (ProgressDialog progressDialog = new ProgressDialog(transfer, L.Loc("Downloading update..."), ProgressDialog.TransferKind.DownloadFile)) {
 				transfer.DownloadFileAsync(new Uri(downloadUrl), text);
-				progressDialog.WaitForTransfer();
+				progressDialog.RunModal();
 			}
 		}
 		bool flag = tracker.CompletedArgs == null;
