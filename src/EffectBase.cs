@@ -55,14 +55,6 @@ internal abstract class EffectBase : Effect2, IParticleSource
     }
 
     /// <summary>
-    /// The same as FrontCut.
-    /// </summary>
-    protected float AdvanceLifeTime
-    {
-        get { return energy; }
-    }
-
-    /// <summary>
     /// Sets the particle data of this node. Particles of a node cast by an eruption also get the
     /// placement info through which the eruption places them over its duration.
     /// </summary>
@@ -72,23 +64,7 @@ internal abstract class EffectBase : Effect2, IParticleSource
         placementInfo = null;
     }
 
-    /// <summary>
-    /// The same as InitParticles.
-    /// </summary>
-    protected void Configure(ParticleData data)
-    {
-        InitParticles(data);
-    }
-
     public ParticleData GetParticles()
-    {
-        return particles;
-    }
-
-    /// <summary>
-    /// The same as GetParticles.
-    /// </summary>
-    protected ParticleData GetParticleData()
     {
         return particles;
     }

@@ -17,16 +17,16 @@ internal sealed class TourbillonParticleEffect:EffectBase
     [SuppressMessage("Microsoft.Reliability","CA2000:Dispose objects before losing scope")]
     public unsafe TourbillonParticleEffect(FireworkShow m,WhistleTourbillonEtc e,Effect2 ini,UpdateContext ci) : base(e,ini) {
         seek=e;
-        Configure(new ParticleData(ParticleTypeEnum.Sparks,false,new TimedValue(e.Mass)));
-        GetParticleData().canRender=false;
-        GetParticleData().IsEnabled=true;
-        GetParticleData().SetLifetime(GlobalSettings.GetInstance().GetSoftnessFactor());
+        InitParticles(new ParticleData(ParticleTypeEnum.Sparks,false,new TimedValue(e.Mass)));
+        GetParticles().canRender=false;
+        GetParticles().IsEnabled=true;
+        GetParticles().SetLifetime(GlobalSettings.GetInstance().GetSoftnessFactor());
         // Number of trail particles per main particle; for example, a driver lifetime of 2 and a
         // density of 50 give 100.
         int size=(int)(e.DriverLifetime*e.Density);
-        GetParticleData().Vertices=new ParticleVertex[e.Count*size];
-        for (int i=0;i<GetParticleData().Vertices.Length;i++) {
-            GetParticleData().Vertices[i]=new ParticleVertex {
+        GetParticles().Vertices=new ParticleVertex[e.Count*size];
+        for (int i=0;i<GetParticles().Vertices.Length;i++) {
+            GetParticles().Vertices[i]=new ParticleVertex {
                 Color=BurnColor.Tail.GetRenderingColor(),
                 Brightness=(Half)e.Brightness,
                 Size=(Half)MyRandom.GetGaussianFloat(e.AverageSize,e.SizeSigma),
@@ -36,7 +36,7 @@ internal sealed class TourbillonParticleEffect:EffectBase
         }
         vertplain=new ParticleVertex[e.Count];
         // vertplain holds the main particle paths; the trail particles are sampled along them.
-        e.Distribution.Process(ref vertplain,AdvanceLifeTime);
+        e.Distribution.Process(ref vertplain,FrontCut);
         int nr=0;
         for (int i=0;i<vertplain.Length;i++) {
             fixed (ParticleVertex* p=&vertplain[i]) {
@@ -53,10 +53,10 @@ internal sealed class TourbillonParticleEffect:EffectBase
                 float actualMaxTimeOffset=0;
                 // Stops at size particles for this path or when the shared buffer is full,
                 // whichever comes first.
-                while (drvc < size && nr < GetParticleData().Vertices.Length) {
+                while (drvc < size && nr < GetParticles().Vertices.Length) {
                     //Loop through more particles
                     float globalRot=(float)(nr % e.NrNozzles)/e.NrNozzles*(float)Math.PI*2;
-                    fixed (ParticleVertex* tout=&GetParticleData().Vertices[nr]) {
+                    fixed (ParticleVertex* tout=&GetParticles().Vertices[nr]) {
                         float removeTime=(MyRandom.GetFloat(0,originalMaxTimeOffset*MyRandom.GetGaussianFloat(0.8f,0.1f)));
                         {
                             float velf=innerVel*removeTime;
