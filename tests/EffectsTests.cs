@@ -200,6 +200,11 @@ public class EffectsTests
         {
             Assert.True(editor.LoadEffect(nova.Identifier));
             editor.Show();
+            // The shell's node editor gives its predicted peak height and the time to reach it.
+            float apex, height = nova.GetDescendantsByType<Shell>()[0].PredictMaximumHeight(out apex);
+            string flight = editor.Controls.Find("lblFlightLabel", true).Single().Text;
+            Assert.Contains(height.ToString("0.00") + " m", flight);
+            Assert.Contains(apex.ToString("0.000") + " s", flight);
             edit();
             close.PerformClick();
             Assert.False(editor.Visible);

@@ -54,7 +54,7 @@ namespace ZalraLix.UI.Effect_Editing
                 float charge_duration;
                 float height = node.PredictMaximumHeight(out charge_duration);
                 lblFlightLabel.Text = "Startmasse: " + node.Mass.ToString("0.00") + " kg" + Environment.NewLine +
-                L.Loc("mittlere Beschleunigung in den ersten {0} s bis maximale Höhe").MyFormat(height.ToString("0.00"), charge_duration.ToString("0.000"));
+                L.Loc("mittlere Beschleunigung in den ersten {1} s bis maximale Höhe {0} m").MyFormat(height.ToString("0.00"), charge_duration.ToString("0.000"));
             }
             else
             {
