@@ -105,7 +105,8 @@ internal sealed class UpdateChecker {
 					if (flag3) {
 						UpdatePromptMode mode = (UpdatePromptMode)(fingerprint.Length - fingerprint.TrimEnd(new char[0]).Length);
 						bool flag4 = ZalraLix.ExtensionMethodsShared.Has(mode, UpdatePromptMode.Auto_Popup) || MessageBox.Show(fingerprint.TrimEnd(new char[0]), "Popup message", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes;
-						if (flag4) {
+						// The server's popup text is opened only as a web address, never as a local path.
+						if (flag4 && Uri.TryCreate(popupText, UriKind.Absolute, out Uri popupAddress) && (popupAddress.Scheme == Uri.UriSchemeHttp || popupAddress.Scheme == Uri.UriSchemeHttps)) {
 							SystemActions.OpenPath(string.Concat(new string[] {
 								popupText,
 								"&applicationKey=",
