@@ -402,6 +402,8 @@ technique SparkParticles
 		{
 			List<Macro> macros = new List<Macro>();
 			MotionBlur = motionBlur;
+			if (motionBlur)
+				macros.Add(new Macro { Definition = "1", Name = "MOTION_BLUR" });
 			if (bloomPass)
 				macros.Add(new Macro { Definition = "1", Name = "BLOOM_PASS" });
 		
