@@ -48,12 +48,12 @@ namespace ZalraLix.UI.Effect_Editing {
 			atTailScalePower.ChangeBindingTo(node, ResourceStrings.DecodeString(-412338858));
 			atTailScaleVar.ChangeBindingTo(node, ResourceStrings.DecodeString(-412338838));
 			cbBurnHelmet.ChangeBindingTo(node, ResourceStrings.DecodeString(-412342933));
+			// Set before binding, so a stored burn helmet multiplier above the 100 slider maximum
+			// is loaded unclamped.
+			atBurnHelmetMultiplier.AllowExceedMaximum = true;
 			atBurnHelmetMultiplier.ChangeBindingTo(node, ResourceStrings.DecodeString(-412342089));
 			cbEmitOverExisting.ChangeBindingTo(node, ResourceStrings.DecodeString(-412338847));
 			atEmissionInterval.ChangeBindingTo(node, ResourceStrings.DecodeString(-412338829));
-			// Set after binding, so the burn helmet multiplier may take values above its 100
-			// slider maximum.
-			atBurnHelmetMultiplier.AllowExceedMaximum = true;
 			atEmissionPower.ChangeBindingTo(node, ResourceStrings.DecodeString(-412338941));
 		}
 
