@@ -208,7 +208,7 @@ namespace SlimEngine {
         protected EffectHandle Handle { get; private set; }
 		public int NumRows { get; set; }
 		public int Elements { get; set; }
-		Type previousValue;
+		Type? previousValue;
 
 		// manual creation of parameters is only through EffectShader
 		internal ShaderParameter(EffectShader effect, string paramName) : base(paramName) {
@@ -243,8 +243,8 @@ namespace SlimEngine {
 
 		public void Set(Type value) {
 			CheckEffectNotNull();
-			// Skips the GPU call when the value is unchanged. previousValue starts at
-			// default(Type), so setting the default first is skipped.
+			// Skips the GPU call when the value is unchanged. previousValue starts empty, so the
+			// first value is always sent, the type's default too.
 			if (!value.Equals(previousValue)) {
 				Effect.effect.SetValue(Handle, value);
 				previousValue = value;
