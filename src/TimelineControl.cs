@@ -615,9 +615,12 @@ internal sealed class TimelineEditor : UserControl {
 	}
 
 	public void ActivateSelectedCue() {
-		// The panel lookup can return null if no panel shows that cue.
+		// The panel lookup can return null if no panel shows that cue; then nothing is edited.
 		if (GetChoreography().ChViewstate.Selection.First() != null) {
-			FindPanel(GetChoreography().ChViewstate.Selection.First()).BeginEditComment();
+			PageCaching_Placeholder panel = FindPanel(GetChoreography().ChViewstate.Selection.First());
+			if (panel != null) {
+				panel.BeginEditComment();
+			}
 		}
 	}
 
