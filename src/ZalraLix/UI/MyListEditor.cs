@@ -107,9 +107,10 @@ namespace ZalraLix.UI
         internal void ClearColumns()
         {
             this.columns.Clear();
-            // Clearing columns also unbinds, because existing rows were built for the old column
-            // set.
+            // Clearing columns also unbinds and clears the rows, because existing rows were built
+            // for the old column set and their handlers use the bound list.
             this.ChangeBindingTo(null);
+            this.ClearRows();
         }
 
         internal void AddIntBoxColumn(string dataMember, float widthInPercent, string tooltip)
