@@ -11,7 +11,7 @@ using Rectangle = Dx9D3dGui.Rectangle;
 namespace ZalraLix.Graphics
 {
     /// <summary>
-    /// Draws the sky each frame, either a background image quad in ColorOnly mode or a skybox, and
+    /// Draws the sky each frame, either a background image quad in SingleImage mode or a skybox, and
     /// then the scenery.
     /// </summary>
     class EnvironmentRenderer : IDisposable
@@ -31,9 +31,9 @@ namespace ZalraLix.Graphics
 
 
         /// <summary>
-        /// This is true for ColorOnly mode even when no background image is loaded.
+        /// This is true for SingleImage mode even when no background image is loaded.
         /// </summary>
-        public bool ClearsWholeScreen { get { return !IgnoreBackground && (environment.SkyMode == FWEnvironment.SkyEnum.ColorOnly ||
+        public bool ClearsWholeScreen { get { return !IgnoreBackground && (environment.SkyMode == FWEnvironment.SkyEnum.SingleImage ||
             (environment.SkyMode == FWEnvironment.SkyEnum.Skybox && environment.ShowGround)); } }
 
         public EnvironmentRenderer(FWGraphics graphics, Renderer ren, ResourcePool pool, GeometryFactory fac, bool effectEditingMode)
@@ -62,9 +62,9 @@ namespace ZalraLix.Graphics
 
         void environment_Changed()
         {
-            // Leaving ColorOnly mode keeps the loaded image. It is replaced only when a different
+            // Leaving SingleImage mode keeps the loaded image. It is replaced only when a different
             // file name arrives.
-            if (environment.SkyMode == FWEnvironment.SkyEnum.ColorOnly)
+            if (environment.SkyMode == FWEnvironment.SkyEnum.SingleImage)
                 SetBackgroundImage(environment.BackgroundImg);
             if (environment.SkyMode == FWEnvironment.SkyEnum.Skybox)
             {
@@ -162,7 +162,7 @@ namespace ZalraLix.Graphics
             if (!IgnoreBackground && environment != null)
             {
 
-                if (environment.SkyMode == FWEnvironment.SkyEnum.ColorOnly)
+                if (environment.SkyMode == FWEnvironment.SkyEnum.SingleImage)
                 {
                     if (backgroundScreenquad != null)
                         backgroundScreenquad.Render(Renderer);
