@@ -326,7 +326,7 @@ internal class MainForm : ZalraLixForm, CameraTarget, IApplication, IFrameHandle
 		choreographyHub.Refresh(selection);
 		if (renderer != null)
 		{
-			// Single() throws unless exactly one viewstate is selected.
+			// CueList.Single() gives null unless exactly one cue is selected; null clears the pane.
 			sessionHost.session.FrontsPane.ShowViewstate(selection.Single(), effectLibrary, renderer.thumbnailCache, choreographyHub, this);
 		}
 	}

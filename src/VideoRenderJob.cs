@@ -77,7 +77,8 @@ sealed class VideoRenderJob : RenderJob {
         // Cleared before the throw, so the job stops being offered even when encoding fails.
         TestOutputDirectoryClean = false;
 
-        // A stat-file finish returns normally; any other finish throws.
+        // The first argument is the show's success flag: a finished render returns normally, a
+        // failed one throws.
         if (statefile) return;
 
         throw new InvalidOperationException("Error encoding Video using " + outputCode);
